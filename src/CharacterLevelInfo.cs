@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+[Obsolete]
+public class CharacterLevelInfo
+{
+	public int level;
+
+	public int damage;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DamageTrap : MonoBehaviour {
+
+	// Properties
+	public int Damage = 20;
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class DataManager
+{
+    [Header("Weapon Equip Asset Ingame")]
+    public WeaponEquipAsset[] WeaponEquipAssetData;
+}

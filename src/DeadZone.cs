@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DeadZone : MonoBehaviour {
+	public Camera _mainCamera;
+
+	// Use this for initialization
+	void Start () {
+	}
+	
+
+}

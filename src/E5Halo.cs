@@ -1,0 +1,3 @@
+public class E5Halo : Enemy5
+{
+}

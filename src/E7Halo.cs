@@ -1,0 +1,3 @@
+public class E7Halo : Enemy7
+{
+}

@@ -1,0 +1,3 @@
+public class E9Halo : Enemy9
+{
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class EnemyGen1 : MonoBehaviour
+{
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

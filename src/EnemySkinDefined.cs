@@ -1,0 +1,5 @@
+public class EnemySkinDefined
+{
+	public const string SKIN1 = "SKin_01";
+	public const string SKIN2 = "SKin_02";
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GrowingGround : MonoBehaviour {
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

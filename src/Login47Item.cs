@@ -1,0 +1,49 @@
+/*
+ * Shows one login day's flag reward and chest icon and handles its claim: flags are granted, a
+ * chest popup opens, the day is recorded, and then the parent's callback runs.
+ */
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Login47Item : MonoBehaviour
+{
+    [SerializeField]
+    private TextMeshProUGUI flagAm;
+    [SerializeField]
+    private Image iconChest;
+    [SerializeField]
+    private TextMeshProUGUI day;
+    [SerializeField]
+    public Image tick;
+    [SerializeField]
+    public ButtonBase btnClaim;
+
+    public Daily47Infor data;
+
+    public void Init(Daily47Infor data, Sprite chestIcon, System.Action onUpdateLoginState)
+    {
+        this.data = data;
+        flagAm.text = data.rewardAmount.ToString();
+        iconChest.sprite = chestIcon;
+        day.text = "今天 " + data.id;
+
+
+        btnClaim.onClick.AddListener(() =>
+        {
+            Claim();
+            onUpdateLoginState?.Invoke();
+        });
+    }
+
+    private void Claim()
+    {
+        NotificationText.Instance.Show(string.Format("你得到 {0} 旗帜", data.rewardAmount), NotificationText.NoticeType.Info);
+        PrefData.UpdateFlag(data.rewardAmount);
+        // The chest id is the reward type's offset from LogTime, so a type two entries after
+        // LogTime gives id 2.
+        var id = (int)data.rewardType - (int)Shop.BuyType.LogTime;
+        Popup.Instance.ShowPopup(Global.Instance.PrefabCache.OpenChestPopup, DataManager.instance.GetChestInfo(id));
+        DataManager.instance.ClaimLogin47(data.id);
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[System.Serializable]
+public class MapBounds {
+
+	public float Top;
+	public float Right; 
+	public float Bottom;
+	public float Left;
+	
+}

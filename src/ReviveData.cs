@@ -1,0 +1,8 @@
+/*
+ * Empty ScriptableObject type with no fields or behavior.
+ */
+using UnityEngine;
+
+public class ReviveData : ScriptableObject
+{
+}

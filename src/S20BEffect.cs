@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class S20BEffect : MonoBehaviour {
+	
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class SMMapBaseData
+{
+	public int Map;
+
+	public string Name;
+}

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class SMPackShop
+{
+	public CoinGemType Currency;
+
+	public int Cost;
+}

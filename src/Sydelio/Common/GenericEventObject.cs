@@ -1,0 +1,115 @@
+/*
+ * Type-keyed store behind EventDispatcher's generic overloads: an outer dictionary maps each event
+ * type to an inner dictionary of listeners keyed by the callback's hash code. The public add
+ * methods wrap Action<T> or Action into Action<object>, so one inner shape serves both, while
+ * removal needs only the hash. Dispatch looks up typeof(T) exactly, so a listener on a base type
+ * does not hear a derived event.
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Sydelio.Common
+{
+    sealed class GenericEventObject : Service<GenericEventObject>
+    {
+        private readonly Dictionary<Type, Dictionary<int, Action<object>>>
+            observerDictionary = new Dictionary<Type, Dictionary<int, Action<object>>>();
+
+        private GenericEventObject()
+        {
+        }
+
+        public void AddListener<T>(Action<T> eventCallback, bool showDebugLog = false)
+        {
+            // Uses the hash of the caller's delegate, not of the wrapper, so a later
+            // RemoveListener with the same callback finds the entry even though convert is a new
+            // closure each time.
+            var hash = eventCallback.GetHashCode();
+            Action<object> convert = _object => { eventCallback((T)_object); };
+            AddListener<T>(hash, convert, showDebugLog);
+        }
+
+        public void AddListener<T>(Action eventCallback, bool showDebugLog = false)
+        {
+            var hash = eventCallback.GetHashCode();
+            Action<object> convert = _object => { eventCallback(); };
+            AddListener<T>(hash, convert, showDebugLog);
+        }
+
+        public void RemoveListener<T>(Action<T> eventCallback, bool showDebugLog = false)
+        {
+            var hash = eventCallback.GetHashCode();
+            RemoveByHashCode<T>(hash, showDebugLog);
+        }
+
+        public void RemoveListener<T>(Action eventCallback, bool showDebugLog = false)
+        {
+            var hash = eventCallback.GetHashCode();
+            RemoveByHashCode<T>(hash, showDebugLog);
+        }
+
+        private void AddListener<T>(int hashCode, Action<object> action, bool showDebugLog = false)
+        {
+            var key = typeof(T);
+            if (showDebugLog)
+            {
+            }
+
+            Dictionary<int, Action<object>> internalDictionary;
+            if (!observerDictionary.TryGetValue(key, out internalDictionary))
+            {
+                internalDictionary = new Dictionary<int, Action<object>>();
+                observerDictionary[key] = internalDictionary;
+            }
+
+            // Assignment replaces: adding the same callback twice keeps one entry, and one removal
+            // clears it.
+            internalDictionary[hashCode] = action;
+        }
+
+        private void RemoveByHashCode<T>(int hashCode, bool showDebugLog = false)
+        {
+            var key = typeof(T);
+            if (showDebugLog)
+            {
+            }
+
+            Dictionary<int, Action<object>> internalDictionary;
+            if (observerDictionary.TryGetValue(key, out internalDictionary))
+            {
+                internalDictionary.Remove(hashCode);
+            }
+        }
+
+        /// <summary>
+        /// Listeners run in the inner dictionary's enumeration order. A listener must not add a new
+        /// listener under the same type while it is running, since adding to a Dictionary during
+        /// enumeration throws.
+        /// </summary>
+        public void Dispatch<T>(T obj = default(T), bool showDebugLog = false)
+        {
+            var key = typeof(T);
+            Dictionary<int, Action<object>> internalDictionary;
+            if (observerDictionary.TryGetValue(key, out internalDictionary))
+            {
+                var values = internalDictionary.Values;
+                foreach (var item in values)
+                {
+                    item.Invoke(obj);
+                }
+            }
+            else
+            {
+                if (showDebugLog)
+                {
+                    Debug.LogFormat("[EVENT-BUST] No dispatch to send: (key:{0}, action:{1})", key, obj);
+                }
+            }
+        }
+
+        public override void OnAwake()
+        {
+        }
+    }
+}
