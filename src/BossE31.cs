@@ -127,7 +127,7 @@ public class Enemy31 : Enemy
     protected override void TakeDamage(WeaponInfor weapon, bool hasDebuff, float dmgPercent = 1)
     {
         if (GameManager.Instance.gameMode != GameMode.MiniMode ||
-        (GameManager.Instance.gameMode == GameMode.MiniMode && Menu.Instance.MinimodePanel.currentMode != MinimodeMode.PlatformSurvive))
+        (GameManager.Instance.gameMode == GameMode.MiniMode && Menu.Instance.MinimodePanel.currentMode != MiniModeType.DEFEND))
         {
             ActiveBase();
         }

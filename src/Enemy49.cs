@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Spine;
 using UnityEngine;
 using DG.Tweening;
-using TransitionKit;
-using UnityEngine.U2D;
 using Spine.Unity;
 
 public class Enemy49 : Enemy

@@ -4,7 +4,6 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.Events;
 using Spine;
-using Lean.Pool;
 
 public class Enemy55 : Enemy
 {

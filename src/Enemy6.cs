@@ -3,7 +3,6 @@ using UnityEngine;
 using Spine;
 using Spine.Unity;
 using System.Collections;
-using UnityEngine.Assertions;
 
 public class Enemy6 : Enemy
 {

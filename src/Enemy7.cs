@@ -2,7 +2,6 @@ using UnityEngine;
 using Spine;
 using Spine.Unity;
 using System.Collections;
-using UnityEngine.Assertions;
 
 public class Enemy7 : Enemy
 {

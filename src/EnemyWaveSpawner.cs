@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UniRx;
-using UnityEngine.Timeline;
 
 public class EnemyWaveSpawner : MonoBehaviour
 {

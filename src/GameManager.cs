@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using Com.LuisPedroFonseca.ProCamera2D;
 using Firebase.RemoteConfig;
 using Sydelio.Common;
-using Tayx.Graphy;
 using UnityEngine;
-using MEC;
 using Random = UnityEngine.Random;
 
 public class GameManager : MonoBehaviour

@@ -13,16 +13,19 @@ using UnityEngine;
 public enum GameMode
 {
     NormalMode = 0,
+    Normal = NormalMode,
     SpecialMode = 1,
     MiniMode = 2,
-    Tutorial = 3
+    Tutorial = 3,
+    Atlantic = 4
 }
 
 public enum EnemyMode
 {
     Easy = 0,
-    Medium = 1,
-    Hard = 2
+    Ease = 0,
+    Hard = 1,
+    Hell = 2
 }
 
 public class Global : MonoBehaviour

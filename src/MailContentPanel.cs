@@ -1,4 +1,3 @@
-using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
 using Sydelio.Common;
 using System;

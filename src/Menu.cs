@@ -1,11 +1,9 @@
-using DanielLochner.Assets.SimpleScrollSnap;
 using DG.Tweening;
 using Sydelio;
 using Sydelio.Common;
 using Sydelio.Common.Tutorial;
 using Sydelio.SwordMan;
 using Sydelio.SwordMan.UI;
-using I2.Loc;
 using System.Collections.Generic;
 using UICommon;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Doozy.Engine.Progress;
 using Sydelio.Common;
 using TMPro;
 using UnityEngine;
@@ -26,6 +25,8 @@ public class MiniResultPanel : MonoFrame
         Complete,
         UnComplete,
         Pause,
+        Win = Complete,
+        Lose = UnComplete,
     }
 
     protected override void Start()

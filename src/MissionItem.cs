@@ -1,5 +1,4 @@
 using System.Collections;
-using Doozy.Engine.Extensions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -135,8 +135,8 @@ public class OpenChestPopup : Sydelio.Common.MonoFrame
         }
         else
         {
-            DropSpecialMaterialChest.KindChest kind = chestInfo.Id == 3 ? DropSpecialMaterialChest.KindChest.Reroll : chestInfo.Id == 4 ? DropSpecialMaterialChest.KindChest.ImupChest : DropSpecialMaterialChest.KindChest.None;
-            if (kind != DropSpecialMaterialChest.KindChest.None)
+            DropSpecialMaterialChest.KindChest kind = chestInfo.Id == 3 ? DropSpecialMaterialChest.KindChest.third : chestInfo.Id == 4 ? DropSpecialMaterialChest.KindChest.fourth : DropSpecialMaterialChest.KindChest.none;
+            if (kind != DropSpecialMaterialChest.KindChest.none)
             {
                 DropSpecialMaterialChest drop = gameObject.AddComponent<DropSpecialMaterialChest>();
                 drop.kind = kind;

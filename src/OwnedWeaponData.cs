@@ -21,7 +21,7 @@ public class OwnedWeaponData
 		this.Weapons.Add(item2);
 	}
 
-	public void InitWithId(int id1, int level1)
+	public void InitWithId(int id1, int level1 = 0)
 	{
 		SMWeapon item = new SMWeapon(id1, level1, 1);
 		this.Weapons.Add(item);

@@ -1,6 +1,5 @@
 #region Using Directives
 
-using com.ootii.Utilities.Debug;
 using Com.LuisPedroFonseca.ProCamera2D;
 using DG.Tweening;
 using Firebase.Analytics;

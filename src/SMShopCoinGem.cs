@@ -11,7 +11,7 @@ public class SMShopCoinGem
 
 	public string Image;
 
-	public SMEventType EventType;
+	public SMCoinGemPackEventType EventType;
 
 	public CoinGemType type;
 

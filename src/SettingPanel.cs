@@ -4,7 +4,6 @@ using UniRx;
 using Sydelio.CloudData;
 using Sydelio.Common;
 using TMPro;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public class SettingPanel : MonoFrame {
 

@@ -28,6 +28,10 @@ public class Utilities : MonoBehaviour
     /// </summary>
     public static bool ShowDebugLogPanel = false;
 
+    public const string CURRENCY_COIN_SPRITE = "<sprite=\"text_icon\" name=\"coin\"/>";
+    public const string CURRENCY_GEM_SPRITE = "<sprite=\"text_icon\" name=\"gem\"/>";
+    public const string CURRENCY_COIN_GEM_SPRITE = "<sprite=\"text_icon\" name=\"coin_gem\"/>";
+
     #endregion
 
     #region CLIPBOARD

@@ -9,7 +9,6 @@
 using System;
 using UnityEngine;
 using GoogleMobileAds.Api;
-using GoogleMobileAds;
 using DG.Tweening;
 
 namespace Assets.ThirdParty.Sydelio.Ads.AdmobPure{
