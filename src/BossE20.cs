@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using __Project._Scripts.Global;
 using DG.Tweening;
 using Spine.Unity;
 using UnityEngine;

@@ -97,7 +97,7 @@ public partial class DataManager
     private bool HasNewVersion(ServerSetting setting)
     {
         var v1 = new System.Version(setting.Version);
-        var v2 = new System.Version(Utilities.GetGameVersion());
+        var v2 = new System.Version(Utilities.GetGameVersion(true));
 
         return false;
     }
@@ -217,7 +217,29 @@ public partial class DataManager
         }
     }
 
+    private IEnumerator IEPushTrigger(string key, Action<bool> done)
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("UserID", GameCenter.Instance.GetUserId());
+        form.AddField("TriggerKey", key);
+
+        using (UnityWebRequest www = UnityWebRequest.Post(URLDefined.Trigger, form))
+        {
+            yield return www.SendWebRequest();
+
+            bool success = !www.isNetworkError && !www.isHttpError;
+            if (!success)
+            {
+                Logs.LogError(www.error);
+            }
+
+            iePushTrigger = null;
+            done(success);
+        }
+    }
+
     public void FetchNewMessage()
     {
+        Sydelio.CloudData.CloudManager.Instance.FetchNewMessage(() => EventDispatcher.Dispatch(EventKey.OnGotNewMessage, null));
     }
 }

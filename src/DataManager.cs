@@ -12,7 +12,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using System.Security.Cryptography;
 using Sydelio.Common;
-using Security;
 using UniRx;
 
 public partial class DataManager : MonoBehaviour

@@ -3,7 +3,6 @@
  * both on landing. Init registers anonymous handlers on OnJump and OnGrounded.
  */
 using Sydelio.Common;
-using Utilities;
 
 public class DoubleJumpComponent : PassiveComponentBase
 {

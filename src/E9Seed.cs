@@ -2,9 +2,6 @@ using UnityEngine;
 using Sydelio.Common;
 using DG.Tweening;
 using UniRx;
-using Sydelio.Elnetec.Audio;
-using Sydelio.Elnetec.Audio.Common;
-using Sydelio.Enemy.SpineAnimation;
 
 public class E9Seed : MonoBehaviour
 {

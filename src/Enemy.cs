@@ -1179,7 +1179,7 @@ public class Enemy : MonoBehaviour
             return;
         }
         var data = new object[] { this, !UseNewCoinValue ? enemyInfo.CurrentMode.CoinValue : NewCoinValue };
-        EventDispatcher.Dispatch(EventID.ON_ENEMY_DEAD, data);
+        EventDispatcher.Dispatch(EventKey.OnEnemyDie, this);
         if (dropMaterial)
         {
             foreach (var item in DropInfo)
@@ -1277,7 +1277,7 @@ public class Enemy : MonoBehaviour
 
     #region Methods
 
-    private void ResetTauntingState()
+    protected void ResetTauntingState()
     {
         isTaunting = false;
     }

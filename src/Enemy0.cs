@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using Sydelio.Common;
-using Sydelio.Enemy.SpineAnimation;
-using Sydelio.Elnetec.Audio;
-using Sydelio.Elnetec.Audio.Common;
 using UniRx;
 using UnityEngine;
 

@@ -3,10 +3,6 @@ using System.Collections;
 using Spine;
 using UniRx;
 using UnityEngine;
-using Sydelio.Enemy.Common;
-using Sydelio.Enemy.SpineAnimation;
-using Sydelio.Elnetec.Audio;
-using Sydelio.Elnetec.Audio.Common;
 using Random = UnityEngine.Random;
 
 public class EnemyX1 : Enemy

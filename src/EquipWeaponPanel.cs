@@ -55,7 +55,7 @@ public class EquipWeaponPanel : MonoFrame
         base.Start();
         RegisterButtonListener(); 
         EventDispatcher.AddListener(EventKey.OnEquipWeapon, OnWeaponSelected);
-        EventDispatcher.AddListener(EventKey.OnNewCharacterSkinUnlocked, LoadItems);
+        EventDispatcher.AddListener(EventKey.OnNewWeaponSkinUnlocked, LoadItems);
         EventDispatcher.AddListener(EventKey.OnUpgradeWeapon, LoadItems);
         EventDispatcher.AddListener(EventKey.OnCraftedWeapon, LoadItems);
     }
@@ -79,7 +79,7 @@ public class EquipWeaponPanel : MonoFrame
     private void OnDestroy()
     {
         EventDispatcher.RemoveListener(EventKey.OnEquipWeapon, OnWeaponSelected);
-        EventDispatcher.RemoveListener(EventKey.OnNewCharacterSkinUnlocked, LoadItems);
+        EventDispatcher.RemoveListener(EventKey.OnNewWeaponSkinUnlocked, LoadItems);
         EventDispatcher.RemoveListener(EventKey.OnUpgradeWeapon, LoadItems);
        
         EventDispatcher.RemoveListener(EventKey.OnCraftedWeapon, LoadItems);

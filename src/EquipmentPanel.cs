@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Sydelio.Common;
-using Store.Gui;
 using TMPro;
 using UnityEngine.UI;
 using Spine.Unity;

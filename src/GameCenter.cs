@@ -102,6 +102,11 @@ public class GameCenter : MonoBehaviour
         return Social.localUser.id;
     }
 
+    public void DebugLog()
+    {
+        Debug.Log(string.Format("[GameCenter] Authenticated: {0} - ID: {1} - UName: {2}", IsAuthencated(), GetUserId(), GetUserName()));
+    }
+
     #endregion
     
     void Update()

@@ -13,7 +13,7 @@ public class GameManager : MonoBehaviour
 
 
     private const int MapBossLevel = 10;
-    public static ScreenRatio ScreenRatio;
+    public static ScreenRatio ScreenRatio => Global.Instance.ScreenRatio;
 
     public static GameManager Instance { get; private set; }
 

@@ -587,8 +587,8 @@ public class PassiveManager : Singleton<PassiveManager> {
     {
         if (dataBase == null || DataManager.instance.UserWeaponData.GetWeapon(dataBase.InitialID).currentLevel < 1)
         {
-            var cooldown = kind == 1 ? cooldownWea1 : cooldownWea2;
-            cooldown[index].Setup(false);
+            var cooldowns = kind == 1 ? cooldownWea1 : cooldownWea2;
+            cooldowns[index].Setup(false);
             return;
         }
 

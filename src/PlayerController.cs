@@ -9,7 +9,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using TutorialScripts;
 using UnityEngine;
 
 #endregion
@@ -227,6 +226,7 @@ public class PlayerController : MonoBehaviour
             if (ArrayCoinCount.All(i => i <= 0))
             {
                 PrefData.StoryNoCollectClearTimes++;
+                EventDispatcher.Dispatch(EventKey.ClearMapNoCollectItem);
             }
         }
         DataManager.instance.OwnedMaterials.AddItems(collectedDropItems, SMScene.Ingame);

@@ -19,6 +19,8 @@ public class ServerSetting
 
     public EventTimeSetting Event47;
 
+    public string UrlFacebook;
+
     [Serializable]
     public class ShopSetting
     {

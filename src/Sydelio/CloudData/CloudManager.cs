@@ -42,7 +42,10 @@ namespace Sydelio.CloudData
         }
         public static void Init()
         {
-
+            if (Instance == null)
+            {
+                new GameObject("CloudManager").AddComponent<CloudManager>();
+            }
         }
         private void Awake()
         {
@@ -542,6 +545,7 @@ namespace Sydelio.CloudData
 
         private void UpdateChildValue(string childID, string value)
         {
+            database.Child(childID).SetRawJsonValueAsync(value);
         }
 
         public void Update()

@@ -12,6 +12,9 @@ namespace Sydelio.Common {
 			}
 		}
 
+		public class OnInterstitialOpen {} public class OnInterstitialClose {} public class OnInterstitialLoaded {} public class OnInterstitialFailed {}
+		public class OnRewardVideoOpen {} public class OnRewardVideoClose {} public class OnRewardVideoLoaded {} public class OnRewardVideoFailed {}
+
 		public enum Frequency {
 			X1,
 			X2,

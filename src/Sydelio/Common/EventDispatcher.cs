@@ -154,6 +154,16 @@ namespace Sydelio.Common
             IntEventObject.Instance.RemoveListener((int)key, eventCallback, showDebugLog);
         }
 
+        /// <summary>
+        /// Any int or enum key, with or without a payload: Dispatch(EventKey.X),
+        /// Dispatch(EventKey.X, value, false) and Dispatch&lt;int&gt;(EventID.X, value) all reach
+        /// the number table under the key's int value.
+        /// </summary>
+        public static void Dispatch<T>(T key, object value = null, bool showDebugLog = false) where T : struct, IConvertible
+        {
+            IntEventObject.Instance.Dispatch(key.ToInt32(null), value, showDebugLog);
+        }
+
         #endregion
     }
 }

@@ -1,0 +1,8 @@
+public enum BossState
+{
+    RUNNING,
+    ATTACKING,
+    IDLE,
+    HIT,
+    DEAD
+}

@@ -1,0 +1,11 @@
+public enum BuffDebuffType
+{
+    FREEZE,
+    BLEEDING,
+    BURN,
+    HEAL,
+    SHIELD,
+    SLOW,
+    SPEED,
+    STUN
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class CharacterPrice
+{
+    public SMCurreny Currency;
+    public int Cost;
+}

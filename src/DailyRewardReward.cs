@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class DailyRewardReward
+{
+    public RewardType type;
+    public int value;
+}

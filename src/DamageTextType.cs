@@ -1,0 +1,7 @@
+public enum DamageTextType
+{
+    Normal = 0,
+    Crit,
+    Crit2X,
+    Passive
+}

@@ -1,0 +1,5 @@
+public enum DoorState
+{
+    Open,
+    Close
+}

@@ -1,0 +1,7 @@
+public enum DropItemType
+{
+    MATERIAL,
+    COIN,
+    HP,
+    MINIMODE_ITEM
+}

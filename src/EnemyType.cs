@@ -1,0 +1,6 @@
+public enum EnemyType
+{
+    NORMAL = 0,
+    ENERMY = NORMAL,
+    MINIBOSS = 1
+}

@@ -1,0 +1,8 @@
+using System;
+using System.Collections.Generic;
+
+[Serializable]
+public class GListPetData
+{
+    public List<PetInfor> Datas = new List<PetInfor>();
+}

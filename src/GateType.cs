@@ -1,0 +1,6 @@
+public enum GateType
+{
+    Finish,
+    ChangeArea,
+    AutoTranferArea
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class GiftReward
+{
+    public MaterialSimpleInfo[] Materials;
+    public CharacterSimpleInfo[] Characters;
+}

@@ -1,0 +1,6 @@
+/*
+ * Marks a projectile that enemies fire.
+ */
+public interface IEnemyBullet
+{
+}

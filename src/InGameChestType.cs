@@ -1,0 +1,6 @@
+public enum InGameChestType
+{
+    Type1,
+    Type2,
+    Type3
+}

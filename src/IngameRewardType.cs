@@ -1,0 +1,9 @@
+public enum IngameRewardType
+{
+    None,
+    Coin,
+    WoodenBox,
+    IronBox,
+    GoldBox,
+    HPPotion
+}

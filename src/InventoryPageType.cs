@@ -1,0 +1,6 @@
+public enum InventoryPageType
+{
+    Sword,
+    Hero,
+    Pet
+}

@@ -1,0 +1,5 @@
+public enum MailType
+{
+    Gift = 0,
+    Notice = 1
+}

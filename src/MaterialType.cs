@@ -1,0 +1,8 @@
+public enum MaterialType
+{
+    S,
+    A,
+    B,
+    C,
+    P
+}

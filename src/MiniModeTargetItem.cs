@@ -1,0 +1,6 @@
+public enum MiniModeTargetItem
+{
+    TYPE1,
+    TYPE2,
+    TYPE3
+}

@@ -1,0 +1,100 @@
+/*
+ * The player's pet, spawned under the player's character. It floats beside the player on the side
+ * that State (the player's last move) leaves behind, playing its move clip until it arrives and
+ * its idle clip after. While AllowAtk it flies to the enemy the player is attacking (EBeAttacked)
+ * and hits it every attack rate for the equipped pet's damage bonus. DoTeleport puts it back
+ * beside the player at once. With no pet equipped it is not Active and stays hidden.
+ */
+using Spine.Unity;
+using UnityEngine;
+
+public class PetBase : MonoBehaviour
+{
+    public enum StateAnim
+    {
+        Idle,
+        MLeft,
+        MRight
+    }
+
+    [HideInInspector]
+    public Transform Player;
+
+    [HideInInspector]
+    public Enemy EBeAttacked;
+
+    public bool AllowAtk;
+
+    public bool Active;
+
+    public StateAnim State;
+
+    [SerializeField]
+    private SkeletonAnimation _animation;
+
+    [SerializeField, SpineAnimation]
+    private string _idle;
+
+    [SerializeField, SpineAnimation]
+    private string _move;
+
+    [SerializeField, SpineAnimation]
+    private string _attack;
+
+    [SerializeField]
+    private Vector3 _offset = new Vector3(1.5f, 2f, 0f);
+
+    [SerializeField]
+    private float _followSpeed = 5f;
+
+    [SerializeField]
+    private float _attackRate = 1f;
+
+    private float _attackTime;
+
+    private void OnEnable()
+    {
+        Active = PrefData.CurrentPetID > 0;
+        _animation.gameObject.SetActive(Active);
+    }
+
+    private void LateUpdate()
+    {
+        if (!Active || Player == null) return;
+
+        if (AllowAtk && EBeAttacked != null && !EBeAttacked.IsDead())
+        {
+            Attack();
+            return;
+        }
+
+        var target = GetFollowPosition();
+        transform.position = Vector3.Lerp(transform.position, target, _followSpeed * Time.deltaTime);
+        _animation.skeleton.flipX = Player.position.x < transform.position.x;
+        _animation.SetAnimation(Vector2.Distance(transform.position, target) > 0.1f ? _move : _idle);
+    }
+
+    private void Attack()
+    {
+        var target = EBeAttacked.transform.position + Vector3.up * _offset.y;
+        transform.position = Vector3.Lerp(transform.position, target, _followSpeed * Time.deltaTime);
+        _animation.skeleton.flipX = target.x < transform.position.x;
+
+        _attackTime += Time.deltaTime;
+        if (_attackTime < _attackRate) return;
+        _attackTime = 0f;
+        _animation.SetAnimation(_attack, 1f, false, true);
+        EBeAttacked.TakeDamage(PrefData.DmgExtraPet);
+    }
+
+    public void DoTeleport()
+    {
+        transform.position = GetFollowPosition();
+    }
+
+    private Vector3 GetFollowPosition()
+    {
+        var side = State == StateAnim.MLeft ? 1f : -1f;
+        return Player.position + new Vector3(side * _offset.x, _offset.y, 0f);
+    }
+}

@@ -1,0 +1,9 @@
+public enum PlayerActionState
+{
+    RUNNING,
+    IDLING,
+    JUMPINGUP,
+    JUMPINGDOWN,
+    LANDING,
+    ATTACKING
+}

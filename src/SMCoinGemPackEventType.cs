@@ -1,0 +1,4 @@
+public enum SMCoinGemPackEventType
+{
+    DAILY = 0
+}

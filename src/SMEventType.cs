@@ -1,0 +1,5 @@
+public enum SMEventType
+{
+    Normal = 0,
+    Halloween = 1
+}

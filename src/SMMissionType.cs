@@ -1,0 +1,7 @@
+public enum SMMissionType
+{
+    Collection = 0,
+    Kill = 1,
+    Discovery = 2,
+    Coin = 3
+}

@@ -1,0 +1,6 @@
+public enum SeasonKey
+{
+    TARGET1_AMOUNT,
+    TARGET2_AMOUNT,
+    TARGET3_AMOUNT
+}

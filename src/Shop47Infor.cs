@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class Shop47Infor
+{
+    public int Id;
+    public int BuyLimit;
+}

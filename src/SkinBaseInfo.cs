@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class SkinBaseInfo
+{
+    public int Id;
+    public bool IsOwn;
+}

@@ -1,0 +1,4 @@
+public enum SwordSkin
+{
+    SWORD_S1_BASIC
+}

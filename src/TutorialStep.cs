@@ -1,0 +1,10 @@
+public enum TutorialStep
+{
+    ClaimNewBie,
+    LookatSowrdBag,
+    ExtractMa,
+    CraftTrinity,
+    DirectLv11,
+    Play,
+    Done
+}

@@ -1,0 +1,6 @@
+public enum TutorialType
+{
+    Attack1,
+    Attack2,
+    Jump
+}

@@ -1,0 +1,5 @@
+public enum WeaponUnlockType
+{
+    Normal = 0,
+    ComingSoon = 1
+}

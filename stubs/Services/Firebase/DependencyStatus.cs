@@ -1,0 +1,8 @@
+// Stand-in for Firebase.DependencyStatus (Google Firebase SDK).
+namespace Firebase
+{
+    public enum DependencyStatus
+    {
+        Available
+    }
+}

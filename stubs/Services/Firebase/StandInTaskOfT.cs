@@ -1,0 +1,29 @@
+// Stand-in for the System.Threading.Tasks.Task<T> that the Firebase SDK (Google Firebase) hands out: already finished, and its ContinueWith runs at once on the caller's (main) thread.
+using System;
+using System.Threading.Tasks;
+using UnityEngine;
+
+namespace Firebase
+{
+    public class StandInTask<T> : Task<T>
+    {
+        internal StandInTask(Func<T> work) : base(work)
+        {
+            RunSynchronously();
+        }
+
+        public new Task ContinueWith(Action<Task<T>> continuationAction)
+        {
+            try
+            {
+                continuationAction(this);
+                return Task.CompletedTask;
+            }
+            catch (Exception exception)
+            {
+                Debug.LogError(exception);
+                return Task.FromException(exception);
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.Purchasing.PurchaseFailureReason (Unity IAP).
+namespace UnityEngine.Purchasing
+{
+    public enum PurchaseFailureReason
+    {
+        PurchasingUnavailable,
+        ProductUnavailable,
+        PaymentDeclined
+    }
+}

@@ -1,0 +1,37 @@
+// Stand-in for UniRx: Scheduler — the main-thread schedulers (scaled and unscaled time) and the recursive Schedule.
+using System;
+
+namespace UniRx
+{
+    public static class Scheduler
+    {
+        private static IScheduler mainThread;
+        private static IScheduler mainThreadIgnoreTimeScale;
+
+        public static IScheduler MainThread
+        {
+            get { return mainThread ?? (mainThread = new FrameScheduler(false)); }
+        }
+
+        public static IScheduler MainThreadIgnoreTimeScale
+        {
+            get { return mainThreadIgnoreTimeScale ?? (mainThreadIgnoreTimeScale = new FrameScheduler(true)); }
+        }
+
+        // Runs action after dueTime; the action may call its argument to run again after another time.
+        public static IDisposable Schedule(this IScheduler scheduler, TimeSpan dueTime, Action<Action<TimeSpan>> action)
+        {
+            var cancel = new BooleanDisposable();
+            Action<TimeSpan> again = null;
+            again = time => scheduler.Schedule(time, () =>
+            {
+                if (!cancel.IsDisposed)
+                {
+                    action(again);
+                }
+            });
+            again(dueTime);
+            return cancel;
+        }
+    }
+}

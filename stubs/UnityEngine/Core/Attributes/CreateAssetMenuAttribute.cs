@@ -1,0 +1,15 @@
+// Stand-in for UnityEngine (Unity engine): CreateAssetMenuAttribute — an editor "Create" entry for a ScriptableObject.
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
+    public sealed class CreateAssetMenuAttribute : Attribute
+    {
+        public string menuName { get; set; }
+
+        public string fileName { get; set; }
+
+        public int order { get; set; }
+    }
+}

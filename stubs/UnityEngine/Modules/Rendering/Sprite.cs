@@ -1,0 +1,65 @@
+// Stand-in for UnityEngine (Unity engine): Sprite — an area of a texture with a pivot, in pixels; a blank placeholder is 100x100 pixels at 100 per unit.
+namespace UnityEngine
+{
+    public class Sprite : Object
+    {
+        [SerializeField] private Texture2D m_Texture;
+        [SerializeField] private Rect m_Rect = new Rect(0f, 0f, 100f, 100f);
+        [SerializeField] private Vector2 m_Pivot = new Vector2(50f, 50f);
+        [SerializeField] private float m_PixelsPerUnit = 100f;
+
+        private Sprite()
+        {
+        }
+
+        // pivot is given from 0 to 1 across the rect, as in Unity.
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
+        {
+            return new Sprite
+            {
+                m_Texture = texture,
+                m_Rect = rect,
+                m_Pivot = Vector2.Scale(pivot, rect.size),
+                m_PixelsPerUnit = pixelsPerUnit,
+            };
+        }
+
+        public Texture2D texture
+        {
+            get { return m_Texture; }
+        }
+
+        public Rect rect
+        {
+            get { return m_Rect; }
+        }
+
+        // Not packed into an atlas, so the same as rect.
+        public Rect textureRect
+        {
+            get { return m_Rect; }
+        }
+
+        // In pixels from the rect's lower left corner.
+        public Vector2 pivot
+        {
+            get { return m_Pivot; }
+        }
+
+        public float pixelsPerUnit
+        {
+            get { return m_PixelsPerUnit; }
+        }
+
+        // In world units around the pivot.
+        public Bounds bounds
+        {
+            get
+            {
+                Vector2 size = m_Rect.size / m_PixelsPerUnit;
+                Vector2 center = (m_Rect.size / 2f - m_Pivot) / m_PixelsPerUnit;
+                return new Bounds(center, size);
+            }
+        }
+    }
+}
