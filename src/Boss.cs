@@ -28,10 +28,10 @@ public class Boss : MonoBehaviour
     public GameObject FinishGate;
 
     [SerializeField, SpineAnimation]
-    protected string moveAnimationName;
+    protected string moveAnimationName = "Run_01";
 
     [SerializeField, SpineAnimation]
-    protected string dieAnimationName;
+    protected string dieAnimationName = "Dead";
 
     [SerializeField]
     protected float runSpeed = 3f;
@@ -165,10 +165,7 @@ public class Boss : MonoBehaviour
         var dmgList = Singleton<StatsCharacterManager>.Instance.GetArrayDmgAndCritWeapon(weapon);
         TextDamageController.instance.ShowDamage(dmgList.Item1, dmgList.Item2, transform, new Vector3(2.4f, 2.4f, 1f));
         EffectManager.Instance.ShowHitEffect(new Vector3(transform.position.x - 0.5f, transform.position.y + 1f, transform.position.z));
-        if (SoundManager.instance.SoundEffectEnable)
-        {
-            _audioSource.PlaySE(SoundManager.instance.GetRandomHit());
-        }
+        _audioSource.PlaySE(SoundManager.instance.GetRandomHit());
 
         _currentHp = Mathf.Max(_currentHp - dmg, 0f);
         MenuEndGame.Instance.IngamePanel.BossHPBar.setCurrentHP(_currentHp, _maxHp);
@@ -215,7 +212,6 @@ public class Boss : MonoBehaviour
         SetState(BossState.DEAD);
         MenuEndGame.Instance.IngamePanel.BossHPBar.Hide();
         EventDispatcher.Dispatch(EventKey.OnBossDie, this);
-        GameStats.instance.AddEnemy(info);
         FinishGate.SetActive(true);
 
         if (drop)
@@ -228,6 +224,8 @@ public class Boss : MonoBehaviour
         {
             DropItemSystem.Instance.SpawnBonusCoin(transform, weaponInfo.GetBonusCoin(0));
         }
+
+        GameStats.instance.AddEnemy(info);
 
         if (immediately)
         {

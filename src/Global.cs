@@ -139,7 +139,7 @@ public class Global : MonoBehaviour
         (new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity")).Call("vivoExit");
     }
 
-    public void GoHomeScene(bool showPrebattle)
+    public void GoHomeScene(bool showPrebattle = false)
     {
         SoundManager.instance.StopIngameBgm();
         SoundManager.instance.PlayLobbyBgm();
@@ -246,7 +246,7 @@ public class Global : MonoBehaviour
                         // Each shown prompt records its time and level and clears the flag, so it
                         // cannot appear again on the next call.
                         PrefData.CanShowRatePopup = false;
-                        Popup.Instance.ShowPopup<RatePopup>(Popup.Instance.RatePopup.gameObject, false, onHideDone:null, byPassCountLimit: true);
+                        Popup.Instance.ShowPopup<RatePopup>(Popup.Instance.RatePopup.gameObject, false);
                     }
                     else if(PrefData.RatePopupDone && PrefData.ShowRatePopupBonusTimes < 1)
                     {
@@ -256,7 +256,7 @@ public class Global : MonoBehaviour
                             PrefData.LastShowRate = Utilities.GetCurrentUnixTime();
                             PrefData.LastShowRateCurrentLevel = PrefData.CurrentLevel; 
                             PrefData.CanShowRatePopup = false;
-                            Popup.Instance.ShowPopup<RatePopup>(Popup.Instance.RatePopup.gameObject, true, onHideDone:null, byPassCountLimit: true);
+                            Popup.Instance.ShowPopup<RatePopup>(Popup.Instance.RatePopup.gameObject, true);
                         }
                     }
                 }

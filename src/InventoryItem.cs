@@ -11,6 +11,13 @@ public class InventoryItem<T> : MonoBehaviour {
     [SerializeField] protected Image lockPassive;
     [SerializeField] protected TextMeshProUGUI timeCountDown;
 
+    public T Data { get; private set; }
+
+    public void Init(T data, Sprite icon) {
+        Data = data;
+        mainIcon.sprite = icon;
+    }
+
     public void OnItemSelected(bool state, RectTransform selectCard = null) {
         if (state && selectCard != null) {
             selectCard.gameObject.SetActive(true);

@@ -162,7 +162,7 @@ public class InventoryLeftPanelInfo : MonoBehaviour {
 
 
     #region PlayEffect
-    public void PlayUpgradeEffect(Action onShowPet) {
+    public void PlayUpgradeEffect(Action onShowPet = null) {
         PlayEf(parUpgrade, onShowPet);
     }
 

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Sydelio;
 using Sydelio.Common;
-using Sydelio.Common.Core;
 using System;
 using TMPro;
 using UnityEngine;

@@ -43,7 +43,7 @@ public class Login47Item : MonoBehaviour
         // The chest id is the reward type's offset from LogTime, so a type two entries after
         // LogTime gives id 2.
         var id = (int)data.rewardType - (int)Shop.BuyType.LogTime;
-        Popup.Instance.ShowPopup(Global.Instance.PrefabCache.OpenChestPopup, DataManager.instance.GetChestInfo(id));
+        Popup.Instance.ShowPopup<OpenChestPopup>(Global.Instance.PrefabCache.OpenChestPopup, DataManager.instance.GetChestInfo(id));
         DataManager.instance.ClaimLogin47(data.id);
     }
 }

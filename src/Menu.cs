@@ -1,10 +1,10 @@
 using DG.Tweening;
 using Sydelio;
 using Sydelio.Common;
-using Sydelio.Common.Tutorial;
 using Sydelio.SwordMan;
 using Sydelio.SwordMan.UI;
 using System.Collections.Generic;
+using TMPro;
 using UICommon;
 using UnityEngine;
 using UnityEngine.UI;

@@ -43,7 +43,7 @@ public class PanelGiftCode : MonoBehaviour
         {
             yield return www.SendWebRequest();
 
-            if (www.downloadHandler.text.Equals("success", System.StringComparison.OrdinalIgnoreCase))
+            if (www.downloadHandler.text.IndexOf("\"success\"", System.StringComparison.OrdinalIgnoreCase) >= 0)
             {
                 DataGiftCode dataGiftCode = www.ReadData<DataGiftCode>();
 

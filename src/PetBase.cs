@@ -33,13 +33,13 @@ public class PetBase : MonoBehaviour
     private SkeletonAnimation _animation;
 
     [SerializeField, SpineAnimation]
-    private string _idle;
+    private string _idle = "Idle_01";
 
     [SerializeField, SpineAnimation]
-    private string _move;
+    private string _move = "Run_01";
 
     [SerializeField, SpineAnimation]
-    private string _attack;
+    private string _attack = "Attack_01";
 
     [SerializeField]
     private Vector3 _offset = new Vector3(1.5f, 2f, 0f);
@@ -55,7 +55,7 @@ public class PetBase : MonoBehaviour
     private void OnEnable()
     {
         Active = PrefData.CurrentPetID > 0;
-        _animation.gameObject.SetActive(Active);
+        _animation.GetComponent<MeshRenderer>().enabled = Active;
     }
 
     private void LateUpdate()

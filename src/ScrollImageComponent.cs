@@ -40,7 +40,7 @@ public class ScrollImageComponent : MonoBehaviour
         img.rectTransform.sizeDelta = Vector2.zero;
     }
 
-    public void DoScroll(float time, Action oncomplete)
+    public void DoScroll(float time, Action oncomplete = null)
     {
         if (!isInit)
         {

@@ -5,4 +5,6 @@ public class Shop47Infor
 {
     public int Id;
     public int BuyLimit;
+    public int Price;
+    public Shop.BuyType RewardType;
 }

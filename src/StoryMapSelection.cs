@@ -64,7 +64,7 @@ public class StoryMapSelection : MonoBehaviour
             // Bosses are walked in zone order; each unlocked one shows its icon, and the walk
             // stops at the first locked boss.
             StoryMapBossItem item = bossMapItems[i];
-            if (item.Unlocked) item.ShowBossIcon();
+            if (item.Unlocked) item.ShowBossIcon(true);
             else break;
         }
         

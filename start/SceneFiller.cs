@@ -46,7 +46,15 @@ public static class SceneFiller
         Roots.Clear();
     }
 
-    public static void Fill(Component component, int depth)
+    /// <summary>A prefab (an object outside the scene) holding a filled T, for Spawn and Instantiate to copy.</summary>
+    public static GameObject Prefab<T>(string name) where T : Component
+    {
+        var prefab = EngineHost.CreatePrefab(name);
+        Fill(prefab.AddComponent<T>(), 1, true);
+        return prefab;
+    }
+
+    public static void Fill(Component component, int depth, bool asset = false)
     {
         for (var type = component.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
         {
@@ -63,7 +71,7 @@ public static class SceneFiller
                     continue;
                 }
 
-                var value = Blank(field.FieldType, field.Name, component.transform, depth);
+                var value = Blank(field.FieldType, field.Name, component.transform, depth, asset);
                 if (value != null)
                 {
                     field.SetValue(component, value);
@@ -72,22 +80,34 @@ public static class SceneFiller
         }
     }
 
-    private static object Blank(Type type, string name, Transform parent, int depth)
+    private static object Blank(Type type, string name, Transform parent, int depth, bool asset)
     {
         if (type == typeof(GameObject))
         {
-            return Child(name, parent).gameObject;
+            return Child(name, parent, asset).gameObject;
         }
 
-        if (type == typeof(Transform) || type == typeof(RectTransform))
+        if (type == typeof(Transform))
         {
-            return Child(name, parent);
+            return Child(name, parent, asset);
+        }
+
+        if (type == typeof(RectTransform))
+        {
+            var child = Child(name, parent, asset);
+            child.gameObject.AddComponent<RectTransform>();
+            return child.gameObject.GetComponent<RectTransform>();
+        }
+
+        if (type.IsAbstract && typeof(Component).IsAssignableFrom(type))
+        {
+            type = Concrete(type);
         }
 
         if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters)
         {
-            var found = UnityEngine.Object.FindObjectOfType(type);
-            if (found != null && IsSingleton(type))
+            var found = IsSingleton(type) ? Existing(type) : null;
+            if (found != null)
             {
                 return found;
             }
@@ -97,9 +117,9 @@ public static class SceneFiller
                 return null;
             }
 
-            var child = Child(name, parent);
+            var child = Child(name, parent, asset);
             var added = child.gameObject.AddComponent(type);
-            Fill(added, depth + 1);
+            Fill(added, depth + 1, asset);
             return added;
         }
 
@@ -116,15 +136,45 @@ public static class SceneFiller
         return null;
     }
 
+    /// <summary>The first concrete kind of an abstract component type, as a scene holds one (TMP_Text: a TextMeshProUGUI).</summary>
+    private static Type Concrete(Type type)
+    {
+        Type found = null;
+        foreach (var candidate in type.Assembly.GetTypes())
+        {
+            if (!candidate.IsAbstract && !candidate.ContainsGenericParameters && type.IsAssignableFrom(candidate)
+                && (found == null || string.CompareOrdinal(candidate.Name, found.Name) > 0))
+            {
+                found = candidate;
+            }
+        }
+
+        return found ?? type;
+    }
+
+    private static UnityEngine.Object Existing(Type type)
+    {
+        foreach (var root in Roots)
+        {
+            var component = root.GetComponentInChildren(type, true);
+            if (component != null)
+            {
+                return component;
+            }
+        }
+
+        return UnityEngine.Object.FindObjectOfType(type);
+    }
+
     private static bool IsSingleton(Type type)
     {
         const BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
         return type.GetProperty("Instance", flags) != null || type.GetField("Instance", flags) != null || type.GetField("instance", flags) != null;
     }
 
-    private static Transform Child(string name, Transform parent)
+    private static Transform Child(string name, Transform parent, bool asset)
     {
-        var go = new GameObject(name);
+        var go = asset ? EngineHost.CreatePrefab(name) : new GameObject(name);
         go.transform.SetParent(parent, false);
         return go.transform;
     }

@@ -1,4 +1,4 @@
-// Stand-in for DG.Tweening (DOTween UI module): the RectTransform, Image and Graphic (Image, Text, TMP_Text) tweens that the game uses.
+// Stand-in for DG.Tweening (DOTween UI module): the RectTransform, CanvasGroup, Image and Graphic (Image, Text, TMP_Text) tweens that the game uses.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -24,6 +24,11 @@ namespace DG.Tweening
         public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
         {
             return ShortcutExtensions.Target(DOTween.To(() => target.sizeDelta, v => target.sizeDelta = v, endValue, duration), target);
+        }
+
+        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
+        {
+            return ShortcutExtensions.Target(DOTween.To(() => target.alpha, a => target.alpha = a, endValue, duration), target);
         }
 
         public static Tweener DOFillAmount(this Image target, float endValue, float duration)

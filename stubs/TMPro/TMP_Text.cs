@@ -10,7 +10,7 @@ namespace TMPro
         public int characterCount;
     }
 
-    public class TMP_Text : Graphic
+    public abstract class TMP_Text : Graphic
     {
         private static readonly Regex SpriteTag = new Regex("<sprite[^>]*>");
         private static readonly Regex RichTextTag = new Regex("<[^>]*>");

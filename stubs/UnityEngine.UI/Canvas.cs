@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine UIModule and UnityEngine.UI (Unity engine): Canvas, RenderMode, GraphicRaycaster — state holders, nothing is drawn or raycast — and RectTransformUtility's screen-point maths on unrotated rects.
+// Stand-in for UnityEngine UIModule and UnityEngine.UI (Unity engine): Canvas, CanvasGroup, RenderMode, GraphicRaycaster — state holders, nothing is drawn or raycast — and RectTransformUtility's screen-point maths on unrotated rects.
 namespace UnityEngine
 {
     public enum RenderMode
@@ -45,6 +45,17 @@ namespace UnityEngine
         {
             get { return layerName; }
             set { layerName = value; }
+        }
+    }
+
+    public class CanvasGroup : Behaviour
+    {
+        [SerializeField] private float opacity = 1f;
+
+        public float alpha
+        {
+            get { return opacity; }
+            set { opacity = value; }
         }
     }
 

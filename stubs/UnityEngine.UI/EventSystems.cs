@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.EventSystems (Unity UI): UIBehaviour, pointer event data and the handler interfaces — no input module; the host's part calls the handlers.
 namespace UnityEngine.EventSystems
 {
-    public class UIBehaviour : MonoBehaviour
+    public abstract class UIBehaviour : MonoBehaviour
     {
         public virtual bool IsActive()
         {

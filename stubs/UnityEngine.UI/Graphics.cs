@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
-    public class Graphic : UIBehaviour
+    public abstract class Graphic : UIBehaviour
     {
         [SerializeField] private Color tint = Color.white;
         [SerializeField] private Material mat;
@@ -32,6 +32,7 @@ namespace UnityEngine.UI
         [SerializeField] private Sprite image;
         [SerializeField] private bool keepAspect;
         [SerializeField] private float fill = 1f;
+        [SerializeField] private float hitThreshold;
 
         public Sprite sprite
         {
@@ -49,6 +50,12 @@ namespace UnityEngine.UI
         {
             get { return fill; }
             set { fill = Mathf.Clamp01(value); }
+        }
+
+        public float alphaHitTestMinimumThreshold
+        {
+            get { return hitThreshold; }
+            set { hitThreshold = value; }
         }
 
         // The sprite's size in pixels (one pixel a unit, as at the reference resolution).

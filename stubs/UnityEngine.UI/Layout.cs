@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI (Unity UI): ScrollRect, layout groups and AspectRatioFitter — state holders; nothing is laid out or scrolled.
+// Stand-in for UnityEngine.UI (Unity UI): ScrollRect (normalized positions read from and moved into the content's place), layout groups and AspectRatioFitter — state holders; nothing is laid out, dragged or scrolled by inertia.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -8,7 +8,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] private RectTransform contentRect;
         [SerializeField] private RectTransform viewportRect;
-        private Vector2 normalized;
 
         public RectTransform content
         {
@@ -24,14 +23,64 @@ namespace UnityEngine.UI
 
         public float horizontalNormalizedPosition
         {
-            get { return normalized.x; }
-            set { normalized.x = value; }
+            get { return GetNormalizedPosition(0); }
+            set { SetNormalizedPosition(value, 0); }
         }
 
         public float verticalNormalizedPosition
         {
-            get { return normalized.y; }
-            set { normalized.y = value; }
+            get { return GetNormalizedPosition(1); }
+            set { SetNormalizedPosition(value, 1); }
+        }
+
+        // As Unity: where the view lies along the content's hidden length (0 at the content's start, 1 at its end).
+        private float GetNormalizedPosition(int axis)
+        {
+            if (!GetBounds(axis, out float viewMin, out float viewSize, out float contentMin, out float contentSize))
+            {
+                return 0f;
+            }
+
+            if (contentSize <= viewSize)
+            {
+                return viewMin > contentMin ? 1f : 0f;
+            }
+
+            return (viewMin - contentMin) / (contentSize - viewSize);
+        }
+
+        // As Unity: moves the content so that the view lies there.
+        private void SetNormalizedPosition(float value, int axis)
+        {
+            if (!GetBounds(axis, out float viewMin, out float viewSize, out float contentMin, out float contentSize))
+            {
+                return;
+            }
+
+            float offset = viewMin - value * (contentSize - viewSize) - contentMin;
+            Vector2 position = contentRect.anchoredPosition;
+            contentRect.anchoredPosition = axis == 0 ? new Vector2(position.x + offset, position.y) : new Vector2(position.x, position.y + offset);
+        }
+
+        // The view's and the content's extent along one axis, in the view's space.
+        private bool GetBounds(int axis, out float viewMin, out float viewSize, out float contentMin, out float contentSize)
+        {
+            RectTransform view = viewportRect != null ? viewportRect : transform as RectTransform;
+            viewMin = viewSize = contentMin = contentSize = 0f;
+            if (contentRect == null || view == null)
+            {
+                return false;
+            }
+
+            Rect viewRect = view.rect;
+            Rect contentArea = contentRect.rect;
+            Vector3 min = view.InverseTransformPoint(contentRect.TransformPoint(new Vector2(contentArea.xMin, contentArea.yMin)));
+            Vector3 max = view.InverseTransformPoint(contentRect.TransformPoint(new Vector2(contentArea.xMax, contentArea.yMax)));
+            viewMin = axis == 0 ? viewRect.xMin : viewRect.yMin;
+            viewSize = axis == 0 ? viewRect.width : viewRect.height;
+            contentMin = axis == 0 ? min.x : min.y;
+            contentSize = axis == 0 ? max.x - min.x : max.y - min.y;
+            return true;
         }
     }
 

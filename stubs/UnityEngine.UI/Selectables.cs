@@ -10,11 +10,24 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         [SerializeField] private bool isInteractable = true;
+        [SerializeField] private Graphic target;
 
         public bool interactable
         {
             get { return isInteractable; }
             set { isInteractable = value; }
+        }
+
+        public Graphic targetGraphic
+        {
+            get { return target; }
+            set { target = value; }
+        }
+
+        public Image image
+        {
+            get { return target as Image; }
+            set { target = value; }
         }
 
         public virtual bool IsInteractable()

@@ -366,6 +366,11 @@ namespace  Sydelio.Common
             Instance.adsCore.ShowInterstitialWithPercent(percent, position, onAdCompleted, delayOpenTime, delayCallBack);
         }
 
+        public static void ShowInterstitialWithPercent(int percent, double delay = 0)
+        {
+            ShowInterstitialWithPercent(percent, string.Empty, null, delay);
+        }
+
         private void CheckIsRemoveAds()
         {
             isRemoveAds = SercurePlayerPrefs.GetBool("IsRemoveAds");

@@ -3,7 +3,6 @@
  * Inspector flags pick which of Firebase, remote config and ads are preloaded, in that order.
  * Subclasses add their startup work in OnStart.
  */
-using MiniGames.Games._Base.Scripts;
 using UnityEngine;
 
 namespace Sydelio.Common

@@ -4,7 +4,6 @@
  * stats prefix and the level name. The start, failed and completed properties are only sent while
  * that level's stored count is still zero, so replays of a finished level leave them unchanged.
  */
-using MiniGames.Games._Base.Scripts;
 using UnityEngine;
 using Sydelio.Common;
 

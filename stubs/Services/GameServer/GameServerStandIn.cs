@@ -74,16 +74,22 @@ public static class GameServerStandIn
         return (200, setting.ToString(Formatting.None));
     }
 
+    /// <summary>A good code is spent once and answers its reward: {"result":"success","reward":{...}}.</summary>
     private static (int, string) CheckGiftCode(string giftCode)
     {
-        bool known = !string.IsNullOrEmpty(giftCode)
-            && Settings["giftCodes"].Values<string>().Contains(giftCode.Trim(), StringComparer.OrdinalIgnoreCase);
-        if (!known)
+        string code = (giftCode ?? string.Empty).Trim().ToUpperInvariant();
+        JToken reward = Settings["giftCodes"][code];
+        if (reward == null)
         {
             return (200, "invalid");
         }
 
-        return spentGiftCodes.Add(giftCode.Trim()) ? (200, "success") : (200, "used");
+        if (!spentGiftCodes.Add(code))
+        {
+            return (200, "used");
+        }
+
+        return (200, new JObject { ["result"] = "success", ["reward"] = reward }.ToString(Formatting.None));
     }
 
     /// <summary>

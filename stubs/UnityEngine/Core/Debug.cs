@@ -7,7 +7,7 @@ namespace UnityEngine
     {
         public static void Log(object message)
         {
-            Console.WriteLine(message);
+            Console.WriteLine(message ?? "Null");
         }
 
         public static void LogFormat(string format, params object[] args)
@@ -37,6 +37,7 @@ namespace UnityEngine
 
         public static void LogException(Exception exception)
         {
+            EngineHost.Exceptions.Add(exception);
             Console.WriteLine("[Exception] " + exception);
         }
 

@@ -21,6 +21,9 @@ namespace UnityEngine
         private static int deferDepth;
         private static float fixedTime;
 
+        // Every exception the lifecycle caught and logged, as Unity's console shows them; Reset clears it.
+        public static readonly List<Exception> Exceptions = new List<Exception>();
+
         // Raised once a frame after Update, coroutines and invokes: tweens, Spine and UniRx advance here.
         public static event Action OnFrame;
 
@@ -99,6 +102,7 @@ namespace UnityEngine
             }
 
             Raise(Resetting);
+            Exceptions.Clear();
             SceneObjects.Clear();
             behaviours.Clear();
             deferred.Clear();

@@ -186,9 +186,9 @@ namespace UnityEngine
             rotation = turn * rotation;
         }
 
-        public void LookAt(Transform target)
+        public void LookAt(Vector3 worldPosition)
         {
-            Vector3 direction = target.position - position;
+            Vector3 direction = worldPosition - position;
             if (direction != Vector3.zero)
             {
                 rotation = Quaternion.LookRotation(direction, Vector3.up);

@@ -24,9 +24,14 @@ namespace UnityEngine
             return bools.TryGetValue(name, out bool value) && value;
         }
 
-        public void Play(string stateName, int layer)
+        public void Play(string stateName, int layer = -1)
         {
             this.stateName = stateName;
+        }
+
+        // Hash 0 restarts the current state, whose time stays 0 here anyway.
+        public void Play(int stateNameHash, int layer = -1)
+        {
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -16,11 +16,6 @@ namespace UnityEngine
             get { return playing; }
         }
 
-        public bool isPaused
-        {
-            get { return paused; }
-        }
-
         public bool isStopped
         {
             get { return !playing && !paused; }

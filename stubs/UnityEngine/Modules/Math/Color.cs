@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Color — RGBA floats with Unity's named colours, operators and Lerp.
+// Stand-in for UnityEngine (Unity engine): Color — RGBA floats with Unity's named colours and operators.
 using System.Globalization;
 
 namespace UnityEngine
@@ -29,12 +29,6 @@ namespace UnityEngine
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
         public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
         public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
-
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
 
         public static Color operator +(Color a, Color b)
         {

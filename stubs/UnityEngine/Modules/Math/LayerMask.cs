@@ -11,22 +11,22 @@ namespace UnityEngine
             "", "", "", "", "", "", "", "",
         };
 
-        private int m_Mask;
+        [SerializeField] private int m_Bits;
 
         public int value
         {
-            get { return m_Mask; }
-            set { m_Mask = value; }
+            get { return m_Bits; }
+            set { m_Bits = value; }
         }
 
         public static implicit operator int(LayerMask mask)
         {
-            return mask.m_Mask;
+            return mask.m_Bits;
         }
 
         public static implicit operator LayerMask(int intVal)
         {
-            return new LayerMask { m_Mask = intVal };
+            return new LayerMask { m_Bits = intVal };
         }
 
         // -1 for a name no layer has.

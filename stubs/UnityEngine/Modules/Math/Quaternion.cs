@@ -47,6 +47,7 @@ namespace UnityEngine
             set { this = Euler(value); }
         }
 
+        // 0 up to (not including) 360, as Unity reports them.
         private static float Degrees(double radians)
         {
             double degrees = radians * 180.0 / System.Math.PI % 360.0;
@@ -55,7 +56,8 @@ namespace UnityEngine
                 degrees += 360.0;
             }
 
-            return degrees >= 360.0 ? 0f : (float)degrees;
+            float result = (float)degrees + 0f;
+            return result >= 360f ? 0f : result;
         }
 
         public static Quaternion Euler(float x, float y, float z)

@@ -25,25 +25,21 @@ namespace UnityEngine
         public float x
         {
             get { return m_XMin; }
-            set { m_XMin = value; }
         }
 
         public float y
         {
             get { return m_YMin; }
-            set { m_YMin = value; }
         }
 
         public float width
         {
             get { return m_Width; }
-            set { m_Width = value; }
         }
 
         public float height
         {
             get { return m_Height; }
-            set { m_Height = value; }
         }
 
         public Vector2 position
@@ -56,15 +52,25 @@ namespace UnityEngine
             get { return new Vector2(m_Width, m_Height); }
         }
 
-        public Vector2 center
+        public float xMin
         {
-            get { return new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); }
+            get { return m_XMin; }
         }
 
-        public float xMin { get { return Mathf.Min(m_XMin, m_XMin + m_Width); } }
-        public float yMin { get { return Mathf.Min(m_YMin, m_YMin + m_Height); } }
-        public float xMax { get { return Mathf.Max(m_XMin, m_XMin + m_Width); } }
-        public float yMax { get { return Mathf.Max(m_YMin, m_YMin + m_Height); } }
+        public float yMin
+        {
+            get { return m_YMin; }
+        }
+
+        public float xMax
+        {
+            get { return m_XMin + m_Width; }
+        }
+
+        public float yMax
+        {
+            get { return m_YMin + m_Height; }
+        }
 
         // As Unity: the lower edges are inside, the upper edges are not.
         public bool Contains(Vector2 point)

@@ -31,15 +31,6 @@ namespace UnityEngine
             get { return Mathf.Sqrt(sqrMagnitude); }
         }
 
-        public Vector2 normalized
-        {
-            get
-            {
-                float length = magnitude;
-                return length > 1E-05f ? this / length : zero;
-            }
-        }
-
         public static float Distance(Vector2 a, Vector2 b)
         {
             return (a - b).magnitude;
@@ -63,11 +54,6 @@ namespace UnityEngine
         public static Vector2 operator -(Vector2 a)
         {
             return new Vector2(-a.x, -a.y);
-        }
-
-        public static Vector2 operator *(Vector2 a, Vector2 b)
-        {
-            return new Vector2(a.x * b.x, a.y * b.y);
         }
 
         public static Vector2 operator *(Vector2 a, float d)

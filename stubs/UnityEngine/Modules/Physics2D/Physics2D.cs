@@ -36,5 +36,11 @@ namespace UnityEngine
         public Collider2D collider { get; internal set; }
 
         public Vector2 point { get; internal set; }
+
+        // True when something was hit.
+        public static implicit operator bool(RaycastHit2D hit)
+        {
+            return hit.collider != null;
+        }
     }
 }

@@ -46,11 +46,6 @@ namespace UnityEngine
             get { return m_Pivot; }
         }
 
-        public float pixelsPerUnit
-        {
-            get { return m_PixelsPerUnit; }
-        }
-
         // In world units around the pivot.
         public Bounds bounds
         {

@@ -1,0 +1,67 @@
+/*
+ * The popup of a received gift (gift code, mail, limited pack): it shows each material and hero of
+ * the GiftReward given as data and grants them. A hero not owned yet is unlocked, and raised to the
+ * gift's level (Level counts stars, so Level 1 is the first level); a gift skin is added.
+ */
+using Sydelio.Common;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GiftCodeRewardPopup : MonoFrame
+{
+    [SerializeField] private Transform container;
+    [SerializeField] private MaterialRewardItem materialPrefab;
+    [SerializeField] private Image characterPrefab;
+
+    public override void Show(object data = null, bool animated = true)
+    {
+        base.Show(data, animated);
+        container.ClearChilds();
+
+        var reward = data as GiftReward;
+        if (reward == null) return;
+
+        if (reward.Materials != null)
+        {
+            foreach (var material in reward.Materials)
+            {
+                var item = materialPrefab.Spawn(container);
+                item.transform.localScale = Vector3.one;
+                item.Init(material.Id, material.Amount);
+                DataManager.instance.OwnedMaterials.AddItem(material.Id, material.Amount, SMScene.None);
+            }
+        }
+
+        if (reward.Characters != null)
+        {
+            foreach (var character in reward.Characters)
+            {
+                var icon = characterPrefab.Spawn(container);
+                icon.transform.localScale = Vector3.one;
+                icon.sprite = Global.Instance.SpriteCache.GetCharacterIconSprite(character.ID, character.SkinID > 0 ? character.SkinID : 1);
+                GrantCharacter(character);
+            }
+        }
+    }
+
+    private void GrantCharacter(CharacterSimpleInfo character)
+    {
+        var infor = DataManager.instance.GetCharacter(character.ID);
+        if (infor == null) return;
+
+        if (!infor.IsOwn)
+        {
+            DataManager.instance.UnLockCharacter(infor, SMCurreny.Coin, true);
+        }
+
+        for (var level = infor.currentLevel; level < character.Level - 1; level++)
+        {
+            DataManager.instance.UpgradeCharacter(infor, SMCurreny.Coin, true);
+        }
+
+        if (character.SkinID > 0)
+        {
+            DataManager.instance.SaveCharacter(character.ID, character.SkinID, infor.currentLevel);
+        }
+    }
+}

@@ -1,0 +1,55 @@
+/*
+ * The sword bag's list: every sword of the sword data. The selected sword goes to the info panel
+ * (stars, name, picture); an owned sword opens the stats and skins tabs, one not owned yet opens
+ * the craft content. A sword whose passive another sword has taken shows the passive lock.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ScrollListWeapon : ScrollListInventory<WeaponInfor>
+{
+    [SerializeField] private WeaponBagPanel weaponBagPanel;
+
+    protected override List<WeaponInfor> GetDatas()
+    {
+        return DataManager.instance.UserWeaponData.Datas;
+    }
+
+    protected override Sprite GetIcon(WeaponInfor data)
+    {
+        return Global.Instance.SpriteCache.GetSwordSprite(data.n_Id, data.CurrentSkinId == 0 ? 1 : data.CurrentSkinId);
+    }
+
+    protected override void OnSelected(WeaponInfor data)
+    {
+        weaponBagPanel.infoPanel.UpdateWeaponInfo(data.currentLevel + 1, data.Name, GetIcon(data));
+
+        var extendContent = weaponBagPanel.extendContent;
+        if (data.IsOwn)
+        {
+            extendContent.OnOpenCurrentContent();
+            extendContent.StatsContent.OnChangeInventoryData(data);
+            extendContent.SkinsContent.OnChangeInventoryData(data);
+        }
+        else
+        {
+            extendContent.OnTheBtnTabSelected(extendContent.BtnTabs.Length);
+            extendContent.CraftContent.OnUpdateWeaponInfo(data);
+        }
+    }
+
+    public void ReloadWhenPassiveChange(List<int> listWeaLostPassive)
+    {
+        foreach (var item in items)
+        {
+            if (listWeaLostPassive.Contains(item.Data.n_Id))
+            {
+                item.OnLockPassive();
+            }
+            else
+            {
+                item.UnLockPassive();
+            }
+        }
+    }
+}
