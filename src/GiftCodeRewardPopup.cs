@@ -1,6 +1,6 @@
 /*
- * The popup of a received gift (gift code, mail, limited pack): it shows each material and hero of
- * the GiftReward given as data and grants them. A hero not owned yet is unlocked, and raised to the
+ * The popup of a received gift (gift code, mail, limited pack): it grants each material and hero of
+ * the GiftReward given as data, then shows them. A hero not owned yet is unlocked, and raised to the
  * gift's level (Level counts stars, so Level 1 is the first level); a gift skin is added.
  */
 using Sydelio.Common;
@@ -25,10 +25,30 @@ public class GiftCodeRewardPopup : MonoFrame
         {
             foreach (var material in reward.Materials)
             {
+                DataManager.instance.OwnedMaterials.AddItem(material.Id, material.Amount, SMScene.None);
+            }
+        }
+
+        if (reward.Characters != null)
+        {
+            foreach (var character in reward.Characters)
+            {
+                GrantCharacter(character);
+            }
+        }
+
+        ShowItems(reward);
+    }
+
+    private void ShowItems(GiftReward reward)
+    {
+        if (reward.Materials != null)
+        {
+            foreach (var material in reward.Materials)
+            {
                 var item = materialPrefab.Spawn(container);
                 item.transform.localScale = Vector3.one;
                 item.Init(material.Id, material.Amount);
-                DataManager.instance.OwnedMaterials.AddItem(material.Id, material.Amount, SMScene.None);
             }
         }
 
@@ -39,7 +59,6 @@ public class GiftCodeRewardPopup : MonoFrame
                 var icon = characterPrefab.Spawn(container);
                 icon.transform.localScale = Vector3.one;
                 icon.sprite = Global.Instance.SpriteCache.GetCharacterIconSprite(character.ID, character.SkinID > 0 ? character.SkinID : 1);
-                GrantCharacter(character);
             }
         }
     }

@@ -18,12 +18,12 @@ namespace Sydelio.Optimization
         private List<InventoryMaterialItem> items = new List<InventoryMaterialItem>();
         private InventoryPageType currentTab;
 
-        private void Awake()
+        private void OnEnable()
         {
             EventDispatcher.AddListener(EventKey.OnMaterialChange, Reload);
         }
 
-        private void OnDestroy()
+        private void OnDisable()
         {
             EventDispatcher.RemoveListener(EventKey.OnMaterialChange, Reload);
         }
@@ -52,7 +52,7 @@ namespace Sydelio.Optimization
                 if (i < materials.Count)
                 {
                     var data = materials[i];
-                    items[i].UpdateInfo(data, data.MatType.ToString(), "x" + data.Count, Global.Instance.SpriteCache.GetDropItemIcon(data.Id));
+                    items[i].UpdateInfo(data, data.Type, "x" + data.Count, Global.Instance.SpriteCache.GetDropItemIcon(data.Id));
                 }
             }
         }

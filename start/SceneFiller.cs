@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using Sydelio.Common;
 using UnityEngine;
 
 public static class SceneFiller
@@ -18,6 +19,11 @@ public static class SceneFiller
         if (tag != null)
         {
             go.tag = tag;
+        }
+
+        if (typeof(HUD).IsAssignableFrom(typeof(T)) || tag == "UI")
+        {
+            go.AddComponent<Canvas>();
         }
 
         var component = go.GetComponent<T>() ?? go.AddComponent<T>();
@@ -56,7 +62,13 @@ public static class SceneFiller
 
     public static void Fill(Component component, int depth, bool asset = false)
     {
-        for (var type = component.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+        Fill(component, component.transform, depth, asset);
+    }
+
+    /// <summary>As Unity deserializes: strings are empty, arrays and lists empty, serializable classes made, references blank objects.</summary>
+    private static void Fill(object owner, Transform transform, int depth, bool asset)
+    {
+        for (var type = owner.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(object); type = type.BaseType)
         {
             foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
@@ -65,16 +77,16 @@ public static class SceneFiller
                     continue;
                 }
 
-                var current = field.GetValue(component);
-                if (current is UnityEngine.Object existing && existing != null)
+                var current = field.GetValue(owner);
+                if (current is UnityEngine.Object existing ? existing != null : current != null)
                 {
                     continue;
                 }
 
-                var value = Blank(field.FieldType, field.Name, component.transform, depth, asset);
+                var value = Blank(field.FieldType, field.Name, transform, depth, asset);
                 if (value != null)
                 {
-                    field.SetValue(component, value);
+                    field.SetValue(owner, value);
                 }
             }
         }
@@ -82,9 +94,39 @@ public static class SceneFiller
 
     private static object Blank(Type type, string name, Transform parent, int depth, bool asset)
     {
+        if (type == typeof(string))
+        {
+            return string.Empty;
+        }
+
+        if (type.IsArray)
+        {
+            return Array.CreateInstance(type.GetElementType(), 0);
+        }
+
+        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+        {
+            return Activator.CreateInstance(type);
+        }
+
+        if (type.IsClass && type.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
+            && type.GetConstructor(Type.EmptyTypes) != null && depth < MaxDepth)
+        {
+            var plain = Activator.CreateInstance(type);
+            Fill(plain, parent, depth + 1, asset);
+            return plain;
+        }
+
         if (type == typeof(GameObject))
         {
-            return Child(name, parent, asset).gameObject;
+            var go = Child(name, parent, asset).gameObject;
+            var main = asset ? typeof(Global).Assembly.GetType(name) : null;
+            if (main != null && typeof(Component).IsAssignableFrom(main) && !main.IsAbstract && depth < MaxDepth)
+            {
+                Fill(go.AddComponent(main), depth + 1, true);
+            }
+
+            return go;
         }
 
         if (type == typeof(Transform))
@@ -125,7 +167,9 @@ public static class SceneFiller
 
         if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
         {
-            return Resources.Load("Data/" + type.Name, type) ?? ScriptableObject.CreateInstance(type);
+            var data = Resources.Load("Data/" + type.Name, type) ?? ScriptableObject.CreateInstance(type);
+            Fill(data, null, depth + 1, true);
+            return data;
         }
 
         if (typeof(UnityEngine.Object).IsAssignableFrom(type))
@@ -175,7 +219,15 @@ public static class SceneFiller
     private static Transform Child(string name, Transform parent, bool asset)
     {
         var go = asset ? EngineHost.CreatePrefab(name) : new GameObject(name);
-        go.transform.SetParent(parent, false);
+        if (parent != null)
+        {
+            go.transform.SetParent(parent, false);
+            if (parent is RectTransform)
+            {
+                go.AddComponent<RectTransform>();
+            }
+        }
+
         return go.transform;
     }
 }

@@ -60,7 +60,7 @@ namespace UnityEngine
                 return (Action)Delegate.CreateDelegate(typeof(Action), target, method);
             }
 
-            return () => method.Invoke(target, null);
+            return () => Call(target, method);
         }
 
         public static object Call(MonoBehaviour target, MethodInfo method)

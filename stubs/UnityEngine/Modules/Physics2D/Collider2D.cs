@@ -30,23 +30,19 @@ namespace UnityEngine
             get { return GetComponentInParent<Rigidbody2D>(); }
         }
 
-        // World-space box around the shape.
+        // World-space box around the shape's local box, after the transform.
         public Bounds bounds
         {
             get
             {
                 Vector2 half = LocalHalfSize();
-                Vector3 min = Vector3.one * float.MaxValue;
-                Vector3 max = Vector3.one * float.MinValue;
-                for (int i = 0; i < 4; i++)
-                {
-                    var corner = new Vector2(m_Offset.x + (i % 2 == 0 ? -half.x : half.x), m_Offset.y + (i < 2 ? -half.y : half.y));
-                    Vector3 world = transform.TransformPoint(corner);
-                    min = new Vector3(Mathf.Min(min.x, world.x), Mathf.Min(min.y, world.y), world.z);
-                    max = new Vector3(Mathf.Max(max.x, world.x), Mathf.Max(max.y, world.y), world.z);
-                }
-
-                return new Bounds((min + max) / 2f, new Vector3(max.x - min.x, max.y - min.y, 0f));
+                Vector3 a = transform.TransformPoint(m_Offset - half);
+                Vector3 b = transform.TransformPoint(m_Offset + half);
+                Vector3 c = transform.TransformPoint(m_Offset + new Vector2(half.x, -half.y));
+                Vector3 d = transform.TransformPoint(m_Offset + new Vector2(-half.x, half.y));
+                var min = new Vector2(Mathf.Min(Mathf.Min(a.x, b.x), Mathf.Min(c.x, d.x)), Mathf.Min(Mathf.Min(a.y, b.y), Mathf.Min(c.y, d.y)));
+                var max = new Vector2(Mathf.Max(Mathf.Max(a.x, b.x), Mathf.Max(c.x, d.x)), Mathf.Max(Mathf.Max(a.y, b.y), Mathf.Max(c.y, d.y)));
+                return new Bounds(new Vector3((min.x + max.x) / 2f, (min.y + max.y) / 2f, a.z), max - min);
             }
         }
 

@@ -1,0 +1,60 @@
+using Sydelio.CloudData;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+public class CoreServicesTests : GameTest
+{
+    [Fact]
+    public void GemUpdateIsSavedAndShownByTheGemCounter()
+    {
+        var counter = SceneFiller.Root<GemInfo>("Gems");
+        counter.gameObject.AddComponent<ButtonBase>();
+        SceneFiller.Activate();
+        EngineHost.Step();
+
+        PrefData.UpdateGem(25);
+        PrefData.UpdateGem(-5);
+
+        Assert.Equal(20, PrefData.CurrentGem);
+        Assert.Equal("20", counter.GetComponentInChildren<TMP_Text>().text);
+        PlayerPrefs.Save();
+        EngineHost.Reset();
+        Assert.Equal(20, PrefData.CurrentGem);
+    }
+
+    [Fact]
+    public void ResetAllDataForgetsProgressAndCurrencies()
+    {
+        PrefData.UpdateCoin(500);
+        PrefData.UnlockedLevel = 4;
+        PrefData.PlayedTutorial = true;
+
+        PrefData.ResetAllData();
+
+        Assert.Equal(0, PrefData.CurrentCoin);
+        Assert.Equal(1, PrefData.UnlockedLevel);
+        Assert.False(PrefData.PlayedTutorial);
+    }
+
+    [Fact]
+    public void CloudCopyRestoresTheLocalDataAfterAReset()
+    {
+        PrefData.UpdateCoin(1234);
+        PrefData.UpdateGem(56);
+        PrefData.UnlockedZone = 2;
+        PrefData.UnlockedLevel = 3;
+        PrefData.NoAds = true;
+        var json = JsonUtility.ToJson(PrefData.SaveLocalToCloud());
+
+        PrefData.ResetAllData();
+        PrefData.SyncCloudToLocal(JsonUtility.FromJson<UserData>(json));
+
+        Assert.Equal(1234, PrefData.CurrentCoin);
+        Assert.Equal(56, PrefData.CurrentGem);
+        Assert.Equal(2, PrefData.UnlockedZone);
+        Assert.Equal(3, PrefData.UnlockedLevel);
+        Assert.True(PrefData.NoAds);
+        Assert.Equal(1, PrefData.DataVersion);
+    }
+}
