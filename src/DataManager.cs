@@ -407,12 +407,11 @@ public partial class DataManager : MonoBehaviour
 
     #region Daily Mission
 
-    public int idCompleteAllMission { get; private set; }
+    public int idCompleteAllMission { get { return DailyMissionData.lsData.Max(x => x.id); } }
 
     private void LoadDailyMissionData()
     {
         MissionToday = JsonUtility.FromJson<MissionToday>(PrefData.MissionToday);
-        idCompleteAllMission = DailyMissionData.lsData.Max(x => x.id);
         if (MissionToday == null || MissionToday.lsMission.Count < missionTodayCount)
         {
             SetNewMission();

@@ -2,8 +2,11 @@
 // scene 0, runs frames, plays the taps that a player would (the logo's end, Play on the splash) and
 // prints what the game shows on the way. It exits 0 once the home screen is up.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Com.LuisPedroFonseca.ProCamera2D;
+using Spine.Unity;
 using Sydelio.Common;
 using TMPro;
 using UnityEngine;
@@ -31,6 +34,7 @@ public static class Program
 
     public static void RegisterScenes()
     {
+        Arrange();
         EngineHost.RegisterScene((int)SceneDefined.Index.Logo, BuildLogo);
         EngineHost.RegisterScene((int)SceneDefined.Index.Splash, BuildSplash);
         EngineHost.RegisterScene((int)SceneDefined.Index.Game, BuildGame);
@@ -50,6 +54,7 @@ public static class Program
             EngineHost.Step();
             foreach (var e in EngineHost.Exceptions)
             {
+                var w = UnityEngine.Object.FindObjectOfType<PlayerController>()._weaponController; Console.WriteLine("DBG wac " + w.name + " [" + w.templateSkinName + "] " + (w.skeletonDataAsset == null) + " " + w.skeletonDataAsset.GetSkeletonData(true).FindSkin(w.templateSkinName).GetAttachment(0, ""));
                 throw new Exception("The game threw", e);
             }
 
@@ -119,6 +124,57 @@ public static class Program
         return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
     }
 
+    /// <summary>What the scenes' objects and prefabs hold beyond a blank of each field's type.</summary>
+    private static void Arrange()
+    {
+        SceneFiller.Holds["Brief47Panel"] = new[] { typeof(ScrollRect) };
+        SceneFiller.Holds["Brief47Item"] = new[] { typeof(ButtonBase) };
+        SceneFiller.Holds["ScrollMapController"] = new[] { typeof(ScrollRect) };
+        SceneFiller.Holds["StoryMapItem"] = new[] { typeof(ButtonBase) };
+        SceneFiller.Holds["WeaponStatsContent.btnSupportPassive"] = new[] { typeof(WeaponPassiveItem) };
+        SceneFiller.Holds["CharacterStatsContent.btnSupportPassive"] = new[] { typeof(CharacterPassiveItem) };
+        SceneFiller.Holds["MonsterPediaPanel.monsterButton"] = new[] { typeof(MPediaItem) };
+        SceneFiller.Holds["EquipCharacterPanel.itemPrefab"] = new[] { typeof(EquipCharacterItem) };
+        SceneFiller.Holds["ScrollListWeapon.itemPrefab"] = new[] { typeof(InventoryItem<WeaponInfor>), typeof(ButtonBase) };
+        SceneFiller.Holds["ScrollListCharacter.itemPrefab"] = new[] { typeof(InventoryItem<CharacterInfor>), typeof(ButtonBase) };
+        SceneFiller.Empty.UnionWith(new[] { "WeaponAttachmentController.asset", "WeaponAttachmentController.asset2", "WeaponAttachmentController.assetBonus" });
+        SceneFiller.Holds["InventoryLeftPanelInfo.imgInventory"] = new[] { typeof(Image) };
+        SceneFiller.Children["InventoryLeftPanelInfo.listStar"] = new[] { new Type[0] };
+        SceneFiller.Children["InventoryStatsContent.btnInventoryInfo"] = new[] { new[] { typeof(Image), typeof(FitSizeTool) }, new Type[0] };
+        SceneFiller.Children["MonsterPediaPanel.monsterButton"] = new[] { new[] { typeof(Image) } };
+        SceneFiller.Children["CharacterItem.BtnBuy"] = new[] { new[] { typeof(Image) } };
+        SceneFiller.Holds["MaterialPackContent.listBtnMaterial"] = new[] { typeof(ButtonBase) };
+        foreach (var icon in new[] { "LeftEquipmentPanel.monsterIcon", "MailBoxItem.icon", "DailyRewardItem.imgIcon", "EquipmentPanel.imgSword1", "EquipmentPanel.imgSword2", "CharacterPassiveItem.icon", "EquipWeaponItem.imgSword", "InventoryCollectMaterial.monsterIcon", "InventoryMaterialItem.icon", "DailyMissionItem.imgIcon", "DailyMissionItem.imgTarget", "InventoryPassiveItem.icon", "Brief47Item.iconTarget", "WeaponPassiveItem.icon" })
+        {
+            SceneFiller.Holds[icon] = new[] { typeof(FitSizeTool) };
+        }
+    }
+
+    private static WeaponEquipAsset EquipAsset(string id, int weapon)
+    {
+        var asset = ScriptableObject.CreateInstance<WeaponEquipAsset>();
+        asset.Id = id;
+        asset.n_ID = weapon;
+        asset.hooks = new List<EquipHook> { new EquipHook() };
+        return asset;
+    }
+
+    private static void Set(object owner, string name, object value)
+    {
+        owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, value);
+    }
+
+    private static T[] Items<T>(Component parent, int count) where T : Component
+    {
+        var items = new T[count];
+        for (var i = 0; i < count; i++)
+        {
+            items[i] = SceneFiller.Child<T>(typeof(T).Name + i, parent.transform);
+        }
+
+        return items;
+    }
+
     private static void BuildLogo()
     {
         SceneFiller.Root<LogoScene>("Logo");
@@ -142,7 +198,31 @@ public static class Program
         SceneFiller.Root<NotificationText>("NotificationText");
         SceneFiller.Root<NotificationController>("NotificationController");
         SceneFiller.Root<ProCamera2DTransitionsFX>("TransitionsFX");
-        SceneFiller.Activate();
+        SceneFiller.Activate(() =>
+        {
+            // The prefab cache holds one prefab per hero and pet skin, named as PrefabCache looks them up.
+            var cache = SceneFiller.Find<Global>().PrefabCache;
+            var heroes = Resources.Load<GCharacterData>("Data/CharacterData").ListData.Datas;
+            var pets = Resources.Load<GPetData>("Data/PetData").ListData.Datas;
+            cache.CharacterUI = SceneFiller.Prefabs(heroes.SelectMany(c => c.ListSkin.Select(s => "CharacterUI" + c.ID + "_" + s.Id)), new[] { typeof(SkeletonGraphic) });
+            cache.CharacterIngame = SceneFiller.Prefabs(heroes.SelectMany(c => c.ListSkin.Select(s => "CharacterIngame" + c.ID + "_" + s.Id)),
+                new[] { typeof(SkeletonAnimation), typeof(WeaponAttachmentController) }, "R_Hand_Sword_Box", "Push_Box");
+            foreach (var hero in cache.CharacterIngame)
+            {
+                // The skin of the skeleton that holds the placeholder sword attachments.
+                hero.GetComponent<WeaponAttachmentController>().templateSkinName = "template";
+            }
+
+            cache.PetUI = SceneFiller.Prefabs(pets.SelectMany(c => c.ListSkin.Select(s => "PetUI" + c.ID + "_" + s.ID)), new[] { typeof(SkeletonGraphic) });
+            // The data manager holds one equip asset per sword (and sword 22's bonus piece), each with a blank hook: no skeleton art ships.
+            var swords = Resources.Load<GWeaponData>("Data/WeaponData").Datas;
+            SceneFiller.Find<DataManager>().WeaponEquipAssetData = swords.Select(w => EquipAsset(w.n_Id.ToString(), w.n_Id)).Append(EquipAsset("22B", 22)).ToArray();
+
+            // The sprite cache holds each sword skin's sprite, named as SpriteCache looks it up.
+            Set(SceneFiller.Find<Global>().SpriteCache, "swordSprites", swords.SelectMany(w => w.ListWeaponSkin.Select(k => "S" + w.n_Id + "_" + k.Id))
+                .Select(Resources.Load<Sprite>).ToArray());
+            cache.PetInGame = SceneFiller.Prefabs(pets.SelectMany(c => c.ListSkin.Select(s => "PetIngame" + c.ID + "_" + s.ID)), new[] { typeof(PetBase) });
+        });
     }
 
     private static void BuildGame()
@@ -153,6 +233,8 @@ public static class Program
         camera.transform.SetParent(game.transform, false);
         game.MainCamera = camera.AddComponent<Camera>();
         camera.AddComponent<ProCamera2D>();
+        camera.AddComponent<ProCamera2DTransitionsFX>();
+        camera.AddComponent<CameraFilterPack_Color_BrightContrastSaturation>();
         game.CanvasBossPrefab = SceneFiller.Prefab<CanvasBossAppear>("CanvasBoss");
         var ui = SceneFiller.Root<Menu>("UI", "UI");
         ui.gameObject.AddComponent<HomeScene>();
@@ -165,6 +247,30 @@ public static class Program
         }
 
         new GameObject("PlayerHPBar", typeof(PlayerHPBar)) { tag = "PlayerHPBar" }.transform.SetParent(ui.transform, false);
-        SceneFiller.Activate();
+        SceneFiller.Activate(() =>
+        {
+            // The story map holds nine level items and a boss and a special item per zone of the data.
+            var map = SceneFiller.Find<StoryMapSelection>();
+            var zones = Resources.Load<SMMapSelectionData>("Data/SMMapSelectionData").ListMap.Count;
+            Set(map, "normalMapItems", Items<StoryMapNormalItem>(map, 9 * zones));
+            Set(map, "bossMapItems", Items<StoryMapBossItem>(map, zones));
+            var special = Items<StoryMapSpecialItem>(map, zones);
+            for (var i = 0; i < zones; i++)
+            {
+                special[i]._zoneName = (ZoneName)(i + 1);
+            }
+
+            Set(map, "specialMapItems", special);
+            var scroll = SceneFiller.Child<ScrollMapController>("ScrollMap", map.transform);
+            Set(scroll, "zones", Enumerable.Range(1, zones).Select(z => SceneFiller.Child<RectTransform>("Zone" + z, scroll.transform)).ToArray());
+
+            // The hero's passive pack holds three cooldown icons; each sword's pack three slots with the icon as first child.
+            for (var i = 0; i < 3; i++)
+            {
+                SceneFiller.Child<CoolDownPassive>("CoolDown" + i, game.ButtonController.PackPassiveChar);
+                SceneFiller.Child<CoolDownPassive>("CoolDown", SceneFiller.Child<RectTransform>("Slot" + i, game.ButtonController.PackPassiveWea1.transform));
+                SceneFiller.Child<CoolDownPassive>("CoolDown", SceneFiller.Child<RectTransform>("Slot" + i, game.ButtonController.PackPassiveWea2.transform));
+            }
+        });
     }
 }

@@ -1,15 +1,36 @@
 // The host's part of a scene load: what Unity does when it deserializes a scene. Each serialized
 // reference that the scene would have filled gets a blank object of the field's type (a child
-// object with that component, a blank GameObject, or the data asset from src/Resources).
+// object with that component, a blank GameObject, a prefab, or the data asset from src/Resources).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using Sydelio.Common;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class SceneFiller
 {
-    private const int MaxDepth = 3;
+    private const int MaxDepth = 12;
+
+    public static readonly List<GameObject> Roots = new List<GameObject>();
+
+    // What an object of the scene or of a prefab holds beside the component that a field names: the
+    // components that the code gets from that same object, keyed by the component's type name or by
+    // "OwnerType.field" for the object that a field references (a prefab field: its main component first).
+    public static readonly Dictionary<string, Type[]> Holds = new Dictionary<string, Type[]>();
+
+    // The fields ("OwnerType.field") that the scene or prefab leaves empty, for the code to set.
+    public static readonly HashSet<string> Empty = new HashSet<string>();
+
+    // The children (in order, each with its components) of the objects that the code reads by GetChild(i).
+    public static readonly Dictionary<string, Type[][]> Children = new Dictionary<string, Type[][]>();
+
+    // The kinds that fields reference as prefabs (copied by Spawn), never as live scene objects.
+    private static readonly Type[] PrefabKinds = { typeof(Enemy), typeof(Boss), typeof(PetBase) };
+
+    private static readonly List<Type> Filling = new List<Type>();
+    private static Dictionary<string, Type> components;
 
     /// <summary>Creates an inactive root object holding T, fills it, and returns T. Activate() wakes the roots.</summary>
     public static T Root<T>(string name, string tag = null) where T : Component
@@ -31,10 +52,8 @@ public static class SceneFiller
         return component;
     }
 
-    public static readonly List<GameObject> Roots = new List<GameObject>();
-
-    /// <summary>Fills every root's components, then activates them as a loaded scene does.</summary>
-    public static void Activate()
+    /// <summary>Fills every root's components, lets the builder arrange what the scene holds beyond blanks, then activates them as a loaded scene does.</summary>
+    public static void Activate(Action arrange = null)
     {
         foreach (var root in Roots)
         {
@@ -44,6 +63,7 @@ public static class SceneFiller
             }
         }
 
+        arrange?.Invoke();
         foreach (var root in Roots)
         {
             root.SetActive(true);
@@ -55,35 +75,86 @@ public static class SceneFiller
     /// <summary>A prefab (an object outside the scene) holding a filled T, for Spawn and Instantiate to copy.</summary>
     public static GameObject Prefab<T>(string name) where T : Component
     {
-        var prefab = EngineHost.CreatePrefab(name);
-        Fill(prefab.AddComponent<T>(), 1, true);
-        return prefab;
+        return Prefab(name, typeof(T), 0);
+    }
+
+    /// <summary>Prefabs named one each, holding filled components and named empty children.</summary>
+    public static GameObject[] Prefabs(IEnumerable<string> names, Type[] holds, params string[] children)
+    {
+        var prefabs = new List<GameObject>();
+        foreach (var name in names)
+        {
+            var prefab = EngineHost.CreatePrefab(name);
+            foreach (var type in holds)
+            {
+                Add(prefab, type, 1, true);
+            }
+
+            foreach (var child in children)
+            {
+                Child(child, prefab.transform, true);
+            }
+
+            prefabs.Add(prefab);
+        }
+
+        return prefabs.ToArray();
+    }
+
+    /// <summary>A child object holding a filled T and what the code gets beside it.</summary>
+    public static T Child<T>(string name, Transform parent) where T : Component
+    {
+        return (T)Add(Child(name, parent, false).gameObject, typeof(T), 1, false);
+    }
+
+    /// <summary>The component of type T under the roots being built (inactive too).</summary>
+    public static T Find<T>() where T : Component
+    {
+        return (T)Existing(typeof(T));
     }
 
     public static void Fill(Component component, int depth, bool asset = false)
     {
+        Filling.Add(component.GetType());
         Fill(component, component.transform, depth, asset);
+        Filling.RemoveAt(Filling.Count - 1);
     }
 
-    /// <summary>As Unity deserializes: strings are empty, arrays and lists empty, serializable classes made, references blank objects.</summary>
+    /// <summary>As Unity deserializes: strings are empty, serializable classes made, references blank objects.</summary>
     private static void Fill(object owner, Transform transform, int depth, bool asset)
     {
+        var library = owner is Component && owner.GetType().Assembly != typeof(Global).Assembly;
         for (var type = owner.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(object); type = type.BaseType)
         {
             foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || field.IsNotSerialized || field.IsInitOnly)
+                if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || field.IsNotSerialized || field.IsInitOnly
+                    || Empty.Contains(owner.GetType().Name + "." + field.Name))
                 {
                     continue;
                 }
 
                 var current = field.GetValue(owner);
-                if (current is UnityEngine.Object existing ? existing != null : current != null)
+                if (current is UnityEngine.Object existing ? existing != null : current is ICollection list ? list.Count > 0 : current != null)
                 {
                     continue;
                 }
 
-                var value = Blank(field.FieldType, field.Name, transform, depth, asset);
+                object value;
+                if (owner is Selectable selectable && field.FieldType == typeof(Graphic))
+                {
+                    // A button's target graphic is the image on its own object.
+                    value = selectable.GetComponent<Image>() ?? selectable.gameObject.AddComponent<Image>();
+                }
+                else if (library && field.FieldType != typeof(RectTransform) && !typeof(ScriptableObject).IsAssignableFrom(field.FieldType))
+                {
+                    continue;
+                }
+                else
+                {
+                    value = Blank(field.FieldType, field.Name, owner.GetType().Name + "." + field.Name + "|" + Plain(type) + "." + field.Name, transform, depth, asset);
+                }
+
                 if (value != null)
                 {
                     field.SetValue(owner, value);
@@ -92,21 +163,34 @@ public static class SceneFiller
         }
     }
 
-    private static object Blank(Type type, string name, Transform parent, int depth, bool asset)
+    private static object Blank(Type type, string name, string key, Transform parent, int depth, bool asset)
     {
         if (type == typeof(string))
         {
             return string.Empty;
         }
 
-        if (type.IsArray)
+        var element = type.IsArray ? type.GetElementType()
+            : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+        if (element != null)
         {
-            return Array.CreateInstance(type.GetElementType(), 0);
-        }
+            // A list of objects holds one entry; the scene or prefab has at least one.
+            var entry = typeof(UnityEngine.Object).IsAssignableFrom(element) && !typeof(ScriptableObject).IsAssignableFrom(element)
+                ? Blank(element, Singular(name), key, parent, depth, asset) : null;
+            var list = type.IsArray ? Array.CreateInstance(element, entry != null ? 1 : 0) : (IList)Activator.CreateInstance(type);
+            if (entry != null)
+            {
+                if (type.IsArray)
+                {
+                    list[0] = entry;
+                }
+                else
+                {
+                    list.Add(entry);
+                }
+            }
 
-        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-        {
-            return Activator.CreateInstance(type);
+            return list;
         }
 
         if (type.IsClass && type.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
@@ -117,28 +201,38 @@ public static class SceneFiller
             return plain;
         }
 
-        if (type == typeof(GameObject))
+        var prefab = parent == null || name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || Array.Exists(PrefabKinds, k => k.IsAssignableFrom(type));
+        if (type == typeof(GameObject) || type == typeof(Transform) || type == typeof(RectTransform))
         {
-            var go = Child(name, parent, asset).gameObject;
-            var main = asset ? typeof(Global).Assembly.GetType(name) : null;
-            if (main != null && typeof(Component).IsAssignableFrom(main) && !main.IsAbstract && depth < MaxDepth)
+            if (depth >= MaxDepth)
             {
-                Fill(go.AddComponent(main), depth + 1, true);
+                return null;
             }
 
-            return go;
-        }
+            Type main = null;
+            if (prefab && type == typeof(GameObject))
+            {
+                main = Lookup(Holds, key, out var held) ? held[0] : MainComponent(name);
+            }
 
-        if (type == typeof(Transform))
-        {
-            return Child(name, parent, asset);
-        }
+            var go = prefab ? EngineHost.CreatePrefab(name) : Child(name, parent, asset).gameObject;
+            if (type == typeof(RectTransform))
+            {
+                go.AddComponent<RectTransform>();
+            }
 
-        if (type == typeof(RectTransform))
-        {
-            var child = Child(name, parent, asset);
-            child.gameObject.AddComponent<RectTransform>();
-            return child.gameObject.GetComponent<RectTransform>();
+            if (main != null)
+            {
+                if (typeof(MonoFrame).IsAssignableFrom(main) || typeof(UnityEngine.EventSystems.UIBehaviour).IsAssignableFrom(main))
+                {
+                    go.AddComponent<RectTransform>();
+                }
+
+                Add(go, main, depth + 1, true);
+            }
+
+            Extras(go, key, depth + 1, asset || prefab);
+            return type == typeof(GameObject) ? go : (object)go.transform;
         }
 
         if (type.IsAbstract && typeof(Component).IsAssignableFrom(type))
@@ -154,20 +248,32 @@ public static class SceneFiller
                 return found;
             }
 
+            var beside = parent != null && !typeof(Graphic).IsAssignableFrom(type) && !typeof(Selectable).IsAssignableFrom(type) ? parent.GetComponent(type) : null;
+            if (beside != null)
+            {
+                // A component of that kind on the owner's own object (a prefab's skeleton, its body).
+                return beside;
+            }
+
+            if (Filling.Exists(t => type.IsAssignableFrom(t)))
+            {
+                // A reference back up the hierarchy: the owner that holds this object.
+                return Ancestor(type, parent);
+            }
+
             if (depth >= MaxDepth)
             {
                 return null;
             }
 
-            var child = Child(name, parent, asset);
-            var added = child.gameObject.AddComponent(type);
-            Fill(added, depth + 1, asset);
-            return added;
+            var holder = prefab ? EngineHost.CreatePrefab(name) : Child(name, parent, asset).gameObject;
+            Extras(holder, key, depth + 1, asset || prefab);
+            return Add(holder, type, depth + 1, asset || prefab);
         }
 
         if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
         {
-            var data = Resources.Load("Data/" + type.Name, type) ?? ScriptableObject.CreateInstance(type);
+            var data = Resources.Load("Data/" + type.Name, type) ?? Resources.Load("Data/" + DataFile(type.Name), type) ?? ScriptableObject.CreateInstance(type);
             Fill(data, null, depth + 1, true);
             return data;
         }
@@ -175,6 +281,128 @@ public static class SceneFiller
         if (typeof(UnityEngine.Object).IsAssignableFrom(type))
         {
             return Resources.Load(name, type);
+        }
+
+        return null;
+    }
+
+    /// <summary>The components that the code gets beside the one a field names, and a first child.</summary>
+    private static void Extras(GameObject holder, string key, int depth, bool asset)
+    {
+        if (Lookup(Holds, key, out var extras))
+        {
+            foreach (var extra in extras)
+            {
+                Add(holder, extra, depth, asset);
+            }
+        }
+
+        if (Lookup(Children, key, out var children))
+        {
+            for (var i = 0; i < children.Length; i++)
+            {
+                var child = Child(holder.name + i, holder.transform, asset).gameObject;
+                child.transform.SetSiblingIndex(i);
+                foreach (var extra in children[i])
+                {
+                    Add(child, extra, depth, asset);
+                }
+            }
+        }
+    }
+
+    /// <summary>Finds an entry by the field's key on the owner's own type, else on the type that declares the field.</summary>
+    private static bool Lookup<T>(Dictionary<string, T> table, string key, out T value)
+    {
+        value = default;
+        foreach (var part in key.Split('|'))
+        {
+            if (table.TryGetValue(part, out value))
+            {
+                return true;
+            }
+        }
+
+        return false;
+    }
+
+    private static string Plain(Type type)
+    {
+        var tick = type.Name.IndexOf('`');
+        return tick < 0 ? type.Name : type.Name.Substring(0, tick);
+    }
+
+    /// <summary>The data file of a data asset type that the game loads under a shorter name (GPetData: PetData, SMMapMissionData: MissionData).</summary>
+    private static string DataFile(string type)
+    {
+        return type.StartsWith("SMMap") ? type.Substring(5) : type.StartsWith("G") ? type.Substring(1) : type;
+    }
+
+    private static GameObject Prefab(string name, Type main, int depth)
+    {
+        var prefab = EngineHost.CreatePrefab(name);
+        if (main != null)
+        {
+            Add(prefab, main, depth, true);
+        }
+
+        return prefab;
+    }
+
+    /// <summary>Adds a component, the components that the code gets beside it, and fills them.</summary>
+    private static Component Add(GameObject holder, Type type, int depth, bool asset)
+    {
+        var existing = holder.GetComponent(type);
+        if (existing != null)
+        {
+            return existing;
+        }
+
+        var added = holder.AddComponent(type);
+        for (var kind = type; kind != null && kind != typeof(MonoBehaviour); kind = kind.BaseType)
+        {
+            Extras(holder, kind.Name, depth, asset);
+        }
+
+        Fill(added, depth, asset);
+        return added;
+    }
+
+    /// <summary>The component a prefab field is named after: chestItemPrefab holds a ChestItem, Enemies an Enemy.</summary>
+    private static Type MainComponent(string name)
+    {
+        if (components == null)
+        {
+            components = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
+            foreach (var type in typeof(Global).Assembly.GetTypes())
+            {
+                if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters)
+                {
+                    components[type.Name] = type;
+                }
+            }
+        }
+
+        var key = name.Replace("Prefab", string.Empty).Replace("prefab", string.Empty).Trim('_');
+        return components.TryGetValue(key, out var found) || components.TryGetValue(Singular(key), out found) ? found : null;
+    }
+
+    private static string Singular(string name)
+    {
+        return name.EndsWith("ies") ? name.Substring(0, name.Length - 3) + "y"
+            : name.EndsWith("ses") ? name.Substring(0, name.Length - 2)
+            : name.EndsWith("s") ? name.Substring(0, name.Length - 1) : name;
+    }
+
+    private static Component Ancestor(Type type, Transform from)
+    {
+        for (var t = from; t != null; t = t.parent)
+        {
+            var found = t.GetComponent(type);
+            if (found != null)
+            {
+                return found;
+            }
         }
 
         return null;

@@ -1,0 +1,92 @@
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+public class ServicesTests : GameTest
+{
+    private static string Notice()
+    {
+        return NotificationText.Instance.GetComponentInChildren<TMP_Text>(true).text;
+    }
+
+    private static void Set(object owner, string field, object value)
+    {
+        owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, value);
+    }
+
+    [Fact]
+    public void GiftCodeGrantsItsRewardOnceAndRefusesABadCode()
+    {
+        var data = LoadData();
+        var panel = SceneFiller.Root<PanelGiftCode>("GiftCode");
+        SceneFiller.Activate();
+        EngineHost.Step();
+        var input = panel.GetComponentInChildren<TMP_InputField>();
+        var ok = panel.GetComponentInChildren<ButtonBase>();
+        var before = data.GetOwnedMaterialCount("m1-1");
+
+        input.text = "swordman2020";
+        ok.onClick.Invoke();
+        EngineHost.Step(5);
+        Assert.Equal(before + 5, data.GetOwnedMaterialCount("m1-1"));
+
+        ok.onClick.Invoke();
+        EngineHost.Step(5);
+        Assert.Equal(before + 5, data.GetOwnedMaterialCount("m1-1"));
+        Assert.Equal("Invalid GiftCode", Notice());
+
+        input.text = "NOSUCHCODE";
+        ok.onClick.Invoke();
+        EngineHost.Step(5);
+        Assert.Equal("Invalid GiftCode", Notice());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ServerTimeReachesTheGameSettings()
+    {
+        var data = LoadData();
+        var serverNow = data.ServerSetting.Time.ToDateTime();
+        Assert.InRange((System.DateTime.UtcNow - serverNow).TotalMinutes, -1, 1);
+    }
+
+    [Fact]
+    public void PurchaseFailsUnpaidAndLeavesTheCurrencies()
+    {
+        LoadData();
+        PrefData.UpdateGem(7);
+        var done = 0;
+        var failed = 0;
+        MonoService<UnityIap>.Instance.Buy(UnityIapKey.Gems[0].Key, () => done++, () => failed++);
+        EngineHost.Step(5);
+
+        Assert.Equal(0, done);
+        Assert.Equal(1, failed);
+        Assert.Equal(7, PrefData.CurrentGem);
+        Assert.Equal(0, PrefData.UseIAPTimes);
+    }
+
+    [Fact]
+    public void RewardedVideoPaysOnceAndAnInterstitialShowsAtItsPercent()
+    {
+        Service<Sydelio.Common.Ads>.Instance.Preload();
+        EngineHost.RunFor(2f);
+        var paid = 0;
+        var skipped = 0;
+        Sydelio.Common.Ads.ShowRewardVideo("test", () => paid++, () => skipped++);
+        EngineHost.RunFor(1f);
+        Assert.Equal(1, paid);
+        Assert.Equal(0, skipped);
+
+        var opened = 0;
+        Sydelio.Common.EventDispatcher.AddListener<Sydelio.Common.AdsEvent.OnInterstitialOpen>(() => opened++);
+        Sydelio.Common.Ads.ShowInterstitialWithPercent(0, "test");
+        EngineHost.RunFor(1f);
+        Assert.Equal(0, opened);
+        Sydelio.Common.Ads.ShowInterstitialWithPercent(100, "test");
+        EngineHost.RunFor(1f);
+        Assert.Equal(1, opened);
+    }
+}
