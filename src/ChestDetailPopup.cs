@@ -131,6 +131,7 @@ public class ChestDetailPopup : MonoFrame
         if (chestInfo.Cost != 0) return;
 
         PrefData.FreeChestTime = Utilities.GetCurrentUnixTime();
+        PrefData.HasFreeChestTimer = true;
         Menu.Instance.ShopPanel.UpdateFreeChest();
         btnFree.SetInteract2(false);
         Tracking.LogRewardAds(Tracking.AdsType.OpenChestIShop, true);

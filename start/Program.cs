@@ -22,7 +22,7 @@ public static class Program
         try
         {
             RegisterScenes();
-            Console.WriteLine(Boot() ? "Home screen is up." : "The home screen did not come up.");
+            Console.WriteLine(Boot() ? "Home screen is up." : "The home screen did not come up."); ExploreTmp.Run();
             return HomeScene.Instance != null && EngineHost.Exceptions.Count == 0 ? 0 : 1;
         }
         catch (Exception e)
@@ -54,7 +54,6 @@ public static class Program
             EngineHost.Step();
             foreach (var e in EngineHost.Exceptions)
             {
-                var w = UnityEngine.Object.FindObjectOfType<PlayerController>()._weaponController; Console.WriteLine("DBG wac " + w.name + " [" + w.templateSkinName + "] " + (w.skeletonDataAsset == null) + " " + w.skeletonDataAsset.GetSkeletonData(true).FindSkin(w.templateSkinName).GetAttachment(0, ""));
                 throw new Exception("The game threw", e);
             }
 
@@ -124,30 +123,42 @@ public static class Program
         return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
     }
 
-    /// <summary>What the scenes' objects and prefabs hold beyond a blank of each field's type.</summary>
+    /// <summary>What the scenes' objects and prefabs hold beyond a blank of each field's type (what the code gets from them).</summary>
     private static void Arrange()
     {
         SceneFiller.Holds["Brief47Panel"] = new[] { typeof(ScrollRect) };
-        SceneFiller.Holds["Brief47Item"] = new[] { typeof(ButtonBase) };
+        foreach (var button in new[] { "Brief47Item", "ButtonTutorial", "EquipWeaponItem", "FlagInfo", "GemInfo", "InventoryMaterialItem", "MailBoxItem", "SpellInfo", "StoryMapItem" })
+        {
+            // The objects whose scripts get the button on their own object.
+            SceneFiller.Holds[button] = new[] { typeof(ButtonBase) };
+        }
+
         SceneFiller.Holds["ScrollMapController"] = new[] { typeof(ScrollRect) };
-        SceneFiller.Holds["StoryMapItem"] = new[] { typeof(ButtonBase) };
         SceneFiller.Holds["WeaponStatsContent.btnSupportPassive"] = new[] { typeof(WeaponPassiveItem) };
         SceneFiller.Holds["CharacterStatsContent.btnSupportPassive"] = new[] { typeof(CharacterPassiveItem) };
         SceneFiller.Holds["MonsterPediaPanel.monsterButton"] = new[] { typeof(MPediaItem) };
+        SceneFiller.Holds["PlayerButtonController.ButtonAttack1"] = new[] { typeof(CoolDownButton) };
+        SceneFiller.Holds["PlayerButtonController.ButtonAttack2"] = new[] { typeof(CoolDownButton) };
+        SceneFiller.Holds["InventoryLeftPanelInfo.imgInventory"] = new[] { typeof(Image) };
         SceneFiller.Holds["EquipCharacterPanel.itemPrefab"] = new[] { typeof(EquipCharacterItem) };
         SceneFiller.Holds["ScrollListWeapon.itemPrefab"] = new[] { typeof(InventoryItem<WeaponInfor>), typeof(ButtonBase) };
         SceneFiller.Holds["ScrollListCharacter.itemPrefab"] = new[] { typeof(InventoryItem<CharacterInfor>), typeof(ButtonBase) };
-        SceneFiller.Empty.UnionWith(new[] { "WeaponAttachmentController.asset", "WeaponAttachmentController.asset2", "WeaponAttachmentController.assetBonus" });
-        SceneFiller.Holds["InventoryLeftPanelInfo.imgInventory"] = new[] { typeof(Image) };
+        foreach (var icon in new[]
+        {
+            "Brief47Item.iconTarget", "CharacterPassiveItem.icon", "DailyMissionItem.imgIcon", "DailyMissionItem.imgTarget", "DailyRewardItem.imgIcon",
+            "EquipmentPanel.imgSword1", "EquipmentPanel.imgSword2", "EquipWeaponItem.imgSword", "InventoryCollectMaterial.monsterIcon",
+            "InventoryMaterialItem.icon", "InventoryPassiveItem.icon", "LeftEquipmentPanel.monsterIcon", "MailBoxItem.icon", "WeaponPassiveItem.icon"
+        })
+        {
+            SceneFiller.Holds[icon] = new[] { typeof(FitSizeTool) };
+        }
+
         SceneFiller.Children["InventoryLeftPanelInfo.listStar"] = new[] { new Type[0] };
         SceneFiller.Children["InventoryStatsContent.btnInventoryInfo"] = new[] { new[] { typeof(Image), typeof(FitSizeTool) }, new Type[0] };
         SceneFiller.Children["MonsterPediaPanel.monsterButton"] = new[] { new[] { typeof(Image) } };
         SceneFiller.Children["CharacterItem.BtnBuy"] = new[] { new[] { typeof(Image) } };
-        SceneFiller.Holds["MaterialPackContent.listBtnMaterial"] = new[] { typeof(ButtonBase) };
-        foreach (var icon in new[] { "LeftEquipmentPanel.monsterIcon", "MailBoxItem.icon", "DailyRewardItem.imgIcon", "EquipmentPanel.imgSword1", "EquipmentPanel.imgSword2", "CharacterPassiveItem.icon", "EquipWeaponItem.imgSword", "InventoryCollectMaterial.monsterIcon", "InventoryMaterialItem.icon", "DailyMissionItem.imgIcon", "DailyMissionItem.imgTarget", "InventoryPassiveItem.icon", "Brief47Item.iconTarget", "WeaponPassiveItem.icon" })
-        {
-            SceneFiller.Holds[icon] = new[] { typeof(FitSizeTool) };
-        }
+        SceneFiller.Inactive.UnionWith(new[] { "ButtonBase.notification", "ButtonBase.focus" });
+        SceneFiller.Empty.UnionWith(new[] { "WeaponAttachmentController.asset", "WeaponAttachmentController.asset2", "WeaponAttachmentController.assetBonus" });
     }
 
     private static WeaponEquipAsset EquipAsset(string id, int weapon)
@@ -155,7 +166,7 @@ public static class Program
         var asset = ScriptableObject.CreateInstance<WeaponEquipAsset>();
         asset.Id = id;
         asset.n_ID = weapon;
-        asset.hooks = new List<EquipHook> { new EquipHook() };
+        asset.hooks = new List<EquipHook> { new EquipHook { templateAttachment = string.Empty } };
         return asset;
     }
 
@@ -214,6 +225,8 @@ public static class Program
             }
 
             cache.PetUI = SceneFiller.Prefabs(pets.SelectMany(c => c.ListSkin.Select(s => "PetUI" + c.ID + "_" + s.ID)), new[] { typeof(SkeletonGraphic) });
+            cache.PetInGame = SceneFiller.Prefabs(pets.SelectMany(c => c.ListSkin.Select(s => "PetIngame" + c.ID + "_" + s.ID)), new[] { typeof(PetBase) });
+
             // The data manager holds one equip asset per sword (and sword 22's bonus piece), each with a blank hook: no skeleton art ships.
             var swords = Resources.Load<GWeaponData>("Data/WeaponData").Datas;
             SceneFiller.Find<DataManager>().WeaponEquipAssetData = swords.Select(w => EquipAsset(w.n_Id.ToString(), w.n_Id)).Append(EquipAsset("22B", 22)).ToArray();
@@ -221,7 +234,6 @@ public static class Program
             // The sprite cache holds each sword skin's sprite, named as SpriteCache looks it up.
             Set(SceneFiller.Find<Global>().SpriteCache, "swordSprites", swords.SelectMany(w => w.ListWeaponSkin.Select(k => "S" + w.n_Id + "_" + k.Id))
                 .Select(Resources.Load<Sprite>).ToArray());
-            cache.PetInGame = SceneFiller.Prefabs(pets.SelectMany(c => c.ListSkin.Select(s => "PetIngame" + c.ID + "_" + s.ID)), new[] { typeof(PetBase) });
         });
     }
 
@@ -264,12 +276,23 @@ public static class Program
             var scroll = SceneFiller.Child<ScrollMapController>("ScrollMap", map.transform);
             Set(scroll, "zones", Enumerable.Range(1, zones).Select(z => SceneFiller.Child<RectTransform>("Zone" + z, scroll.transform)).ToArray());
 
+            // The brief's cards sit in its scroll view's content, a horizontal layout.
+            var brief = SceneFiller.Find<Brief47Panel>();
+            var content = brief.GetComponent<ScrollRect>().content;
+            content.gameObject.AddComponent<HorizontalLayoutGroup>();
+            Set(brief, "container", content);
+
+            // The battle's pause and debug buttons call the controller, as the scene wires them.
+            var buttons = game.ButtonController;
+            buttons.ButtonPause.onClick.AddListener(buttons.OnButtonPauseClicked);
+            buttons.ButtonInGameDebug.onClick.AddListener(buttons.OnButtonDebugClicked);
+
             // The hero's passive pack holds three cooldown icons; each sword's pack three slots with the icon as first child.
             for (var i = 0; i < 3; i++)
             {
-                SceneFiller.Child<CoolDownPassive>("CoolDown" + i, game.ButtonController.PackPassiveChar);
-                SceneFiller.Child<CoolDownPassive>("CoolDown", SceneFiller.Child<RectTransform>("Slot" + i, game.ButtonController.PackPassiveWea1.transform));
-                SceneFiller.Child<CoolDownPassive>("CoolDown", SceneFiller.Child<RectTransform>("Slot" + i, game.ButtonController.PackPassiveWea2.transform));
+                SceneFiller.Child<CoolDownPassive>("CoolDown" + i, buttons.PackPassiveChar);
+                SceneFiller.Child<CoolDownPassive>("CoolDown", SceneFiller.Child<RectTransform>("Slot" + i, buttons.PackPassiveWea1.transform));
+                SceneFiller.Child<CoolDownPassive>("CoolDown", SceneFiller.Child<RectTransform>("Slot" + i, buttons.PackPassiveWea2.transform));
             }
         });
     }

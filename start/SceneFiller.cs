@@ -23,6 +23,9 @@ public static class SceneFiller
     // The fields ("OwnerType.field") that the scene or prefab leaves empty, for the code to set.
     public static readonly HashSet<string> Empty = new HashSet<string>();
 
+    // The objects ("OwnerType.field") that the scene saves inactive, for the code to show.
+    public static readonly HashSet<string> Inactive = new HashSet<string>();
+
     // The children (in order, each with its components) of the objects that the code reads by GetChild(i).
     public static readonly Dictionary<string, Type[][]> Children = new Dictionary<string, Type[][]>();
 
@@ -84,7 +87,7 @@ public static class SceneFiller
         var prefabs = new List<GameObject>();
         foreach (var name in names)
         {
-            var prefab = EngineHost.CreatePrefab(name);
+            var prefab = NewPrefab(name, holds[0]);
             foreach (var type in holds)
             {
                 Add(prefab, type, 1, true);
@@ -128,8 +131,10 @@ public static class SceneFiller
         {
             foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
+                // The field's key on the owner's own type, then on the type that declares it.
+                var key = owner.GetType().Name + "." + field.Name + "|" + Plain(type) + "." + field.Name;
                 if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || field.IsNotSerialized || field.IsInitOnly
-                    || Empty.Contains(owner.GetType().Name + "." + field.Name))
+                    || Listed(Empty, key))
                 {
                     continue;
                 }
@@ -152,7 +157,7 @@ public static class SceneFiller
                 }
                 else
                 {
-                    value = Blank(field.FieldType, field.Name, owner.GetType().Name + "." + field.Name + "|" + Plain(type) + "." + field.Name, transform, depth, asset);
+                    value = Blank(field.FieldType, field.Name, key, transform, depth, asset);
                 }
 
                 if (value != null)
@@ -215,7 +220,7 @@ public static class SceneFiller
                 main = Lookup(Holds, key, out var held) ? held[0] : MainComponent(name);
             }
 
-            var go = prefab ? EngineHost.CreatePrefab(name) : Child(name, parent, asset).gameObject;
+            var go = prefab ? NewPrefab(name, main) : Child(name, parent, asset).gameObject;
             if (type == typeof(RectTransform))
             {
                 go.AddComponent<RectTransform>();
@@ -223,15 +228,15 @@ public static class SceneFiller
 
             if (main != null)
             {
-                if (typeof(MonoFrame).IsAssignableFrom(main) || typeof(UnityEngine.EventSystems.UIBehaviour).IsAssignableFrom(main))
-                {
-                    go.AddComponent<RectTransform>();
-                }
-
                 Add(go, main, depth + 1, true);
             }
 
             Extras(go, key, depth + 1, asset || prefab);
+            if (Listed(Inactive, key))
+            {
+                go.SetActive(false);
+            }
+
             return type == typeof(GameObject) ? go : (object)go.transform;
         }
 
@@ -266,7 +271,7 @@ public static class SceneFiller
                 return null;
             }
 
-            var holder = prefab ? EngineHost.CreatePrefab(name) : Child(name, parent, asset).gameObject;
+            var holder = prefab ? NewPrefab(name, type) : Child(name, parent, asset).gameObject;
             Extras(holder, key, depth + 1, asset || prefab);
             return Add(holder, type, depth + 1, asset || prefab);
         }
@@ -286,7 +291,7 @@ public static class SceneFiller
         return null;
     }
 
-    /// <summary>The components that the code gets beside the one a field names, and a first child.</summary>
+    /// <summary>The components that the code gets beside the one a field names, and the children it reads by index.</summary>
     private static void Extras(GameObject holder, string key, int depth, bool asset)
     {
         if (Lookup(Holds, key, out var extras))
@@ -326,6 +331,11 @@ public static class SceneFiller
         return false;
     }
 
+    private static bool Listed(HashSet<string> set, string key)
+    {
+        return Array.Exists(key.Split('|'), set.Contains);
+    }
+
     private static string Plain(Type type)
     {
         var tick = type.Name.IndexOf('`');
@@ -338,9 +348,21 @@ public static class SceneFiller
         return type.StartsWith("SMMap") ? type.Substring(5) : type.StartsWith("G") ? type.Substring(1) : type;
     }
 
-    private static GameObject Prefab(string name, Type main, int depth)
+    /// <summary>A prefab root; one whose main component is UI (a MonoFrame, a graphic, a button) is a RectTransform, and so are its children.</summary>
+    private static GameObject NewPrefab(string name, Type main)
     {
         var prefab = EngineHost.CreatePrefab(name);
+        if (main != null && (typeof(MonoFrame).IsAssignableFrom(main) || typeof(UnityEngine.EventSystems.UIBehaviour).IsAssignableFrom(main)))
+        {
+            prefab.AddComponent<RectTransform>();
+        }
+
+        return prefab;
+    }
+
+    private static GameObject Prefab(string name, Type main, int depth)
+    {
+        var prefab = NewPrefab(name, main);
         if (main != null)
         {
             Add(prefab, main, depth, true);
