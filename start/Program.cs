@@ -22,7 +22,7 @@ public static class Program
         try
         {
             RegisterScenes();
-            Console.WriteLine(Boot() ? "Home screen is up." : "The home screen did not come up."); ExploreTmp.Run();
+            Console.WriteLine(Boot() ? "Home screen is up." : "The home screen did not come up.");
             return HomeScene.Instance != null && EngineHost.Exceptions.Count == 0 ? 0 : 1;
         }
         catch (Exception e)
@@ -134,12 +134,22 @@ public static class Program
         }
 
         SceneFiller.Holds["ScrollMapController"] = new[] { typeof(ScrollRect) };
+        SceneFiller.Holds["ShopPanel.chestGroup"] = new[] { typeof(ScrollRect) };
+        SceneFiller.Holds["ShopPanel.gemCoinGroup"] = new[] { typeof(ScrollRect) };
         SceneFiller.Holds["WeaponStatsContent.btnSupportPassive"] = new[] { typeof(WeaponPassiveItem) };
         SceneFiller.Holds["CharacterStatsContent.btnSupportPassive"] = new[] { typeof(CharacterPassiveItem) };
         SceneFiller.Holds["MonsterPediaPanel.monsterButton"] = new[] { typeof(MPediaItem) };
         SceneFiller.Holds["PlayerButtonController.ButtonAttack1"] = new[] { typeof(CoolDownButton) };
         SceneFiller.Holds["PlayerButtonController.ButtonAttack2"] = new[] { typeof(CoolDownButton) };
         SceneFiller.Holds["InventoryLeftPanelInfo.imgInventory"] = new[] { typeof(Image) };
+        SceneFiller.Holds["DailyRewardPanel"] = new[] { typeof(Canvas) };
+        SceneFiller.Holds["HomeScene.btnDailyMission"] = new[] { typeof(Canvas) };
+        SceneFiller.Holds["MailContentPanel.mailBoxItem"] = new[] { typeof(MailBoxItem) };
+        SceneFiller.Holds["MailContentPanel.selectCard"] = new[] { typeof(ButtonBase) };
+        SceneFiller.Holds["OpenChestPopup.itemReceive"] = new[] { typeof(Image) };
+        SceneFiller.Holds["OpenChestPopup.imgChest"] = new[] { typeof(Animator) };
+        SceneFiller.Holds["OpenChestPopup.receivedContent"] = new[] { typeof(GridLayoutGroup) };
+        SceneFiller.Holds["DailyRewardPanel.rewardPrefab"] = new[] { typeof(DailyRewardItem) };
         SceneFiller.Holds["EquipCharacterPanel.itemPrefab"] = new[] { typeof(EquipCharacterItem) };
         SceneFiller.Holds["ScrollListWeapon.itemPrefab"] = new[] { typeof(InventoryItem<WeaponInfor>), typeof(ButtonBase) };
         SceneFiller.Holds["ScrollListCharacter.itemPrefab"] = new[] { typeof(InventoryItem<CharacterInfor>), typeof(ButtonBase) };
@@ -157,8 +167,21 @@ public static class Program
         SceneFiller.Children["InventoryStatsContent.btnInventoryInfo"] = new[] { new[] { typeof(Image), typeof(FitSizeTool) }, new Type[0] };
         SceneFiller.Children["MonsterPediaPanel.monsterButton"] = new[] { new[] { typeof(Image) } };
         SceneFiller.Children["CharacterItem.BtnBuy"] = new[] { new[] { typeof(Image) } };
-        SceneFiller.Inactive.UnionWith(new[] { "ButtonBase.notification", "ButtonBase.focus" });
-        SceneFiller.Empty.UnionWith(new[] { "WeaponAttachmentController.asset", "WeaponAttachmentController.asset2", "WeaponAttachmentController.assetBonus" });
+        SceneFiller.Children["OpenChestPopup.itemReceive"] = new[] { new[] { typeof(Image), typeof(FitSizeTool) }, new[] { typeof(TextMeshProUGUI) } };
+        foreach (var list in new[] { "OpenChestPopup.matTypeSprite", "OpenChestPopup.matBGSprite", "OpenChestPopup.matBGEFSprite", "OpenChestPopup.bgMaterialReceive", "OpenChestPopup.colorCloudEffect" })
+        {
+            // The open-chest popup's art and colours per material kind.
+            SceneFiller.Counts[list] = 4;
+        }
+
+        SceneFiller.Counts["RatePopup.stars"] = 5;
+        SceneFiller.Assets.Add("MailContentPanel.mailBoxItem");
+        SceneFiller.Inactive.UnionWith(new[] { "ButtonBase.notification", "ButtonBase.focus", "MonoFrame" });
+        SceneFiller.Empty.UnionWith(new[]
+        {
+            "WeaponAttachmentController.asset", "WeaponAttachmentController.asset2", "WeaponAttachmentController.assetBonus",
+            "PassiveManager.PackCharEquiped", "PassiveManager.PackWeaEquiped1", "PassiveManager.PackWeaEquiped2"
+        });
     }
 
     private static WeaponEquipAsset EquipAsset(string id, int weapon)
@@ -226,6 +249,20 @@ public static class Program
 
             cache.PetUI = SceneFiller.Prefabs(pets.SelectMany(c => c.ListSkin.Select(s => "PetUI" + c.ID + "_" + s.ID)), new[] { typeof(SkeletonGraphic) });
             cache.PetInGame = SceneFiller.Prefabs(pets.SelectMany(c => c.ListSkin.Select(s => "PetIngame" + c.ID + "_" + s.ID)), new[] { typeof(PetBase) });
+
+            // The rate popup's five stars, numbered.
+            var stars = Field<MyToggle[]>(SceneFiller.Find<Popup>().RatePopup, "stars");
+            for (var i = 0; i < stars.Length; i++)
+            {
+                stars[i].Index = i;
+            }
+
+            // The open-chest popup's received items sit in a scroll view's content.
+            var open = cache.OpenChestPopup.GetComponent<OpenChestPopup>();
+            var received = Field<RectTransform>(open, "receivedContent");
+            var scroll = SceneFiller.Child<ScrollRect>("Scroll", open.transform, true);
+            received.SetParent(SceneFiller.Child<RectTransform>("Viewport", scroll.transform, true), false);
+            scroll.content = received;
 
             // The data manager holds one equip asset per sword (and sword 22's bonus piece), each with a blank hook: no skeleton art ships.
             var swords = Resources.Load<GWeaponData>("Data/WeaponData").Datas;

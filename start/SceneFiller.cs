@@ -20,14 +20,20 @@ public static class SceneFiller
     // "OwnerType.field" for the object that a field references (a prefab field: its main component first).
     public static readonly Dictionary<string, Type[]> Holds = new Dictionary<string, Type[]>();
 
-    // The fields ("OwnerType.field") that the scene or prefab leaves empty, for the code to set.
+    // The fields ("OwnerType.field") that the scene or prefab leaves empty (null, or a list without entries), for the code to set.
     public static readonly HashSet<string> Empty = new HashSet<string>();
 
-    // The objects ("OwnerType.field") that the scene saves inactive, for the code to show.
+    // The objects ("OwnerType.field", or a component's type name) that the scene saves inactive, for the code to show.
     public static readonly HashSet<string> Inactive = new HashSet<string>();
 
     // The children (in order, each with its components) of the objects that the code reads by GetChild(i).
     public static readonly Dictionary<string, Type[][]> Children = new Dictionary<string, Type[][]>();
+
+    // The fields ("OwnerType.field") that reference a prefab though their name does not say so.
+    public static readonly HashSet<string> Assets = new HashSet<string>();
+
+    // How many entries a list field ("OwnerType.field") holds where the code reads more than the blank one (or, for values, any).
+    public static readonly Dictionary<string, int> Counts = new Dictionary<string, int>();
 
     // The kinds that fields reference as prefabs (copied by Spawn), never as live scene objects.
     private static readonly Type[] PrefabKinds = { typeof(Enemy), typeof(Boss), typeof(PetBase) };
@@ -104,10 +110,10 @@ public static class SceneFiller
         return prefabs.ToArray();
     }
 
-    /// <summary>A child object holding a filled T and what the code gets beside it.</summary>
-    public static T Child<T>(string name, Transform parent) where T : Component
+    /// <summary>A child object (of a prefab: asset) holding a filled T and what the code gets beside it.</summary>
+    public static T Child<T>(string name, Transform parent, bool asset = false) where T : Component
     {
-        return (T)Add(Child(name, parent, false).gameObject, typeof(T), 1, false);
+        return (T)Add(Child(name, parent, asset).gameObject, typeof(T), 1, asset);
     }
 
     /// <summary>The component of type T under the roots being built (inactive too).</summary>
@@ -133,9 +139,19 @@ public static class SceneFiller
             {
                 // The field's key on the owner's own type, then on the type that declares it.
                 var key = owner.GetType().Name + "." + field.Name + "|" + Plain(type) + "." + field.Name;
-                if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || field.IsNotSerialized || field.IsInitOnly
-                    || Listed(Empty, key))
+                if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || field.IsNotSerialized || field.IsInitOnly)
                 {
+                    continue;
+                }
+
+                if (Listed(Empty, key))
+                {
+                    // Unity leaves a reference null and a list empty (never null).
+                    if (field.GetValue(owner) == null && (field.FieldType.IsArray || typeof(IList).IsAssignableFrom(field.FieldType)))
+                    {
+                        field.SetValue(owner, field.FieldType.IsArray ? Array.CreateInstance(field.FieldType.GetElementType(), 0) : Activator.CreateInstance(field.FieldType));
+                    }
+
                     continue;
                 }
 
@@ -179,15 +195,17 @@ public static class SceneFiller
             : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
         if (element != null)
         {
-            // A list of objects holds one entry; the scene or prefab has at least one.
-            var entry = typeof(UnityEngine.Object).IsAssignableFrom(element) && !typeof(ScriptableObject).IsAssignableFrom(element)
-                ? Blank(element, Singular(name), key, parent, depth, asset) : null;
-            var list = type.IsArray ? Array.CreateInstance(element, entry != null ? 1 : 0) : (IList)Activator.CreateInstance(type);
-            if (entry != null)
+            // A list of objects holds one entry, other lists none, unless the code reads more; the scene or prefab has at least that many.
+            var count = Lookup(Counts, key, out var listed) ? listed
+                : typeof(UnityEngine.Object).IsAssignableFrom(element) && !typeof(ScriptableObject).IsAssignableFrom(element) ? 1 : 0;
+            var list = type.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(type);
+            for (var i = 0; i < count; i++)
             {
+                var entry = element.IsValueType ? Activator.CreateInstance(element)
+                    : Blank(element, Singular(name) + (i > 0 ? i.ToString() : string.Empty), key, parent, depth, asset);
                 if (type.IsArray)
                 {
-                    list[0] = entry;
+                    list[i] = entry;
                 }
                 else
                 {
@@ -206,7 +224,8 @@ public static class SceneFiller
             return plain;
         }
 
-        var prefab = parent == null || name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || Array.Exists(PrefabKinds, k => k.IsAssignableFrom(type));
+        var prefab = parent == null || name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || Array.Exists(PrefabKinds, k => k.IsAssignableFrom(type))
+            || Listed(Assets, key);
         if (type == typeof(GameObject) || type == typeof(Transform) || type == typeof(RectTransform))
         {
             if (depth >= MaxDepth)
@@ -232,7 +251,7 @@ public static class SceneFiller
             }
 
             Extras(go, key, depth + 1, asset || prefab);
-            if (Listed(Inactive, key))
+            if (Hidden(null, key))
             {
                 go.SetActive(false);
             }
@@ -273,7 +292,13 @@ public static class SceneFiller
 
             var holder = prefab ? NewPrefab(name, type) : Child(name, parent, asset).gameObject;
             Extras(holder, key, depth + 1, asset || prefab);
-            return Add(holder, type, depth + 1, asset || prefab);
+            var added = Add(holder, type, depth + 1, asset || prefab);
+            if (!prefab && Hidden(type, key))
+            {
+                holder.SetActive(false);
+            }
+
+            return added;
         }
 
         if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
@@ -329,6 +354,20 @@ public static class SceneFiller
         }
 
         return false;
+    }
+
+    /// <summary>Whether the scene saves the object inactive: by the field's key or by the kind of component it holds.</summary>
+    private static bool Hidden(Type type, string key)
+    {
+        for (var kind = type; kind != null; kind = kind.BaseType)
+        {
+            if (Inactive.Contains(kind.Name))
+            {
+                return true;
+            }
+        }
+
+        return Listed(Inactive, key);
     }
 
     private static bool Listed(HashSet<string> set, string key)

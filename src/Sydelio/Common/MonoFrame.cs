@@ -1,7 +1,7 @@
 /*
  * A panel or popup that a HUD shows and hides. Show activates it with its data; Hide deactivates it
  * and tells its HUD, which resumes the frame below; a frame cloned from a prefab (IsInstance) is
- * recycled when hidden. The close button goes back.
+ * destroyed when hidden. The close button goes back.
  */
 using UnityEngine;
 
@@ -39,7 +39,7 @@ namespace Sydelio.Common
 
             if (IsInstance)
             {
-                gameObject.Recycle();
+                Destroy(gameObject);
             }
         }
 
