@@ -168,7 +168,6 @@ public partial class DataManager
                     }
                 }
             }
-            else
             {
                 if (!pushedTriggers.Contains(key))
                 {

@@ -119,6 +119,7 @@ public class Menu : HUD
     #endregion
     public void ShowEquipmentMiniMode(MiniModeType type)
     {
+        Global.Instance.SetGameMode(GameMode.MiniMode);
         ShowEquipmentPanel(type);
     }
 

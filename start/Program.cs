@@ -287,15 +287,17 @@ public static class Program
         game.CanvasBossPrefab = SceneFiller.Prefab<CanvasBossAppear>("CanvasBoss");
         var ui = SceneFiller.Root<Menu>("UI", "UI");
         ui.gameObject.AddComponent<HomeScene>();
-        SceneFiller.Root<MenuEndGame>("MenuEndGame").transform.SetParent(ui.transform, false);
-        SceneFiller.Root<CanvasLoading>("CanvasLoading").transform.SetParent(ui.transform, false);
+        SceneFiller.Root<MenuEndGame>("MenuEndGame");
+        SceneFiller.Root<CanvasLoading>("CanvasLoading");
+        SceneFiller.Root<NotificationText>("NotificationText");
+        SceneFiller.Root<NotificationController>("NotificationController");
         var ingame = SceneFiller.Root<MapManager>("Ingame", "Ingame");
         foreach (var type in new[] { typeof(PlayerController), typeof(TextDamageController), typeof(EffectManager), typeof(DropItemSystem), typeof(ItemCollector), typeof(GameStats) })
         {
             new GameObject(type.Name, type).transform.SetParent(ingame.transform, false);
         }
 
-        new GameObject("PlayerHPBar", typeof(PlayerHPBar)) { tag = "PlayerHPBar" }.transform.SetParent(ui.transform, false);
+        new GameObject("PlayerHPBar", typeof(PlayerHPBar)) { tag = "PlayerHPBar" }.transform.SetParent(ingame.transform, false);
         SceneFiller.Activate(() =>
         {
             // The story map holds nine level items and a boss and a special item per zone of the data.

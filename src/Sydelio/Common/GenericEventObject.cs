@@ -25,27 +25,27 @@ namespace Sydelio.Common
             // Uses the hash of the caller's delegate, not of the wrapper, so a later
             // RemoveListener with the same callback finds the entry even though convert is a new
             // closure each time.
-            var hash = eventCallback.GetHashCode();
+            var hash = eventCallback.GetCallbackHash();
             Action<object> convert = _object => { eventCallback((T)_object); };
             AddListener<T>(hash, convert, showDebugLog);
         }
 
         public void AddListener<T>(Action eventCallback, bool showDebugLog = false)
         {
-            var hash = eventCallback.GetHashCode();
+            var hash = eventCallback.GetCallbackHash();
             Action<object> convert = _object => { eventCallback(); };
             AddListener<T>(hash, convert, showDebugLog);
         }
 
         public void RemoveListener<T>(Action<T> eventCallback, bool showDebugLog = false)
         {
-            var hash = eventCallback.GetHashCode();
+            var hash = eventCallback.GetCallbackHash();
             RemoveByHashCode<T>(hash, showDebugLog);
         }
 
         public void RemoveListener<T>(Action eventCallback, bool showDebugLog = false)
         {
-            var hash = eventCallback.GetHashCode();
+            var hash = eventCallback.GetCallbackHash();
             RemoveByHashCode<T>(hash, showDebugLog);
         }
 

@@ -95,14 +95,17 @@ namespace Sydelio.Common
             }
         }
 
+        /// <summary>Hides every frame of the stack, top first; a frame that one of them shows while hiding stays.</summary>
         public void HideAll()
         {
-            while (CurrentFrame != null)
+            var shown = frames.ToArray();
+            frames.Clear();
+            for (var i = shown.Length - 1; i >= 0; i--)
             {
-                var frame = CurrentFrame;
-                frame.Hide(false);
-                frames.Remove(frame);
+                shown[i].Hide(false);
             }
+
+            ShowBackground(frames.Count > 0);
         }
 
         private void OnBackgroundTapped()

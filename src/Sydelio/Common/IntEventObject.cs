@@ -22,27 +22,27 @@ namespace Sydelio.Common
         {
             // The stored hash comes from the caller's delegate, which is what RemoveListener
             // recomputes.
-            var hash = eventCallback.GetHashCode();
+            var hash = eventCallback.GetCallbackHash();
             Action<object> convert = _object => { eventCallback(_object); };
             AddListener(key, hash, convert, showDebugLog);
         }
 
         public void AddListener(int key, Action eventCallback, bool showDebugLog = false)
         {
-            var hash = eventCallback.GetHashCode();
+            var hash = eventCallback.GetCallbackHash();
             Action<object> convert = _object => { eventCallback(); };
             AddListener(key, hash, convert, showDebugLog);
         }
 
         public void RemoveListener(int key, Action<object> eventCallback, bool showDebugLog = false)
         {
-            var hash = eventCallback.GetHashCode();
+            var hash = eventCallback.GetCallbackHash();
             RemoveByHashCode(key, hash, showDebugLog);
         }
 
         public void RemoveListener(int key, Action eventCallback, bool showDebugLog = false)
         {
-            var hash = eventCallback.GetHashCode();
+            var hash = eventCallback.GetCallbackHash();
             RemoveByHashCode(key, hash, showDebugLog);
         }
 

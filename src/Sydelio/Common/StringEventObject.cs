@@ -23,27 +23,27 @@ namespace Sydelio.Common
         {
             // Hashing the caller's delegate rather than convert lets RemoveListener find the entry
             // with the same callback.
-            var hash = eventCallback.GetHashCode();
+            var hash = eventCallback.GetCallbackHash();
             Action<object> convert = _object => { eventCallback(_object); };
             AddListener(key, hash, convert);
         }
 
         public void AddListener(string key, Action eventCallback, bool showDebugLog = false)
         {
-            var hash = eventCallback.GetHashCode();
+            var hash = eventCallback.GetCallbackHash();
             Action<object> convert = _object => { eventCallback(); };
             AddListener(key, hash, convert);
         }
 
         public void RemoveListener(string key, Action<object> eventCallback, bool showDebugLog = false)
         {
-            var hash = eventCallback.GetHashCode();
+            var hash = eventCallback.GetCallbackHash();
             RemoveByHashCode(key, hash, showDebugLog);
         }
 
         public void RemoveListener(string key, Action eventCallback, bool showDebugLog = false)
         {
-            var hash = eventCallback.GetHashCode();
+            var hash = eventCallback.GetCallbackHash();
             RemoveByHashCode(key, hash, showDebugLog);
         }
 

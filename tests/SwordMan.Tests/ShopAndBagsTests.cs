@@ -1,0 +1,659 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class ShopAndBagsTests : GameTest
+{
+    private static T Get<T>(object owner, string field)
+    {
+        for (var type = owner.GetType(); type != null; type = type.BaseType)
+        {
+            var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (info != null)
+            {
+                return (T)info.GetValue(owner);
+            }
+        }
+
+        throw new System.MissingFieldException(owner.GetType().Name, field);
+    }
+
+    /// <summary>The player's tap on a button that the owner holds.</summary>
+    private static void Tap(object owner, string button, int frames = 5)
+    {
+        Tap(Get<UnityEngine.UI.Button>(owner, button), frames);
+    }
+
+    /// <summary>A tap on a shown button; one that is not interactable ignores it, as Unity's does.</summary>
+    private static void Tap(UnityEngine.UI.Button button, int frames = 5)
+    {
+        Assert.True(button.gameObject.activeInHierarchy, button.name + " is not shown");
+        if (button.interactable)
+        {
+            button.onClick.Invoke();
+        }
+
+        EngineHost.Step(frames);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    private static readonly System.Collections.Generic.Dictionary<string, System.Type[]> Holds = new System.Collections.Generic.Dictionary<string, System.Type[]>
+    {
+        { "ShopPanel.newbieItemPrefab", new[] { typeof(NewbieCell) } },
+        { "MaterialShowUpPanel.itemPrefab", new[] { typeof(ButtonBase) } },
+        { "ChestDetailPopup.matGoS", new[] { typeof(TMPro.TextMeshProUGUI) } },
+        { "LimitedPackTab.itemPrefab", new[] { typeof(LimitedPackItem) } },
+        { "WeaponCraftContent.craftMan", new[] { typeof(AudioSource) } },
+        { "PrefabCache.CraftParticle", new[] { typeof(ParticleSystem) } },
+        { "WeaponSkinsContent.btnSkinItem", new[] { typeof(WeaponSkinsItem) } },
+        { "CharacterSkinsContent.btnSkinItem", new[] { typeof(CharacterSkinsItem) } },
+        { "MonsterItemEquipment.monsterIcon", new[] { typeof(FitSizeTool) } },
+        { "EquipWeaponPanel.itemPrefab", new[] { typeof(EquipWeaponItem) } },
+        { "EquipPetPanel.itemPrefab", new[] { typeof(EquipPetItem) } },
+        { "Menu.EquipmentPanel", new[] { typeof(EquipmentMinimodePanel) } },
+        { "DropItemSystem._baseMaterialPrefab", new[] { typeof(DropItem), typeof(Rigidbody2D) } },
+        { "DropItem.imageTrans", new[] { typeof(SpriteRenderer) } },
+        { "ChestItem.detailPopupPrefab", new[] { typeof(ChestDetailPopup) } },
+    };
+
+    private static readonly System.Collections.Generic.Dictionary<string, System.Type[][]> Children = new System.Collections.Generic.Dictionary<string, System.Type[][]>
+    {
+        { "WeaponCraftContent.btnOpenNow", new[] { new System.Type[0], new System.Type[0], new[] { typeof(TMPro.TextMeshProUGUI) } } },
+        { "WeaponCraftContent.btnSkip", new[] { new[] { typeof(TMPro.TextMeshProUGUI) } } },
+        { "InventoryPassiveItem.btnMoreInfo", new[] { new[] { typeof(UnityEngine.UI.Image), typeof(ScrollImageComponent) } } },
+    };
+
+    /// <summary>A returning player's boot to the home screen. Holds and Children are scene parts that the start does not
+    /// fill yet (asked of lane start in notes/requests.md): what the code gets from those objects.</summary>
+    private static void Home()
+    {
+        PrefData.PlayedTutorial = true;
+        var holds = Holds.Keys.Where(k => !SceneFiller.Holds.ContainsKey(k)).ToList();
+        var children = Children.Keys.Where(k => !SceneFiller.Children.ContainsKey(k)).ToList();
+        holds.ForEach(k => SceneFiller.Holds[k] = Holds[k]);
+        children.ForEach(k => SceneFiller.Children[k] = Children[k]);
+        try
+        {
+            BootHome();
+        }
+        finally
+        {
+            holds.ForEach(k => SceneFiller.Holds.Remove(k));
+            children.ForEach(k => SceneFiller.Children.Remove(k));
+        }
+    }
+
+    private static void Set(object owner, string field, object value)
+    {
+        for (var type = owner.GetType(); type != null; type = type.BaseType)
+        {
+            var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (info != null)
+            {
+                info.SetValue(owner, value);
+                return;
+            }
+        }
+
+        throw new System.MissingFieldException(owner.GetType().Name, field);
+    }
+
+    private static ChestItem[] OpenChestTab()
+    {
+        Tap(HomeScene.Instance, "btnShop");
+        Tap(Menu.Instance.ShopPanel, "btnChestTab");
+        return Get<Transform>(Menu.Instance.ShopPanel, "chestContainer").GetComponentsInChildren<ChestItem>();
+    }
+
+    private static string Notice()
+    {
+        return Get<TMPro.TMP_Text>(NotificationText.Instance, "txtMessage").text;
+    }
+
+    private static void Give(MaterialCraftInfo need)
+    {
+        var data = DataManager.instance;
+        if (need.FirstMatId != string.Empty)
+        {
+            data.OwnedMaterials.AddItem(data.GetMaterial(need.FirstMatId), need.FirstMatQuantity);
+        }
+
+        if (need.SecondMatId != string.Empty)
+        {
+            data.OwnedMaterials.AddItem(data.GetMaterial(need.SecondMatId), need.SecondMatQuantity);
+        }
+
+        if (need.ThirdMatId != string.Empty)
+        {
+            data.OwnedMaterials.AddItem(data.GetMaterial(need.ThirdMatId), need.ThirdMatQuantity);
+        }
+    }
+
+    /// <summary>Taps the card of the sword (or hero) with that id in a bag's list.</summary>
+    private static void Pick<T>(ScrollListInventory<T> list, int id)
+    {
+        var items = Get<System.Collections.Generic.List<InventoryItem<T>>>(list, "items");
+        var item = items.First(i => (int)i.Data.GetType().GetField(i.Data is WeaponInfor ? "n_Id" : "ID").GetValue(i.Data) == id);
+        Tap(item.GetComponent<ButtonBase>(), 10);
+    }
+
+    /// <summary>A list the scene fills with a fixed number of objects: the first entry copied beside itself.</summary>
+    private static void Lengthen<T>(object owner, string field, int count) where T : Component
+    {
+        var list = Get<T[]>(owner, field).ToList();
+        while (list.Count < count)
+        {
+            list.Add(Object.Instantiate(list[0], list[0].transform.parent));
+        }
+
+        Set(owner, field, list.ToArray());
+    }
+
+    private static T Child<T>(string name, Transform parent) where T : Component
+    {
+        var go = new GameObject(name);
+        go.AddComponent<RectTransform>();
+        go.transform.SetParent(parent, false);
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+
+    /// <summary>What the pre-battle panel holds beyond blanks: a monster row per level mission, and three
+    /// enemy-mode buttons, each with its two eyes (particles, image) and a lock.</summary>
+    private static EquipmentPanel ArrangePreBattle()
+    {
+        var panel = Get<EquipmentPanel>(Menu.Instance, "EquipmentPanel");
+        Lengthen<MonsterItemEquipment>(Get<LeftEquipmentPanel>(panel, "leftEquipmentPanel"), "monsters", 3);
+        Lengthen<ButtonBase>(panel, "btnEnemyModes", 3);
+        foreach (var mode in Get<ButtonBase[]>(panel, "btnEnemyModes"))
+        {
+            foreach (var eye in new[] { "E1", "E2" })
+            {
+                Child<UnityEngine.UI.Image>(eye, mode.transform).gameObject.AddComponent<ParticleSystem>();
+            }
+
+            Child<RectTransform>("Lock", mode.transform);
+        }
+
+        // Unity deserializes the passive manager's public lists as empty lists.
+        var passives = PassiveManager.Instance;
+        passives.PackCharEquiped = passives.PackCharEquiped ?? new System.Collections.Generic.List<PassiveComponentBase>();
+        passives.PackWeaEquiped1 = passives.PackWeaEquiped1 ?? new System.Collections.Generic.List<PassiveComponentBase>();
+        passives.PackWeaEquiped2 = passives.PackWeaEquiped2 ?? new System.Collections.Generic.List<PassiveComponentBase>();
+        var player = PlayerController.Instance;
+        if (player.GetComponent<AudioSource>() == null)
+        {
+            Set(player, "_audioSource", player.gameObject.AddComponent<AudioSource>());
+        }
+
+        return panel;
+    }
+
+    private static int Materials()
+    {
+        return DataManager.instance.OwnedMaterials.items.Sum(m => m.Count);
+    }
+
+    [Fact]
+    public void ShopChestsFreeAfterItsTimerForCoinsAndGems()
+    {
+        Home();
+        var chests = OpenChestTab();
+        var free = chests.First(c => c.chestInfo.Cost == 0);
+        Assert.True(free.btnFree.interactable);
+        var before = Materials();
+        Tap(free, "btnFree");
+        Tap(Popup.Instance.CurrentFrame, "btnFree");
+        EngineHost.RunFor(4f);
+        Assert.True(Materials() > before);
+
+        Tap(Menu.Instance.ShopPanel.closeButton);
+        free = OpenChestTab().First(c => c.chestInfo.Cost == 0);
+        Assert.False(free.btnFree.interactable);
+        PrefData.FreeChestTime -= 3600;
+        EngineHost.Step();
+        Assert.True(free.btnFree.interactable);
+
+        var coinChest = chests.First(c => c.chestInfo.Cost > 0 && !c.chestInfo.IsGemCost);
+        PrefData.UpdateCoin(coinChest.chestInfo.Cost);
+        before = Materials();
+        Tap(coinChest, "btnBuy");
+        Tap(Popup.Instance.CurrentFrame, "btnBuy");
+        EngineHost.RunFor(4f);
+        Assert.Equal(0, PrefData.CurrentCoin);
+        Assert.True(Materials() > before);
+
+        var gemChest = chests.First(c => c.chestInfo.IsGemCost);
+        Tap(gemChest, "btnBuy");
+        Assert.IsType<ConfirmPopup>(Popup.Instance.CurrentFrame);
+        PrefData.UpdateGem(gemChest.chestInfo.Cost);
+        before = Materials();
+        Tap(gemChest, "btnBuy");
+        Tap(Popup.Instance.CurrentFrame, "btnBuy");
+        EngineHost.RunFor(4f);
+        Assert.Equal(0, PrefData.CurrentGem);
+        Assert.True(Materials() > before);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ShopPacksFailUnpaidAndChargeTheirGemPrice()
+    {
+        Home();
+        Tap(HomeScene.Instance, "btnShop");
+        var shop = Menu.Instance.ShopPanel;
+        var newbie = Get<Transform>(shop, "featureContainer").GetComponentInChildren<NewbieCell>();
+        Tap(newbie._btnBuy);
+        Assert.True(PrefData.IsOwnedPack("newbie_pack"));
+        Assert.False(newbie._btnBuy.interactable);
+
+        Tap(shop, "btnGemCoinTab");
+        var pack = Get<Transform>(shop, "gemCoinContainer").GetComponentInChildren<GemCoinItem>();
+        var info = Get<SMShopCoinGem>(pack, "info");
+        Tap(pack, "btnBuy");
+        Assert.Equal(0, PrefData.CurrentGem);
+        Assert.Equal("推送失败!", Notice());
+        UnityEngine.Purchasing.StandInStore.Paid = true;
+        Tap(pack, "btnBuy");
+        Assert.Equal(info.IntValue1 + info.IntValue2, PrefData.CurrentGem);
+
+        // The server opens the limited packs: the shop loads them when its settings arrive. (ShopPanel.Update
+        // hides the limited tab each frame, so its item is pressed without the tab shown.)
+        Global.Instance.GameConfig.LimitedPackEnable = true;
+        shop.UpdateIAPSale();
+        var limited = Get<LimitedPackTab>(shop, "limitedPackTab").GetComponentsInChildren<LimitedPackItem>(true)
+            .First(i => Get<LimitedPackInfo>(i, "info").currency == SMCurreny.Diamond);
+        var price = (int)Get<LimitedPackInfo>(limited, "info").price;
+        PrefData.UpdateGem(price - PrefData.CurrentGem);
+        Get<ButtonBase>(limited, "btnBuy").onClick.Invoke();
+        EngineHost.Step(5);
+        Assert.Equal(0, PrefData.CurrentGem);
+        Assert.True(DataManager.instance.GetCharacter(Get<LimitedPackInfo>(limited, "info").characterID).IsOwn);
+        Assert.False(Get<ButtonBase>(limited, "btnBuy").interactable);
+    }
+
+    [Fact]
+    public void SwordBagCraftOpenNowSkipUpgradeSkinAndPassive()
+    {
+        Home();
+        var data = DataManager.instance;
+        var sword = data.GetWeapon(3);
+        Assert.False(data.IsOwnedWeapon(3));
+        // The sword data ships no craft time: this sword takes an hour, or 100 gems to open now.
+        sword.CraftDuration = 3600;
+        sword.GemToSkip = 100;
+        Give(sword.UnlockMaterial);
+        PrefData.UpdateSpellsSword(sword.LevelInfors[0].Cost);
+        var bag = Menu.Instance.WeaponBagPanel;
+        Lengthen<ButtonBase>(bag.extendContent, "BtnTabs", 2);
+        Lengthen<TMPro.TextMeshProUGUI>(bag.extendContent.CraftContent, "weaponInfo", 5);
+        Object.DestroyImmediate(Get<Component>(bag.extendContent.CraftContent, "scrollListInventory").gameObject);
+        Set(bag.extendContent.CraftContent, "scrollListInventory", bag.scroll);
+        Tap(HomeScene.Instance, "btnSwordBag");
+        Pick(bag.scroll, 3);
+        var craft = bag.extendContent.CraftContent;
+        Tap(craft, "btnCraft");
+        Assert.False(data.IsOwnedWeapon(3));
+        Assert.Equal(0, PrefData.CurrentSpellsSword);
+        Assert.Equal(0, data.GetOwnedMaterialCount(sword.UnlockMaterial.FirstMatId));
+
+        Tap(craft, "btnSkip");
+        Assert.Equal(1, PrefData.GetWeaponCraftingReduceTimes(3));
+        var gems = sword.GetGemRemainToSkip();
+        Assert.Equal(75, gems);
+        PrefData.UpdateGem(gems);
+        Tap(craft, "btnOpenNow");
+        Assert.True(data.IsOwnedWeapon(3));
+        Assert.Equal(0, PrefData.CurrentGem);
+
+        var stats = bag.extendContent.StatsContent;
+        Give(sword.UpgradeMaterial);
+        PrefData.UpdateSpellsSword(sword.LevelInfors[1].Cost);
+        Tap(stats, "btnUpgrade");
+        Assert.Equal(1, data.GetWeapon(3).currentLevel);
+        Assert.Equal(0, PrefData.CurrentSpellsSword);
+
+        Tap(bag.extendContent.BtnTabs[1]);
+        var skins = bag.extendContent.SkinsContent;
+        var skin = sword.ListWeaponSkin.First(k => k.currency == SMCurreny.Diamond);
+        var skinCard = Get<System.Collections.Generic.List<ButtonBase>>(skins, "listBtnSkinItem")[sword.ListWeaponSkin.IndexOf(skin)];
+        Tap(skinCard);
+        PrefData.UpdateGem(skin.Cost);
+        Tap(skins, "btnUnlockGem");
+        Assert.True(data.GetWeapon(3).ListWeaponSkin.First(k => k.Id == skin.Id).IsOwn);
+        Tap(skinCard);
+        Assert.Equal(skin.Id, data.GetWeapon(3).CurrentSkinId);
+        Assert.Equal(0, PrefData.CurrentGem);
+
+        // The first extra passive slot opens at the fifth level; sword 2 (at level 2) lends its passive.
+        Tap(bag.extendContent.BtnTabs[0]);
+        while (sword.currentLevel < 4)
+        {
+            Give(sword.UpgradeMaterial);
+            PrefData.UpdateSpellsSword(sword.LevelInfors[sword.currentLevel + 1].Cost);
+            Tap(stats, "btnUpgrade");
+        }
+
+        data.OwnedWeapons.UpdateWeapon(2, 1, 1);
+        data.MergeUserWeaponData();
+        Tap(Get<WeaponPassiveItem[]>(stats, "passiveItems")[0].btnChain);
+        var lent = data.UserWeaponData.GetPassiveWeapon(2);
+        var card = Get<System.Collections.Generic.List<WeaponPassiveItem>>(Get<WeaponExtendPassive>(stats, "extendPassive"), "listPassive")
+            .First(p => p.PassiveData.InitialID == lent.InitialID);
+        Tap(card.btnChain);
+        PrefData.UpdateCoin(data.UserWeaponData.CostEquipSlot1);
+        Tap(Popup.Instance.CurrentFrame, "yesBtn");
+        Assert.Equal(0, PrefData.CurrentCoin);
+        Assert.Equal(lent.InitialID, PassiveManager.Instance.PackPassiveWeas.GetPackPassive(3).ID2);
+
+        var cost = data.UserWeaponData.CostReset2Slot / 2;
+        PrefData.UpdateCoin(cost);
+        Tap(stats, "btnReset");
+        Tap(Get<ResetStatsPanel>(stats, "resetStatsPanel"), "btnYes");
+        Assert.Equal(0, PrefData.CurrentCoin);
+        Assert.Equal(0, PassiveManager.Instance.PackPassiveWeas.GetPackPassive(3).ID2);
+    }
+
+    [Fact]
+    public void HeroBagBuysUpgradesSkinsAndOpensPassiveSlots()
+    {
+        Home();
+        var data = DataManager.instance;
+        var hero = data.GetCharacter(3);
+        Assert.False(hero.IsOwn);
+        var bag = Get<CharacterBagPanel>(Menu.Instance, "CharacterBagPanel");
+        Lengthen<ButtonBase>(bag.extendContent, "BtnTabs", 2);
+        Tap(HomeScene.Instance, "btnCharacterBag");
+        Pick(bag.scroll, 3);
+        var stats = bag.extendContent.StatsContent;
+        var price = hero.NextLevelInfor.Price[0];
+        Assert.Equal(SMCurreny.Diamond, price.Currency);
+        PrefData.UpdateGem(price.Cost);
+        Tap(stats, "btnUpgrade");
+        Assert.True(data.GetCharacter(3).IsOwn);
+        Assert.Equal(0, PrefData.CurrentGem);
+
+        var slot = Get<CharacterPassiveItem[]>(stats, "passiveItems")[0];
+        Assert.False(slot.btnChain.gameObject.activeSelf);
+        while (hero.currentLevel < 4)
+        {
+            PrefData.UpdateSpellsHero(hero.NextLevelInfor.Price[0].Cost);
+            Tap(stats, "btnUpgrade");
+        }
+
+        Assert.Equal(0, PrefData.CurrentSpellsHero);
+        Assert.True(slot.btnChain.gameObject.activeSelf);
+
+        Tap(bag.extendContent.BtnTabs[1]);
+        var skins = bag.extendContent.SkinsContent;
+        var skin = hero.ListSkin.First(k => k.currency == SMCurreny.Diamond);
+        var card = Get<System.Collections.Generic.List<ButtonBase>>(skins, "listBtnSkinItem")[hero.ListSkin.IndexOf(skin)];
+        Tap(card);
+        PrefData.UpdateGem(skin.Cost);
+        Tap(skins, "btnUnlockGem");
+        Tap(card);
+        Assert.True(data.GetCharacter(3).ListSkin.First(k => k.Id == skin.Id).IsOwn);
+        Assert.Equal(skin.Id, data.GetCharacter(3).CurrentSkinId);
+        Assert.Equal(0, PrefData.CurrentGem);
+    }
+
+    [Fact]
+    public void PetBagCraftsEquipsAndUpgradesAPet()
+    {
+        Home();
+        var data = DataManager.instance;
+        var bag = Get<UICommon.PetBagPanel>(Menu.Instance, "PetBagPanel");
+        Tap(HomeScene.Instance, "btnPetBag");
+        var pet = data.UserPetData.ListData.Datas.First(p => p.currentLevel < 0);
+        for (var i = 0; i < 10 && Get<int>(bag, "currentIndex") != data.UserPetData.ListData.Datas.IndexOf(pet); i++)
+        {
+            Tap(bag.InventoryLeftPanelInfo, "btnnextInventory");
+        }
+
+        Assert.False(Get<ButtonBase>(bag, "btnEquip").gameObject.activeSelf);
+        Give(pet.MaterialNeedNext);
+        PrefData.UpdateSpellsPet(pet.NextLevelInfor.Cost);
+        Tap(bag, "btnUpgrade");
+        Assert.True(data.OwnedPet.IsOwnedPet(pet.ID));
+        Assert.Equal(0, PrefData.CurrentSpellsPet);
+
+        Tap(bag, "btnEquip");
+        Assert.Equal(pet.ID, PrefData.CurrentPetID);
+        Assert.Equal(pet.CurrentLevelInfor.HP, PrefData.HpExtraPet);
+        Assert.False(Get<ButtonBase>(bag, "btnEquip").interactable);
+
+        // Before a battle the pet is chosen again among the owned ones.
+        var preBattle = ArrangePreBattle();
+        Tap(bag.closeButton);
+        Tap(Get<StoryMapNormalItem[]>(Menu.Instance.MapSelection, "normalMapItems")[0], "mainButton");
+        var pets = Get<EquipPetPanel>(Menu.Instance, "EquipPetPanel");
+        foreach (var star in Get<UnityEngine.UI.Image[]>(Get<GameObject>(pets, "itemPrefab").GetComponent<EquipPetItem>(), "starsLevel"))
+        {
+            // Unity's default UI material (the UI stand-in has none yet: asked of lane ui).
+            star.material = new Material(Shader.Find("UI/Default"));
+        }
+
+        Tap(preBattle, "btnSelectPet");
+        var item = Get<Transform>(pets, "itemContainer").GetComponentsInChildren<EquipPetItem>().Single();
+        Assert.Equal(pet.ID, item.petInfo.ID);
+        PrefData.CurrentPetID = 0;
+        Tap(item, "mainButton");
+        Assert.Equal(pet.ID, PrefData.CurrentPetID);
+        Tap(pets, "btnEquip");
+        Tap(preBattle.closeButton);
+        Tap(HomeScene.Instance, "btnPetBag");
+
+        Give(pet.MaterialNeedNext);
+        PrefData.UpdateSpellsPet(pet.NextLevelInfor.Cost);
+        Tap(bag, "btnUpgrade");
+        Assert.Equal(1, data.GetPetInfor(pet.ID).currentLevel);
+        Assert.Equal(1, data.OwnedPet.GetPet(pet.ID).CurrentLevel);
+        Assert.Equal(pet.CurrentLevelInfor.HP, PrefData.HpExtraPet);
+    }
+
+    [Fact]
+    public void MaterialBagExtractsSpellsAndGoesHunting()
+    {
+        Home();
+        var data = DataManager.instance;
+        var material = data.GetMaterial("m1-1");
+        data.OwnedMaterials.AddItem(material, 3);
+        Tap(HomeScene.Instance, "btnMaterialBag");
+        var bag = Menu.Instance.MaterialBagPanel;
+        var cards = Get<System.Collections.Generic.List<InventoryMaterialItem>>(bag.showUpPanel, "items");
+        Tap(cards.First(c => c.Data.Id == "m1-1").GetComponent<ButtonBase>());
+        var detail = bag.showUpPanel.detailMaterialPanel;
+        Tap(detail, "btnPlus");
+        Tap(detail, "btnExtract");
+        Assert.Equal(2 * material.Price, PrefData.CurrentSpellsSword);
+        Assert.Equal(1, data.GetOwnedMaterialCount("m1-1"));
+
+        Tap(bag, "btnHeroTab");
+        Tap(cards.First(c => c.Data.Id == "m1-1").GetComponent<ButtonBase>());
+        Tap(detail, "btnExtract");
+        Assert.Equal(material.Price, PrefData.CurrentSpellsHero);
+        Assert.Equal(0, data.GetOwnedMaterialCount("m1-1"));
+
+        // A pet's craft shows where its material drops: go hunting opens that level's pre-battle panel.
+        ArrangePreBattle();
+        Tap(HomeScene.Instance, "btnPetBag");
+        var pack = Get<MaterialPackContent>(Get<UICommon.PetBagPanel>(Menu.Instance, "PetBagPanel"), "materialPackContent");
+        var extend = Get<RectTransform>(pack, "extendPanelMaterial");
+        var name = Child<RectTransform>("Name", extend);
+        Child<TMPro.TextMeshProUGUI>("Text", name);
+        var info = Child<RectTransform>("Info", extend);
+        Child<TMPro.TextMeshProUGUI>("Text", info);
+        Child<UnityEngine.UI.Image>("Enemy", info);
+        Tap(Get<InventoryMaterialItem[]>(pack, "listBtnMaterial")[0].GetComponent<ButtonBase>());
+        Tap(Get<InventoryCollectMaterial>(pack, "collectMaterial"), "btnGoHunting");
+        Assert.IsType<EquipmentPanel>(Menu.Instance.CurrentFrame);
+    }
+
+    [Fact]
+    public void StoryMapRefusesALockedLevelThenEquipsPicksDifficultyAndStarts()
+    {
+        Home();
+        var panel = ArrangePreBattle();
+        var levels = Get<StoryMapNormalItem[]>(Menu.Instance.MapSelection, "normalMapItems");
+        Assert.False(levels[1].Unlocked);
+        Tap(levels[1], "mainButton");
+        Assert.Null(Menu.Instance.CurrentFrame);
+
+        Tap(levels[0], "mainButton");
+        Assert.Same(panel, Menu.Instance.CurrentFrame);
+        var modes = Get<ButtonBase[]>(panel, "btnEnemyModes");
+        Assert.False(modes[1].interactable);
+        Assert.False(modes[2].interactable);
+
+        var other = PrefData.CurrentSword2;
+        Tap(panel, "btnEquiptSword1");
+        var swords = Menu.Instance.EquipWeaponPanel;
+        var item = Get<Transform>(swords, "itemContainer").GetComponentsInChildren<EquipWeaponItem>().First(i => i.swordInfo.n_Id == other);
+        Tap(item, "mainButton");
+        Assert.Equal(other, PrefData.CurrentSword1);
+        Tap(swords, "btnEquip");
+        Assert.Same(panel, Menu.Instance.CurrentFrame);
+
+        Tap(modes[0]);
+        Tap(panel, "btnStartBattle", 60);
+        Assert.Equal(EnemyMode.Ease, Global.Instance.EnemyMode);
+        Assert.Equal(GameState.Playing, Global.Instance.GameState);
+    }
+
+    [Fact]
+    public void SpecialZoneTicketsAreBoughtForGemsTwiceADay()
+    {
+        PrefData.UnlockedLevel = 3;
+        Home();
+        var panel = ArrangePreBattle();
+        var special = Get<StoryMapSpecialItem[]>(Menu.Instance.MapSelection, "specialMapItems")[0];
+        var count = Get<TMPro.TextMeshProUGUI>(special, "txtPlayCount");
+        Assert.True(special.Unlocked);
+        Assert.Equal(GameConfig.SpecialGiveTicket + "/3", count.text);
+
+        foreach (var cost in new[] { 10, 20 })
+        {
+            PrefData.UpdateGem(cost);
+            Tap(special, "btnBuyPlayCount");
+            Tap(Popup.Instance.CurrentFrame, "yesBtn");
+            Assert.Equal(0, PrefData.CurrentGem);
+        }
+
+        Assert.Equal(GameConfig.SpecialGiveTicket + 2 + "/3", count.text);
+        Tap(special, "btnBuyPlayCount");
+        Assert.Equal("你今天已经够买了，明天再来!", Notice());
+
+        Tap(special, "mainButton");
+        Assert.Equal(GameMode.SpecialMode, Global.Instance.GameMode);
+        Assert.Same(panel, Menu.Instance.CurrentFrame);
+    }
+
+    [Fact]
+    public void MiniModeSeasonClaimThenADefendWaveAgainstTheBearUntilTheTimersEnd()
+    {
+        Home();
+        Tap(HomeScene.Instance, "btnMinimodePanel");
+        var panel = Menu.Instance.MinimodePanel;
+        var current = DataManager.instance.CurrentSeason;
+        Assert.Equal("0/" + current.Target1No, Get<TMPro.TMP_Text>(panel, "txtTarget1").text);
+        Assert.False(Get<ButtonBase>(panel, "btnClaim").interactable);
+
+        // The season's mini games played: each target reached.
+        PrefData.AddCurrentSeasonAmount("TARGET1_AMOUNT", current.Target1No);
+        PrefData.AddCurrentSeasonAmount("TARGET2_AMOUNT", current.Target2No);
+        PrefData.AddCurrentSeasonAmount("TARGET3_AMOUNT", current.Target3No);
+        Tap(panel.closeButton);
+        Tap(HomeScene.Instance, "btnMinimodePanel");
+        Assert.True(Get<ButtonBase>(panel, "btnClaim").interactable);
+        var before = Materials();
+        Tap(panel, "btnClaim");
+        EngineHost.RunFor(4f);
+        Assert.True(Materials() > before);
+        Assert.Equal(0, PrefData.GetCurrentSeasonAmount("TARGET1_AMOUNT"));
+        Assert.False(Get<ButtonBase>(panel, "btnClaim").interactable);
+        Assert.Empty(EngineHost.Exceptions);
+
+        var equipment = ArrangePreBattle();
+        // The defend map holds the player's start point; the battle panels are not under the home UI root.
+        var map = Resources.Load<GameObject>("Maps/Minimode/Level/Minimode_defend");
+        EngineHost.CreatePrefab("StartPoint").transform.SetParent(map.transform, false);
+        MenuEndGame.Instance.transform.SetParent(null, false);
+        var bearPrefab = EngineHost.CreatePrefab("GrumpyBear").AddComponent<GrumpyBear>();
+        bearPrefab.transform.SetParent(map.transform, false);
+        SceneFiller.Fill(bearPrefab, 1, true);
+        foreach (var (field, animation) in new[] { ("_idle0Ani", "idle0"), ("_idle1Ani", "cook"), ("_idleAttackAni", "angry") })
+        {
+            Set(bearPrefab, field, animation);
+        }
+
+        Set(bearPrefab, "_cookDuration", 5f);
+        Set(bearPrefab, "_angryDuration", 2f);
+        Tap(panel, "btnDefendMode");
+        Assert.Same(equipment, Menu.Instance.CurrentFrame);
+        Tap(equipment, "btnStartBattle", 60);
+        Assert.Equal(GameMode.MiniMode, Global.Instance.GameMode);
+        Assert.Equal(GameState.Playing, Global.Instance.GameState);
+        var timer = MenuEndGame.Instance.IngamePanel.CountDownTimer;
+        Assert.True(timer.gameObject.activeInHierarchy);
+
+        // The bear cooks a target for the player; an enemy of the wave reaching it makes it angry.
+        var bear = Object.FindObjectOfType<GrumpyBear>();
+        EngineHost.RunFor(7f);
+        Assert.NotEmpty(bear.GetComponentsInChildren<DropItem>());
+        var enemy = new GameObject("Enemy") { tag = "Enemy" };
+        enemy.AddComponent<BoundingBoxInfo>();
+        bear.OnTriggerEnter2D(enemy.AddComponent<BoxCollider2D>());
+        EngineHost.Step();
+        Assert.Equal("angry", Get<Spine.Unity.SkeletonAnimation>(bear, "_animation").AnimationState.GetCurrent(0).Animation.Name);
+
+        EngineHost.RunFor(current.DefendDuration);
+        Assert.Empty(EngineHost.Exceptions);
+        Assert.IsType<MiniResultPanel>(MenuEndGame.Instance.CurrentFrame);
+        Assert.Equal(0, PrefData.GetCurrentSeasonAmount("TARGET1_AMOUNT"));
+    }
+
+    /// <summary>A signed-in player, as the sign-in service would report one (the stand-in's sign-in fails).</summary>
+    private class SignedIn : UnityEngine.SocialPlatforms.ISocialPlatform, UnityEngine.SocialPlatforms.ILocalUser
+    {
+        public UnityEngine.SocialPlatforms.ILocalUser localUser { get { return this; } }
+        public string userName { get { return "Player"; } }
+        public string id { get { return "player-1"; } }
+        public bool authenticated { get { return true; } }
+
+        public void Authenticate(System.Action<bool> callback)
+        {
+            callback(true);
+        }
+    }
+
+    [Fact]
+    public void RemoteConfigDefaultsAndTheTriggerPushedOnlyWhenSignedIn()
+    {
+        Home();
+        Assert.Equal("lv1.3-", Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("TriggerKey").StringValue);
+        Assert.Equal(50, RemoteData.Instance.AdsChangeScenePercent);
+        Assert.Equal(40, RemoteData.Instance.AdsFinishStoryPercent);
+        Assert.Equal(new[] { "lv1.3" }, RemoteData.Instance.TriggerKey);
+
+        // The player comes home from level 1-3, the trigger level: signed out, nothing is pushed.
+        PrefData.CurrentZone = 1;
+        PrefData.CurrentLevel = 3;
+        GameManager.Instance.GoHome();
+        EngineHost.RunFor(2f);
+        Assert.True(string.IsNullOrEmpty(PrefData.UnreadMail));
+
+        var platform = Social.Active;
+        Social.Active = new SignedIn();
+        try
+        {
+            GameManager.Instance.GoHome();
+            EngineHost.RunFor(2f);
+            Assert.Contains("trigger_lv1.3", PrefData.UnreadMail);
+            Assert.Empty(EngineHost.Exceptions);
+        }
+        finally
+        {
+            Social.Active = platform;
+        }
+    }
+}
