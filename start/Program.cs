@@ -126,6 +126,21 @@ public static class Program
     /// <summary>What the scenes' objects and prefabs hold beyond a blank of each field's type (what the code gets from them).</summary>
     private static void Arrange()
     {
+        SceneFiller.Holds["ShopPanel.newbieItemPrefab"] = new[] { typeof(NewbieCell) };
+        SceneFiller.Holds["MaterialShowUpPanel.itemPrefab"] = new[] { typeof(ButtonBase) };
+        SceneFiller.Holds["ChestDetailPopup.matGoS"] = new[] { typeof(TextMeshProUGUI) };
+        SceneFiller.Holds["LimitedPackTab.itemPrefab"] = new[] { typeof(LimitedPackItem) };
+        SceneFiller.Holds["WeaponCraftContent.craftMan"] = new[] { typeof(AudioSource) };
+        SceneFiller.Holds["PrefabCache.CraftParticle"] = new[] { typeof(ParticleSystem) };
+        SceneFiller.Holds["WeaponSkinsContent.btnSkinItem"] = new[] { typeof(WeaponSkinsItem) };
+        SceneFiller.Holds["CharacterSkinsContent.btnSkinItem"] = new[] { typeof(CharacterSkinsItem) };
+        SceneFiller.Holds["MonsterItemEquipment.monsterIcon"] = new[] { typeof(FitSizeTool) };
+        SceneFiller.Holds["EquipWeaponPanel.itemPrefab"] = new[] { typeof(EquipWeaponItem) };
+        SceneFiller.Holds["EquipPetPanel.itemPrefab"] = new[] { typeof(EquipPetItem) };
+        SceneFiller.Holds["Menu.EquipmentPanel"] = new[] { typeof(EquipmentMinimodePanel) };
+        SceneFiller.Holds["DropItemSystem._baseMaterialPrefab"] = new[] { typeof(DropItem), typeof(Rigidbody2D) };
+        SceneFiller.Holds["DropItem.imageTrans"] = new[] { typeof(SpriteRenderer) };
+        SceneFiller.Holds["ChestItem.detailPopupPrefab"] = new[] { typeof(ChestDetailPopup) };
         SceneFiller.Holds["Brief47Panel"] = new[] { typeof(ScrollRect) };
         foreach (var button in new[] { "Brief47Item", "ButtonTutorial", "EquipWeaponItem", "FlagInfo", "GemInfo", "InventoryMaterialItem", "MailBoxItem", "SpellInfo", "StoryMapItem" })
         {
@@ -163,6 +178,9 @@ public static class Program
             SceneFiller.Holds[icon] = new[] { typeof(FitSizeTool) };
         }
 
+        SceneFiller.Children["WeaponCraftContent.btnOpenNow"] = new[] { new Type[0], new Type[0], new[] { typeof(TextMeshProUGUI) } };
+        SceneFiller.Children["WeaponCraftContent.btnSkip"] = new[] { new[] { typeof(TextMeshProUGUI) } };
+        SceneFiller.Children["InventoryPassiveItem.btnMoreInfo"] = new[] { new[] { typeof(Image), typeof(ScrollImageComponent) } };
         SceneFiller.Children["InventoryLeftPanelInfo.listStar"] = new[] { new Type[0] };
         SceneFiller.Children["InventoryStatsContent.btnInventoryInfo"] = new[] { new[] { typeof(Image), typeof(FitSizeTool) }, new Type[0] };
         SceneFiller.Children["MonsterPediaPanel.monsterButton"] = new[] { new[] { typeof(Image) } };

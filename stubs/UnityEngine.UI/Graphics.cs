@@ -6,8 +6,24 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
+        private static Material defaultMaterial;
+
         [SerializeField] private Color tint = Color.white;
         [SerializeField] private Material mat;
+
+        // As Unity: one shared default UI material, returned where none is set.
+        public static Material defaultGraphicMaterial
+        {
+            get
+            {
+                if (defaultMaterial == null)
+                {
+                    defaultMaterial = new Material(Shader.Find("UI/Default")) { name = "Default UI Material" };
+                }
+
+                return defaultMaterial;
+            }
+        }
 
         public virtual Color color
         {
@@ -17,7 +33,7 @@ namespace UnityEngine.UI
 
         public virtual Material material
         {
-            get { return mat; }
+            get { return mat != null ? mat : defaultGraphicMaterial; }
             set { mat = value; }
         }
 

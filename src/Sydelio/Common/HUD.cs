@@ -32,14 +32,13 @@ namespace Sydelio.Common
 
         private void Update()
         {
+            OnUpdate();
             Updated = false;
             if (Input.GetKeyUp(KeyCode.Escape) && CurrentFrame != null)
             {
                 CurrentFrame.Back();
                 Updated = true;
             }
-
-            OnUpdate();
         }
 
         protected virtual void OnAwake()
