@@ -38,50 +38,11 @@ public class ShopAndBagsTests : GameTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    private static readonly System.Collections.Generic.Dictionary<string, System.Type[]> Holds = new System.Collections.Generic.Dictionary<string, System.Type[]>
-    {
-        { "ShopPanel.newbieItemPrefab", new[] { typeof(NewbieCell) } },
-        { "MaterialShowUpPanel.itemPrefab", new[] { typeof(ButtonBase) } },
-        { "ChestDetailPopup.matGoS", new[] { typeof(TMPro.TextMeshProUGUI) } },
-        { "LimitedPackTab.itemPrefab", new[] { typeof(LimitedPackItem) } },
-        { "WeaponCraftContent.craftMan", new[] { typeof(AudioSource) } },
-        { "PrefabCache.CraftParticle", new[] { typeof(ParticleSystem) } },
-        { "WeaponSkinsContent.btnSkinItem", new[] { typeof(WeaponSkinsItem) } },
-        { "CharacterSkinsContent.btnSkinItem", new[] { typeof(CharacterSkinsItem) } },
-        { "MonsterItemEquipment.monsterIcon", new[] { typeof(FitSizeTool) } },
-        { "EquipWeaponPanel.itemPrefab", new[] { typeof(EquipWeaponItem) } },
-        { "EquipPetPanel.itemPrefab", new[] { typeof(EquipPetItem) } },
-        { "Menu.EquipmentPanel", new[] { typeof(EquipmentMinimodePanel) } },
-        { "DropItemSystem._baseMaterialPrefab", new[] { typeof(DropItem), typeof(Rigidbody2D) } },
-        { "DropItem.imageTrans", new[] { typeof(SpriteRenderer) } },
-        { "ChestItem.detailPopupPrefab", new[] { typeof(ChestDetailPopup) } },
-    };
-
-    private static readonly System.Collections.Generic.Dictionary<string, System.Type[][]> Children = new System.Collections.Generic.Dictionary<string, System.Type[][]>
-    {
-        { "WeaponCraftContent.btnOpenNow", new[] { new System.Type[0], new System.Type[0], new[] { typeof(TMPro.TextMeshProUGUI) } } },
-        { "WeaponCraftContent.btnSkip", new[] { new[] { typeof(TMPro.TextMeshProUGUI) } } },
-        { "InventoryPassiveItem.btnMoreInfo", new[] { new[] { typeof(UnityEngine.UI.Image), typeof(ScrollImageComponent) } } },
-    };
-
-    /// <summary>A returning player's boot to the home screen. Holds and Children are scene parts that the start does not
-    /// fill yet (asked of lane start in notes/requests.md): what the code gets from those objects.</summary>
+    /// <summary>A returning player's boot to the home screen.</summary>
     private static void Home()
     {
         PrefData.PlayedTutorial = true;
-        var holds = Holds.Keys.Where(k => !SceneFiller.Holds.ContainsKey(k)).ToList();
-        var children = Children.Keys.Where(k => !SceneFiller.Children.ContainsKey(k)).ToList();
-        holds.ForEach(k => SceneFiller.Holds[k] = Holds[k]);
-        children.ForEach(k => SceneFiller.Children[k] = Children[k]);
-        try
-        {
-            BootHome();
-        }
-        finally
-        {
-            holds.ForEach(k => SceneFiller.Holds.Remove(k));
-            children.ForEach(k => SceneFiller.Children.Remove(k));
-        }
+        BootHome();
     }
 
     private static void Set(object owner, string field, object value)
