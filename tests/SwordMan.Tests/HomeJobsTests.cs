@@ -1,0 +1,541 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Sydelio.SwordMan.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The home screen's jobs, played through its buttons after the boot.</summary>
+public class HomeJobsTests : GameTest
+{
+    /// <summary>What the scene's panels hold that the start does not build yet (asked of lane start in notes/requests.md).</summary>
+    public HomeJobsTests()
+    {
+        SceneFiller.Holds["DebugLogPanel._txtNotice"] = new[] { typeof(TextMeshProUGUI) };
+        SceneFiller.Holds["SettingPanel.UtilitiesPanel"] = new[] { typeof(UtilitiesPanel) };
+    }
+
+    private static T Get<T>(object owner, string name)
+    {
+        for (var type = owner.GetType(); type != null; type = type.BaseType)
+        {
+            var field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (field != null)
+            {
+                return (T)field.GetValue(owner);
+            }
+        }
+
+        throw new MissingFieldException(owner.GetType().Name, name);
+    }
+
+    private static ButtonBase Home(string name)
+    {
+        return Get<ButtonBase>(HomeScene.Instance, name);
+    }
+
+    private static void Tap(Button button, int frames = 2)
+    {
+        button.onClick.Invoke();
+        EngineHost.Step(frames);
+    }
+
+    private static bool Dot(ButtonBase button)
+    {
+        return Get<GameObject>(button, "notification").activeSelf;
+    }
+
+    private static string Notice()
+    {
+        return Get<TMP_Text>(NotificationText.Instance, "txtMessage").text;
+    }
+
+    private static string ServerDay(int daysAgo)
+    {
+        return DateTime.UtcNow.AddDays(-daysAgo).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>The back key pressed and released.</summary>
+    private static void PressBack()
+    {
+        Input.SetKey(KeyCode.Escape, true);
+        EngineHost.Step();
+        Input.SetKey(KeyCode.Escape, false);
+        EngineHost.Step();
+    }
+
+    /// <summary>The physics' part: a trigger collider touched.</summary>
+    private static void Trigger(MonoBehaviour owner, Collider2D other)
+    {
+        owner.GetType().GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(owner, new object[] { other });
+    }
+
+    /// <summary>A returning player's store (the tutorial played, so the splash keeps it), then the boot.</summary>
+    private static void BootReturning(Action store)
+    {
+        PrefData.PlayedTutorial = true;
+        store();
+        BootHome();
+    }
+
+    [Fact]
+    public void HomeButtonsOpenTheirPanelsBackReturnsAndDotsFollow()
+    {
+        BootHome();
+        var menu = Menu.Instance;
+        Assert.True(Dot(Home("btnDailyReward")));
+        Assert.False(Dot(Home("btnMailBox")));
+
+        // The server's 47 event window is past: the event button names the day instead of opening.
+        var today = DataManager.instance.ServerSetting.Time.ToDateTime();
+        Tap(Home("btnEvent"));
+        Assert.Equal("进入 : " + today.Day + "/" + today.Month, Notice());
+        Assert.Null(menu.CurrentFrame);
+
+        Assert.False(menu.AchievementPanel.gameObject.activeSelf);
+        Tap(Home("btnAchievement"));
+        Assert.Same(menu.AchievementPanel, menu.CurrentFrame);
+        Assert.True(menu.AchievementPanel.gameObject.activeSelf);
+        Assert.Equal(DataManager.instance.AchievementData.lsAchievementInfor.Count,
+            Get<Transform>(menu.AchievementPanel, "content").GetComponentsInChildren<AchievementItem>().Length);
+
+        Tap(Home("btnShop"));
+        Assert.Same(menu.ShopPanel, menu.CurrentFrame);
+        Assert.True(menu.AchievementPanel.gameObject.activeSelf);
+
+        // A server message arrives while the shop is open; the dots are redrawn when a panel closes.
+        PrefData.UnreadMail = "{\"Data\":[{\"ID\":\"m1\",\"Title\":\"Hi\",\"Time\":\"2026-12-01\",\"Type\":1}]}";
+        Tap(menu.ShopPanel.closeButton);
+        Assert.False(menu.ShopPanel.gameObject.activeSelf);
+        Assert.Same(menu.AchievementPanel, menu.CurrentFrame);
+        Assert.True(Dot(Home("btnMailBox")));
+
+        Tap(menu.AchievementPanel.closeButton);
+        Assert.Null(menu.CurrentFrame);
+        Assert.False(menu.AchievementPanel.gameObject.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void SettingsKeepMusicAndSoundAndTheDebugCheatsPanelGrantsGems()
+    {
+        BootHome();
+        var setting = Menu.Instance.SettingPanel;
+        Tap(Home("btnSetting"));
+        Assert.Same(setting, Menu.Instance.CurrentFrame);
+        var music = Get<Toggle>(setting, "toggleMusic");
+        Assert.True(music.isOn);
+
+        music.isOn = false;
+        Get<Toggle>(setting, "toggleSound").isOn = false;
+        Get<Slider>(setting, "sliderMusic").value = 0.25f;
+        Get<Slider>(setting, "sliderSound").value = 0.5f;
+        Assert.False(Get<AudioSource>(SoundManager.instance, "bgmSource").isPlaying);
+        Assert.Equal(0, PlayerPrefs.GetInt("BackgroundMusicEnable", 1));
+        Assert.Equal(0, PlayerPrefs.GetInt("SoundEffectEnable", 1));
+        Assert.Equal(0.25f, PlayerPrefs.GetFloat("BackgroundVolume", 1f));
+        Assert.Equal(0.5f, PlayerPrefs.GetFloat("SoundEffectVolume", 1f));
+
+        Tap(setting.closeButton);
+        Tap(Home("btnSetting"));
+        Assert.False(music.isOn);
+        Assert.False(Get<Toggle>(setting, "toggleSound").isOn);
+        Assert.Equal(0.25f, Get<Slider>(setting, "sliderMusic").value);
+
+        // A debug build shows the debug button, which opens the cheats panel.
+        setting.EnableDebug(true);
+        Tap(Get<ButtonBase>(setting, "btnDebug"));
+        var cheats = UnityEngine.Object.FindObjectOfType<UtilitiesPanel>();
+        Get<Dropdown>(cheats, "dropdownCurrency").value = 2;
+        Get<InputField>(cheats, "inputCurrencyValue").text = "50";
+        var gems = PrefData.CurrentGem;
+        Tap(Get<Button>(cheats, "btnAddCurrency"));
+        Assert.Equal(gems + 50, PrefData.CurrentGem);
+        Tap(Get<ButtonBase>(cheats, "BtnImmortal"));
+        Assert.True(PrefData.ImmortalMode);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void DailyRewardClaimedTwiceWithX2OnceAServerDay()
+    {
+        BootHome();
+        var panel = Menu.Instance.DailyRewardPanel;
+        var coins = PrefData.CurrentCoin;
+        Tap(Home("btnDailyReward"));
+        Assert.Same(panel, Menu.Instance.CurrentFrame);
+        var items = Get<RectTransform>(panel, "listContent").GetComponentsInChildren<DailyRewardItem>();
+        Assert.Equal(Get<DailyRewardData>(panel, "rewardData").lsDailyReward.Count, items.Length);
+        Assert.True(items[0].claimable);
+
+        Tap(Get<ButtonBase>(panel, "btnClaimx2"));
+        EngineHost.RunFor(1.5f);
+        var first = Get<DailyRewardData>(panel, "rewardData").lsDailyReward[0].lsReward[0].value;
+        Assert.Equal(coins + 2 * first, PrefData.CurrentCoin);
+        Assert.Equal(1, PrefData.DailyRewardChecked);
+        Assert.False(Dot(Home("btnDailyReward")));
+        Assert.False(Get<ButtonBase>(panel, "btnClaim").gameObject.activeSelf);
+
+        // Tapping the claimed day again today is refused.
+        Tap(Get<ButtonBase>(items[0], "button"));
+        Tap(Get<ButtonBase>(panel, "btnClaim"));
+        Assert.Equal(coins + 2 * first, PrefData.CurrentCoin);
+        var refused = Get<ConfirmPopup>(Popup.Instance, "ConfirmPopup");
+        Assert.Equal("噢! 你可以在明天购买，请耐心等待!", Get<TextMeshProUGUI>(refused, "contentText").text);
+        Tap(Get<ButtonBase>(refused, "yesBtn"));
+
+        // On the next server day (the claim now dates from yesterday) day 2 is due.
+        PrefData.DailyRewardCheckinDate = PrefData.DailyRewardCheckinDate.AddDays(-1);
+        Tap(panel.closeButton);
+        Tap(Home("btnDailyReward"));
+        Assert.False(items[0].claimable);
+        Assert.True(items[1].claimable);
+        Assert.True(Get<ButtonBase>(panel, "btnClaim").gameObject.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void AchievementProgressShownAndItsRewardClaimedOnce()
+    {
+        BootHome();
+        Assert.True(Dot(Home("btnAchievement")));
+        Tap(Home("btnAchievement"));
+        EngineHost.RunFor(0.5f);
+        var items = Get<Transform>(Menu.Instance.AchievementPanel, "content").GetComponentsInChildren<AchievementItem>();
+        var item = items.First(i => Get<ButtonBase>(i, "btnClaim").interactable);
+        var info = Get<AchievementInfor>(item, "_achievementInfo");
+        var state = info.lsState[Get<int>(item, "currentStateIndex")];
+        var done = Get<int>(item, "currentValue");
+        Assert.EndsWith("(" + done + "/" + state.neededValue + ")", Get<TextMeshProUGUI>(item, "txtDes").text);
+
+        var coins = PrefData.CurrentCoin;
+        var claim = Get<ButtonBase>(item, "btnClaim");
+        Tap(claim);
+        Assert.Equal(coins + state.lsReward[0].value, PrefData.CurrentCoin);
+        Assert.True(PrefData.IsPassedAchievement(info.PrefKey, state.Id));
+        Assert.False(claim.interactable);
+        Assert.Equal(info.lsState[1].name, Get<TextMeshProUGUI>(item, "txtName").text);
+
+        Tap(Menu.Instance.AchievementPanel.closeButton);
+        Assert.False(Dot(Home("btnAchievement")));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void MonsterPediaTurnsPagesAndModes()
+    {
+        BootHome();
+        Tap(Home("btnMonsterPedia"));
+        Assert.Equal("即将到来", Notice());
+
+        var pedia = Get<MonsterPediaPanel>(Menu.Instance, "MonsterPediaPanel");
+        Menu.Instance.ShowMonsterPediaPanel();
+        EngineHost.Step(2);
+        var data = Get<GEnemyLevelData>(pedia, "monsterData").ListEnemyDatas;
+        var pages = (data.Count + 24) / 25;
+        Assert.Equal("1/" + pages, Get<TextMeshProUGUI>(pedia, "pageName").text);
+        Assert.Equal("Easy", Get<TextMeshProUGUI>(pedia, "modeName").text);
+        Assert.Equal(data[0].Name, Get<TextMeshProUGUI>(pedia, "monsterName").text);
+
+        Tap(Get<ButtonBase>(pedia, "btnNextMode"));
+        Assert.Equal("Hard", Get<TextMeshProUGUI>(pedia, "modeName").text);
+        Assert.Equal(data[0].HardMode.Hp.ToString(), Get<TextMeshProUGUI>(pedia, "txtHealth").text);
+
+        Tap(Get<ButtonBase>(pedia, "btnNextMode"));
+        Assert.Equal("Hell", Get<TextMeshProUGUI>(pedia, "modeName").text);
+        Assert.False(Get<ButtonBase>(pedia, "btnNextMode").gameObject.activeSelf);
+
+        // The data fills one page: the next page keeps it; a monster's button shows that monster in the mode.
+        Tap(Get<ButtonBase>(pedia, "btnNextPageMonster"));
+        Assert.Equal("1/" + pages, Get<TextMeshProUGUI>(pedia, "pageName").text);
+        Tap(Get<List<ButtonBase>>(pedia, "listMonsterButton")[3]);
+        Assert.Equal(data[3].Name, Get<TextMeshProUGUI>(pedia, "monsterName").text);
+        Assert.Equal(data[3].HellMode.Damage.ToString(), Get<TextMeshProUGUI>(pedia, "txtDamge").text);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void MailboxClaimsAServerGiftClaimsAllAndDeletes()
+    {
+        BootReturning(() => PrefData.UnreadMail = "{\"Data\":[" +
+            "{\"ID\":\"g1\",\"Title\":\"Gift\",\"Time\":\"2026-12-01\",\"Description\":\"For you\",\"Type\":0,\"Data\":{\"Materials\":[{\"Id\":\"m1-1\",\"Amount\":3}]}}," +
+            "{\"ID\":\"n1\",\"Title\":\"News\",\"Time\":\"2026-12-02\",\"Description\":\"Hello\",\"Type\":1}]}");
+        Assert.False(Home("btnMailBox").gameObject.activeSelf);
+        Menu.Instance.ShowMailBoxPanel();
+        EngineHost.Step(2);
+        var mail = Menu.Instance.MailBoxPanel.mailContent;
+        Assert.Equal(new[] { "Gift", "News" }, mail.listMailBoxItem.Select(i => i.MailInfo.Title));
+        Assert.Equal(string.Empty, PrefData.UnreadMail);
+
+        var materials = DataManager.instance.GetOwnedMaterialCount("m1-1");
+        Tap(mail.listMailBoxItem[0].GetComponent<ButtonBase>());
+        Assert.Equal("For you", Get<TextMeshProUGUI>(mail, "txtMailContent").text);
+        var claim = Get<ButtonBase>(mail, "btnClaimGift");
+        Tap(claim);
+        Assert.Equal(materials + 3, DataManager.instance.GetOwnedMaterialCount("m1-1"));
+        Assert.False(claim.interactable);
+
+        // Claim all marks the rest; the gift already claimed pays nothing again.
+        Tap(Get<ButtonBase>(mail, "btnClaimAll"));
+        Assert.Equal(materials + 3, DataManager.instance.GetOwnedMaterialCount("m1-1"));
+        Assert.All(JsonUtility.FromJson<ServerMessageData>(PrefData.MailBox).Data, m => Assert.True(m.IsClaim));
+
+        Tap(Get<ButtonBase>(mail, "btnDeleteSelected"));
+        Tap(Get<ButtonBase>(Get<ConfirmPopup>(Popup.Instance, "ConfirmPopup"), "yesBtn"));
+        Assert.Single(mail.listMailBoxItem);
+        Assert.Equal("News", JsonUtility.FromJson<ServerMessageData>(PrefData.MailBox).Data.Single().Title);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void DailyMissionsOfTheDayProgressAndClaimOnce()
+    {
+        BootReturning(() =>
+        {
+            PrefData.LastOpenTime = ServerDay(0);
+            PrefData.MissionToday = "{\"lsMission\":[{\"id\":2},{\"id\":7},{\"id\":8},{\"id\":9},{\"id\":14}]}";
+            PrefData.CurrentCoin = 1000;
+        });
+        Assert.Equal(new[] { 2, 7, 8, 9, 14 }, DataManager.instance.MissionToday.lsMission.Select(m => m.id));
+
+        var panel = Menu.Instance.DailyMissionPanel;
+        Tap(Home("btnDailyMission"));
+        Assert.Same(panel, Menu.Instance.CurrentFrame);
+        var spend = Get<List<DailyMissionItem>>(panel, "items").First(i => i.today.id == 2);
+        Assert.Equal("0/1000", Get<TextMeshProUGUI>(spend, "txtProgress").text);
+
+        // "Spend 1000 coins": Go opens the shop's chests, and the coin chest is bought for 1000.
+        Tap(Get<ButtonBase>(spend, "btnGo"));
+        Assert.Same(Menu.Instance.ShopPanel, Menu.Instance.CurrentFrame);
+        var chest = Get<Transform>(Menu.Instance.ShopPanel, "chestContainer").GetComponentsInChildren<ChestItem>().Single(c => c.chestInfo.Cost == 1000 && !c.chestInfo.IsGemCost);
+        Tap(Get<ButtonBase>(chest, "btnBuy"));
+        Tap(Get<ButtonBase>(Assert.IsType<ChestDetailPopup>(Popup.Instance.CurrentFrame), "btnBuy"));
+        Assert.Equal(0, PrefData.CurrentCoin);
+        EngineHost.RunFor(1f);
+        Tap(Menu.Instance.ShopPanel.closeButton);
+        Tap(Home("btnDailyMission"));
+        Assert.Same(panel, Menu.Instance.CurrentFrame);
+        Assert.Equal("1000/1000", Get<TextMeshProUGUI>(spend, "txtProgress").text);
+        var claim = Get<ButtonBase>(spend, "btnClaim");
+        Assert.True(claim.gameObject.activeSelf);
+
+        var gems = PrefData.CurrentGem;
+        Tap(claim);
+        Tap(claim);
+        Assert.Equal(gems + 5, PrefData.CurrentGem);
+        Assert.True(DataManager.instance.MissionToday.lsMission[0].claimed);
+        Assert.False(Dot(Home("btnDailyMission")));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void QuitPopupAsksAndTheBackKeyClosesThePanelThenQuits()
+    {
+        BootHome();
+        var console = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            Popup.Instance.ShowQuitGamePopup();
+            EngineHost.Step();
+            var confirm = Get<ConfirmPopup>(Popup.Instance, "ConfirmPopup");
+            Assert.Same(confirm, Popup.Instance.CurrentFrame);
+            Assert.Equal("你确定?", Get<TextMeshProUGUI>(confirm, "contentText").text);
+            Tap(Get<ButtonBase>(confirm, "noBtn"));
+            Assert.Null(Popup.Instance.CurrentFrame);
+
+            Tap(Home("btnSetting"));
+            PressBack();
+            Assert.Null(Menu.Instance.CurrentFrame);
+            Assert.False(Menu.Instance.SettingPanel.gameObject.activeSelf);
+            Assert.DoesNotContain("[Application] Quit", printed.ToString());
+
+            PressBack();
+            Assert.Contains("[Application] Quit", printed.ToString());
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void DebugLogPanelShowsALineAndClosesAndFpsDisplayCounts()
+    {
+        BootHome();
+        var log = DebugLogPanel.Instance;
+        EngineHost.Step();
+        log.ShowLog("hello");
+        Assert.True(Get<Canvas>(log, "_canvas").enabled);
+        Assert.EndsWith(" hello", Get<RectTransform>(log, "_content").GetChild(0).GetComponent<TMP_Text>().text);
+        Tap(Get<Button>(log, "_buttonClose"));
+        Assert.False(Get<Canvas>(log, "_canvas").enabled);
+
+        var fps = SceneFiller.Root<UnityCommon.FpsDisplay>("Fps");
+        SceneFiller.Activate();
+        EngineHost.RunFor(1.5f);
+        Assert.Equal(Mathf.RoundToInt(1f / EngineHost.FrameSeconds) + " FPS", fps.GetComponent<Text>().text);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Event47BriefCardLoginDayMarathonPlayTimeAndShop()
+    {
+        // The server's settings open the event for the whole year (the game compares month and day only); the player is on its second login day.
+        var year = DateTime.UtcNow.Year;
+        var window = (Newtonsoft.Json.Linq.JObject)typeof(GameServerStandIn).GetProperty("Settings", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        window["serverSetting"]["Event47"]["OpenTime"] = year + "-01-01 00:00:00";
+        window["serverSetting"]["Event47"]["EndTime"] = year + "-12-31 23:59:59";
+        BootReturning(() =>
+        {
+            PrefData.LastOpenTime = ServerDay(0);
+            PrefData.LoginDays47 = 2;
+            PrefData.Brief47 = "{\"id\":2,\"current\":1000,\"completed\":true}";
+            PrefData.Marathon47 = "{\"datas\":[{\"id\":1},{\"id\":2,\"current\":10,\"completed\":true},{\"id\":3}]}";
+            PrefData.PlayedTime47 = 10;
+            PrefData.CurrentFlag = 20;
+        });
+        Assert.True(Dot(Home("btnEvent")));
+
+        // The shop refuses a chest the flags don't pay for.
+        Tap(Home("btnShop47"));
+        var shop = Menu.Instance.Shop47Panel;
+        Assert.Same(shop, Menu.Instance.CurrentFrame);
+        var offers = Get<List<Shop47Item>>(shop, "items");
+        Assert.Equal(DataManager.instance.Event47ShopData.ShopInfors.Count, offers.Count);
+        Tap(Get<ButtonBase>(offers[0], "btnBuy"));
+        Assert.Equal("旗不足!", Notice());
+        Assert.Equal(20, PrefData.CurrentFlag);
+        Tap(shop.closeButton);
+
+        Tap(Home("btnEvent"));
+        var ev = Menu.Instance.EventPanel.event47;
+        Assert.Same(Menu.Instance.EventPanel, Menu.Instance.CurrentFrame);
+        var brief = Get<Brief47Panel>(ev, "briefPanel");
+        Assert.True(brief.gameObject.activeSelf);
+        Assert.Equal(ev.event47Data.briefMissions.Count, Get<List<Brief47Item>>(brief, "lsBrief").Count);
+        var coins = PrefData.CurrentCoin;
+        Tap(Get<ButtonBase>(brief, "btnClaim"));
+        Tap(Get<ButtonBase>(brief, "btnClaim"));
+        Assert.Equal(coins + 500, PrefData.CurrentCoin);
+        Assert.Equal(25, PrefData.CurrentFlag);
+
+        Tap(Get<ButtonBase>(ev, "btnLogin"));
+        var login = Get<List<Login47Item>>(Get<Login47Panel>(ev, "loginPanel"), "items");
+        Assert.True(login[0].btnClaim.gameObject.activeSelf);
+        Assert.False(login[1].btnClaim.gameObject.activeSelf);
+        Tap(login[0].btnClaim);
+        Assert.Equal(30, PrefData.CurrentFlag);
+        Assert.True(login[0].tick.gameObject.activeSelf);
+        // Ten minutes played leave the play-time reward due, so the login tab keeps its dot.
+        Assert.True(Dot(Get<ButtonBase>(ev, "btnLogin")));
+
+        Tap(Get<ButtonBase>(ev, "btnMara"));
+        var marathon = Get<List<Marathon47Item>>(Get<Marathon47Panel>(ev, "marathonPanel"), "items").Single(i => i.data.id == 2);
+        Tap(Get<ButtonBase>(marathon, "btnClaim"));
+        Assert.Equal(50, PrefData.CurrentFlag);
+        Assert.True(Get<GameObject>(marathon, "tick").activeSelf);
+        Assert.False(Dot(Get<ButtonBase>(ev, "btnMara")));
+        Tap(Menu.Instance.EventPanel.closeButton);
+
+        Tap(Home("btnShop47"));
+        Tap(Get<ButtonBase>(offers[0], "btnBuy"));
+        Assert.Equal(0, PrefData.CurrentFlag);
+        Assert.Equal("9/10", Get<TextMeshProUGUI>(offers[0], "txtLimit").text);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void RatePopupShowsOnceItsConditionsHoldAndFeedbackPaysGems()
+    {
+        BootHome();
+        Tap(Home("btnShop"));
+        var chest = Get<Transform>(Menu.Instance.ShopPanel, "featureContainer").GetComponentsInChildren<ChestItem>().Single(c => c.chestInfo.Id == 4);
+        Tap(Get<ButtonBase>(chest, "btnInfo"));
+        Assert.True(PrefData.CanShowRatePopup);
+        Tap(Assert.IsType<ChestDetailPopup>(Popup.Instance.CurrentFrame).closeButton);
+        Assert.Null(Popup.Instance.CurrentFrame);
+
+        Tap(Menu.Instance.ShopPanel.closeButton);
+        var rate = Assert.IsType<RatePopup>(Popup.Instance.CurrentFrame);
+        Assert.True(rate.gameObject.activeSelf);
+        Assert.Equal("评 5 星可得到 10 宝石哦!", Get<TextMeshProUGUI>(rate, "txtContent").text);
+        Assert.Equal(1, PrefData.ShowRatePopupTimes);
+        Assert.False(PrefData.CanShowRatePopup);
+
+        // One star asks for feedback; sending it pays the rating reward.
+        var gems = PrefData.CurrentGem;
+        Get<MyToggle[]>(rate, "stars")[0].OnPointerClick(null);
+        EngineHost.RunFor(1.5f);
+        Assert.True(Get<RectTransform>(rate, "feedbPanel").gameObject.activeSelf);
+        Tap(Get<ButtonBase>(rate, "btnSendFb"));
+        EngineHost.RunFor(1f);
+        Assert.Equal(gems + 10, PrefData.CurrentGem);
+        Assert.True(PrefData.RatePopupDone);
+        Assert.True(Get<RectTransform>(rate, "refundPanel").gameObject.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void TutorialBoardUnlocksJumpAndTheHomeGuideLeadsToTheShop()
+    {
+        BootHome();
+        Assert.Equal(GameMode.Tutorial, Global.Instance.GameMode);
+
+        // The game scene's player (a body on the Character layer) and home guide, which the start does not build yet.
+        PlayerController.Instance.gameObject.layer = LayerMask.NameToLayer("Character");
+        PlayerController.Instance.gameObject.AddComponent<BoxCollider2D>();
+        SceneFiller.Children["TutorialControlUI.arrowDirect"] = new[] { new[] { typeof(Image) } };
+        SceneFiller.Holds["TutorialControlUI.arrowDirect"] = new[] { typeof(Canvas) };
+        SceneFiller.Holds["TutorialControlUI.mrMeo"] = new[] { typeof(RectTransform), typeof(Spine.Unity.SkeletonAnimation) };
+        SceneFiller.Holds["TutorialControlUI.blackMask"] = new[] { typeof(Canvas) };
+        SceneFiller.Holds["TutorialControlUI.talkPanel"] = new[] { typeof(Image) };
+        SceneFiller.Holds["TutorialControlUI.ShopIcon"] = new[] { typeof(ButtonBase), typeof(ButtonTutorial) };
+        SceneFiller.Root<TutorialControlUI>("Tutorial").transform.SetParent(Menu.Instance.transform, false);
+        SceneFiller.Activate();
+        EngineHost.Step(2);
+
+        // A board of the tutorial map: the player running into it unlocks the jump the tutorial's controls start without.
+        var buttons = GameManager.Instance.ButtonController;
+        buttons.ShowJumpController(false);
+        var board = SceneFiller.Root<TutorialBoard>("TutorialBoard");
+        board.type = TutorialType.Jump;
+        SceneFiller.Activate();
+        EngineHost.Step();
+        Trigger(board, PlayerController.Instance.GetComponent<Collider2D>());
+        EngineHost.Step();
+        Assert.True(buttons.ButtonJump.gameObject.activeSelf);
+        Assert.True(board == null);
+
+        // The tutorial battle's finish gate (PlayerController.FinishGateTutorial) sends the player home to the guide's first step.
+        var guide = Singleton<TutorialControlUI>.Instance;
+        guide.SetStep(TutorialStep.ClaimNewBie);
+        EngineHost.RunFor(3f);
+        Assert.True(Get<Image>(guide, "blackMask").gameObject.activeSelf);
+        var shopIcon = Get<Canvas>(guide, "ShopIcon");
+        var arrow = Get<RectTransform>(guide, "arrowDirect");
+        Assert.True(shopIcon.overrideSorting);
+        Assert.Same(shopIcon.transform, arrow.parent);
+        var talk = Get<TextMeshProUGUI>(guide, "textTalk");
+        var lines = Get<ConversationTut>(guide, "convers").Convers[0].Content;
+        Assert.Equal(lines[0], talk.text);
+        Input.SetMouseButton(0, true);
+        EngineHost.Step();
+        Input.SetMouseButton(0, false);
+        EngineHost.Step();
+        Assert.Equal(lines[1], talk.text);
+
+        // Tapping the shop icon moves the arrow to the newbie pack's buy button.
+        Tap(shopIcon.GetComponent<ButtonBase>());
+        Assert.Same(Menu.Instance.ShopPanel.btnBuyNewBie.transform, arrow.parent);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
