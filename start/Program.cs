@@ -141,6 +141,18 @@ public static class Program
         SceneFiller.Holds["DropItemSystem._baseMaterialPrefab"] = new[] { typeof(DropItem), typeof(Rigidbody2D) };
         SceneFiller.Holds["DropItem.imageTrans"] = new[] { typeof(SpriteRenderer) };
         SceneFiller.Holds["ChestItem.detailPopupPrefab"] = new[] { typeof(ChestDetailPopup) };
+        foreach (var coin in new[] { "bronze", "silver", "gold" })
+        {
+            SceneFiller.Holds["DropItemSystem._" + coin + "CoinPrefab"] = new[] { typeof(CoinItem), typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(Animator) };
+        }
+
+        SceneFiller.Holds["TextDamage.SingleNumberPrefab"] = new[] { typeof(SpriteRenderer), typeof(SingleText) };
+        SceneFiller.Holds["GameWinPanel.rewardListContent"] = new[] { typeof(GridLayoutGroup) };
+        SceneFiller.Holds["GameWinPanel.rewardItemPrefab"] = new[] { typeof(MaterialRewardItem) };
+        SceneFiller.Holds["EffectManager._enemyHitEffect"] = new[] { typeof(Animator), typeof(HitEffect) };
+        SceneFiller.Holds["EffectManager._enemyBloodEffect"] = new[] { typeof(ParticleSystem), typeof(HitBloodEffect) };
+        SceneFiller.Holds["DebugLogPanel._txtNotice"] = new[] { typeof(TextMeshProUGUI) };
+        SceneFiller.Holds["SettingPanel.UtilitiesPanel"] = new[] { typeof(UtilitiesPanel) };
         SceneFiller.Holds["Brief47Panel"] = new[] { typeof(ScrollRect) };
         foreach (var button in new[] { "Brief47Item", "ButtonTutorial", "EquipWeaponItem", "FlagInfo", "GemInfo", "InventoryMaterialItem", "MailBoxItem", "SpellInfo", "StoryMapItem" })
         {

@@ -19,20 +19,6 @@ public abstract class BattleTest : GameTest
     protected static GameObject PrepareLevel(string mapPath = "Maps/Zone1/Level/level1-1")
     {
         PrefData.PlayedTutorial = true;
-        // What the battle's objects and prefabs hold beside the component a field names.
-        foreach (var coin in new[] { "bronze", "silver", "gold" })
-        {
-            SceneFiller.Holds["DropItemSystem._" + coin + "CoinPrefab"] = new[] { typeof(CoinItem), typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(Animator) };
-        }
-
-        SceneFiller.Holds["DropItemSystem._baseMaterialPrefab"] = new[] { typeof(DropItem), typeof(Rigidbody2D) };
-        SceneFiller.Holds["DropItem.imageTrans"] = new[] { typeof(SpriteRenderer) };
-        SceneFiller.Holds["TextDamage.SingleNumberPrefab"] = new[] { typeof(SpriteRenderer), typeof(SingleText) };
-        SceneFiller.Holds["GameWinPanel.rewardListContent"] = new[] { typeof(UnityEngine.UI.GridLayoutGroup) };
-        SceneFiller.Holds["GameWinPanel.rewardItemPrefab"] = new[] { typeof(MaterialRewardItem) };
-        SceneFiller.Holds["EffectManager._enemyHitEffect"] = new[] { typeof(Animator), typeof(HitEffect) };
-        SceneFiller.Holds["EffectManager._enemyBloodEffect"] = new[] { typeof(ParticleSystem), typeof(HitBloodEffect) };
-
         LoadData();
         var cache = Global.Instance.PrefabCache;
         foreach (var text in new[] { cache.EnemyDamageTextEffect, cache.EnemyDamageCritTextEffect, cache.EnemyDamagePassiveTextEffect, cache.PlayerDamageTextEffect, cache.PlayerHealTextEffect })

@@ -13,13 +13,6 @@ using Xunit;
 /// <summary>The home screen's jobs, played through its buttons after the boot.</summary>
 public class HomeJobsTests : GameTest
 {
-    /// <summary>What the scene's panels hold that the start does not build yet (asked of lane start in notes/requests.md).</summary>
-    public HomeJobsTests()
-    {
-        SceneFiller.Holds["DebugLogPanel._txtNotice"] = new[] { typeof(TextMeshProUGUI) };
-        SceneFiller.Holds["SettingPanel.UtilitiesPanel"] = new[] { typeof(UtilitiesPanel) };
-    }
-
     private static T Get<T>(object owner, string name)
     {
         for (var type = owner.GetType(); type != null; type = type.BaseType)
