@@ -69,7 +69,7 @@ public class ServicesTests : GameTest
     }
 
     [Fact]
-    public void RewardedVideoPaysOnceAndAnInterstitialShowsAtItsPercent()
+    public void RewardedVideoPaysOnceAnInterstitialShowsAtItsPercentAndNotAfterRemoveAds()
     {
         Service<Sydelio.Common.Ads>.Instance.Preload();
         EngineHost.RunFor(2f);
@@ -88,5 +88,12 @@ public class ServicesTests : GameTest
         Sydelio.Common.Ads.ShowInterstitialWithPercent(100, "test");
         EngineHost.RunFor(1f);
         Assert.Equal(1, opened);
+
+        Assert.True(Sydelio.Common.Ads.SetRemoveAds());
+        var completed = 0;
+        Sydelio.Common.Ads.ShowInterstitialWithPercent(100, "test", () => completed++);
+        EngineHost.RunFor(1f);
+        Assert.Equal(1, opened);
+        Assert.Equal(1, completed);
     }
 }
