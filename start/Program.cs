@@ -12,7 +12,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public static class Program
+public static partial class Program
 {
     private const float LogoSeconds = 2f;
     private const float TimeoutSeconds = 120f;
@@ -212,7 +212,25 @@ public static class Program
             "WeaponAttachmentController.asset", "WeaponAttachmentController.asset2", "WeaponAttachmentController.assetBonus",
             "PassiveManager.PackCharEquiped", "PassiveManager.PackWeaEquiped1", "PassiveManager.PackWeaEquiped2"
         });
+        ArrangeBattle();
+        ArrangeHome();
+        ArrangeTutorial();
     }
+
+    // What each area's scenes and prefabs hold, in a file of its own (start/Battle.cs, start/Home.cs, start/Tutorial.cs).
+    static partial void ArrangeBattle();
+
+    static partial void ArrangeHome();
+
+    static partial void ArrangeTutorial();
+
+    static partial void BuildSplashParts();
+
+    static partial void BuildBattle(GameManager game);
+
+    static partial void BuildHome(GameManager game);
+
+    static partial void BuildTutorial(GameManager game);
 
     private static WeaponEquipAsset EquipAsset(string id, int weapon)
     {
@@ -301,6 +319,7 @@ public static class Program
             // The sprite cache holds each sword skin's sprite, named as SpriteCache looks it up.
             Set(SceneFiller.Find<Global>().SpriteCache, "swordSprites", swords.SelectMany(w => w.ListWeaponSkin.Select(k => "S" + w.n_Id + "_" + k.Id))
                 .Select(Resources.Load<Sprite>).ToArray());
+            BuildSplashParts();
         });
     }
 
@@ -363,6 +382,10 @@ public static class Program
                 SceneFiller.Child<CoolDownPassive>("CoolDown", SceneFiller.Child<RectTransform>("Slot" + i, buttons.PackPassiveWea1.transform));
                 SceneFiller.Child<CoolDownPassive>("CoolDown", SceneFiller.Child<RectTransform>("Slot" + i, buttons.PackPassiveWea2.transform));
             }
+
+            BuildBattle(game);
+            BuildHome(game);
+            BuildTutorial(game);
         });
     }
 }
