@@ -16,7 +16,7 @@ public abstract class LoadingData : MonoBehaviour
 
     protected virtual void Start()
     {
-        Invoke("LoadLocalData", 1f);
+        Invoke("LoadCloudData", 1f);
     }
 
     private bool NetworkAvailable
@@ -27,6 +27,7 @@ public abstract class LoadingData : MonoBehaviour
 
     private void LoadCloudData()
     {
+        GameCenter.Instance.Login(OnLoggedSuccess, OnLoggedFailture);
     }
 
     private void OnLoggedSuccess()

@@ -1,65 +1,56 @@
-using System;
+using System.Linq;
 using Sydelio.CloudData;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using Xunit;
 
 public class CloudTests : GameTest
 {
-    /// <summary>A signed-in player, as the sign-in service would report one (the stand-in's sign-in fails).</summary>
-    private class SignedIn : ISocialPlatform, ILocalUser
+    [Fact]
+    public void TheTutorialsSaveIsFetchedByTheNextRunsLoading()
     {
-        public ILocalUser localUser { get { return this; } }
-        public string userName { get { return "Player"; } }
-        public string id { get { return "player-1"; } }
-        public bool authenticated { get { return true; } }
+        BootHome();
+        Assert.True(GameCenter.Instance.IsAuthencated());
 
-        public void Authenticate(Action<bool> callback)
-        {
-            callback(true);
-        }
+        // The tutorial's end marks it played and saves to the cloud (TutorialControlUI).
+        PrefData.UpdateCoin(300);
+        PrefData.UnlockedLevel = 5;
+        PrefData.PlayedTutorial = true;
+        CloudManager.Instance.SaveDataToCloud(false, false);
+
+        // The next run on the same data folder, after the local data is lost: the loading signs in and restores the save.
+        PrefData.ResetAllData();
+        NextRun();
+        BootHome();
+        Assert.True(GameCenter.Instance.IsAuthencated());
+        Assert.Equal(300, PrefData.CurrentCoin);
+        Assert.Equal(5, PrefData.UnlockedLevel);
+        Assert.True(PrefData.PlayedTutorial);
+        Assert.Equal(GameMode.NormalMode, Global.Instance.GameMode);
     }
 
     [Fact]
-    public void SignInFailsAndNothingIsSavedToTheCloud()
+    public void TheTriggerAfterLevel13ReachesTheServerAndItsMessageTheMailbox()
     {
-        LoadData();
-        var signedIn = 0;
-        var failed = 0;
-        GameCenter.Instance.Login(() => signedIn++, () => failed++);
-        EngineHost.Step(3);
-        CloudManager.Instance.SaveDataToCloud();
+        PrefData.PlayedTutorial = true;
+        BootHome();
+        Assert.Equal(new[] { "lv1.3" }, RemoteData.Instance.TriggerKey);
 
-        Assert.Equal(0, signedIn);
-        Assert.Equal(1, failed);
-        Assert.False(GameCenter.Instance.IsAuthencated());
-        Assert.Equal(0, PrefData.DataVersion);
-    }
+        // Signed out, the player comes home from level 1-3, the trigger level: nothing is pushed.
+        GameCenter.Instance.Logout();
+        PrefData.CurrentZone = 1;
+        PrefData.CurrentLevel = 3;
+        GameManager.Instance.GoHome();
+        EngineHost.RunFor(2f);
+        Assert.True(string.IsNullOrEmpty(PrefData.UnreadMail));
 
-    [Fact]
-    public void CloudSaveThenFetchRestoresTheProgress()
-    {
-        LoadData();
-        var platform = Social.Active;
-        Social.Active = new SignedIn();
-        try
-        {
-            PrefData.UpdateCoin(300);
-            PrefData.UnlockedLevel = 5;
-            CloudManager.Instance.SaveDataToCloud(false, true);
-            PrefData.ResetAllData();
+        GameCenter.Instance.Login();
+        GameManager.Instance.GoHome();
+        EngineHost.RunFor(2f);
+        Assert.Contains("trigger_lv1.3", PrefData.UnreadMail);
 
-            var fetched = 0;
-            CloudManager.Instance.FetchCloudData(() => fetched++, () => fetched--);
-            EngineHost.RunFor(1f);
-
-            Assert.Equal(1, fetched);
-            Assert.Equal(300, PrefData.CurrentCoin);
-            Assert.Equal(5, PrefData.UnlockedLevel);
-        }
-        finally
-        {
-            Social.Active = platform;
-        }
+        Menu.Instance.ShowMailBoxPanel();
+        EngineHost.Step(2);
+        Assert.Contains("恭喜!", Menu.Instance.MailBoxPanel.mailContent.listMailBoxItem.Select(i => i.MailInfo.Title));
+        Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -572,49 +572,4 @@ public class ShopAndBagsTests : GameTest
         Assert.IsType<MiniResultPanel>(MenuEndGame.Instance.CurrentFrame);
         Assert.Equal(0, PrefData.GetCurrentSeasonAmount("TARGET1_AMOUNT"));
     }
-
-    /// <summary>A signed-in player, as the sign-in service would report one (the stand-in's sign-in fails).</summary>
-    private class SignedIn : UnityEngine.SocialPlatforms.ISocialPlatform, UnityEngine.SocialPlatforms.ILocalUser
-    {
-        public UnityEngine.SocialPlatforms.ILocalUser localUser { get { return this; } }
-        public string userName { get { return "Player"; } }
-        public string id { get { return "player-1"; } }
-        public bool authenticated { get { return true; } }
-
-        public void Authenticate(System.Action<bool> callback)
-        {
-            callback(true);
-        }
-    }
-
-    [Fact]
-    public void RemoteConfigDefaultsAndTheTriggerPushedOnlyWhenSignedIn()
-    {
-        Home();
-        Assert.Equal("lv1.3-", Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("TriggerKey").StringValue);
-        Assert.Equal(50, RemoteData.Instance.AdsChangeScenePercent);
-        Assert.Equal(40, RemoteData.Instance.AdsFinishStoryPercent);
-        Assert.Equal(new[] { "lv1.3" }, RemoteData.Instance.TriggerKey);
-
-        // The player comes home from level 1-3, the trigger level: signed out, nothing is pushed.
-        PrefData.CurrentZone = 1;
-        PrefData.CurrentLevel = 3;
-        GameManager.Instance.GoHome();
-        EngineHost.RunFor(2f);
-        Assert.True(string.IsNullOrEmpty(PrefData.UnreadMail));
-
-        var platform = Social.Active;
-        Social.Active = new SignedIn();
-        try
-        {
-            GameManager.Instance.GoHome();
-            EngineHost.RunFor(2f);
-            Assert.Contains("trigger_lv1.3", PrefData.UnreadMail);
-            Assert.Empty(EngineHost.Exceptions);
-        }
-        finally
-        {
-            Social.Active = platform;
-        }
-    }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Firebase.Database.DataSnapshot (Google Firebase SDK): a copy of a node of the in-memory tree.
+// Stand-in for Firebase.Database.DataSnapshot (Google Firebase SDK): a copy of a node of the tree.
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

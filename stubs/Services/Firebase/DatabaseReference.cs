@@ -1,4 +1,4 @@
-// Stand-in for Firebase.Database.DatabaseReference (Google Firebase SDK): a path in the in-memory tree; reads and writes finish at once.
+// Stand-in for Firebase.Database.DatabaseReference (Google Firebase SDK): a path in the tree kept in a file; reads and writes finish at once.
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -1,4 +1,4 @@
-// Stand-in for Firebase.FirebaseApp (Google Firebase SDK): the default app, always available; its database URL picks the in-memory tree.
+// Stand-in for Firebase.FirebaseApp (Google Firebase SDK): the default app, always available; its database URL picks the tree.
 using UnityEngine;
 
 namespace Firebase

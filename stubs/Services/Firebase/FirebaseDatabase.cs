@@ -1,4 +1,4 @@
-// Stand-in for Firebase.Database.FirebaseDatabase (Google Firebase SDK): the database at the default app's URL, an in-memory tree.
+// Stand-in for Firebase.Database.FirebaseDatabase (Google Firebase SDK): the database at the default app's URL, a tree kept in a file.
 namespace Firebase.Database
 {
     public class FirebaseDatabase

@@ -1,6 +1,8 @@
-// Stand-in for the Firebase Realtime Database service (Google Firebase): one in-memory JSON tree per database URL; no network.
+// Stand-in for the Firebase Realtime Database service (Google Firebase): one JSON tree per database URL, kept in
+// persistentDataPath/firebase-database.json, so what one run saves the next one reads; no network.
 using System;
-using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
@@ -8,11 +10,9 @@ namespace Firebase.Database
 {
     internal static class StandInDatabase
     {
-        private static readonly Dictionary<string, JObject> trees = new Dictionary<string, JObject>();
-
-        static StandInDatabase()
+        private static string FilePath
         {
-            EngineHost.Resetting += trees.Clear;
+            get { return Path.Combine(Application.persistentDataPath, "firebase-database.json"); }
         }
 
         public static string[] Split(string path)
@@ -22,7 +22,7 @@ namespace Firebase.Database
 
         public static JToken Get(string url, string[] path)
         {
-            JToken node = Tree(url);
+            JToken node = Trees()[url ?? string.Empty];
             foreach (string key in path)
             {
                 node = node is JObject parent ? parent[key] : null;
@@ -34,19 +34,15 @@ namespace Firebase.Database
 
         public static void Set(string url, string[] path, JToken value)
         {
-            JObject parent = Tree(url);
-            if (path.Length == 0)
+            JObject trees = Trees();
+            string[] fullPath = new[] { url ?? string.Empty }.Concat(path).ToArray();
+            JObject parent = trees;
+            for (int i = 0; i < fullPath.Length - 1; i++)
             {
-                trees[url ?? string.Empty] = value as JObject ?? new JObject();
-                return;
-            }
-
-            for (int i = 0; i < path.Length - 1; i++)
-            {
-                if (!(parent[path[i]] is JObject child))
+                if (!(parent[fullPath[i]] is JObject child))
                 {
                     child = new JObject();
-                    parent[path[i]] = child;
+                    parent[fullPath[i]] = child;
                 }
 
                 parent = child;
@@ -54,23 +50,20 @@ namespace Firebase.Database
 
             if (value == null || value.Type == JTokenType.Null)
             {
-                parent.Remove(path[path.Length - 1]);
+                parent.Remove(fullPath[fullPath.Length - 1]);
             }
             else
             {
-                parent[path[path.Length - 1]] = value.DeepClone();
+                parent[fullPath[fullPath.Length - 1]] = value.DeepClone();
             }
+
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(FilePath, trees.ToString(Newtonsoft.Json.Formatting.None));
         }
 
-        private static JObject Tree(string url)
+        private static JObject Trees()
         {
-            if (!trees.TryGetValue(url ?? string.Empty, out JObject tree))
-            {
-                tree = new JObject();
-                trees[url ?? string.Empty] = tree;
-            }
-
-            return tree;
+            return File.Exists(FilePath) ? JObject.Parse(File.ReadAllText(FilePath)) : new JObject();
         }
     }
 }
