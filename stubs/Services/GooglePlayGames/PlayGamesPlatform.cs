@@ -16,7 +16,11 @@ namespace GooglePlayGames
 
         static PlayGamesPlatform()
         {
-            EngineHost.Resetting += () => instance = null;
+            EngineHost.Resetting += () =>
+            {
+                instance = null;
+                Social.Active = new Local();
+            };
         }
 
         private PlayGamesPlatform()
