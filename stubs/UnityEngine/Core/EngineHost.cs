@@ -12,6 +12,7 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> SceneObjects = new List<GameObject>();
         internal static readonly SortedDictionary<int, Action> Builders = new SortedDictionary<int, Action>();
+        internal static readonly Dictionary<string, Func<string, GameObject>> PrefabBuilders = new Dictionary<string, Func<string, GameObject>>();
 
         private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         private static readonly List<MonoBehaviour> deferred = new List<MonoBehaviour>();
@@ -33,6 +34,12 @@ namespace UnityEngine
         public static void RegisterScene(int buildIndex, Action build)
         {
             Builders[buildIndex] = build;
+        }
+
+        // A prefab that Resources.Load finds under a path prefix (a map), built by the host from the path; null: a blank prefab.
+        public static void RegisterPrefab(string pathPrefix, Func<string, GameObject> build)
+        {
+            PrefabBuilders[pathPrefix] = build;
         }
 
         // A prefab: an object outside the scene that nothing updates, for Instantiate to copy.

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Resources — data assets from <app>/Resources/<path>.json, text from any file there, art and prefabs as blank placeholders.
+// Stand-in for UnityEngine (Unity engine): Resources — data assets from <app>/Resources/<path>.json, text from any file there, art and prefabs as blank placeholders, or a prefab that the host builds for a path prefix.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -63,11 +63,24 @@ namespace UnityEngine
 
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                GameObject prefab = EngineHost.CreatePrefab(Path.GetFileName(path));
+                GameObject prefab = Built(path) ?? EngineHost.CreatePrefab(Path.GetFileName(path));
                 return type == typeof(GameObject) ? prefab : (Object)prefab.GetComponent(type) ?? prefab.AddComponent(type);
             }
 
             return type.IsAbstract ? null : (Object)Cloner.New(type);
+        }
+
+        private static GameObject Built(string path)
+        {
+            foreach (KeyValuePair<string, Func<string, GameObject>> builder in EngineHost.PrefabBuilders)
+            {
+                if (path.StartsWith(builder.Key, StringComparison.Ordinal))
+                {
+                    return builder.Value(path);
+                }
+            }
+
+            return null;
         }
 
         private static string Find(string file)

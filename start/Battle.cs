@@ -1,0 +1,228 @@
+// What the battle's scene and prefabs hold: the Game scene's passive manager, the player's body and
+// sword box, the drops and damage texts, the pre-battle panel's rows and difficulty buttons, the
+// story map items' art, the on-screen controls' wiring, and a placeholder prefab for each map that
+// the game loads (only what the code looks up in a map: start point, finish gate, the enemies that
+// the level's data names, a mini mode's spawner).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Program
+{
+    private const float MapStep = 4f;
+
+    static partial void ArrangeBattle()
+    {
+        SceneFiller.Counts["LeftEquipmentPanel.monsters"] = 3;
+        SceneFiller.Counts["EquipmentPanel.btnEnemyModes"] = 3;
+        SceneFiller.Counts["StoryMapNormalItem.stars"] = 3;
+        SceneFiller.Counts["TextDamage.NumberSprites"] = 10;
+        SceneFiller.Inactive.Add("MinimodePanel.rewardDialog");
+        foreach (var text in new[] { "EnemyDamageTextEffect", "EnemyDamageCritTextEffect", "EnemyDamagePassiveTextEffect", "PlayerDamageTextEffect", "PlayerHealTextEffect" })
+        {
+            SceneFiller.Holds["PrefabCache." + text] = new[] { typeof(TextDamage) };
+        }
+
+        EngineHost.RegisterPrefab("Maps/Zone", LevelMap);
+        EngineHost.RegisterPrefab("Maps/Minimode/", MiniModeMap);
+    }
+
+    static partial void BuildSplashParts()
+    {
+        // Each hero's sword box is a trigger on the Sword layer.
+        foreach (var hero in SceneFiller.Find<Global>().PrefabCache.CharacterIngame)
+        {
+            var box = hero.transform.Find("R_Hand_Sword_Box").gameObject;
+            box.layer = LayerMask.NameToLayer("Sword");
+            box.AddComponent<BoxCollider2D>();
+        }
+    }
+
+    static partial void BuildBattle(GameManager game)
+    {
+        SceneFiller.Fill(SceneFiller.Root<PassiveManager>("PassiveManager"), 0);
+        var player = SceneFiller.Find<PlayerController>();
+        player.gameObject.AddComponent<Rigidbody2D>();
+        player.gameObject.AddComponent<AudioSource>();
+
+        // The drops lie on the DropItem layer, tagged as the player's pick-up looks them up; each coin knows its kind.
+        var drops = SceneFiller.Find<DropItemSystem>();
+        var material = Field<GameObject>(drops, "_baseMaterialPrefab");
+        material.layer = LayerMask.NameToLayer("DropItem");
+        material.tag = "MaterialItem";
+        var coins = new[] { "_bronzeCoinPrefab", "_silverCoinPrefab", "_goldCoinPrefab" };
+        for (var i = 0; i < coins.Length; i++)
+        {
+            var coin = Field<GameObject>(drops, coins[i]).GetComponent<CoinItem>();
+            coin.Type = DropItemType.COIN;
+            coin.CoinType = (CoinType)i;
+            coin.gameObject.layer = material.layer;
+            coin.tag = "Coin";
+        }
+
+        // The on-screen controls call the controller on touch down and up.
+        var buttons = game.ButtonController;
+        Wire(buttons.ButtonLeft, buttons.OnButtonLeftClicked, buttons.OnButtonLeftUp);
+        Wire(buttons.ButtonRight, buttons.OnButtonRightClicked, buttons.OnButtonRightUp);
+        Wire(buttons.ButtonJump, buttons.OnButtonJumpClicked, buttons.OnButtonJumpUp);
+        Wire(buttons.ButtonAttack1, buttons.OnButtonAttack1Clicked, buttons.OnButtonAttack1Up);
+        Wire(buttons.ButtonAttack2, buttons.OnButtonAttack2Clicked, buttons.OnButtonAttack2Up);
+        Wire(buttons.ButtonInteract, buttons.OnButtonInterractClicked, buttons.OnButtonInterractUp);
+
+        // Each difficulty button holds its two eyes (image and particles) and a lock.
+        foreach (var mode in Field<ButtonBase[]>(SceneFiller.Find<EquipmentPanel>(), "btnEnemyModes"))
+        {
+            SceneFiller.Child<Image>("E1", mode.transform).gameObject.AddComponent<ParticleSystem>();
+            SceneFiller.Child<Image>("E2", mode.transform).gameObject.AddComponent<ParticleSystem>();
+            SceneFiller.Child<RectTransform>("Lock", mode.transform);
+        }
+
+        // A level item's unlocked art is an image; a boss item is an image with its stage art deep in its deck.
+        var map = SceneFiller.Find<StoryMapSelection>();
+        foreach (var item in Field<StoryMapNormalItem[]>(map, "normalMapItems"))
+        {
+            Field<GameObject>(item, "unLockedGroup").AddComponent<Image>();
+        }
+
+        foreach (var boss in Field<StoryMapBossItem[]>(map, "bossMapItems"))
+        {
+            boss.gameObject.AddComponent<Image>();
+            var deck = SceneFiller.Child<RectTransform>("Deck", boss.transform);
+            SceneFiller.Child<PivotImage>("Stage", SceneFiller.Child<RectTransform>("Frame", deck));
+        }
+    }
+
+    private static void Wire(ETCButton button, UnityEngine.Events.UnityAction down, UnityEngine.Events.UnityAction up)
+    {
+        button.onDown.AddListener(down);
+        button.onUp.AddListener(up);
+    }
+
+    /// <summary>A story level (Maps/Zone{z}/Level/level{z}-{l}) or a special zone (…/level_story_{z}): its missions' enemies, then the gate.</summary>
+    private static GameObject LevelMap(string path)
+    {
+        var name = path.Substring(path.LastIndexOf('/') + 1);
+        var zones = Resources.Load<SMMapMissionData>("Data/MissionData").ListMissionData;
+        IEnumerable<SMLevelMission> levels;
+        if (name.StartsWith("level_story_"))
+        {
+            var zone = int.Parse(name.Substring("level_story_".Length));
+            levels = zones[zone - 1].ListLevelMission.Where(l => l.level < 10);
+        }
+        else
+        {
+            var parts = name.Substring("level".Length).Split('-');
+            levels = new[] { zones[int.Parse(parts[0]) - 1].ListLevelMission[int.Parse(parts[1]) - 1] };
+        }
+
+        var missions = levels.SelectMany(l => l.ListMission).ToList();
+        var loot = missions.Where(m => m.Type == SMMissionType.Collection).Select(m => m.TargetId).Distinct()
+            .Select(id => new MaterialDropInfo { MaterialId = id, DropRates = 100, Quantity = 1, QuantityMin = 1 }).ToList();
+        var map = Map(name);
+        var enemies = missions.Where(m => m.Type == SMMissionType.Kill).Select(m => m.TargetId).Distinct().ToList();
+        var gate = SceneFiller.Child<LevelGate>("FinishGate", map.transform, true);
+        gate.gameObject.AddComponent<SpriteRenderer>();
+        gate.gameObject.AddComponent<BoxCollider2D>();
+        gate.gameObject.tag = "FinishGate";
+        gate.gameObject.layer = LayerMask.NameToLayer("Gate");
+        gate.Type = GateType.Finish;
+        gate.transform.localPosition = new Vector3((enemies.Count + 1) * MapStep, 0f, 0f);
+        for (var i = 0; i < enemies.Count; i++)
+        {
+            // The farthest enemy (a boss level's boss) opens the gate when it dies.
+            EnemyPrefab(Kind(enemies[i], "Enemy", "BossE"), map.transform, (i + 1) * MapStep, loot, i == enemies.Count - 1 ? gate : null);
+        }
+
+        return map;
+    }
+
+    /// <summary>A mini mode's map: Defend holds the target to guard and the enemy spawner, Jump Quest the points where its targets drop.</summary>
+    private static GameObject MiniModeMap(string path)
+    {
+        var name = path.Substring(path.LastIndexOf('/') + 1);
+        var map = Map(name);
+        var manager = map.AddComponent<MapManager>();
+        manager.MapInfo = ScriptableObject.CreateInstance<MapInformation>();
+        var section = new AreaInfo { Name = "Section" };
+        manager.MapInfo.Sections.Add(section);
+        var sectionObject = SceneFiller.Child<Transform>(section.Name, map.transform, true);
+        if (name == "Minimode_defend")
+        {
+            manager.MapInfo.Type = MapType.MINIMODE_DEFEND;
+            SceneFiller.Child<Transform>("GrumpyBear", map.transform, true);
+            var spawner = SceneFiller.Child<MinimodeEnemySpawner>("Spawner", map.transform, true);
+            var kinds = Resources.Load<GEnemyData>("Data/GEnemyData").Datas.Select(e => Kind("E" + e.ID, "MiniMode.E", "E")).Where(t => t != null);
+            var turn = new MinimodeEnemyTurn { Amount = 2, Enemies = kinds.Select(k => EnemyPrefab(k, null, 0f, new List<MaterialDropInfo>(), null)).ToArray() };
+            Set(spawner, "WaveSetting", new MinimodeEnemyWave { Turns = new[] { turn } });
+            Set(spawner, "_parentTranform", spawner.transform);
+            Set(spawner, "_spawnPoints", new[] { -2f, 2f }.Select(x => Point("Spawn", spawner.transform, x)).ToArray());
+        }
+        else if (name == "Minimode_jump")
+        {
+            manager.MapInfo.Type = MapType.MINIMODE_JUMP;
+            SceneFiller.Child<Transform>("Collectibles_spawn", sectionObject, true);
+            var most = Resources.Load<MiniModeData>("Data/MiniModeData").ListSeason.Max(s => s.JumpSections.Max(j => j.MaxAmount));
+            section.MiniModeSpawners.AddRange(Enumerable.Range(1, most).Select(i => new Vector2(i * MapStep, 2f)));
+        }
+        else
+        {
+            manager.MapInfo.Type = MapType.MINIMODE_MATRIX;
+        }
+
+        return map;
+    }
+
+    private static GameObject Map(string name)
+    {
+        var map = EngineHost.CreatePrefab(name);
+        Point("StartPoint", map.transform, -2f);
+        return map;
+    }
+
+    private static Transform Point(string name, Transform parent, float x)
+    {
+        var point = SceneFiller.Child<Transform>(name, parent, true);
+        point.localPosition = new Vector3(x, 0f, 0f);
+        return point;
+    }
+
+    /// <summary>The class of an enemy of the data ("E1": Enemy1, "E20": BossE20; a mini mode's "E4": MiniMode.E4Minimode), or null.</summary>
+    private static Type Kind(string id, params string[] prefixes)
+    {
+        var suffix = prefixes[0].StartsWith("MiniMode") ? "Minimode" : string.Empty;
+        return prefixes.Select(p => typeof(Enemy).Assembly.GetType(p + id.Substring(1) + suffix)).FirstOrDefault(t => t != null);
+    }
+
+    /// <summary>An enemy or boss as its prefab holds it: a body, its skeleton, its collider, its health bar and the script.</summary>
+    private static GameObject EnemyPrefab(Type kind, Transform parent, float x, List<MaterialDropInfo> loot, LevelGate gate)
+    {
+        var id = (EnemyTypeID)Enum.Parse(typeof(EnemyTypeID), kind.Name.Replace("Minimode", string.Empty).Replace("Enemy", "E").Replace("BossE", "E"));
+        var boss = typeof(Boss).IsAssignableFrom(kind);
+        var body = EngineHost.CreatePrefab(id.ToString());
+        body.tag = boss ? "Boss" : "Enemy";
+        if (parent != null)
+        {
+            body.transform.SetParent(parent, false);
+            body.transform.localPosition = new Vector3(x, 0f, 0f);
+        }
+
+        body.AddComponent<Rigidbody2D>();
+        var skeleton = SceneFiller.Child<SkeletonAnimation>("Animation", body.transform, true);
+        skeleton.gameObject.AddComponent<MeshRenderer>();
+        SceneFiller.Child<BoxCollider2D>("Collider", body.transform, true).tag = body.tag;
+        SceneFiller.Child<HPBar>("HealthBar", body.transform, true);
+        var script = body.AddComponent(kind);
+        kind.GetField("id").SetValue(script, id);
+        kind.GetField("DropInfo").SetValue(script, loot);
+        if (gate != null)
+        {
+            kind.GetField(boss ? "FinishGate" : "Gate").SetValue(script, boss ? (object)gate.gameObject : gate);
+        }
+
+        SceneFiller.Fill(script, 1, true);
+        return body;
+    }
+}
