@@ -25,12 +25,12 @@ public class MenuEndGame : HUD
 
     public void ShowPausePanel()
     {
-        Show(GamePausePanel, null, false);
+        Show(GamePausePanel, null, false, false);
     }
 
     public void ShowMiniResultPanel(MiniResultPanel.ShowType showType)
     {
-        Show(MiniResultPanel, showType);
+        Show(MiniResultPanel, showType, dismissCurrent: false);
     }
 
     public void ShowIngamePanel()

@@ -214,6 +214,11 @@ public static partial class Program
         skeleton.gameObject.AddComponent<MeshRenderer>();
         SceneFiller.Child<BoxCollider2D>("Collider", body.transform, true).tag = body.tag;
         SceneFiller.Child<HPBar>("HealthBar", body.transform, true);
+        if (typeof(Enemy3).IsAssignableFrom(kind))
+        {
+            SceneFiller.Child<Transform>("BulletSpawnPoint", body.transform, true);
+        }
+
         var script = body.AddComponent(kind);
         kind.GetField("id").SetValue(script, id);
         kind.GetField("DropInfo").SetValue(script, loot);

@@ -16,19 +16,31 @@ public abstract class BattleTest : GameTest
 
     protected static ButtonBase EquipButton(string name) => Field<ButtonBase>(Equipment, name);
 
-    /// <summary>Boots a player who has played the tutorial (and reached a level) to the home screen, taps the level and sees its pre-battle panel.</summary>
-    protected static void TapLevel(int zone = 1, int level = 1)
+    /// <summary>Boots a player who has played the tutorial (and reached a level) to the home screen.</summary>
+    protected static void Home(int zone = 1, int level = 1)
     {
         PrefData.PlayedTutorial = true;
         PrefData.UnlockedZone = PrefData.CurrentZone = zone;
         PrefData.UnlockedLevel = PrefData.CurrentLevel = level;
         BootHome();
         Random.InitState(1);
-        var map = Object.FindObjectOfType<StoryMapSelection>();
-        var item = level % 10 == 0 ? Field<StoryMapBossItem[]>(map, "bossMapItems")[zone - 1] : Field<StoryMapNormalItem[]>(map, "normalMapItems")[(zone - 1) * 9 + level - 1];
-        Field<UnityEngine.UI.Button>(item, "mainButton").onClick.Invoke();
+    }
+
+    /// <summary>Taps a button (a story map item's, a home button) and sees the pre-battle panel.</summary>
+    protected static void TapToPreBattle(UnityEngine.UI.Button button)
+    {
+        button.onClick.Invoke();
         EngineHost.Step(2);
         Assert.True(Equipment.gameObject.activeSelf);
+    }
+
+    /// <summary>Boots (at a level reached), taps the level on the story map and sees its pre-battle panel.</summary>
+    protected static void TapLevel(int zone = 1, int level = 1)
+    {
+        Home(zone, level);
+        var map = Object.FindObjectOfType<StoryMapSelection>();
+        var item = level % 10 == 0 ? Field<StoryMapBossItem[]>(map, "bossMapItems")[zone - 1] : Field<StoryMapNormalItem[]>(map, "normalMapItems")[(zone - 1) * 9 + level - 1];
+        TapToPreBattle(Field<UnityEngine.UI.Button>(item, "mainButton"));
     }
 
     /// <summary>Taps Play on the pre-battle panel and waits for the loading curtain.</summary>
@@ -166,6 +178,146 @@ public class FlowBattleTests : BattleTest
         Assert.Equal(2, PrefData.UnlockedLevel);
         Assert.Equal(coins, PrefData.CurrentCoin);
         Assert.Equal(1, DataManager.instance.GetOwnedMaterialCount("m1-1"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void DeathOffersARevivalForGemsThenGameOverWithoutEnough()
+    {
+        Battle();
+        PrefData.UpdateGem(20);
+
+        KillPlayer();
+        Assert.True(Shown<GameRevivePanel>());
+        Button<GameRevivePanel>("btnGem").onClick.Invoke();
+        EngineHost.RunFor(4f);
+        Assert.Equal(15, PrefData.CurrentGem);
+        Assert.False(Player._isDead);
+        Assert.Equal(Player._playerInfo.GetMaxHP1(), Player.CurrentHP);
+        Assert.Equal(GameState.Playing, Global.Instance.GameState);
+
+        PrefData.UpdateGem(-15);
+        KillPlayer();
+        Assert.True(Shown<GameOverPanel>());
+        Assert.False(Shown<GameRevivePanel>());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void PauseResumesOnATapAndGoesHomeOnConfirm()
+    {
+        Battle();
+        GameManager.Instance.ButtonController.ButtonPause.onClick.Invoke();
+        EngineHost.Step();
+        Assert.Equal(GameState.Pausing, Global.Instance.GameState);
+        Assert.True(Shown<GamePausePanel>());
+        Assert.Equal(0f, Time.timeScale);
+
+        Button<GamePausePanel>("btnResume").onClick.Invoke();
+        EngineHost.Step();
+        Assert.True(Shown<GameResumePanel>());
+        Field<UnityEngine.UI.Button>(MenuEndGame.Instance, "background").onClick.Invoke();
+        EngineHost.Step();
+        Assert.Equal(GameState.Playing, Global.Instance.GameState);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Shown<GamePausePanel>());
+
+        EngineHost.RunFor(1f);
+        GameManager.Instance.ButtonController.ButtonPause.onClick.Invoke();
+        EngineHost.Step();
+        Button<GamePausePanel>("btnHome").onClick.Invoke();
+        EngineHost.Step();
+        Field<ButtonBase>(Popup.Instance.CurrentFrame, "yesBtn").onClick.Invoke();
+        EngineHost.RunFor(2f);
+        Assert.Equal(GameState.HomeUIs, Global.Instance.GameState);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void AReturningPlayerAtTheBossLevelKillsTheBossWinsAndUnlocksZoneTwo()
+    {
+        Battle(1, 10);
+        var boss = Live<Enemy15>();
+        for (var i = 0; i < 500 && !boss.IsDead(); i++)
+        {
+            SwordHit(boss);
+        }
+
+        EngineHost.RunFor(3f);
+        EnterGate();
+        Assert.True(Shown<GameWinPanel>());
+        Assert.Equal(2, PrefData.UnlockedZone);
+        Assert.Equal(1, PrefData.UnlockedLevel);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void SpecialZoneLevelKeepsTheEasyHPAndRunsToItsResult()
+    {
+        Home(1, 5);
+        var special = Field<StoryMapSpecialItem[]>(Object.FindObjectOfType<StoryMapSelection>(), "specialMapItems")[0];
+        TapToPreBattle(Field<UnityEngine.UI.Button>(special, "mainButton"));
+        Play();
+        Assert.Equal(GameMode.SpecialMode, Global.Instance.GameMode);
+        var enemies = GameManager.Instance.mapSpawnTrans.GetComponentsInChildren<Enemy>();
+        Assert.All(enemies, e => Assert.Equal(DataManager.instance.GetEnemyInfor(e.id).GetMode(EnemyMode.Easy).Hp, e._maxHP));
+        foreach (var enemy in enemies)
+        {
+            enemy.DoOneHit();
+        }
+
+        EngineHost.RunFor(3f);
+        EnterGate();
+        Assert.True(Shown<GameWinPanel>());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
+
+public class MiniModeBattleTests : BattleTest
+{
+    private static void PlayMiniMode(string modeButton)
+    {
+        Home();
+        Field<ButtonBase>(HomeScene.Instance, "btnMinimodePanel").onClick.Invoke();
+        EngineHost.Step();
+        var panel = Field<MinimodePanel>(Menu.Instance, "MinimodePanel");
+        Assert.False(Field<Component>(panel, "rewardDialog").gameObject.activeSelf);
+        TapToPreBattle(Field<ButtonBase>(panel, modeButton));
+        Play();
+        Assert.Equal(GameMode.MiniMode, Global.Instance.GameMode);
+    }
+
+    [Fact]
+    public void DefendRunsItsWavesAndItsTimerThroughAPauseToTheResult()
+    {
+        PlayMiniMode("btnDefendMode");
+        EngineHost.RunFor(10f);
+        Assert.NotEmpty(GameManager.Instance.mapSpawnTrans.GetComponentsInChildren<Enemy>());
+        GameManager.Instance.ButtonController.ButtonPause.onClick.Invoke();
+        EngineHost.Step();
+        Assert.True(Shown<MiniResultPanel>());
+        EngineHost.RunFor(0.5f);
+        Button<MiniResultPanel>("btnResume").onClick.Invoke();
+        EngineHost.Step();
+        Field<UnityEngine.UI.Button>(MenuEndGame.Instance, "background").onClick.Invoke();
+        Assert.False(Shown<MiniResultPanel>());
+        var timer = Panel<IngamePanel>().CountDownTimer;
+        var left = Field<float>(timer, "targetTime");
+        EngineHost.RunFor(1f);
+        Assert.Equal(left - 1f, Field<float>(timer, "targetTime"), 1);
+
+        EngineHost.RunFor(DataManager.instance.CurrentSeason.DefendDuration);
+        Assert.True(Shown<MiniResultPanel>());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void JumpQuestDropsItsTargetsAndRunsToTheResult()
+    {
+        PlayMiniMode("btnJumpQuestMode");
+        Assert.NotEmpty(GameManager.Instance.mapSpawnTrans.GetComponentsInChildren<DropItem>());
+        EngineHost.RunFor(DataManager.instance.CurrentSeason.JumpDuration + 1);
+        Assert.True(Shown<MiniResultPanel>());
         Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -101,7 +101,10 @@ namespace Sydelio.Common
             frames.Clear();
             for (var i = shown.Length - 1; i >= 0; i--)
             {
-                shown[i].Hide(false);
+                if (!frames.Contains(shown[i]))
+                {
+                    shown[i].Hide(false);
+                }
             }
 
             ShowBackground(frames.Count > 0);
