@@ -155,6 +155,7 @@ public class FlowBattleTests : BattleTest
         Assert.True(Player.PlayerRigidbody.velocity.y > 0);
 
         var enemy = Live<Enemy1>();
+        Assert.False(enemy.Gate.gameObject.activeSelf);
         for (var i = 0; i < 20 && !enemy.IsDead(); i++)
         {
             EngineHost.RunFor(1f);
@@ -167,6 +168,7 @@ public class FlowBattleTests : BattleTest
 
         Assert.True(enemy.IsDead());
         EngineHost.RunFor(3f);
+        Assert.True(enemy.Gate.gameObject.activeSelf);
         PickUpDrops();
         Assert.Contains(Player.collectedDropItems, m => m.Id == "m1-1");
         var coins = Player.GetIntCoinTotal();
@@ -318,6 +320,244 @@ public class MiniModeBattleTests : BattleTest
         Assert.NotEmpty(GameManager.Instance.mapSpawnTrans.GetComponentsInChildren<DropItem>());
         EngineHost.RunFor(DataManager.instance.CurrentSeason.JumpDuration + 1);
         Assert.True(Shown<MiniResultPanel>());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
+
+public class CombatBattleTests : BattleTest
+{
+    [Fact]
+    public void SwordHitOnAnEnemyLowersItsHPByTheComputedDamage()
+    {
+        Battle();
+        var enemy = Live<Enemy1>();
+        var before = Hp(enemy);
+
+        SwordHit(enemy);
+
+        Assert.Equal(before - LastDamage(Player.GetCharacterSword()), Hp(enemy), 3);
+        Assert.True(Hp(enemy) < before);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void BossFightHurtsThePlayerAndTheBossDeathDropsItsLootAndShowsTheFinishGate()
+    {
+        Battle(2, 10);
+        var boss = Live<BossE20>();
+        Assert.False(boss.FinishGate.activeSelf);
+        var full = Player.CurrentHP;
+        Touch(Player, "OnTriggerEnter2D", boss.transform.Find("Collider").GetComponent<Collider2D>());
+        Assert.Equal(full - boss.info.CurrentMode.Damage, Player.CurrentHP);
+
+        object announced = null;
+        EventDispatcher.AddListener(EventKey.OnBossDie, b => announced = b);
+        var before = Hp(boss);
+        SwordHit(boss);
+        Assert.Equal(before - LastDamage(Player.GetCharacterSword()), Hp(boss), 3);
+        for (var i = 0; i < 500 && !boss.IsDead; i++)
+        {
+            SwordHit(boss);
+        }
+
+        EngineHost.Step(5);
+        Assert.Same(boss, announced);
+        Assert.True(boss.FinishGate.activeSelf);
+        Assert.Contains(DropItemSystem.Instance.GetComponentsInChildren<DropItem>(), d => d._info != null && d._info.Id == "m6-1");
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void EnemyBulletHitLowersThePlayersHP()
+    {
+        Battle();
+        var bullet = Collider(null, "EnemyWeapon").gameObject.AddComponent<E17Bullet>();
+        bullet.Owner = Live<Enemy1>();
+        var before = Player.CurrentHP;
+
+        Touch(Player, "OnTriggerEnter2D", bullet.GetComponent<Collider2D>());
+        EngineHost.Step();
+
+        Assert.Equal(before - bullet.Owner.enemyInfo.CurrentMode.Damage, Player.CurrentHP);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void HellChosenBeforeTheBattleSetsTheEnemiesHP()
+    {
+        Home();
+        foreach (var mission in DataManager.instance.MissionData.ListMissionData[0].ListLevelMission[0].ListMission)
+        {
+            mission.SetCurrentAmount(EnemyMode.Ease, 100);
+            mission.SetCurrentAmount(EnemyMode.Hard, 100);
+        }
+
+        TapToPreBattle(Field<UnityEngine.UI.Button>(Field<StoryMapNormalItem[]>(Live<StoryMapSelection>(), "normalMapItems")[0], "mainButton"));
+        Assert.True(Field<ButtonBase[]>(Equipment, "btnEnemyModes")[2].interactable);
+        Field<ButtonBase[]>(Equipment, "btnEnemyModes")[2].onClick.Invoke();
+        Play();
+
+        var levels = Resources.Load<GEnemyLevelData>("Data/GEnemyLevelData").ListEnemyDatas.Find(e => e.SID == "E1");
+        Assert.Equal(levels.HellMode.Hp, Live<Enemy1>()._maxHP);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void EnemyDeathAdvancesTheDailyKillMissionAndTheBriefCard()
+    {
+        TapLevel();
+        var data = DataManager.instance;
+        data.MissionToday.lsMission[0] = new MissionTodayInfor(3, 0, "E1");
+        var brief = data.GetBrief47Infor(data.GetBrief47Today().id);
+        Assert.Equal((int)MissionStats.KillEnemy, brief.group);
+        data.dayEvent47 = 1;
+        Play();
+
+        Live<Enemy1>().DoOneHit();
+        EngineHost.Step();
+
+        Assert.Equal(1, data.GetMissionToday(3));
+        Assert.Equal(1, data.GetBrief47Today().current);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void EnemyFallingIntoTheDeadZoneDiesWithoutLoot()
+    {
+        Battle();
+        var enemy = Live<Enemy1>();
+
+        Touch(enemy, "OnTriggerEnter2D", Collider("DeadZone"));
+        EngineHost.RunFor(3f);
+
+        Assert.True(enemy.IsDead());
+        Assert.Empty(DropItemSystem.Instance.GetComponentsInChildren<DropItem>());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void TrapHurtsThePlayerButNotWhileImmortalAfterARevival()
+    {
+        Battle();
+        PrefData.UpdateGem(5);
+        var trap = new Collision2D(Collider("Trap"), Player._thisCollider);
+        var full = Player.CurrentHP;
+
+        Touch(Player, "OnCollisionEnter2D", trap);
+        Assert.Equal(full - 20, Player.CurrentHP);
+
+        EngineHost.RunFor(2f);
+        KillPlayer();
+        Button<GameRevivePanel>("btnGem").onClick.Invoke();
+        EngineHost.Step();
+        Touch(Player, "OnCollisionEnter2D", trap);
+        Assert.Equal(full, Player.CurrentHP);
+
+        EngineHost.RunFor(4f);
+        Touch(Player, "OnCollisionEnter2D", trap);
+        Assert.Equal(full - 20, Player.CurrentHP);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
+
+public class PassiveBattleTests : BattleTest
+{
+    private static CoolDownPassive HeroIcon(int i) => GameManager.Instance.ButtonController.PackPassiveChar.GetChild(i).GetComponent<CoolDownPassive>();
+
+    /// <summary>Taps a level with the hero (and the first sword) at level 1, whose passives the pre-battle start applies.</summary>
+    private static PassiveManager PlayWithPassives(int hero = 0, bool sword = false, int level = 1)
+    {
+        TapLevel(1, level);
+        PrefData.CurrentCharacter = hero > 0 ? hero : PrefData.CurrentCharacter;
+        DataManager.instance.GetCharacter(PrefData.CurrentCharacter).currentLevel = 1;
+        if (sword)
+        {
+            DataManager.instance.GetWeapon(PrefData.CurrentSword1).currentLevel = 1;
+        }
+
+        var passives = Singleton<PassiveManager>.Instance;
+        passives.LoadPassiveCharacterCached();
+        passives.LoadPassiveWeaCached();
+        Play();
+        return passives;
+    }
+
+    [Fact]
+    public void ApplyPassiveAddsTheHerosAndTheSwordsComponentsAndIcons()
+    {
+        var passives = PlayWithPassives(sword: true);
+
+        Assert.IsType(passives.GetPassiveCharComponent(PrefData.CurrentCharacter), passives.PackCharEquiped.Single());
+        Assert.IsType<BasicOneComponent>(passives.PackWeaEquiped1.Single());
+        var buttons = GameManager.Instance.ButtonController;
+        Assert.True(HeroIcon(0).gameObject.activeSelf);
+        Assert.False(HeroIcon(1).gameObject.activeSelf);
+        Assert.Equal(0f, Field<UnityEngine.UI.Image>(HeroIcon(0), "_fill").fillAmount);
+        var swordIcon = buttons.PackPassiveWea1.transform.GetChild(0).GetChild(0);
+        Assert.True(swordIcon.gameObject.activeSelf);
+        Assert.InRange(Field<UnityEngine.UI.Image>(swordIcon.GetComponent<CoolDownPassive>(), "_fill").fillAmount, 0.01f, 0.5f);
+        Assert.False(buttons.PackPassiveWea1.transform.GetChild(1).GetChild(0).gameObject.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void RiseRevivesThePlayerOnceAndTheSecondDeathGoesToGameOver()
+    {
+        Battle();
+        // No hero of the data carries Rise (passive 8): equip it as PassiveManager equips a hero's passive.
+        var passives = Singleton<PassiveManager>.Instance;
+        var rise = passives.gameObject.AddComponent<RiseComponent>();
+        rise.Init(HeroIcon(0).StartCoolDown, HeroIcon(0).SetFillAmout);
+        passives.PackCharEquiped.Add(rise);
+        var max = Player._playerInfo.GetMaxHP1();
+
+        KillPlayer();
+        Assert.False(Player._isDead);
+        Assert.Equal(Mathf.CeilToInt(max / 2f), Player.CurrentHP);
+        Assert.False(Shown<GameRevivePanel>());
+
+        EngineHost.RunFor(4f);
+        KillPlayer();
+        Assert.True(Player._isDead);
+        Assert.True(Shown<GameRevivePanel>());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void DamagePassiveRaisesTheDamageAnEnemyTakes()
+    {
+        var passives = PlayWithPassives(level: 10);
+        Assert.IsType<MomentOfRageComponent>(passives.PackCharEquiped.Single());
+        var enemy = Live<Enemy15>();
+        var before = Hp(enemy);
+        Random.InitState(3);
+        SwordHit(enemy);
+        var atFullHp = before - Hp(enemy);
+
+        Player.TakeDamage((int)(Player.CurrentHP * 0.8f));
+        before = Hp(enemy);
+        Random.InitState(3);
+        SwordHit(enemy);
+
+        Assert.Equal(before - LastDamage(Player.GetCharacterSword()), Hp(enemy), 3);
+        Assert.True(before - Hp(enemy) > atFullHp);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void JumpFillsTheDoubleJumpCooldownAndLandingClearsIt()
+    {
+        PlayWithPassives(5);
+        var fill = Field<UnityEngine.UI.Image>(HeroIcon(0), "_fill");
+        Assert.Equal(0f, fill.fillAmount);
+
+        Player._isGrounded = true; // physics' ground check
+        GameManager.Instance.ButtonController.ButtonJump.onDown.Invoke();
+        Assert.Equal(1f, fill.fillAmount);
+
+        // Physics reports no ground here: the landing that PlayerController.FixedUpdate announces.
+        EventDispatcher.Dispatch(EventKey.OnPlayerLand, null);
+        Assert.Equal(0f, fill.fillAmount);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
