@@ -139,37 +139,37 @@ public static partial class Program
         return map;
     }
 
-    /// <summary>A mini mode's map: Defend holds the target to guard and the enemy spawner, Jump Quest the points where its targets drop.</summary>
+    /// <summary>A mini mode's map: Defend holds the target to guard and the enemy spawner; Jump Quest and the labyrinth the sections whose spawn points their targets drop at.</summary>
     private static GameObject MiniModeMap(string path)
     {
         var name = path.Substring(path.LastIndexOf('/') + 1);
         var map = Map(name);
-        var manager = map.AddComponent<MapManager>();
-        manager.MapInfo = ScriptableObject.CreateInstance<MapInformation>();
-        var section = new AreaInfo { Name = "Section" };
-        manager.MapInfo.Sections.Add(section);
-        var sectionObject = SceneFiller.Child<Transform>(section.Name, map.transform, true);
-        if (name == "Minimode_defend")
+        var info = map.AddComponent<MapManager>().MapInfo = ScriptableObject.CreateInstance<MapInformation>();
+        var jump = name == "Minimode_jump";
+        info.Type = name == "Minimode_defend" ? MapType.MINIMODE_DEFEND : jump ? MapType.MINIMODE_JUMP : MapType.MINIMODE_MATRIX;
+
+        // Jump Quest draws up to JumpSections' most targets in its one section; the labyrinth one target in each of 11 drawn sections.
+        var points = jump ? Resources.Load<MiniModeData>("Data/MiniModeData").ListSeason.Max(s => s.JumpSections.Max(j => j.MaxAmount)) : 1;
+        for (var i = 0; i < (info.Type == MapType.MINIMODE_MATRIX ? 11 : 1); i++)
         {
-            manager.MapInfo.Type = MapType.MINIMODE_DEFEND;
+            var area = new AreaInfo { Name = "Section" + i };
+            area.MiniModeSpawners.AddRange(Enumerable.Range(1, points).Select(p => new Vector2((i + p) * MapStep, 2f)));
+            info.Sections.Add(area);
+            SceneFiller.Child<Transform>("Collectibles_spawn", SceneFiller.Child<Transform>(area.Name, map.transform, true), true);
+        }
+
+        if (info.Type == MapType.MINIMODE_DEFEND)
+        {
             SceneFiller.Child<Transform>("GrumpyBear", map.transform, true);
             var spawner = SceneFiller.Child<MinimodeEnemySpawner>("Spawner", map.transform, true);
             var kinds = Resources.Load<GEnemyData>("Data/GEnemyData").Datas.Select(e => Kind("E" + e.ID, "MiniMode.E", "E")).Where(t => t != null);
-            var turn = new MinimodeEnemyTurn { Amount = 2, Enemies = kinds.Select(k => EnemyPrefab(k, null, 0f, new List<MaterialDropInfo>(), null)).ToArray() };
-            Set(spawner, "WaveSetting", new MinimodeEnemyWave { Turns = new[] { turn } });
+            var enemies = kinds.Select(k => EnemyPrefab(k, null, 0f, new List<MaterialDropInfo>(), null)).ToArray();
+
+            // Three turns of two: clearing the last turn steps back three turns (MinimodeEnemySpawner.RemoveEnemy).
+            var turns = Enumerable.Range(0, 3).Select(i => new MinimodeEnemyTurn { Enemies = enemies, Amount = 2, DelayTime = 1f, LimitTime = 10f });
+            Set(spawner, "WaveSetting", new MinimodeEnemyWave { Turns = turns.ToArray() });
             Set(spawner, "_parentTranform", spawner.transform);
             Set(spawner, "_spawnPoints", new[] { -2f, 2f }.Select(x => Point("Spawn", spawner.transform, x)).ToArray());
-        }
-        else if (name == "Minimode_jump")
-        {
-            manager.MapInfo.Type = MapType.MINIMODE_JUMP;
-            SceneFiller.Child<Transform>("Collectibles_spawn", sectionObject, true);
-            var most = Resources.Load<MiniModeData>("Data/MiniModeData").ListSeason.Max(s => s.JumpSections.Max(j => j.MaxAmount));
-            section.MiniModeSpawners.AddRange(Enumerable.Range(1, most).Select(i => new Vector2(i * MapStep, 2f)));
-        }
-        else
-        {
-            manager.MapInfo.Type = MapType.MINIMODE_MATRIX;
         }
 
         return map;

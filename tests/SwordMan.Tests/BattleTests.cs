@@ -313,12 +313,14 @@ public class MiniModeBattleTests : BattleTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    [Fact]
-    public void JumpQuestDropsItsTargetsAndRunsToTheResult()
+    [Theory]
+    [InlineData("btnJumpQuestMode")]
+    [InlineData("btnMatrixMode")]
+    public void JumpQuestAndTheLabyrinthDropTheirTargetsAndRunToTheResult(string mode)
     {
-        PlayMiniMode("btnJumpQuestMode");
+        PlayMiniMode(mode);
         Assert.NotEmpty(GameManager.Instance.mapSpawnTrans.GetComponentsInChildren<DropItem>());
-        EngineHost.RunFor(DataManager.instance.CurrentSeason.JumpDuration + 1);
+        EngineHost.RunFor(Mathf.Max(DataManager.instance.CurrentSeason.JumpDuration, DataManager.instance.CurrentSeason.MatrixDuration) + 1);
         Assert.True(Shown<MiniResultPanel>());
         Assert.Empty(EngineHost.Exceptions);
     }
