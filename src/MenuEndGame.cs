@@ -30,7 +30,7 @@ public class MenuEndGame : HUD
 
     public void ShowMiniResultPanel(MiniResultPanel.ShowType showType)
     {
-        Show(MiniResultPanel, showType, dismissCurrent: false);
+        Show(MiniResultPanel, showType, dismissCurrent: showType != MiniResultPanel.ShowType.Pause);
     }
 
     public void ShowIngamePanel()

@@ -14,8 +14,6 @@ public abstract class BattleTest : GameTest
 
     protected static EquipmentPanel Equipment => Field<EquipmentPanel>(Menu.Instance, "EquipmentPanel");
 
-    protected static ButtonBase EquipButton(string name) => Field<ButtonBase>(Equipment, name);
-
     /// <summary>Boots a player who has played the tutorial (and reached a level) to the home screen.</summary>
     protected static void Home(int zone = 1, int level = 1)
     {
@@ -34,19 +32,25 @@ public abstract class BattleTest : GameTest
         Assert.True(Equipment.gameObject.activeSelf);
     }
 
-    /// <summary>Boots (at a level reached), taps the level on the story map and sees its pre-battle panel.</summary>
+    /// <summary>Taps a level on the story map and sees its pre-battle panel.</summary>
+    protected static void TapItem(int zone, int level)
+    {
+        var map = Live<StoryMapSelection>();
+        var item = level % 10 == 0 ? Field<StoryMapBossItem[]>(map, "bossMapItems")[zone - 1] : Field<StoryMapNormalItem[]>(map, "normalMapItems")[(zone - 1) * 9 + level - 1];
+        TapToPreBattle(Field<UnityEngine.UI.Button>(item, "mainButton"));
+    }
+
+    /// <summary>Boots (at a level reached) and taps the level.</summary>
     protected static void TapLevel(int zone = 1, int level = 1)
     {
         Home(zone, level);
-        var map = Object.FindObjectOfType<StoryMapSelection>();
-        var item = level % 10 == 0 ? Field<StoryMapBossItem[]>(map, "bossMapItems")[zone - 1] : Field<StoryMapNormalItem[]>(map, "normalMapItems")[(zone - 1) * 9 + level - 1];
-        TapToPreBattle(Field<UnityEngine.UI.Button>(item, "mainButton"));
+        TapItem(zone, level);
     }
 
     /// <summary>Taps Play on the pre-battle panel and waits for the loading curtain.</summary>
     protected static PlayerController Play()
     {
-        EquipButton("btnStartBattle").onClick.Invoke();
+        Field<ButtonBase>(Equipment, "btnStartBattle").onClick.Invoke();
         EngineHost.RunFor(1.5f);
         Assert.Equal(GameState.Playing, Global.Instance.GameState);
         Assert.Empty(EngineHost.Exceptions);
@@ -257,7 +261,7 @@ public class FlowBattleTests : BattleTest
     public void SpecialZoneLevelKeepsTheEasyHPAndRunsToItsResult()
     {
         Home(1, 5);
-        var special = Field<StoryMapSpecialItem[]>(Object.FindObjectOfType<StoryMapSelection>(), "specialMapItems")[0];
+        var special = Field<StoryMapSpecialItem[]>(Live<StoryMapSelection>(), "specialMapItems")[0];
         TapToPreBattle(Field<UnityEngine.UI.Button>(special, "mainButton"));
         Play();
         Assert.Equal(GameMode.SpecialMode, Global.Instance.GameMode);
@@ -394,9 +398,11 @@ public class CombatBattleTests : BattleTest
             mission.SetCurrentAmount(EnemyMode.Hard, 100);
         }
 
-        TapToPreBattle(Field<UnityEngine.UI.Button>(Field<StoryMapNormalItem[]>(Live<StoryMapSelection>(), "normalMapItems")[0], "mainButton"));
-        Assert.True(Field<ButtonBase[]>(Equipment, "btnEnemyModes")[2].interactable);
-        Field<ButtonBase[]>(Equipment, "btnEnemyModes")[2].onClick.Invoke();
+        TapItem(1, 1);
+        var hell = Field<ButtonBase[]>(Equipment, "btnEnemyModes")[2];
+        Assert.True(hell.interactable);
+        Assert.False(hell.transform.Find("Lock").gameObject.activeSelf);
+        hell.onClick.Invoke();
         Play();
 
         var levels = Resources.Load<GEnemyLevelData>("Data/GEnemyLevelData").ListEnemyDatas.Find(e => e.SID == "E1");
