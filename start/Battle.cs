@@ -133,7 +133,7 @@ public static partial class Program
         for (var i = 0; i < enemies.Count; i++)
         {
             // The farthest enemy (a boss level's boss) opens the gate when it dies.
-            EnemyPrefab(Kind(enemies[i], "Enemy", "BossE"), map.transform, (i + 1) * MapStep, loot, i == enemies.Count - 1 ? gate : null);
+            EnemyPrefab(Kind("Enemy" + enemies[i].Substring(1), "Boss" + enemies[i]), map.transform, (i + 1) * MapStep, loot, i == enemies.Count - 1 ? gate : null);
         }
 
         return map;
@@ -162,7 +162,7 @@ public static partial class Program
         {
             SceneFiller.Child<Transform>("GrumpyBear", map.transform, true);
             var spawner = SceneFiller.Child<MinimodeEnemySpawner>("Spawner", map.transform, true);
-            var kinds = Resources.Load<GEnemyData>("Data/GEnemyData").Datas.Select(e => Kind("E" + e.ID, "MiniMode.E", "E")).Where(t => t != null);
+            var kinds = Resources.Load<GEnemyData>("Data/GEnemyData").Datas.Select(e => Kind("MiniMode.E" + e.ID + "Minimode", "E" + e.ID + "Minimode")).Where(t => t != null);
             var enemies = kinds.Select(k => EnemyPrefab(k, null, 0f, new List<MaterialDropInfo>(), null)).ToArray();
 
             // Three turns of two: clearing the last turn steps back three turns (MinimodeEnemySpawner.RemoveEnemy).
@@ -189,11 +189,10 @@ public static partial class Program
         return point;
     }
 
-    /// <summary>The class of an enemy of the data ("E1": Enemy1, "E20": BossE20; a mini mode's "E4": MiniMode.E4Minimode), or null.</summary>
-    private static Type Kind(string id, params string[] prefixes)
+    /// <summary>The first of the named enemy classes that the game has ("Enemy1" or "BossE1"), or null.</summary>
+    private static Type Kind(params string[] names)
     {
-        var suffix = prefixes[0].StartsWith("MiniMode") ? "Minimode" : string.Empty;
-        return prefixes.Select(p => typeof(Enemy).Assembly.GetType(p + id.Substring(1) + suffix)).FirstOrDefault(t => t != null);
+        return names.Select(n => typeof(Enemy).Assembly.GetType(n)).FirstOrDefault(t => t != null);
     }
 
     /// <summary>An enemy or boss as its prefab holds it: a body, its skeleton, its collider, its health bar and the script.</summary>

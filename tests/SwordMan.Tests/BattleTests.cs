@@ -188,22 +188,28 @@ public class FlowBattleTests : BattleTest
     }
 
     [Fact]
-    public void DeathOffersARevivalForGemsThenGameOverWithoutEnough()
+    public void DeathRefusesTheGemRevivalWithoutEnoughGemsRevivesForAVideoOrGemsThenEndsTheGame()
     {
         Battle();
-        PrefData.UpdateGem(20);
-
+        PrefData.UpdateGem(4);
         KillPlayer();
         Assert.True(Shown<GameRevivePanel>());
-        Button<GameRevivePanel>("btnGem").onClick.Invoke();
+        Assert.False(Button<GameRevivePanel>("btnGem").interactable);
+        Button<GameRevivePanel>("btnVideoAds").onClick.Invoke();
         EngineHost.RunFor(4f);
-        Assert.Equal(15, PrefData.CurrentGem);
         Assert.False(Player._isDead);
-        Assert.Equal(Player._playerInfo.GetMaxHP1(), Player.CurrentHP);
         Assert.Equal(GameState.Playing, Global.Instance.GameState);
 
-        PrefData.UpdateGem(-15);
+        PrefData.UpdateGem(16);
         KillPlayer();
+        Assert.True(Button<GameRevivePanel>("btnGem").interactable);
+        Button<GameRevivePanel>("btnGem").onClick.Invoke();
+        EngineHost.RunFor(4f);
+        Assert.Equal(5, PrefData.CurrentGem);
+        Assert.Equal(Player._playerInfo.GetMaxHP1(), Player.CurrentHP);
+
+        KillPlayer();
+        EngineHost.RunFor(6f);
         Assert.True(Shown<GameOverPanel>());
         Assert.False(Shown<GameRevivePanel>());
         Assert.Empty(EngineHost.Exceptions);
