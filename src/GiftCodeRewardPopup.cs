@@ -1,7 +1,8 @@
 /*
  * The popup of a received gift (gift code, mail, limited pack): it grants each material and hero of
  * the GiftReward given as data, then shows them. A hero not owned yet is unlocked, and raised to the
- * gift's level (Level counts stars, so Level 1 is the first level); a gift skin is added.
+ * gift's level (Level counts stars, so Level 1 is the first level); a gift skin is added. In the
+ * tutorial, its close button becomes the guide's next step.
  */
 using Sydelio.Common;
 using UnityEngine;
@@ -38,6 +39,11 @@ public class GiftCodeRewardPopup : MonoFrame
         }
 
         ShowItems(reward);
+        if (Global.Instance.GameMode == GameMode.Tutorial)
+        {
+            // The tutorial's newbie pack: the guide points at this popup's close button next.
+            Singleton<TutorialControlUI>.Instance.SetOtherCanvas(closeButton.gameObject, TutorialControlUI.otherCanvas.claimGiftcode);
+        }
     }
 
     private void ShowItems(GiftReward reward)

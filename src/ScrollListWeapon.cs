@@ -1,7 +1,8 @@
 /*
  * The sword bag's list: every sword of the sword data. The selected sword goes to the info panel
  * (stars, name, picture); an owned sword opens the stats and skins tabs, one not owned yet opens
- * the craft content. A sword whose passive another sword has taken shows the passive lock.
+ * the craft content. A sword whose passive another sword has taken shows the passive lock. In the
+ * tutorial the bag opens on Trinity.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,6 +10,15 @@ using UnityEngine;
 public class ScrollListWeapon : ScrollListInventory<WeaponInfor>
 {
     [SerializeField] private WeaponBagPanel weaponBagPanel;
+
+    private void Awake()
+    {
+        // In the tutorial the bag opens on Trinity, the sword that the guide has the player craft.
+        if (!PrefData.PlayedTutorial)
+        {
+            currentIndex = GetDatas().FindIndex(w => w.n_Id == 2);
+        }
+    }
 
     protected override List<WeaponInfor> GetDatas()
     {

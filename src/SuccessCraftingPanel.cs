@@ -1,6 +1,6 @@
 /*
  * The popup after a sword is crafted (or upgraded): the sword's picture and name, its level and
- * its stars. Its data is a Params.
+ * its stars. Its data is a Params. In the tutorial, its close button is the guide's next step.
  */
 using System.Collections.Generic;
 using Sydelio.Common;
@@ -46,6 +46,13 @@ public class SuccessCraftingPanel : MonoFrame
         for (var i = 0; i < listStar.Count; i++)
         {
             listStar[i].SetActive(i < param.Stars);
+        }
+
+        if (Global.Instance.GameMode == GameMode.Tutorial)
+        {
+            // The tutorial's craft: the guide waits for a tap on this popup's close button.
+            Singleton<TutorialControlUI>.Instance.SetOtherCanvas(closeButton.gameObject, TutorialControlUI.otherCanvas.craftSuccess);
+            closeButton.gameObject.AddComponent<ButtonTutorial>();
         }
     }
 }

@@ -22,7 +22,7 @@ public static partial class Program
         try
         {
             RegisterScenes();
-            Console.WriteLine(Boot() ? "Home screen is up." : "The home screen did not come up.");
+            Console.WriteLine(Boot() && PlayTutorial() ? "Home screen is up." : "The home screen did not come up.");
             return HomeScene.Instance != null && EngineHost.Exceptions.Count == 0 ? 0 : 1;
         }
         catch (Exception e)
@@ -226,6 +226,8 @@ public static partial class Program
 
     static partial void BuildSplashParts();
 
+    static partial void BuildSplashTutorial();
+
     static partial void BuildBattle(GameManager game);
 
     static partial void BuildHome(GameManager game);
@@ -320,6 +322,7 @@ public static partial class Program
             Set(SceneFiller.Find<Global>().SpriteCache, "swordSprites", swords.SelectMany(w => w.ListWeaponSkin.Select(k => "S" + w.n_Id + "_" + k.Id))
                 .Select(Resources.Load<Sprite>).ToArray());
             BuildSplashParts();
+            BuildSplashTutorial();
         });
     }
 

@@ -38,11 +38,12 @@ namespace UnityEngine.UI
 
     public class Button : Selectable, IPointerClickHandler
     {
+        [Serializable]
         public class ButtonClickedEvent : UnityEvent
         {
         }
 
-        private ButtonClickedEvent clicked = new ButtonClickedEvent();
+        [SerializeField] private ButtonClickedEvent clicked = new ButtonClickedEvent();
 
         public ButtonClickedEvent onClick
         {

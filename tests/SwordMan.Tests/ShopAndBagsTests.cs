@@ -246,10 +246,6 @@ public class ShopAndBagsTests : GameTest
         Give(sword.UnlockMaterial);
         PrefData.UpdateSpellsSword(sword.LevelInfors[0].Cost);
         var bag = Menu.Instance.WeaponBagPanel;
-        Lengthen<ButtonBase>(bag.extendContent, "BtnTabs", 2);
-        Lengthen<TMPro.TextMeshProUGUI>(bag.extendContent.CraftContent, "weaponInfo", 5);
-        Object.DestroyImmediate(Get<Component>(bag.extendContent.CraftContent, "scrollListInventory").gameObject);
-        Set(bag.extendContent.CraftContent, "scrollListInventory", bag.scroll);
         Tap(HomeScene.Instance, "btnSwordBag");
         Pick(bag.scroll, 3);
         var craft = bag.extendContent.CraftContent;

@@ -254,6 +254,19 @@ namespace UnityEngine
             }
         }
 
+        public static GameObject Find(string name)
+        {
+            foreach (GameObject go in EngineHost.SceneObjects)
+            {
+                if (go.name == name && go.activeInHierarchy)
+                {
+                    return go;
+                }
+            }
+
+            return null;
+        }
+
         public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (GameObject go in EngineHost.SceneObjects)

@@ -1,0 +1,159 @@
+// The tutorial's part of the scenes and prefabs: the intro canvas that leads to the tutorial battle, the home guide
+// (TutorialControlUI) with the step canvases on the home buttons and panels it points at, and the newbie pack's gift.
+using System;
+using Spine.Unity;
+using Sydelio.Common;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Program
+{
+    static partial void ArrangeTutorial()
+    {
+        // The guide's arrow (its canvas, the animated arrow image as first child), mask, cat and talk panel.
+        SceneFiller.Holds["TutorialControlUI.arrowDirect"] = new[] { typeof(Canvas) };
+        SceneFiller.Children["TutorialControlUI.arrowDirect"] = new[] { new[] { typeof(Image) } };
+        SceneFiller.Holds["TutorialControlUI.blackMask"] = new[] { typeof(Canvas) };
+        SceneFiller.Holds["TutorialControlUI.mrMeo"] = new[] { typeof(RectTransform), typeof(SkeletonAnimation) };
+        SceneFiller.Holds["TutorialControlUI.talkPanel"] = new[] { typeof(Image) };
+        SceneFiller.Inactive.Add("TutorialControlUI.blackMask");
+
+        // The sword bag's craft content, where the guide has Trinity crafted (the content after the stats and skins tabs): the next
+        // level's five figures, the three material cards; its list is the bag's own (set below).
+        SceneFiller.Counts["WeaponExtendContent.BtnTabs"] = 2;
+        SceneFiller.Counts["WeaponCraftContent.weaponInfo"] = 5;
+        SceneFiller.Counts["MaterialPackContent.listBtnMaterial"] = 3;
+        SceneFiller.Empty.Add("WeaponCraftContent.scrollListInventory");
+    }
+
+    static partial void BuildSplashTutorial()
+    {
+        // The intro: a canvas whose start button goes to the tutorial battle (Global.GoGameScene in tutorial mode) and hides the intro.
+        var global = SceneFiller.Find<Global>();
+        var intro = SceneFiller.Prefab<Canvas>("CanvasIntro");
+        var start = SceneFiller.Child<ButtonBase>("Start", intro.transform, true);
+        start.onClick.AddPersistentListener(global, nameof(Global.GoGameScene));
+        start.onClick.AddBoolPersistentListener(intro, nameof(GameObject.SetActive), false);
+        global.PrefabCache.CanvasIntro = intro;
+    }
+
+    static partial void BuildTutorial(GameManager game)
+    {
+        var home = SceneFiller.Find<HomeScene>();
+        var menu = SceneFiller.Find<Menu>();
+        var equipment = Field<EquipmentPanel>(menu, "EquipmentPanel");
+        var craft = menu.WeaponBagPanel.extendContent.CraftContent;
+        Set(craft, "scrollListInventory", menu.WeaponBagPanel.scroll);
+
+        // The newbie pack gives the materials of the guide's steps: m2-2 to extract into sword spells, and Trinity's craft materials.
+        var shop = menu.ShopPanel;
+        var newbie = Field<GameObject>(shop, "newbieItemPrefab").GetComponent<NewbieCell>();
+        Set(newbie, "materials", new[] { new MaterialSimpleInfo("m2-2", 2), new MaterialSimpleInfo("m1-1", 2), new MaterialSimpleInfo("m2-1", 1) });
+
+        // The shop's own newbie cell, beside the feature list that the shop fills in normal mode, for the guide to point at.
+        shop.btnBuyNewBie = UnityEngine.Object.Instantiate(newbie, Field<GameObject>(shop, "featureGroup").transform)._btnBuy;
+
+        // Level 1-1's button is a ButtonBase, as a step of the guide.
+        var level = Field<StoryMapNormalItem[]>(menu.MapSelection, "normalMapItems")[0];
+        var levelButton = SceneFiller.Child<ButtonBase>("mainButton", level.transform);
+        UnityEngine.Object.DestroyImmediate(Field<Button>(level, "mainButton").gameObject);
+        Set(level, "mainButton", levelButton);
+
+        // The guide, on its own canvas, with its steps on the buttons it points at (as its "Add button tutorial" menu sets them).
+        var guide = SceneFiller.Root<TutorialControlUI>("Tutorial");
+        Set(guide, "ShopIcon", Step(Field<ButtonBase>(home, "btnShop")));
+        Set(guide, "closeShop", Step(shop.closeButton));
+        Set(guide, "bagIcon", Step(Field<ButtonBase>(home, "btnMaterialBag")));
+        // The extraction's steps in the material bag: the amount (already all), extract into the open tab's (sword) spells, that tab, the next tab.
+        var detail = menu.MaterialBagPanel.showUpPanel.detailMaterialPanel;
+        Set(guide, "extractDetail", Step(Field<ButtonBase>(detail, "btnPlus")));
+        Set(guide, "btnWeaponSpells", Step(Field<ButtonBase>(detail, "btnExtract")));
+        Set(guide, "extractField", Step(Field<ButtonBase>(menu.MaterialBagPanel, "btnSwordTab")));
+        Set(guide, "closeRefund", Step(Field<ButtonBase>(menu.MaterialBagPanel, "btnHeroTab")));
+        Set(guide, "closeMaterialBag", Step(menu.MaterialBagPanel.closeButton));
+        Set(guide, "weaponBagIcon", Step(Field<ButtonBase>(home, "btnSwordBag")));
+        Set(guide, "craftWeapon", Step(Field<ButtonBase>(craft, "btnCraft")));
+        Set(guide, "closeWeaponBag", Step(menu.WeaponBagPanel.closeButton));
+        Set(guide, "btnLevel11", Step(levelButton));
+        Set(guide, "slotW1", Step(Field<ButtonBase>(equipment, "btnEquiptSword1")));
+        Set(guide, "btnCloseWeaBag", Step(menu.EquipWeaponPanel.closeButton));
+        Set(guide, "btnplay", Step(Field<ButtonBase>(equipment, "btnStartBattle")));
+        Set(guide, "characterPosition", Field<Transform>(menu.MapSelection, "characterIcon").gameObject.AddComponent<Canvas>());
+        Set(guide, "packMaterial", Array.ConvertAll(Field<InventoryMaterialItem[]>(Field<MaterialPackContent>(craft, "materialPackContent"), "listBtnMaterial"),
+            m => m.gameObject.AddComponent<Canvas>()));
+        SceneFiller.Fill(guide, 0);
+    }
+
+    /// <summary>A step of the guide on a button: the button dispatches itself to the guide when tapped during the tutorial.</summary>
+    private static Canvas Step(ButtonBase button)
+    {
+        button.gameObject.AddComponent<ButtonTutorial>();
+        var canvas = button.gameObject.AddComponent<Canvas>();
+        button.gameObject.AddComponent<GraphicRaycaster>();
+        canvas.overrideSorting = true;
+        canvas.sortingLayerName = "UI";
+        canvas.sortingOrder = 15;
+        return canvas;
+    }
+
+    /// <summary>Plays a fresh install's tutorial as a player would: the intro, the tutorial battle, the home guide's steps.</summary>
+    public static bool PlayTutorial()
+    {
+        if (PrefData.PlayedTutorial)
+        {
+            return true;
+        }
+
+        Console.WriteLine("Tap the intro");
+        Tap(GameObject.Find("CanvasIntro(Clone)").GetComponentInChildren<ButtonBase>());
+        return PlayGuide();
+    }
+
+    /// <summary>The home guide: reads each talk to its end, then taps the button its arrow points at, or the popup it waits on.</summary>
+    public static bool PlayGuide()
+    {
+        var guide = UnityEngine.Object.FindObjectOfType<TutorialControlUI>();
+        var arrow = Field<RectTransform>(guide, "arrowDirect");
+        var talk = Field<Canvas>(guide, "talkPanel");
+        Button tapped = null;
+        for (var i = 0; i < 200 && !PrefData.PlayedTutorial; i++)
+        {
+            EngineHost.RunFor(2.5f);
+            if (talk.gameObject.activeInHierarchy)
+            {
+                Console.WriteLine("Guide: " + Field<TMPro.TextMeshProUGUI>(guide, "textTalk").text);
+                Input.SetMouseButton(0, true);
+                EngineHost.Step();
+                Input.SetMouseButton(0, false);
+                continue;
+            }
+
+            var popup = Popup.Instance.CurrentFrame;
+            var button = popup != null ? popup.closeButton : arrow.parent.GetComponent<ButtonBase>();
+            if (button == tapped)
+            {
+                // The guide waits (a craft runs on the clock): so does the player.
+                System.Threading.Thread.Sleep(250);
+                continue;
+            }
+
+            Console.WriteLine("Tap " + button.name);
+            Tap(button);
+            tapped = button;
+        }
+
+        Console.WriteLine("Tutorial played " + PrefData.PlayedTutorial);
+        return PrefData.PlayedTutorial;
+    }
+
+    /// <summary>A tap on a button: its click, when it is shown and interactable.</summary>
+    private static void Tap(Button button)
+    {
+        button.OnPointerClick(null);
+        EngineHost.Step(3);
+        foreach (var e in EngineHost.Exceptions)
+        {
+            throw new Exception("The game threw", e);
+        }
+    }
+}
