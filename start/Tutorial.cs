@@ -1,6 +1,9 @@
 // The tutorial's part of the scenes and prefabs: the intro canvas that leads to the tutorial battle, the home guide
 // (TutorialControlUI) with the step canvases on the home buttons and panels it points at, and the newbie pack's gift.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using Spine.Unity;
 using Sydelio.Common;
 using UnityEngine;
@@ -17,6 +20,7 @@ public static partial class Program
         SceneFiller.Holds["TutorialControlUI.mrMeo"] = new[] { typeof(RectTransform), typeof(SkeletonAnimation) };
         SceneFiller.Holds["TutorialControlUI.talkPanel"] = new[] { typeof(Image) };
         SceneFiller.Inactive.Add("TutorialControlUI.blackMask");
+        EngineHost.RegisterPrefab("Maps/Tutorial/", TutorialMap);
 
         // The sword bag's craft content, where the guide has Trinity crafted (the content after the stats and skins tabs): the next
         // level's five figures, the three material cards; its list is the bag's own (set below).
@@ -45,13 +49,25 @@ public static partial class Program
         var craft = menu.WeaponBagPanel.extendContent.CraftContent;
         Set(craft, "scrollListInventory", menu.WeaponBagPanel.scroll);
 
-        // The newbie pack gives the materials of the guide's steps: m2-2 to extract into sword spells, and Trinity's craft materials.
+        // The newbie pack gives the materials of the guide's steps: the shop data's newbie pack (m2-2 x5) to extract into sword
+        // spells, and Trinity's craft materials.
         var shop = menu.ShopPanel;
         var newbie = Field<GameObject>(shop, "newbieItemPrefab").GetComponent<NewbieCell>();
-        Set(newbie, "materials", new[] { new MaterialSimpleInfo("m2-2", 2), new MaterialSimpleInfo("m1-1", 2), new MaterialSimpleInfo("m2-1", 1) });
+        var pack = Array.Find(Resources.Load<SMShopPackData>("Data/SMShopPackData").limitedPacks, p => p.packID == "sale_pack_01");
+        var trinity = Resources.Load<GWeaponData>("Data/WeaponData").Datas.Find(w => w.n_Id == 2).UnlockMaterial;
+        Set(newbie, "materials", new[]
+        {
+            new MaterialSimpleInfo(pack.material.id, pack.materialValue), new MaterialSimpleInfo(trinity.FirstMatId, trinity.FirstMatQuantity),
+            new MaterialSimpleInfo(trinity.SecondMatId, trinity.SecondMatQuantity)
+        });
 
         // The shop's own newbie cell, beside the feature list that the shop fills in normal mode, for the guide to point at.
         shop.btnBuyNewBie = UnityEngine.Object.Instantiate(newbie, Field<GameObject>(shop, "featureGroup").transform)._btnBuy;
+
+        // The player's body, on the Character layer that the tutorial's boards look for.
+        var player = SceneFiller.Find<PlayerController>();
+        player.gameObject.layer = LayerMask.NameToLayer("Character");
+        player.gameObject.AddComponent<BoxCollider2D>();
 
         // Level 1-1's button is a ButtonBase, as a step of the guide.
         var level = Field<StoryMapNormalItem[]>(menu.MapSelection, "normalMapItems")[0];
@@ -84,6 +100,27 @@ public static partial class Program
         SceneFiller.Fill(guide, 0);
     }
 
+    /// <summary>The tutorial battle's map: the boards that unlock jump, attack 1 and attack 2 in turn, then the finish gate.</summary>
+    private static GameObject TutorialMap(string path)
+    {
+        var map = Map(path.Substring(path.LastIndexOf('/') + 1));
+        var kinds = new[] { TutorialType.Jump, TutorialType.Attack1, TutorialType.Attack2 };
+        for (var i = 0; i < kinds.Length; i++)
+        {
+            var board = SceneFiller.Child<TutorialBoard>(kinds[i] + "Board", map.transform, true);
+            board.type = kinds[i];
+            board.gameObject.AddComponent<BoxCollider2D>();
+            board.transform.localPosition = new Vector3((i + 1) * MapStep, 0f, 0f);
+        }
+
+        var gate = SceneFiller.Child<LevelGate>("FinishGate", map.transform, true);
+        gate.gameObject.AddComponent<BoxCollider2D>();
+        gate.gameObject.layer = LayerMask.NameToLayer("Gate");
+        gate.Type = GateType.Finish;
+        gate.transform.localPosition = new Vector3((kinds.Length + 1) * MapStep, 0f, 0f);
+        return map;
+    }
+
     /// <summary>A step of the guide on a button: the button dispatches itself to the guide when tapped during the tutorial.</summary>
     private static Canvas Step(ButtonBase button)
     {
@@ -104,9 +141,43 @@ public static partial class Program
             return true;
         }
 
+        TapIntro();
+        PlayTutorialBattle();
+        return PlayGuide();
+    }
+
+    /// <summary>The intro's start button, then the loading curtain.</summary>
+    public static void TapIntro()
+    {
         Console.WriteLine("Tap the intro");
         Tap(GameObject.Find("CanvasIntro(Clone)").GetComponentInChildren<ButtonBase>());
-        return PlayGuide();
+        EngineHost.RunFor(1.5f);
+    }
+
+    /// <summary>The tutorial battle: the player runs right into each board (the host's physics reports the touch) and tries the
+    /// control that appears, then walks into the finish gate. Returns the controls in the order they appeared.</summary>
+    public static List<ETCButton> PlayTutorialBattle()
+    {
+        var buttons = GameManager.Instance.ButtonController;
+        var player = PlayerController.Instance;
+        var controls = new[] { buttons.ButtonJump, buttons.ButtonAttack1, buttons.ButtonAttack2 };
+        var shown = new List<ETCButton>();
+        Press(buttons.ButtonRight, false);
+        foreach (var board in GameManager.Instance.GetComponentsInChildren<TutorialBoard>().OrderBy(b => b.transform.position.x).ToArray())
+        {
+            Touch(board, "OnTriggerEnter2D", player.GetComponent<Collider2D>());
+            EngineHost.RunFor(0.5f);
+            var control = controls.First(c => c.gameObject.activeSelf && !shown.Contains(c));
+            Console.WriteLine("Battle: the " + board.type + " board shows " + control.name);
+            shown.Add(control);
+            Press(control, true);
+        }
+
+        Press(buttons.ButtonRight, true);
+        Console.WriteLine("Battle: the finish gate");
+        Touch(player, "OnTriggerEnter2D", GameManager.Instance.GetComponentInChildren<LevelGate>().GetComponent<Collider2D>());
+        EngineHost.RunFor(1.5f);
+        return shown;
     }
 
     /// <summary>The home guide: reads each talk to its end, then taps the button its arrow points at, or the popup it waits on.</summary>
@@ -137,13 +208,30 @@ public static partial class Program
                 continue;
             }
 
-            Console.WriteLine("Tap " + button.name);
+            Console.WriteLine("Tap " + (popup != null ? popup.GetType().Name + "'s " : string.Empty) + button.name);
             Tap(button);
             tapped = button;
         }
 
         Console.WriteLine("Tutorial played " + PrefData.PlayedTutorial);
         return PrefData.PlayedTutorial;
+    }
+
+    /// <summary>An on-screen control pressed (and released).</summary>
+    private static void Press(ETCButton control, bool release)
+    {
+        control.onDown.Invoke();
+        EngineHost.RunFor(0.3f);
+        if (release)
+        {
+            control.onUp.Invoke();
+        }
+    }
+
+    /// <summary>What physics calls on a touch.</summary>
+    private static void Touch(Component target, string message, Component with)
+    {
+        target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, new object[] { with });
     }
 
     /// <summary>A tap on a button: its click, when it is shown and interactable.</summary>
