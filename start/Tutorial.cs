@@ -20,6 +20,9 @@ public static partial class Program
         SceneFiller.Holds["TutorialControlUI.mrMeo"] = new[] { typeof(RectTransform), typeof(SkeletonAnimation) };
         SceneFiller.Holds["TutorialControlUI.talkPanel"] = new[] { typeof(Image) };
         SceneFiller.Inactive.Add("TutorialControlUI.blackMask");
+
+        // The gift's and the craft's popups give the guide these steps when they show (SetOtherCanvas).
+        SceneFiller.Empty.UnionWith(new[] { "TutorialControlUI.claimGiftcode", "TutorialControlUI.craftSuccess" });
         EngineHost.RegisterPrefab("Maps/Tutorial/", TutorialMap);
 
         // The sword bag's craft content, where the guide has Trinity crafted (the content after the stats and skins tabs): the next
