@@ -19,7 +19,7 @@ public class CloudTests : GameTest
 
         // The next run on the same data folder, after the local data is lost: the loading signs in and restores the save.
         PrefData.ResetAllData();
-        NextRun();
+        Relaunch();
         BootHome();
         Assert.True(GameCenter.Instance.IsAuthencated());
         Assert.Equal(300, PrefData.CurrentCoin);
