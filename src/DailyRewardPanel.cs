@@ -69,6 +69,10 @@ public class DailyRewardPanel : MonoFrame
         base.Show(arrayData, animate);
         onClaim = null;
         UpdateData();
+    }
+
+    private void Awake()
+    {
         btnClaim.onClick.AddListener(() =>
         {
             if (onClaim != null)

@@ -704,6 +704,7 @@ public partial class DataManager : MonoBehaviour
         }
 
         data.claimed = true;
+        EventDispatcher.Dispatch(EventKey.OnCompletedAllMission, id == idCompleteAllMission ? 0 : 1);
         SaveMissionToday();
     }
 

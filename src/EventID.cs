@@ -2,7 +2,8 @@
  * Number keys of the battle and result-screen events. They go through EventDispatcher's int
  * overloads, so they share one table with EventKey and start at 100 to stay clear of it, but for
  * an enemy killed by the player's sword (payload: the sword's id), which is the event mission
- * EventKey.OnUseWeaKillEnemy counts. Nothing listens to the others yet.
+ * EventKey.OnUseWeaKillEnemy counts, and a special level won, which the daily missions count as
+ * EventKey.FinishSpecialMap. Nothing listens to the others yet.
  */
 public static class EventID
 {
@@ -12,7 +13,7 @@ public static class EventID
     public const int ON_BOSS_TAKE_DAMAGE_PLAYER = 103;
     public const int ON_ENEMY_TAKE_DAMAGE_PLAYER = 104;
     public const int ON_NUMBER_ENEMY_KILLED = 105;
-    public const int WIN_MINI_MODE = 107;
+    public const int WIN_MINI_MODE = (int)EventKey.FinishSpecialMap;
     public const int SHOP = 108;
     public const int BLINK_BUTTON_X3_MATERIAL = 109;
 }

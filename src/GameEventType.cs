@@ -1,8 +1,9 @@
 /*
- * Number keys of general game events sent through EventDispatcher's int overloads; they start at
- * 200 to stay clear of EventKey and EventID.
+ * Number keys of general game events sent through EventDispatcher's int overloads. The chest popup
+ * sends ShowingMainCurrency as it closes: the moment its listeners know as
+ * EventKey.OnClosedOpenChestPanel, so the two names share one value.
  */
 public static class GameEventType
 {
-    public const int ShowingMainCurrency = 200;
+    public const int ShowingMainCurrency = (int)EventKey.OnClosedOpenChestPanel;
 }

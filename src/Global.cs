@@ -177,6 +177,7 @@ public class Global : MonoBehaviour
                     // The special ticket is spent here, when the battle starts, not when the zone
                     // button is clicked.
                     PrefData.MinusPlaySpecialTimes(zoneClicked);
+                    EventDispatcher.Dispatch(EventKey.GoSpecialMap, zoneClicked);
                     goTobattle = true;
                     break;
                 }

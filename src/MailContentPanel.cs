@@ -225,7 +225,7 @@ public class MailContentPanel : MonoBehaviour
         for (int i = 0; i < listMailBoxItem.Count; i++)
         {
             listMailBoxItem[i].OnClaimed();
-            listMailCache.Data[i].IsClaim = true;
+            listMailCache.Claim(listMailBoxItem[i].MailInfo);
         }
         btnClaimGift.SetState(false);
         if (giftIcon.gameObject.activeSelf)

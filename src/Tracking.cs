@@ -43,10 +43,16 @@ public static class Tracking
     }
 
     /// <summary>
-    /// watched tells whether the player saw the ad to its end and got the reward.
+    /// watched tells whether the player saw the ad to its end and got the reward; such a reward
+    /// counts for the missions of watched videos.
     /// </summary>
     public static void LogRewardAds(AdsType type, bool watched)
     {
+        if (watched)
+        {
+            Sydelio.Common.EventDispatcher.Dispatch(EventKey.OnWatchVideoReward, type);
+        }
+
         FirebaseAnalytics.LogEvent("reward_ads",
             new Parameter("type", type.ToString()),
             new Parameter("watched", watched ? 1L : 0L));

@@ -48,7 +48,7 @@ public static class TransformExtensions
 
     public static void ClearChilds(this Transform transform)
     {
-        foreach (Transform child in transform)
+        foreach (Transform child in transform.Cast<Transform>().ToList())
         {
             child.Recycle();
         }
@@ -58,7 +58,7 @@ public static class TransformExtensions
 
     public static Transform ClearChilds(this Transform transform, bool intermadiate)
     {
-        foreach (Transform child in transform)
+        foreach (Transform child in transform.Cast<Transform>().ToList())
         {
             if(intermadiate)
             {

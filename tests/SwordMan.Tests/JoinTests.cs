@@ -1,9 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class JoinTests : GameTest
+/// <summary>Events heard under the name their listeners use and raised where their thing happens, and slips seen in play.</summary>
+public class JoinTests : BattleTest
 {
+    private static ButtonBase Home(string name) => Field<ButtonBase>(HomeScene.Instance, name);
+
+    private static void Tap(Button button)
+    {
+        button.onClick.Invoke();
+        EngineHost.Step(2);
+    }
+
+    /// <summary>A returning player's store with today's missions.</summary>
+    private static void Missions(string missions)
+    {
+        PrefData.PlayedTutorial = true;
+        PrefData.LastOpenTime = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+        PrefData.MissionToday = "{\"lsMission\":[" + missions + "]}";
+    }
+
+    private static MissionTodayInfor Mission(int id) => DataManager.instance.MissionToday.lsMission.Single(m => m.id == id);
+
+    /// <summary>Plays the open-chest popup on top to its end, a tap a material; false when none opens.</summary>
+    private static bool PlayChest()
+    {
+        EngineHost.RunFor(2.5f);
+        var chest = Popup.Instance.CurrentFrame as OpenChestPopup;
+        for (var i = 0; i < 20 && chest != null; i++)
+        {
+            Field<Button>(chest, "btnGray").onClick.Invoke();
+            EngineHost.RunFor(0.5f);
+        }
+
+        return chest is OpenChestPopup && chest == null;
+    }
+
     [Fact]
     public void CraftingASwordRefreshesTheSwordBag()
     {
@@ -12,8 +50,7 @@ public class JoinTests : GameTest
         Menu.Instance.ShowSwordBagPanel();
         EngineHost.Step(3);
         // The crafted sign is hidden in the scene until a craft or upgrade fades it in.
-        var sign = (Image)typeof(WeaponBagPanel).GetField("sign", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-            .GetValue(Menu.Instance.WeaponBagPanel);
+        var sign = Field<Image>(Menu.Instance.WeaponBagPanel, "sign");
         sign.color = new Color(1f, 1f, 1f, 0f);
 
         var sword = DataManager.instance.UserWeaponData.Datas.Find(w => w.currentLevel < 0);
@@ -22,6 +59,115 @@ public class JoinTests : GameTest
 
         Assert.True(sign.color.a > 0f);
         Assert.Equal(0, DataManager.instance.UserWeaponData.Datas.Find(w => w.n_Id == sword.n_Id).currentLevel);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void DailyRewardReopenedThenX2OfAChestOpensBothChestsAndCountsTheDayOnce()
+    {
+        PrefData.PlayedTutorial = true;
+        PrefData.DailyRewardChecked = 2;
+        PrefData.DailyRewardCheckinDate = DateTime.UtcNow.AddDays(-1);
+        BootHome();
+        var panel = Menu.Instance.DailyRewardPanel;
+        Tap(Home("btnDailyReward"));
+        Tap(panel.closeButton);
+        Tap(Home("btnDailyReward"));
+
+        // Day 3 is a chest: x2 opens it, and the second one once the first closes.
+        Tap(Field<ButtonBase>(panel, "btnClaimx2"));
+        Assert.True(PlayChest());
+        Assert.True(PlayChest());
+        Assert.False(PlayChest());
+        Assert.Equal(3, PrefData.DailyRewardChecked);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void TheFreeChestCountsAWatchedVideoAndTheAllDoneMissionCountsTheClaimedOnes()
+    {
+        Missions("{\"id\":2,\"current\":1000},{\"id\":7,\"current\":1},{\"id\":8,\"current\":1},{\"id\":9,\"current\":1},{\"id\":14}");
+        BootHome();
+        Menu.Instance.ShowShopPanel(ShopPanel.Tab.Chest);
+        EngineHost.Step(2);
+        var free = Field<Transform>(Menu.Instance.ShopPanel, "chestContainer").GetComponentsInChildren<ChestItem>().First(c => c.chestInfo.Cost == 0);
+        Tap(free.btnFree);
+        Tap(Field<ButtonBase>(Popup.Instance.CurrentFrame, "btnFree"));
+        Assert.True(PlayChest());
+        Assert.Equal(2, Mission(7).current);
+        Tap(Menu.Instance.ShopPanel.closeButton);
+
+        Tap(Home("btnDailyMission"));
+        var items = Field<List<DailyMissionItem>>(Menu.Instance.DailyMissionPanel, "items");
+        foreach (var item in items.Take(4))
+        {
+            Tap(Field<ButtonBase>(item, "btnClaim"));
+        }
+
+        var allDone = items.Single(i => i.today.id == 14);
+        Assert.Equal("4/4", Field<TextMeshProUGUI>(allDone, "txtProgress").text);
+        var claim = Field<ButtonBase>(allDone, "btnClaim");
+        Assert.True(claim.gameObject.activeSelf);
+        Tap(claim);
+        Assert.True(Mission(14).claimed);
+        Assert.Equal(4, Mission(14).current);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void MailboxClaimAllAfterSortGrantsEveryGift()
+    {
+        PrefData.PlayedTutorial = true;
+        PrefData.UnreadMail = "{\"Data\":[" +
+            "{\"ID\":\"g1\",\"Title\":\"Old\",\"Time\":\"2026-12-01\",\"Type\":0,\"Data\":{\"Materials\":[{\"Id\":\"m1-1\",\"Amount\":3}]}}," +
+            "{\"ID\":\"g2\",\"Title\":\"New\",\"Time\":\"2026-12-02\",\"Type\":0,\"Data\":{\"Materials\":[{\"Id\":\"m1-1\",\"Amount\":2}]}}]}";
+        BootHome();
+        Menu.Instance.ShowMailBoxPanel();
+        EngineHost.Step(2);
+        var mail = Menu.Instance.MailBoxPanel.mailContent;
+        // The scene's sort state decides whether the first tap sorts newest first or keeps the order of arrival.
+        for (var i = 0; i < 2 && mail.listMailBoxItem[0].MailInfo.Title == "Old"; i++)
+        {
+            Tap(Field<ButtonBase>(mail, "btnSort"));
+        }
+
+        Assert.Equal(new[] { "New", "Old" }, mail.listMailBoxItem.Select(i => i.MailInfo.Title));
+        var materials = DataManager.instance.GetOwnedMaterialCount("m1-1");
+        Tap(Field<ButtonBase>(mail, "btnClaimAll"));
+        Assert.Equal(materials + 5, DataManager.instance.GetOwnedMaterialCount("m1-1"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void TheEquipPetListShowsOneCardPerOwnedPet()
+    {
+        PrefData.PlayedTutorial = true;
+        BootHome();
+        DataManager.instance.OwnedPet.AddOwnPet(1);
+        DataManager.instance.OwnedPet.AddOwnPet(2);
+        Menu.Instance.ShowEquipPetPanel();
+        EngineHost.Step(2);
+        var pets = Field<Transform>(Field<EquipPetPanel>(Menu.Instance, "EquipPetPanel"), "itemContainer").GetComponentsInChildren<EquipPetItem>();
+        Assert.Equal(new[] { 1, 2 }, pets.Select(p => p.petInfo.ID));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void WinningASpecialLevelCountsForItsMissionAndItsX2ForTheVideoMission()
+    {
+        Missions("{\"id\":1},{\"id\":7},{\"id\":8},{\"id\":9},{\"id\":14}");
+        PrepareLevel("Maps/Zone1/Level/level_story_1");
+        Global.Instance.SetSpecialMode(ZoneName.森林);
+        StartBattle(GameMode.SpecialMode);
+        var gate = Collider("Gate").gameObject.AddComponent<LevelGate>();
+        gate.Type = GateType.Finish;
+        Touch(Player, "OnTriggerEnter2D", gate.GetComponent<Collider2D>());
+        EngineHost.RunFor(1f);
+        Assert.True(Shown<GameWinPanel>());
+        Assert.Equal(1, Mission(1).current);
+
+        Button<GameWinPanel>("btnX2Reward").onClick.Invoke();
+        Assert.Equal(1, Mission(7).current);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
