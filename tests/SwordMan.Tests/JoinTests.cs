@@ -153,16 +153,22 @@ public class JoinTests : BattleTest
     }
 
     [Fact]
-    public void WinningASpecialLevelCountsForItsMissionAndItsX2ForTheVideoMission()
+    public void WinningASpecialLevelSpendsItsTicketAtOnceCountsForItsMissionAndItsX2ForTheVideoMission()
     {
         Missions("{\"id\":1},{\"id\":7},{\"id\":8},{\"id\":9},{\"id\":14}");
-        PrepareLevel("Maps/Zone1/Level/level_story_1");
-        Global.Instance.SetSpecialMode(ZoneName.森林);
-        StartBattle(GameMode.SpecialMode);
-        var gate = Collider("Gate").gameObject.AddComponent<LevelGate>();
-        gate.Type = GateType.Finish;
-        Touch(Player, "OnTriggerEnter2D", gate.GetComponent<Collider2D>());
-        EngineHost.RunFor(1f);
+        PrefData.SetSpecialGiveTicket(ZoneName.森林, 1);
+        Home(1, 5);
+        var special = Field<StoryMapSpecialItem[]>(Live<StoryMapSelection>(), "specialMapItems")[0];
+        TapToPreBattle(Field<Button>(special, "mainButton"));
+        Play();
+        Assert.Equal("0/3", Field<TextMeshProUGUI>(special, "txtPlayCount").text);
+        foreach (var enemy in GameManager.Instance.mapSpawnTrans.GetComponentsInChildren<Enemy>())
+        {
+            enemy.DoOneHit();
+        }
+
+        EngineHost.RunFor(3f);
+        EnterGate();
         Assert.True(Shown<GameWinPanel>());
         Assert.Equal(1, Mission(1).current);
 
