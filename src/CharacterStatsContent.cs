@@ -79,7 +79,7 @@ public class CharacterStatsContent : InventoryStatsContent<CharacterInfor>
         UpdateUpgradeButton();
         ShowPackPassive();
         ShowPassiveSlot(infor.currentLevel);
-        btnReset.gameObject.SetActive(false);
+        UpdateCostResetPassive();
         IgnoreAllButton(!infor.IsOwn);
     }
 
@@ -97,7 +97,11 @@ public class CharacterStatsContent : InventoryStatsContent<CharacterInfor>
         {
             var buttonBase = Instantiate(btnSupportPassive, btnPassiveContainer);
             var pItem = buttonBase.GetComponent<CharacterPassiveItem>();
-            pItem.AssignEventChainButton(() => OnClicked(buttonBase, string.Empty, true), true);
+            pItem.AssignEventChainButton(() =>
+            {
+                OnClicked(buttonBase, string.Empty, true);
+                extendPassive.SetActive(!extendPassive.activeInHierarchy);
+            }, true);
             passiveItems[i] = pItem;
             listBtnPassive.Add(buttonBase);
         }
@@ -139,6 +143,36 @@ public class CharacterStatsContent : InventoryStatsContent<CharacterInfor>
         characterBagPanel.inforPanel.UpdateStars(charInfor.currentLevel + 1);
         characterBagPanel.inforPanel.PlayUpgradeEffect();
         NotificationText.Instance.Show("升级成功", NotificationText.NoticeType.Info);
+    }
+
+    private int SlotFill()
+    {
+        var pack = PassiveManager.Instance.GetPackPassiveChar(charInfor.ID);
+        return pack == null ? 0 : (pack.ID2 != 0 ? 1 : 0) + (pack.ID3 != 0 ? 1 : 0);
+    }
+
+    private void UpdateCostResetPassive()
+    {
+        var fillSlot = charInfor.currentLevel < 1 ? 0 : SlotFill();
+        btnReset.gameObject.SetActive(fillSlot != 0);
+        costResetPassive = (int)(fillSlot / 2f * charData.CostReset2Slot);
+    }
+
+    protected override void OnYesResetClicked()
+    {
+        base.OnYesResetClicked();
+        var cost = (int)(SlotFill() / 2f * charData.CostReset2Slot);
+        if (PrefData.CurrentCoin < cost)
+        {
+            NotificationText.Instance.Show("金币不足!", NotificationText.NoticeType.Error);
+            return;
+        }
+
+        PrefData.UpdateCoin(-cost, SMScene.None);
+        var pack = PassiveManager.Instance.GetPackPassiveChar(charInfor.ID);
+        pack.ID2 = pack.ID3 = 0;
+        PassiveManager.Instance.SavePassiveChar();
+        OnChangeInventoryData(charInfor);
     }
 
     private void ShowPackPassive()

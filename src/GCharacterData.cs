@@ -7,6 +7,7 @@ public class GCharacterData : ScriptableObject
     public GListCharacterData ListData = new GListCharacterData();
     public List<PassiveCharacterDataBase> PassiveDatas = new List<PassiveCharacterDataBase>();
     public PlayerInfo _playerInfo = new PlayerInfo();
+    public int CostReset2Slot = 10000;
 
     public CharacterInfor GetCharacter(int ID)
     {

@@ -97,9 +97,11 @@ namespace DG.Tweening
                 backwards = loopType == LoopType.Yoyo && loop % 2 == 1;
             }
 
+            // As DOTween: a tween killed in the OnUpdate of its last step still completes in that step.
+            bool live = active;
             Apply((float)(backwards ? duration - local : local));
             Call(onUpdate);
-            if (done && active)
+            if (done && live)
             {
                 active = false;
                 Call(onComplete);

@@ -140,7 +140,8 @@ public class HomeJobsTests : GameTest
         Assert.False(Get<Toggle>(setting, "toggleSound").isOn);
         Assert.Equal(0.25f, Get<Slider>(setting, "sliderMusic").value);
 
-        // A debug build shows the debug button, which opens the cheats panel.
+        // A debug build shows the debug button, which spawns the cheats panel.
+        Assert.Null(UnityEngine.Object.FindObjectOfType<UtilitiesPanel>());
         setting.EnableDebug(true);
         Tap(Get<ButtonBase>(setting, "btnDebug"));
         var cheats = UnityEngine.Object.FindObjectOfType<UtilitiesPanel>();
@@ -273,6 +274,12 @@ public class HomeJobsTests : GameTest
         Assert.Equal(materials + 3, DataManager.instance.GetOwnedMaterialCount("m1-1"));
         Assert.False(claim.interactable);
 
+        // One back closes the gift's popup, not the mailbox under it.
+        Assert.IsType<GiftCodeRewardPopup>(Popup.Instance.CurrentFrame);
+        PressBack();
+        Assert.Null(Popup.Instance.CurrentFrame);
+        Assert.Same(Menu.Instance.MailBoxPanel, Menu.Instance.CurrentFrame);
+
         // Claim all marks the rest; the gift already claimed pays nothing again.
         Tap(Get<ButtonBase>(mail, "btnClaimAll"));
         Assert.Equal(materials + 3, DataManager.instance.GetOwnedMaterialCount("m1-1"));
@@ -299,6 +306,7 @@ public class HomeJobsTests : GameTest
         var panel = Menu.Instance.DailyMissionPanel;
         Tap(Home("btnDailyMission"));
         Assert.Same(panel, Menu.Instance.CurrentFrame);
+        Assert.All(Get<List<DailyMissionItem>>(panel, "items"), i => Assert.True(i.gameObject.activeInHierarchy));
         var spend = Get<List<DailyMissionItem>>(panel, "items").First(i => i.today.id == 2);
         Assert.Equal("0/1000", Get<TextMeshProUGUI>(spend, "txtProgress").text);
 

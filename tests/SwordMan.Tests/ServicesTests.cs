@@ -1,47 +1,13 @@
 using System.Reflection;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
 public class ServicesTests : GameTest
 {
-    private static string Notice()
-    {
-        return NotificationText.Instance.GetComponentInChildren<TMP_Text>(true).text;
-    }
-
     private static void Set(object owner, string field, object value)
     {
         owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, value);
-    }
-
-    [Fact]
-    public void GiftCodeGrantsItsRewardOnceAndRefusesABadCode()
-    {
-        var data = LoadData();
-        var panel = SceneFiller.Root<PanelGiftCode>("GiftCode");
-        SceneFiller.Activate();
-        EngineHost.Step();
-        var input = panel.GetComponentInChildren<TMP_InputField>();
-        var ok = panel.GetComponentInChildren<ButtonBase>();
-        var before = data.GetOwnedMaterialCount("m1-1");
-
-        input.text = "swordman2020";
-        ok.onClick.Invoke();
-        EngineHost.Step(5);
-        Assert.Equal(before + 5, data.GetOwnedMaterialCount("m1-1"));
-
-        ok.onClick.Invoke();
-        EngineHost.Step(5);
-        Assert.Equal(before + 5, data.GetOwnedMaterialCount("m1-1"));
-        Assert.Equal("Invalid GiftCode", Notice());
-
-        input.text = "NOSUCHCODE";
-        ok.onClick.Invoke();
-        EngineHost.Step(5);
-        Assert.Equal("Invalid GiftCode", Notice());
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]

@@ -165,13 +165,28 @@ public class ShopAndBagsTests : GameTest
         var before = Materials();
         Tap(free, "btnFree");
         Tap(Popup.Instance.CurrentFrame, "btnFree");
+        Assert.False(free.btnFree.interactable);
+
+        // The popup shows each material in turn with its next button, then closes.
+        var open = Assert.IsType<OpenChestPopup>(Popup.Instance.CurrentFrame);
         EngineHost.RunFor(4f);
         Assert.True(Materials() > before);
+        var count = Get<System.Collections.IDictionary>(open, "listMat").Count;
+        var names = new System.Collections.Generic.List<string>();
+        for (var i = 0; i <= count; i++)
+        {
+            Tap(Get<UnityEngine.UI.Button>(open, "btnGray"), 60);
+            names.Add(Get<TMPro.TextMeshProUGUI>(open, "txtMaterialName").text);
+        }
 
-        Tap(Menu.Instance.ShopPanel.closeButton);
-        free = OpenChestTab().First(c => c.chestInfo.Cost == 0);
-        Assert.False(free.btnFree.interactable);
-        PrefData.FreeChestTime -= 3600;
+        Assert.Equal(count, names.Distinct().Count());
+        Assert.IsType<ChestDetailPopup>(Popup.Instance.CurrentFrame);
+
+        // The card counts its hour down, then the chest is free again.
+        PrefData.FreeChestTime -= 1900;
+        EngineHost.Step();
+        Assert.StartsWith("28 : ", free.txtBtnFreeTimeCountDown.text);
+        PrefData.FreeChestTime -= 1700;
         EngineHost.Step();
         Assert.True(free.btnFree.interactable);
 
@@ -184,17 +199,50 @@ public class ShopAndBagsTests : GameTest
         Assert.Equal(0, PrefData.CurrentCoin);
         Assert.True(Materials() > before);
 
-        var gemChest = chests.First(c => c.chestInfo.IsGemCost);
+        // The gold chest, for gems, gives as many materials as its details tell.
+        var gemChest = chests.First(c => c.chestInfo.Id == 4);
         Tap(gemChest, "btnBuy");
         Assert.IsType<ConfirmPopup>(Popup.Instance.CurrentFrame);
         PrefData.UpdateGem(gemChest.chestInfo.Cost);
         before = Materials();
         Tap(gemChest, "btnBuy");
-        Tap(Popup.Instance.CurrentFrame, "btnBuy");
+        var detail = Assert.IsType<ChestDetailPopup>(Popup.Instance.CurrentFrame);
+        Tap(detail, "btnBuy");
         EngineHost.RunFor(4f);
         Assert.Equal(0, PrefData.CurrentGem);
-        Assert.True(Materials() > before);
+        Assert.Equal(Get<TMPro.TextMeshProUGUI>(detail, "txtAmountTotal").text, "x" + (Materials() - before));
         Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void GiftCodeOfTheShopGrantsAServerCodeOnceAndRefusesASpentOrBadOne()
+    {
+        Home();
+        // The game hides the gift-code tab's button; the tab is opened as the game opens it.
+        Menu.Instance.ShowShopPanel(ShopPanel.Tab.Gifcode);
+        EngineHost.Step(2);
+        var panel = Get<GameObject>(Menu.Instance.ShopPanel, "giftCodeGroup").GetComponent<PanelGiftCode>();
+        var input = Get<TMPro.TMP_InputField>(panel, "inputCode");
+        var notice = Get<TMPro.TMP_Text>(NotificationText.Instance, "txtMessage");
+        var before = DataManager.instance.GetOwnedMaterialCount("m1-1");
+        Tap(panel, "btnOK");
+        Assert.Null(Popup.Instance.CurrentFrame);
+        Assert.Equal(string.Empty, notice.text);
+
+        input.text = "swordman2020";
+        Tap(panel, "btnOK");
+        Assert.Equal(before + 5, DataManager.instance.GetOwnedMaterialCount("m1-1"));
+        Assert.IsType<GiftCodeRewardPopup>(Popup.Instance.CurrentFrame);
+
+        foreach (var code in new[] { "swordman2020", "NOSUCHCODE" })
+        {
+            notice.text = string.Empty;
+            input.text = code;
+            Tap(panel, "btnOK");
+            Assert.Equal("Invalid GiftCode", notice.text);
+        }
+
+        Assert.Equal(before + 5, DataManager.instance.GetOwnedMaterialCount("m1-1"));
     }
 
     [Fact]
@@ -240,16 +288,10 @@ public class ShopAndBagsTests : GameTest
         var data = DataManager.instance;
         var sword = data.GetWeapon(3);
         Assert.False(data.IsOwnedWeapon(3));
-        // The sword data ships no craft time: this sword takes an hour, or 100 gems to open now.
-        sword.CraftDuration = 3600;
-        sword.GemToSkip = 100;
+        Assert.Equal(3600, sword.CraftDuration);
         Give(sword.UnlockMaterial);
         PrefData.UpdateSpellsSword(sword.LevelInfors[0].Cost);
         var bag = Menu.Instance.WeaponBagPanel;
-        Lengthen<ButtonBase>(bag.extendContent, "BtnTabs", 2);
-        Lengthen<TMPro.TextMeshProUGUI>(bag.extendContent.CraftContent, "weaponInfo", 5);
-        Object.DestroyImmediate(Get<Component>(bag.extendContent.CraftContent, "scrollListInventory").gameObject);
-        Set(bag.extendContent.CraftContent, "scrollListInventory", bag.scroll);
         Tap(HomeScene.Instance, "btnSwordBag");
         Pick(bag.scroll, 3);
         var craft = bag.extendContent.CraftContent;
@@ -323,7 +365,6 @@ public class ShopAndBagsTests : GameTest
         var hero = data.GetCharacter(3);
         Assert.False(hero.IsOwn);
         var bag = Get<CharacterBagPanel>(Menu.Instance, "CharacterBagPanel");
-        Lengthen<ButtonBase>(bag.extendContent, "BtnTabs", 2);
         Tap(HomeScene.Instance, "btnCharacterBag");
         Pick(bag.scroll, 3);
         var stats = bag.extendContent.StatsContent;
@@ -344,6 +385,20 @@ public class ShopAndBagsTests : GameTest
 
         Assert.Equal(0, PrefData.CurrentSpellsHero);
         Assert.True(slot.btnChain.gameObject.activeSelf);
+        Tap(slot.btnChain);
+        Assert.True(Get<GameObject>(stats, "extendPassive").activeSelf);
+
+        // A passive kept in the slot shows the reset, which frees the slot for half the two-slot cost.
+        PassiveManager.Instance.UpdatePackPassiveChar(hero, 1, 2);
+        Tap(bag.closeButton);
+        Tap(HomeScene.Instance, "btnCharacterBag");
+        Pick(bag.scroll, 3);
+        PrefData.UpdateCoin(data.UserCharData.CostReset2Slot / 2);
+        Tap(stats, "btnReset");
+        Tap(Get<ResetStatsPanel>(stats, "resetStatsPanel"), "btnYes");
+        Assert.Equal(0, PrefData.CurrentCoin);
+        Assert.Equal(0, PassiveManager.Instance.GetPackPassiveChar(3).ID2);
+        Assert.False(Get<ButtonBase>(stats, "btnReset").gameObject.activeSelf);
 
         Tap(bag.extendContent.BtnTabs[1]);
         var skins = bag.extendContent.SkinsContent;
@@ -439,15 +494,11 @@ public class ShopAndBagsTests : GameTest
         ArrangePreBattle();
         Tap(HomeScene.Instance, "btnPetBag");
         var pack = Get<MaterialPackContent>(Get<UICommon.PetBagPanel>(Menu.Instance, "PetBagPanel"), "materialPackContent");
-        var extend = Get<RectTransform>(pack, "extendPanelMaterial");
-        var name = Child<RectTransform>("Name", extend);
-        Child<TMPro.TextMeshProUGUI>("Text", name);
-        var info = Child<RectTransform>("Info", extend);
-        Child<TMPro.TextMeshProUGUI>("Text", info);
-        Child<UnityEngine.UI.Image>("Enemy", info);
-        Tap(Get<InventoryMaterialItem[]>(pack, "listBtnMaterial")[0].GetComponent<ButtonBase>());
+        var card = Get<InventoryMaterialItem[]>(pack, "listBtnMaterial")[0];
+        Tap(card.GetComponent<ButtonBase>());
         Tap(Get<InventoryCollectMaterial>(pack, "collectMaterial"), "btnGoHunting");
-        Assert.IsType<EquipmentPanel>(Menu.Instance.CurrentFrame);
+        var level = Get<StoryMapNormalItem>(Assert.IsType<EquipmentPanel>(Menu.Instance.CurrentFrame), "mapItemSelected");
+        Assert.Contains(level.enemies, e => new string(e.Where(char.IsDigit).ToArray()) == card.Data.EnemyID.ToString());
     }
 
     [Fact]

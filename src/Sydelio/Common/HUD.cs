@@ -14,6 +14,7 @@ namespace Sydelio.Common
         [SerializeField] private Button background;
 
         private readonly List<MonoFrame> frames = new List<MonoFrame>();
+        private static HUD wentBack;
 
         public MonoFrame CurrentFrame { get { return frames.Count > 0 ? frames[frames.Count - 1] : null; } }
 
@@ -34,8 +35,15 @@ namespace Sydelio.Common
         {
             OnUpdate();
             Updated = false;
-            if (Input.GetKeyUp(KeyCode.Escape) && CurrentFrame != null)
+            Back();
+        }
+
+        /// <summary>The back key goes back from the top frame only: once one HUD (the popups', updated first) went back, the others keep theirs.</summary>
+        private void Back()
+        {
+            if (Input.GetKeyUp(KeyCode.Escape) && CurrentFrame != null && (wentBack == null || !wentBack.Updated))
             {
+                wentBack = this;
                 CurrentFrame.Back();
                 Updated = true;
             }
