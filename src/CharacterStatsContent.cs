@@ -1,7 +1,8 @@
 /*
  * The hero bag's stats tab: the hero's HP, damage, crit damage and crit chance at its level (the
- * first level while not owned), its own passive, the two extra passives of its pack, and the
- * unlock/upgrade button priced by the next level.
+ * first level while not owned), its own passive, the two extra passives of its pack (a slot's tap
+ * shows the extend panel; reset frees the filled slots for coins), and the unlock/upgrade button
+ * priced by the next level.
  */
 using Sydelio.Common;
 using TMPro;
