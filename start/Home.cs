@@ -60,7 +60,7 @@ public static partial class Program
         content.pivot = new Vector2(0f, 0.5f);
         content.sizeDelta = new Vector2(300f, 0f);
 
-        // The shop is saved active, so that Menu.Start finds the chest cards it loads (it shows no frame until opened).
+        // The scene saves the shop panel active: Menu.Start loads its chest cards and keeps those it finds active (ShopPanel.cs:140).
         menu.ShopPanel.gameObject.SetActive(true);
     }
 }
