@@ -160,7 +160,15 @@ public static partial class Program
 
         if (info.Type == MapType.MINIMODE_DEFEND)
         {
-            SceneFiller.Child<Transform>("GrumpyBear", map.transform, true);
+            // The target to guard: the bear cooks a target for the player and gets angry while an enemy reaches it.
+            var bear = SceneFiller.Child<GrumpyBear>("GrumpyBear", map.transform, true);
+            foreach (var (field, animation) in new[] { ("_idle0Ani", "idle0"), ("_idle1Ani", "cook"), ("_idleAttackAni", "angry") })
+            {
+                Set(bear, field, animation);
+            }
+
+            Set(bear, "_cookDuration", 5f);
+            Set(bear, "_angryDuration", 2f);
             var spawner = SceneFiller.Child<MinimodeEnemySpawner>("Spawner", map.transform, true);
             var kinds = Resources.Load<GEnemyData>("Data/GEnemyData").Datas.Select(e => Kind("MiniMode.E" + e.ID + "Minimode", "E" + e.ID + "Minimode")).Where(t => t != null);
             var enemies = kinds.Select(k => EnemyPrefab(k, null, 0f, new List<MaterialDropInfo>(), null)).ToArray();
@@ -195,7 +203,7 @@ public static partial class Program
         return names.Select(n => typeof(Enemy).Assembly.GetType(n)).FirstOrDefault(t => t != null);
     }
 
-    /// <summary>An enemy or boss as its prefab holds it: a body, its skeleton, its collider, its health bar and the script.</summary>
+    /// <summary>An enemy or boss as its prefab holds it: a body, its skeleton, its hit box, its health bar and the script.</summary>
     private static GameObject EnemyPrefab(Type kind, Transform parent, float x, List<MaterialDropInfo> loot, LevelGate gate)
     {
         var id = (EnemyTypeID)Enum.Parse(typeof(EnemyTypeID), kind.Name.Replace("Minimode", string.Empty).Replace("Enemy", "E").Replace("BossE", "E"));
@@ -211,7 +219,8 @@ public static partial class Program
         body.AddComponent<Rigidbody2D>();
         var skeleton = SceneFiller.Child<SkeletonAnimation>("Animation", body.transform, true);
         skeleton.gameObject.AddComponent<MeshRenderer>();
-        SceneFiller.Child<BoxCollider2D>("Collider", body.transform, true).tag = body.tag;
+        var box = SceneFiller.Child<BoxCollider2D>("Collider", body.transform, true);
+        box.tag = body.tag;
         SceneFiller.Child<HPBar>("HealthBar", body.transform, true);
         if (typeof(Enemy3).IsAssignableFrom(kind))
         {
@@ -221,6 +230,11 @@ public static partial class Program
         var script = body.AddComponent(kind);
         kind.GetField("id").SetValue(script, id);
         kind.GetField("DropInfo").SetValue(script, loot);
+
+        // The hit box tells whose it is.
+        var info = box.gameObject.AddComponent<BoundingBoxInfo>();
+        info.rootParent = script as Enemy;
+        info.bossInfo = script as Boss;
         if (gate != null)
         {
             kind.GetField(boss ? "FinishGate" : "Gate").SetValue(script, boss ? (object)gate.gameObject : gate);

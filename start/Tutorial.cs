@@ -25,12 +25,8 @@ public static partial class Program
         SceneFiller.Empty.UnionWith(new[] { "TutorialControlUI.claimGiftcode", "TutorialControlUI.craftSuccess" });
         EngineHost.RegisterPrefab("Maps/Tutorial/", TutorialMap);
 
-        // The sword bag's craft content, where the guide has Trinity crafted (the content after the stats and skins tabs): the next
-        // level's five figures, the three material cards; its list is the bag's own (set below).
-        SceneFiller.Counts["WeaponExtendContent.BtnTabs"] = 2;
-        SceneFiller.Counts["WeaponCraftContent.weaponInfo"] = 5;
+        // The sword bag's craft content, where the guide has Trinity crafted, shows its three material cards.
         SceneFiller.Counts["MaterialPackContent.listBtnMaterial"] = 3;
-        SceneFiller.Empty.Add("WeaponCraftContent.scrollListInventory");
     }
 
     static partial void BuildSplashTutorial()
@@ -50,7 +46,6 @@ public static partial class Program
         var menu = SceneFiller.Find<Menu>();
         var equipment = Field<EquipmentPanel>(menu, "EquipmentPanel");
         var craft = menu.WeaponBagPanel.extendContent.CraftContent;
-        Set(craft, "scrollListInventory", menu.WeaponBagPanel.scroll);
 
         // The newbie pack gives the materials of the guide's steps: the shop data's newbie pack (m2-2 x5) to extract into sword
         // spells, and Trinity's craft materials.

@@ -305,6 +305,13 @@ public class MiniModeBattleTests : BattleTest
         PlayMiniMode("btnDefendMode");
         EngineHost.RunFor(10f);
         Assert.NotEmpty(GameManager.Instance.mapSpawnTrans.GetComponentsInChildren<Enemy>());
+
+        // The bear cooks a target for the player; an enemy reaching it makes it angry.
+        var bear = Live<GrumpyBear>();
+        Assert.NotEmpty(bear.GetComponentsInChildren<DropItem>());
+        bear.OnTriggerEnter2D(Live<Enemy>().GetComponentInChildren<Collider2D>());
+        EngineHost.Step();
+        Assert.Equal("angry", Field<Spine.Unity.SkeletonAnimation>(bear, "_animation").AnimationState.GetCurrent(0).Animation.Name);
         GameManager.Instance.ButtonController.ButtonPause.onClick.Invoke();
         EngineHost.Step();
         Assert.True(Shown<MiniResultPanel>());

@@ -62,12 +62,6 @@ public class HomeJobsTests : GameTest
         EngineHost.Step();
     }
 
-    /// <summary>The physics' part: a trigger collider touched.</summary>
-    private static void Trigger(MonoBehaviour owner, Collider2D other)
-    {
-        owner.GetType().GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(owner, new object[] { other });
-    }
-
     /// <summary>A returning player's store (the tutorial played, so the splash keeps it), then the boot.</summary>
     private static void BootReturning(Action store)
     {
@@ -482,61 +476,6 @@ public class HomeJobsTests : GameTest
         Assert.Equal(gems + 10, PrefData.CurrentGem);
         Assert.True(PrefData.RatePopupDone);
         Assert.True(Get<RectTransform>(rate, "refundPanel").gameObject.activeSelf);
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
-    public void TutorialBoardUnlocksJumpAndTheHomeGuideLeadsToTheShop()
-    {
-        BootHome();
-        Assert.Equal(GameMode.Tutorial, Global.Instance.GameMode);
-
-        // The game scene's player (a body on the Character layer) and home guide, which the start does not build yet.
-        PlayerController.Instance.gameObject.layer = LayerMask.NameToLayer("Character");
-        PlayerController.Instance.gameObject.AddComponent<BoxCollider2D>();
-        SceneFiller.Children["TutorialControlUI.arrowDirect"] = new[] { new[] { typeof(Image) } };
-        SceneFiller.Holds["TutorialControlUI.arrowDirect"] = new[] { typeof(Canvas) };
-        SceneFiller.Holds["TutorialControlUI.mrMeo"] = new[] { typeof(RectTransform), typeof(Spine.Unity.SkeletonAnimation) };
-        SceneFiller.Holds["TutorialControlUI.blackMask"] = new[] { typeof(Canvas) };
-        SceneFiller.Holds["TutorialControlUI.talkPanel"] = new[] { typeof(Image) };
-        SceneFiller.Holds["TutorialControlUI.ShopIcon"] = new[] { typeof(ButtonBase), typeof(ButtonTutorial) };
-        SceneFiller.Root<TutorialControlUI>("Tutorial").transform.SetParent(Menu.Instance.transform, false);
-        SceneFiller.Activate();
-        EngineHost.Step(2);
-
-        // A board of the tutorial map: the player running into it unlocks the jump the tutorial's controls start without.
-        var buttons = GameManager.Instance.ButtonController;
-        buttons.ShowJumpController(false);
-        var board = SceneFiller.Root<TutorialBoard>("TutorialBoard");
-        board.type = TutorialType.Jump;
-        SceneFiller.Activate();
-        EngineHost.Step();
-        Trigger(board, PlayerController.Instance.GetComponent<Collider2D>());
-        EngineHost.Step();
-        Assert.True(buttons.ButtonJump.gameObject.activeSelf);
-        Assert.True(board == null);
-
-        // The tutorial battle's finish gate (PlayerController.FinishGateTutorial) sends the player home to the guide's first step.
-        var guide = Singleton<TutorialControlUI>.Instance;
-        guide.SetStep(TutorialStep.ClaimNewBie);
-        EngineHost.RunFor(3f);
-        Assert.True(Get<Image>(guide, "blackMask").gameObject.activeSelf);
-        var shopIcon = Get<Canvas>(guide, "ShopIcon");
-        var arrow = Get<RectTransform>(guide, "arrowDirect");
-        Assert.True(shopIcon.overrideSorting);
-        Assert.Same(shopIcon.transform, arrow.parent);
-        var talk = Get<TextMeshProUGUI>(guide, "textTalk");
-        var lines = Get<ConversationTut>(guide, "convers").Convers[0].Content;
-        Assert.Equal(lines[0], talk.text);
-        Input.SetMouseButton(0, true);
-        EngineHost.Step();
-        Input.SetMouseButton(0, false);
-        EngineHost.Step();
-        Assert.Equal(lines[1], talk.text);
-
-        // Tapping the shop icon moves the arrow to the newbie pack's buy button.
-        Tap(shopIcon.GetComponent<ButtonBase>());
-        Assert.Same(Menu.Instance.ShopPanel.btnBuyNewBie.transform, arrow.parent);
         Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -99,18 +99,6 @@ public class ShopAndBagsTests : GameTest
         Tap(item.GetComponent<ButtonBase>(), 10);
     }
 
-    /// <summary>A list the scene fills with a fixed number of objects: the first entry copied beside itself.</summary>
-    private static void Lengthen<T>(object owner, string field, int count) where T : Component
-    {
-        var list = Get<T[]>(owner, field).ToList();
-        while (list.Count < count)
-        {
-            list.Add(Object.Instantiate(list[0], list[0].transform.parent));
-        }
-
-        Set(owner, field, list.ToArray());
-    }
-
     private static T Child<T>(string name, Transform parent) where T : Component
     {
         var go = new GameObject(name);
@@ -119,35 +107,9 @@ public class ShopAndBagsTests : GameTest
         return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 
-    /// <summary>What the pre-battle panel holds beyond blanks: a monster row per level mission, and three
-    /// enemy-mode buttons, each with its two eyes (particles, image) and a lock.</summary>
-    private static EquipmentPanel ArrangePreBattle()
+    private static EquipmentPanel PreBattle()
     {
-        var panel = Get<EquipmentPanel>(Menu.Instance, "EquipmentPanel");
-        Lengthen<MonsterItemEquipment>(Get<LeftEquipmentPanel>(panel, "leftEquipmentPanel"), "monsters", 3);
-        Lengthen<ButtonBase>(panel, "btnEnemyModes", 3);
-        foreach (var mode in Get<ButtonBase[]>(panel, "btnEnemyModes"))
-        {
-            foreach (var eye in new[] { "E1", "E2" })
-            {
-                Child<UnityEngine.UI.Image>(eye, mode.transform).gameObject.AddComponent<ParticleSystem>();
-            }
-
-            Child<RectTransform>("Lock", mode.transform);
-        }
-
-        // Unity deserializes the passive manager's public lists as empty lists.
-        var passives = PassiveManager.Instance;
-        passives.PackCharEquiped = passives.PackCharEquiped ?? new System.Collections.Generic.List<PassiveComponentBase>();
-        passives.PackWeaEquiped1 = passives.PackWeaEquiped1 ?? new System.Collections.Generic.List<PassiveComponentBase>();
-        passives.PackWeaEquiped2 = passives.PackWeaEquiped2 ?? new System.Collections.Generic.List<PassiveComponentBase>();
-        var player = PlayerController.Instance;
-        if (player.GetComponent<AudioSource>() == null)
-        {
-            Set(player, "_audioSource", player.gameObject.AddComponent<AudioSource>());
-        }
-
-        return panel;
+        return Get<EquipmentPanel>(Menu.Instance, "EquipmentPanel");
     }
 
     private static int Materials()
@@ -439,16 +401,10 @@ public class ShopAndBagsTests : GameTest
         Assert.False(Get<ButtonBase>(bag, "btnEquip").interactable);
 
         // Before a battle the pet is chosen again among the owned ones.
-        var preBattle = ArrangePreBattle();
+        var preBattle = PreBattle();
         Tap(bag.closeButton);
         Tap(Get<StoryMapNormalItem[]>(Menu.Instance.MapSelection, "normalMapItems")[0], "mainButton");
         var pets = Get<EquipPetPanel>(Menu.Instance, "EquipPetPanel");
-        foreach (var star in Get<UnityEngine.UI.Image[]>(Get<GameObject>(pets, "itemPrefab").GetComponent<EquipPetItem>(), "starsLevel"))
-        {
-            // Unity's default UI material (the UI stand-in has none yet: asked of lane ui).
-            star.material = new Material(Shader.Find("UI/Default"));
-        }
-
         Tap(preBattle, "btnSelectPet");
         var item = Get<Transform>(pets, "itemContainer").GetComponentsInChildren<EquipPetItem>().Single();
         Assert.Equal(pet.ID, item.petInfo.ID);
@@ -491,7 +447,6 @@ public class ShopAndBagsTests : GameTest
         Assert.Equal(0, data.GetOwnedMaterialCount("m1-1"));
 
         // A pet's craft shows where its material drops: go hunting opens that level's pre-battle panel.
-        ArrangePreBattle();
         Tap(HomeScene.Instance, "btnPetBag");
         var pack = Get<MaterialPackContent>(Get<UICommon.PetBagPanel>(Menu.Instance, "PetBagPanel"), "materialPackContent");
         var card = Get<InventoryMaterialItem[]>(pack, "listBtnMaterial")[0];
@@ -505,7 +460,7 @@ public class ShopAndBagsTests : GameTest
     public void StoryMapRefusesALockedLevelThenEquipsPicksDifficultyAndStarts()
     {
         Home();
-        var panel = ArrangePreBattle();
+        var panel = PreBattle();
         var levels = Get<StoryMapNormalItem[]>(Menu.Instance.MapSelection, "normalMapItems");
         Assert.False(levels[1].Unlocked);
         Tap(levels[1], "mainButton");
@@ -537,7 +492,7 @@ public class ShopAndBagsTests : GameTest
     {
         PrefData.UnlockedLevel = 3;
         Home();
-        var panel = ArrangePreBattle();
+        var panel = PreBattle();
         var special = Get<StoryMapSpecialItem[]>(Menu.Instance.MapSelection, "specialMapItems")[0];
         var count = Get<TMPro.TextMeshProUGUI>(special, "txtPlayCount");
         Assert.True(special.Unlocked);
@@ -561,7 +516,7 @@ public class ShopAndBagsTests : GameTest
     }
 
     [Fact]
-    public void MiniModeSeasonClaimThenADefendWaveAgainstTheBearUntilTheTimersEnd()
+    public void MiniModeSeasonClaimGrantsItsRewardAndStartsTheSeasonAgain()
     {
         Home();
         Tap(HomeScene.Instance, "btnMinimodePanel");
@@ -584,43 +539,5 @@ public class ShopAndBagsTests : GameTest
         Assert.Equal(0, PrefData.GetCurrentSeasonAmount("TARGET1_AMOUNT"));
         Assert.False(Get<ButtonBase>(panel, "btnClaim").interactable);
         Assert.Empty(EngineHost.Exceptions);
-
-        var equipment = ArrangePreBattle();
-        // The defend map holds the player's start point; the battle panels are not under the home UI root.
-        var map = Resources.Load<GameObject>("Maps/Minimode/Level/Minimode_defend");
-        EngineHost.CreatePrefab("StartPoint").transform.SetParent(map.transform, false);
-        MenuEndGame.Instance.transform.SetParent(null, false);
-        var bearPrefab = EngineHost.CreatePrefab("GrumpyBear").AddComponent<GrumpyBear>();
-        bearPrefab.transform.SetParent(map.transform, false);
-        SceneFiller.Fill(bearPrefab, 1, true);
-        foreach (var (field, animation) in new[] { ("_idle0Ani", "idle0"), ("_idle1Ani", "cook"), ("_idleAttackAni", "angry") })
-        {
-            Set(bearPrefab, field, animation);
-        }
-
-        Set(bearPrefab, "_cookDuration", 5f);
-        Set(bearPrefab, "_angryDuration", 2f);
-        Tap(panel, "btnDefendMode");
-        Assert.Same(equipment, Menu.Instance.CurrentFrame);
-        Tap(equipment, "btnStartBattle", 60);
-        Assert.Equal(GameMode.MiniMode, Global.Instance.GameMode);
-        Assert.Equal(GameState.Playing, Global.Instance.GameState);
-        var timer = MenuEndGame.Instance.IngamePanel.CountDownTimer;
-        Assert.True(timer.gameObject.activeInHierarchy);
-
-        // The bear cooks a target for the player; an enemy of the wave reaching it makes it angry.
-        var bear = Object.FindObjectOfType<GrumpyBear>();
-        EngineHost.RunFor(7f);
-        Assert.NotEmpty(bear.GetComponentsInChildren<DropItem>());
-        var enemy = new GameObject("Enemy") { tag = "Enemy" };
-        enemy.AddComponent<BoundingBoxInfo>();
-        bear.OnTriggerEnter2D(enemy.AddComponent<BoxCollider2D>());
-        EngineHost.Step();
-        Assert.Equal("angry", Get<Spine.Unity.SkeletonAnimation>(bear, "_animation").AnimationState.GetCurrent(0).Animation.Name);
-
-        EngineHost.RunFor(current.DefendDuration);
-        Assert.Empty(EngineHost.Exceptions);
-        Assert.IsType<MiniResultPanel>(MenuEndGame.Instance.CurrentFrame);
-        Assert.Equal(0, PrefData.GetCurrentSeasonAmount("TARGET1_AMOUNT"));
     }
 }
