@@ -26,6 +26,9 @@ public static partial class Program
     {
         var menu = SceneFiller.Find<Menu>();
         var swordBag = menu.WeaponBagPanel;
+
+        // The mailbox's sort state starts at its range's first value: the first tap sorts newest first.
+        Set(menu.MailBoxPanel.mailContent, "sortType", 1);
         Set(swordBag.extendContent.CraftContent, "scrollListInventory", swordBag.scroll);
 
         // A daily mission's target icon sits inside its own frame, which the item hides for a mission without target.

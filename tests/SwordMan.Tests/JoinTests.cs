@@ -109,6 +109,7 @@ public class JoinTests : BattleTest
         var claim = Field<ButtonBase>(allDone, "btnClaim");
         Assert.True(claim.gameObject.activeSelf);
         Tap(claim);
+        Assert.True(PlayChest());
         Assert.True(Mission(14).claimed);
         Assert.Equal(4, Mission(14).current);
         Assert.Empty(EngineHost.Exceptions);
@@ -125,12 +126,7 @@ public class JoinTests : BattleTest
         Menu.Instance.ShowMailBoxPanel();
         EngineHost.Step(2);
         var mail = Menu.Instance.MailBoxPanel.mailContent;
-        // The scene's sort state decides whether the first tap sorts newest first or keeps the order of arrival.
-        for (var i = 0; i < 2 && mail.listMailBoxItem[0].MailInfo.Title == "Old"; i++)
-        {
-            Tap(Field<ButtonBase>(mail, "btnSort"));
-        }
-
+        Tap(Field<ButtonBase>(mail, "btnSort"));
         Assert.Equal(new[] { "New", "Old" }, mail.listMailBoxItem.Select(i => i.MailInfo.Title));
         var materials = DataManager.instance.GetOwnedMaterialCount("m1-1");
         Tap(Field<ButtonBase>(mail, "btnClaimAll"));

@@ -99,14 +99,6 @@ public class ShopAndBagsTests : GameTest
         Tap(item.GetComponent<ButtonBase>(), 10);
     }
 
-    private static T Child<T>(string name, Transform parent) where T : Component
-    {
-        var go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        go.transform.SetParent(parent, false);
-        return go.GetComponent<T>() ?? go.AddComponent<T>();
-    }
-
     private static EquipmentPanel PreBattle()
     {
         return Get<EquipmentPanel>(Menu.Instance, "EquipmentPanel");
