@@ -339,7 +339,6 @@ public static partial class Program
         game.CanvasBossPrefab = SceneFiller.Prefab<CanvasBossAppear>("CanvasBoss");
         var ui = SceneFiller.Root<Menu>("UI", "UI");
         ui.gameObject.AddComponent<HomeScene>();
-        SceneFiller.Root<MenuEndGame>("MenuEndGame");
         SceneFiller.Root<CanvasLoading>("CanvasLoading");
         SceneFiller.Root<NotificationText>("NotificationText");
         SceneFiller.Root<NotificationController>("NotificationController");
@@ -350,6 +349,8 @@ public static partial class Program
         }
 
         new GameObject("PlayerHPBar", typeof(PlayerHPBar)) { tag = "PlayerHPBar" }.transform.SetParent(ingame.transform, false);
+        // The battle's panels belong to the in-game objects, which the home screen hides.
+        new GameObject("MenuEndGame", typeof(Canvas), typeof(MenuEndGame)).transform.SetParent(ingame.transform, false);
         SceneFiller.Activate(() =>
         {
             // The story map holds nine level items and a boss and a special item per zone of the data.

@@ -330,6 +330,20 @@ public class MiniModeBattleTests : BattleTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void GoingHomeFromAMiniModePauseLeavesNoBattlePanelAtHome()
+    {
+        PlayMiniMode("btnDefendMode");
+        GameManager.Instance.ButtonController.ButtonPause.onClick.Invoke();
+        EngineHost.RunFor(0.5f);
+        Button<MiniResultPanel>("btnHome").onClick.Invoke();
+        EngineHost.Step();
+        Field<ButtonBase>(Popup.Instance.CurrentFrame, "yesBtn").onClick.Invoke();
+        EngineHost.RunFor(2f);
+        Assert.Equal(GameState.HomeUIs, Global.Instance.GameState);
+        Assert.False(Shown<IngamePanel>());
+    }
+
     [Theory]
     [InlineData("btnJumpQuestMode")]
     [InlineData("btnMatrixMode")]
