@@ -123,13 +123,7 @@ public static partial class Program
             .Select(id => new MaterialDropInfo { MaterialId = id, DropRates = 100, Quantity = 1, QuantityMin = 1 }).ToList();
         var map = Map(name);
         var enemies = missions.Where(m => m.Type == SMMissionType.Kill).Select(m => m.TargetId).Distinct().ToList();
-        var gate = SceneFiller.Child<LevelGate>("FinishGate", map.transform, true);
-        gate.gameObject.AddComponent<SpriteRenderer>();
-        gate.gameObject.AddComponent<BoxCollider2D>();
-        gate.gameObject.tag = "FinishGate";
-        gate.gameObject.layer = LayerMask.NameToLayer("Gate");
-        gate.Type = GateType.Finish;
-        gate.transform.localPosition = new Vector3((enemies.Count + 1) * MapStep, 0f, 0f);
+        var gate = FinishGate(map, enemies.Count + 1);
         for (var i = 0; i < enemies.Count; i++)
         {
             // The farthest enemy (a boss level's boss) opens the gate when it dies.
@@ -181,6 +175,19 @@ public static partial class Program
         }
 
         return map;
+    }
+
+    /// <summary>A map's finish gate, at the given step: a trigger on the Gate layer.</summary>
+    private static LevelGate FinishGate(GameObject map, int step)
+    {
+        var gate = SceneFiller.Child<LevelGate>("FinishGate", map.transform, true);
+        gate.gameObject.AddComponent<SpriteRenderer>();
+        gate.gameObject.AddComponent<BoxCollider2D>();
+        gate.gameObject.tag = "FinishGate";
+        gate.gameObject.layer = LayerMask.NameToLayer("Gate");
+        gate.Type = GateType.Finish;
+        gate.transform.localPosition = new Vector3(step * MapStep, 0f, 0f);
+        return gate;
     }
 
     private static GameObject Map(string name)

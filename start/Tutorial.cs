@@ -111,11 +111,7 @@ public static partial class Program
             board.transform.localPosition = new Vector3((i + 1) * MapStep, 0f, 0f);
         }
 
-        var gate = SceneFiller.Child<LevelGate>("FinishGate", map.transform, true);
-        gate.gameObject.AddComponent<BoxCollider2D>();
-        gate.gameObject.layer = LayerMask.NameToLayer("Gate");
-        gate.Type = GateType.Finish;
-        gate.transform.localPosition = new Vector3((kinds.Length + 1) * MapStep, 0f, 0f);
+        FinishGate(map, kinds.Length + 1);
         return map;
     }
 
@@ -226,8 +222,8 @@ public static partial class Program
         }
     }
 
-    /// <summary>What physics calls on a touch.</summary>
-    private static void Touch(Component target, string message, Component with)
+    /// <summary>What physics calls on a touch (a trigger's collider, a collision).</summary>
+    public static void Touch(Component target, string message, object with)
     {
         target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, new object[] { with });
     }

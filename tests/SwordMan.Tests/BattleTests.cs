@@ -73,11 +73,7 @@ public abstract class BattleTest : GameTest
         return go.AddComponent<BoxCollider2D>();
     }
 
-    /// <summary>What physics calls on a touch.</summary>
-    protected static void Touch(Component target, string message, object with) =>
-        target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, new[] { with });
-
-    protected static void SwordHit(Component target) => Touch(target, "OnTriggerEnter2D", Player.rightSwordBox.GetComponent<Collider2D>());
+    protected static void SwordHit(Component target) => Program.Touch(target, "OnTriggerEnter2D", Player.rightSwordBox.GetComponent<Collider2D>());
 
     /// <summary>The damage StatsCharacterManager worked out for the last blow of a sword (GetDmgWeapon's sum).</summary>
     protected static float LastDamage(WeaponInfor sword)
@@ -106,8 +102,8 @@ public abstract class BattleTest : GameTest
         foreach (var drop in DropItemSystem.Instance.GetComponentsInChildren<DropItem>())
         {
             var body = drop.GetComponent<Collider2D>() ?? drop.gameObject.AddComponent<BoxCollider2D>();
-            Touch(drop, "OnCollisionEnter2D", new Collision2D(Collider(null, TagDefined.GROUND), body));
-            Touch(Player, "OnTriggerStay2D", body);
+            Program.Touch(drop, "OnCollisionEnter2D", new Collision2D(Collider(null, TagDefined.GROUND), body));
+            Program.Touch(Player, "OnTriggerStay2D", body);
         }
     }
 
@@ -116,7 +112,7 @@ public abstract class BattleTest : GameTest
     {
         var gate = Live<LevelGate>();
         Assert.True(gate.Type == GateType.Finish && gate.gameObject.activeInHierarchy);
-        Touch(Player, "OnTriggerEnter2D", gate.GetComponent<Collider2D>());
+        Program.Touch(Player, "OnTriggerEnter2D", gate.GetComponent<Collider2D>());
         EngineHost.RunFor(1f);
     }
 
@@ -380,7 +376,7 @@ public class CombatBattleTests : BattleTest
         var boss = Live<BossE20>();
         Assert.False(boss.FinishGate.activeSelf);
         var full = Player.CurrentHP;
-        Touch(Player, "OnTriggerEnter2D", boss.transform.Find("Collider").GetComponent<Collider2D>());
+        Program.Touch(Player, "OnTriggerEnter2D", boss.transform.Find("Collider").GetComponent<Collider2D>());
         Assert.Equal(full - boss.info.CurrentMode.Damage, Player.CurrentHP);
 
         object announced = null;
@@ -408,7 +404,7 @@ public class CombatBattleTests : BattleTest
         bullet.Owner = Live<Enemy1>();
         var before = Player.CurrentHP;
 
-        Touch(Player, "OnTriggerEnter2D", bullet.GetComponent<Collider2D>());
+        Program.Touch(Player, "OnTriggerEnter2D", bullet.GetComponent<Collider2D>());
         EngineHost.Step();
 
         Assert.Equal(before - bullet.Owner.enemyInfo.CurrentMode.Damage, Player.CurrentHP);
@@ -462,7 +458,7 @@ public class CombatBattleTests : BattleTest
         Battle();
         var enemy = Live<Enemy1>();
 
-        Touch(enemy, "OnTriggerEnter2D", Collider("DeadZone"));
+        Program.Touch(enemy, "OnTriggerEnter2D", Collider("DeadZone"));
         EngineHost.RunFor(3f);
 
         Assert.True(enemy.IsDead());
@@ -478,18 +474,18 @@ public class CombatBattleTests : BattleTest
         var trap = new Collision2D(Collider("Trap"), Player._thisCollider);
         var full = Player.CurrentHP;
 
-        Touch(Player, "OnCollisionEnter2D", trap);
+        Program.Touch(Player, "OnCollisionEnter2D", trap);
         Assert.Equal(full - 20, Player.CurrentHP);
 
         EngineHost.RunFor(2f);
         KillPlayer();
         Button<GameRevivePanel>("btnGem").onClick.Invoke();
         EngineHost.Step();
-        Touch(Player, "OnCollisionEnter2D", trap);
+        Program.Touch(Player, "OnCollisionEnter2D", trap);
         Assert.Equal(full, Player.CurrentHP);
 
         EngineHost.RunFor(4f);
-        Touch(Player, "OnCollisionEnter2D", trap);
+        Program.Touch(Player, "OnCollisionEnter2D", trap);
         Assert.Equal(full - 20, Player.CurrentHP);
         Assert.Empty(EngineHost.Exceptions);
     }
