@@ -294,7 +294,7 @@ public class WeaponStatsContent : InventoryStatsContent<WeaponInfor>
         // update slover
         var fillSlot = pasM.PackPassiveWeas.GetSlotFill(weaponInfor.n_Id);
         var costCalculate = (int) ((fillSlot / 2f) *
-                                   DataManager.instance.UserWeaponData.CostReset2Slot);
+                                   DataManager.instance.UserCharData.CostReset2Slot);
         btnReset.gameObject.SetActive(fillSlot != 0);
         costResetPassive = costCalculate;
     }

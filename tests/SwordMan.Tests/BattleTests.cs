@@ -82,20 +82,6 @@ public abstract class BattleTest : GameTest
         return spec.DmgTotal + spec.ArrayDmgAff.Skip(1).Sum();
     }
 
-    protected static T Field<T>(object owner, string name)
-    {
-        for (var type = owner.GetType(); type != null; type = type.BaseType)
-        {
-            var field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (field != null)
-            {
-                return (T)field.GetValue(owner);
-            }
-        }
-
-        throw new System.MissingFieldException(owner.GetType().Name, name);
-    }
-
     /// <summary>What lies on the ground lands (physics' collision with the ground) and the player walks over it.</summary>
     protected static void PickUpDrops()
     {
@@ -256,27 +242,6 @@ public class FlowBattleTests : BattleTest
         Assert.True(Shown<GameWinPanel>());
         Assert.Equal(2, PrefData.UnlockedZone);
         Assert.Equal(1, PrefData.UnlockedLevel);
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
-    public void SpecialZoneLevelKeepsTheEasyHPAndRunsToItsResult()
-    {
-        Home(1, 5);
-        var special = Field<StoryMapSpecialItem[]>(Live<StoryMapSelection>(), "specialMapItems")[0];
-        TapToPreBattle(Field<UnityEngine.UI.Button>(special, "mainButton"));
-        Play();
-        Assert.Equal(GameMode.SpecialMode, Global.Instance.GameMode);
-        var enemies = GameManager.Instance.mapSpawnTrans.GetComponentsInChildren<Enemy>();
-        Assert.All(enemies, e => Assert.Equal(DataManager.instance.GetEnemyInfor(e.id).GetMode(EnemyMode.Easy).Hp, e._maxHP));
-        foreach (var enemy in enemies)
-        {
-            enemy.DoOneHit();
-        }
-
-        EngineHost.RunFor(3f);
-        EnterGate();
-        Assert.True(Shown<GameWinPanel>());
         Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -13,39 +13,14 @@ using Xunit;
 /// <summary>The home screen's jobs, played through its buttons after the boot.</summary>
 public class HomeJobsTests : GameTest
 {
-    private static T Get<T>(object owner, string name)
-    {
-        for (var type = owner.GetType(); type != null; type = type.BaseType)
-        {
-            var field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (field != null)
-            {
-                return (T)field.GetValue(owner);
-            }
-        }
-
-        throw new MissingFieldException(owner.GetType().Name, name);
-    }
-
-    private static ButtonBase Home(string name)
-    {
-        return Get<ButtonBase>(HomeScene.Instance, name);
-    }
-
-    private static void Tap(Button button, int frames = 2)
-    {
-        button.onClick.Invoke();
-        EngineHost.Step(frames);
-    }
-
     private static bool Dot(ButtonBase button)
     {
-        return Get<GameObject>(button, "notification").activeSelf;
+        return Field<GameObject>(button, "notification").activeSelf;
     }
 
     private static string Notice()
     {
-        return Get<TMP_Text>(NotificationText.Instance, "txtMessage").text;
+        return Field<TMP_Text>(NotificationText.Instance, "txtMessage").text;
     }
 
     private static string ServerDay(int daysAgo)
@@ -89,7 +64,7 @@ public class HomeJobsTests : GameTest
         Assert.Same(menu.AchievementPanel, menu.CurrentFrame);
         Assert.True(menu.AchievementPanel.gameObject.activeSelf);
         Assert.Equal(DataManager.instance.AchievementData.lsAchievementInfor.Count,
-            Get<Transform>(menu.AchievementPanel, "content").GetComponentsInChildren<AchievementItem>().Length);
+            Field<Transform>(menu.AchievementPanel, "content").GetComponentsInChildren<AchievementItem>().Length);
 
         Tap(Home("btnShop"));
         Assert.Same(menu.ShopPanel, menu.CurrentFrame);
@@ -115,14 +90,14 @@ public class HomeJobsTests : GameTest
         var setting = Menu.Instance.SettingPanel;
         Tap(Home("btnSetting"));
         Assert.Same(setting, Menu.Instance.CurrentFrame);
-        var music = Get<Toggle>(setting, "toggleMusic");
+        var music = Field<Toggle>(setting, "toggleMusic");
         Assert.True(music.isOn);
 
         music.isOn = false;
-        Get<Toggle>(setting, "toggleSound").isOn = false;
-        Get<Slider>(setting, "sliderMusic").value = 0.25f;
-        Get<Slider>(setting, "sliderSound").value = 0.5f;
-        Assert.False(Get<AudioSource>(SoundManager.instance, "bgmSource").isPlaying);
+        Field<Toggle>(setting, "toggleSound").isOn = false;
+        Field<Slider>(setting, "sliderMusic").value = 0.25f;
+        Field<Slider>(setting, "sliderSound").value = 0.5f;
+        Assert.False(Field<AudioSource>(SoundManager.instance, "bgmSource").isPlaying);
         Assert.Equal(0, PlayerPrefs.GetInt("BackgroundMusicEnable", 1));
         Assert.Equal(0, PlayerPrefs.GetInt("SoundEffectEnable", 1));
         Assert.Equal(0.25f, PlayerPrefs.GetFloat("BackgroundVolume", 1f));
@@ -131,20 +106,20 @@ public class HomeJobsTests : GameTest
         Tap(setting.closeButton);
         Tap(Home("btnSetting"));
         Assert.False(music.isOn);
-        Assert.False(Get<Toggle>(setting, "toggleSound").isOn);
-        Assert.Equal(0.25f, Get<Slider>(setting, "sliderMusic").value);
+        Assert.False(Field<Toggle>(setting, "toggleSound").isOn);
+        Assert.Equal(0.25f, Field<Slider>(setting, "sliderMusic").value);
 
         // A debug build shows the debug button, which spawns the cheats panel.
         Assert.Null(UnityEngine.Object.FindObjectOfType<UtilitiesPanel>());
         setting.EnableDebug(true);
-        Tap(Get<ButtonBase>(setting, "btnDebug"));
+        Tap(Field<ButtonBase>(setting, "btnDebug"));
         var cheats = UnityEngine.Object.FindObjectOfType<UtilitiesPanel>();
-        Get<Dropdown>(cheats, "dropdownCurrency").value = 2;
-        Get<InputField>(cheats, "inputCurrencyValue").text = "50";
+        Field<Dropdown>(cheats, "dropdownCurrency").value = 2;
+        Field<InputField>(cheats, "inputCurrencyValue").text = "50";
         var gems = PrefData.CurrentGem;
-        Tap(Get<Button>(cheats, "btnAddCurrency"));
+        Tap(Field<Button>(cheats, "btnAddCurrency"));
         Assert.Equal(gems + 50, PrefData.CurrentGem);
-        Tap(Get<ButtonBase>(cheats, "BtnImmortal"));
+        Tap(Field<ButtonBase>(cheats, "BtnImmortal"));
         Assert.True(PrefData.ImmortalMode);
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -157,25 +132,25 @@ public class HomeJobsTests : GameTest
         var coins = PrefData.CurrentCoin;
         Tap(Home("btnDailyReward"));
         Assert.Same(panel, Menu.Instance.CurrentFrame);
-        var items = Get<RectTransform>(panel, "listContent").GetComponentsInChildren<DailyRewardItem>();
-        Assert.Equal(Get<DailyRewardData>(panel, "rewardData").lsDailyReward.Count, items.Length);
+        var items = Field<RectTransform>(panel, "listContent").GetComponentsInChildren<DailyRewardItem>();
+        Assert.Equal(Field<DailyRewardData>(panel, "rewardData").lsDailyReward.Count, items.Length);
         Assert.True(items[0].claimable);
 
-        Tap(Get<ButtonBase>(panel, "btnClaimx2"));
+        Tap(Field<ButtonBase>(panel, "btnClaimx2"));
         EngineHost.RunFor(1.5f);
-        var first = Get<DailyRewardData>(panel, "rewardData").lsDailyReward[0].lsReward[0].value;
+        var first = Field<DailyRewardData>(panel, "rewardData").lsDailyReward[0].lsReward[0].value;
         Assert.Equal(coins + 2 * first, PrefData.CurrentCoin);
         Assert.Equal(1, PrefData.DailyRewardChecked);
         Assert.False(Dot(Home("btnDailyReward")));
-        Assert.False(Get<ButtonBase>(panel, "btnClaim").gameObject.activeSelf);
+        Assert.False(Field<ButtonBase>(panel, "btnClaim").gameObject.activeSelf);
 
         // Tapping the claimed day again today is refused.
-        Tap(Get<ButtonBase>(items[0], "button"));
-        Tap(Get<ButtonBase>(panel, "btnClaim"));
+        Tap(Field<ButtonBase>(items[0], "button"));
+        Tap(Field<ButtonBase>(panel, "btnClaim"));
         Assert.Equal(coins + 2 * first, PrefData.CurrentCoin);
-        var refused = Get<ConfirmPopup>(Popup.Instance, "ConfirmPopup");
-        Assert.Equal("噢! 你可以在明天购买，请耐心等待!", Get<TextMeshProUGUI>(refused, "contentText").text);
-        Tap(Get<ButtonBase>(refused, "yesBtn"));
+        var refused = Field<ConfirmPopup>(Popup.Instance, "ConfirmPopup");
+        Assert.Equal("噢! 你可以在明天购买，请耐心等待!", Field<TextMeshProUGUI>(refused, "contentText").text);
+        Tap(Field<ButtonBase>(refused, "yesBtn"));
 
         // On the next server day (the claim now dates from yesterday) day 2 is due.
         PrefData.DailyRewardCheckinDate = PrefData.DailyRewardCheckinDate.AddDays(-1);
@@ -183,7 +158,7 @@ public class HomeJobsTests : GameTest
         Tap(Home("btnDailyReward"));
         Assert.False(items[0].claimable);
         Assert.True(items[1].claimable);
-        Assert.True(Get<ButtonBase>(panel, "btnClaim").gameObject.activeSelf);
+        Assert.True(Field<ButtonBase>(panel, "btnClaim").gameObject.activeSelf);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -194,20 +169,20 @@ public class HomeJobsTests : GameTest
         Assert.True(Dot(Home("btnAchievement")));
         Tap(Home("btnAchievement"));
         EngineHost.RunFor(0.5f);
-        var items = Get<Transform>(Menu.Instance.AchievementPanel, "content").GetComponentsInChildren<AchievementItem>();
-        var item = items.First(i => Get<ButtonBase>(i, "btnClaim").interactable);
-        var info = Get<AchievementInfor>(item, "_achievementInfo");
-        var state = info.lsState[Get<int>(item, "currentStateIndex")];
-        var done = Get<int>(item, "currentValue");
-        Assert.EndsWith("(" + done + "/" + state.neededValue + ")", Get<TextMeshProUGUI>(item, "txtDes").text);
+        var items = Field<Transform>(Menu.Instance.AchievementPanel, "content").GetComponentsInChildren<AchievementItem>();
+        var item = items.First(i => Field<ButtonBase>(i, "btnClaim").interactable);
+        var info = Field<AchievementInfor>(item, "_achievementInfo");
+        var state = info.lsState[Field<int>(item, "currentStateIndex")];
+        var done = Field<int>(item, "currentValue");
+        Assert.EndsWith("(" + done + "/" + state.neededValue + ")", Field<TextMeshProUGUI>(item, "txtDes").text);
 
         var coins = PrefData.CurrentCoin;
-        var claim = Get<ButtonBase>(item, "btnClaim");
+        var claim = Field<ButtonBase>(item, "btnClaim");
         Tap(claim);
         Assert.Equal(coins + state.lsReward[0].value, PrefData.CurrentCoin);
         Assert.True(PrefData.IsPassedAchievement(info.PrefKey, state.Id));
         Assert.False(claim.interactable);
-        Assert.Equal(info.lsState[1].name, Get<TextMeshProUGUI>(item, "txtName").text);
+        Assert.Equal(info.lsState[1].name, Field<TextMeshProUGUI>(item, "txtName").text);
 
         Tap(Menu.Instance.AchievementPanel.closeButton);
         Assert.False(Dot(Home("btnAchievement")));
@@ -221,29 +196,29 @@ public class HomeJobsTests : GameTest
         Tap(Home("btnMonsterPedia"));
         Assert.Equal("即将到来", Notice());
 
-        var pedia = Get<MonsterPediaPanel>(Menu.Instance, "MonsterPediaPanel");
+        var pedia = Field<MonsterPediaPanel>(Menu.Instance, "MonsterPediaPanel");
         Menu.Instance.ShowMonsterPediaPanel();
         EngineHost.Step(2);
-        var data = Get<GEnemyLevelData>(pedia, "monsterData").ListEnemyDatas;
+        var data = Field<GEnemyLevelData>(pedia, "monsterData").ListEnemyDatas;
         var pages = (data.Count + 24) / 25;
-        Assert.Equal("1/" + pages, Get<TextMeshProUGUI>(pedia, "pageName").text);
-        Assert.Equal("Easy", Get<TextMeshProUGUI>(pedia, "modeName").text);
-        Assert.Equal(data[0].Name, Get<TextMeshProUGUI>(pedia, "monsterName").text);
+        Assert.Equal("1/" + pages, Field<TextMeshProUGUI>(pedia, "pageName").text);
+        Assert.Equal("Easy", Field<TextMeshProUGUI>(pedia, "modeName").text);
+        Assert.Equal(data[0].Name, Field<TextMeshProUGUI>(pedia, "monsterName").text);
 
-        Tap(Get<ButtonBase>(pedia, "btnNextMode"));
-        Assert.Equal("Hard", Get<TextMeshProUGUI>(pedia, "modeName").text);
-        Assert.Equal(data[0].HardMode.Hp.ToString(), Get<TextMeshProUGUI>(pedia, "txtHealth").text);
+        Tap(Field<ButtonBase>(pedia, "btnNextMode"));
+        Assert.Equal("Hard", Field<TextMeshProUGUI>(pedia, "modeName").text);
+        Assert.Equal(data[0].HardMode.Hp.ToString(), Field<TextMeshProUGUI>(pedia, "txtHealth").text);
 
-        Tap(Get<ButtonBase>(pedia, "btnNextMode"));
-        Assert.Equal("Hell", Get<TextMeshProUGUI>(pedia, "modeName").text);
-        Assert.False(Get<ButtonBase>(pedia, "btnNextMode").gameObject.activeSelf);
+        Tap(Field<ButtonBase>(pedia, "btnNextMode"));
+        Assert.Equal("Hell", Field<TextMeshProUGUI>(pedia, "modeName").text);
+        Assert.False(Field<ButtonBase>(pedia, "btnNextMode").gameObject.activeSelf);
 
         // The data fills one page: the next page keeps it; a monster's button shows that monster in the mode.
-        Tap(Get<ButtonBase>(pedia, "btnNextPageMonster"));
-        Assert.Equal("1/" + pages, Get<TextMeshProUGUI>(pedia, "pageName").text);
-        Tap(Get<List<ButtonBase>>(pedia, "listMonsterButton")[3]);
-        Assert.Equal(data[3].Name, Get<TextMeshProUGUI>(pedia, "monsterName").text);
-        Assert.Equal(data[3].HellMode.Damage.ToString(), Get<TextMeshProUGUI>(pedia, "txtDamge").text);
+        Tap(Field<ButtonBase>(pedia, "btnNextPageMonster"));
+        Assert.Equal("1/" + pages, Field<TextMeshProUGUI>(pedia, "pageName").text);
+        Tap(Field<List<ButtonBase>>(pedia, "listMonsterButton")[3]);
+        Assert.Equal(data[3].Name, Field<TextMeshProUGUI>(pedia, "monsterName").text);
+        Assert.Equal(data[3].HellMode.Damage.ToString(), Field<TextMeshProUGUI>(pedia, "txtDamge").text);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -262,8 +237,8 @@ public class HomeJobsTests : GameTest
 
         var materials = DataManager.instance.GetOwnedMaterialCount("m1-1");
         Tap(mail.listMailBoxItem[0].GetComponent<ButtonBase>());
-        Assert.Equal("For you", Get<TextMeshProUGUI>(mail, "txtMailContent").text);
-        var claim = Get<ButtonBase>(mail, "btnClaimGift");
+        Assert.Equal("For you", Field<TextMeshProUGUI>(mail, "txtMailContent").text);
+        var claim = Field<ButtonBase>(mail, "btnClaimGift");
         Tap(claim);
         Assert.Equal(materials + 3, DataManager.instance.GetOwnedMaterialCount("m1-1"));
         Assert.False(claim.interactable);
@@ -275,12 +250,12 @@ public class HomeJobsTests : GameTest
         Assert.Same(Menu.Instance.MailBoxPanel, Menu.Instance.CurrentFrame);
 
         // Claim all marks the rest; the gift already claimed pays nothing again.
-        Tap(Get<ButtonBase>(mail, "btnClaimAll"));
+        Tap(Field<ButtonBase>(mail, "btnClaimAll"));
         Assert.Equal(materials + 3, DataManager.instance.GetOwnedMaterialCount("m1-1"));
         Assert.All(JsonUtility.FromJson<ServerMessageData>(PrefData.MailBox).Data, m => Assert.True(m.IsClaim));
 
-        Tap(Get<ButtonBase>(mail, "btnDeleteSelected"));
-        Tap(Get<ButtonBase>(Get<ConfirmPopup>(Popup.Instance, "ConfirmPopup"), "yesBtn"));
+        Tap(Field<ButtonBase>(mail, "btnDeleteSelected"));
+        Tap(Field<ButtonBase>(Field<ConfirmPopup>(Popup.Instance, "ConfirmPopup"), "yesBtn"));
         Assert.Single(mail.listMailBoxItem);
         Assert.Equal("News", JsonUtility.FromJson<ServerMessageData>(PrefData.MailBox).Data.Single().Title);
         Assert.Empty(EngineHost.Exceptions);
@@ -300,23 +275,23 @@ public class HomeJobsTests : GameTest
         var panel = Menu.Instance.DailyMissionPanel;
         Tap(Home("btnDailyMission"));
         Assert.Same(panel, Menu.Instance.CurrentFrame);
-        Assert.All(Get<List<DailyMissionItem>>(panel, "items"), i => Assert.True(i.gameObject.activeInHierarchy));
-        var spend = Get<List<DailyMissionItem>>(panel, "items").First(i => i.today.id == 2);
-        Assert.Equal("0/1000", Get<TextMeshProUGUI>(spend, "txtProgress").text);
+        Assert.All(Field<List<DailyMissionItem>>(panel, "items"), i => Assert.True(i.gameObject.activeInHierarchy));
+        var spend = Field<List<DailyMissionItem>>(panel, "items").First(i => i.today.id == 2);
+        Assert.Equal("0/1000", Field<TextMeshProUGUI>(spend, "txtProgress").text);
 
         // "Spend 1000 coins": Go opens the shop's chests, and the coin chest is bought for 1000.
-        Tap(Get<ButtonBase>(spend, "btnGo"));
+        Tap(Field<ButtonBase>(spend, "btnGo"));
         Assert.Same(Menu.Instance.ShopPanel, Menu.Instance.CurrentFrame);
-        var chest = Get<Transform>(Menu.Instance.ShopPanel, "chestContainer").GetComponentsInChildren<ChestItem>().Single(c => c.chestInfo.Cost == 1000 && !c.chestInfo.IsGemCost);
-        Tap(Get<ButtonBase>(chest, "btnBuy"));
-        Tap(Get<ButtonBase>(Assert.IsType<ChestDetailPopup>(Popup.Instance.CurrentFrame), "btnBuy"));
+        var chest = Field<Transform>(Menu.Instance.ShopPanel, "chestContainer").GetComponentsInChildren<ChestItem>().Single(c => c.chestInfo.Cost == 1000 && !c.chestInfo.IsGemCost);
+        Tap(Field<ButtonBase>(chest, "btnBuy"));
+        Tap(Field<ButtonBase>(Assert.IsType<ChestDetailPopup>(Popup.Instance.CurrentFrame), "btnBuy"));
         Assert.Equal(0, PrefData.CurrentCoin);
         EngineHost.RunFor(1f);
         Tap(Menu.Instance.ShopPanel.closeButton);
         Tap(Home("btnDailyMission"));
         Assert.Same(panel, Menu.Instance.CurrentFrame);
-        Assert.Equal("1000/1000", Get<TextMeshProUGUI>(spend, "txtProgress").text);
-        var claim = Get<ButtonBase>(spend, "btnClaim");
+        Assert.Equal("1000/1000", Field<TextMeshProUGUI>(spend, "txtProgress").text);
+        var claim = Field<ButtonBase>(spend, "btnClaim");
         Assert.True(claim.gameObject.activeSelf);
 
         var gems = PrefData.CurrentGem;
@@ -339,10 +314,10 @@ public class HomeJobsTests : GameTest
         {
             Popup.Instance.ShowQuitGamePopup();
             EngineHost.Step();
-            var confirm = Get<ConfirmPopup>(Popup.Instance, "ConfirmPopup");
+            var confirm = Field<ConfirmPopup>(Popup.Instance, "ConfirmPopup");
             Assert.Same(confirm, Popup.Instance.CurrentFrame);
-            Assert.Equal("你确定?", Get<TextMeshProUGUI>(confirm, "contentText").text);
-            Tap(Get<ButtonBase>(confirm, "noBtn"));
+            Assert.Equal("你确定?", Field<TextMeshProUGUI>(confirm, "contentText").text);
+            Tap(Field<ButtonBase>(confirm, "noBtn"));
             Assert.Null(Popup.Instance.CurrentFrame);
 
             Tap(Home("btnSetting"));
@@ -369,10 +344,10 @@ public class HomeJobsTests : GameTest
         var log = DebugLogPanel.Instance;
         EngineHost.Step();
         log.ShowLog("hello");
-        Assert.True(Get<Canvas>(log, "_canvas").enabled);
-        Assert.EndsWith(" hello", Get<RectTransform>(log, "_content").GetChild(0).GetComponent<TMP_Text>().text);
-        Tap(Get<Button>(log, "_buttonClose"));
-        Assert.False(Get<Canvas>(log, "_canvas").enabled);
+        Assert.True(Field<Canvas>(log, "_canvas").enabled);
+        Assert.EndsWith(" hello", Field<RectTransform>(log, "_content").GetChild(0).GetComponent<TMP_Text>().text);
+        Tap(Field<Button>(log, "_buttonClose"));
+        Assert.False(Field<Canvas>(log, "_canvas").enabled);
 
         var fps = SceneFiller.Root<UnityCommon.FpsDisplay>("Fps");
         SceneFiller.Activate();
@@ -404,9 +379,9 @@ public class HomeJobsTests : GameTest
         Tap(Home("btnShop47"));
         var shop = Menu.Instance.Shop47Panel;
         Assert.Same(shop, Menu.Instance.CurrentFrame);
-        var offers = Get<List<Shop47Item>>(shop, "items");
+        var offers = Field<List<Shop47Item>>(shop, "items");
         Assert.Equal(DataManager.instance.Event47ShopData.ShopInfors.Count, offers.Count);
-        Tap(Get<ButtonBase>(offers[0], "btnBuy"));
+        Tap(Field<ButtonBase>(offers[0], "btnBuy"));
         Assert.Equal("旗不足!", Notice());
         Assert.Equal(20, PrefData.CurrentFlag);
         Tap(shop.closeButton);
@@ -414,37 +389,37 @@ public class HomeJobsTests : GameTest
         Tap(Home("btnEvent"));
         var ev = Menu.Instance.EventPanel.event47;
         Assert.Same(Menu.Instance.EventPanel, Menu.Instance.CurrentFrame);
-        var brief = Get<Brief47Panel>(ev, "briefPanel");
+        var brief = Field<Brief47Panel>(ev, "briefPanel");
         Assert.True(brief.gameObject.activeSelf);
-        Assert.Equal(ev.event47Data.briefMissions.Count, Get<List<Brief47Item>>(brief, "lsBrief").Count);
+        Assert.Equal(ev.event47Data.briefMissions.Count, Field<List<Brief47Item>>(brief, "lsBrief").Count);
         var coins = PrefData.CurrentCoin;
-        Tap(Get<ButtonBase>(brief, "btnClaim"));
-        Tap(Get<ButtonBase>(brief, "btnClaim"));
+        Tap(Field<ButtonBase>(brief, "btnClaim"));
+        Tap(Field<ButtonBase>(brief, "btnClaim"));
         Assert.Equal(coins + 500, PrefData.CurrentCoin);
         Assert.Equal(25, PrefData.CurrentFlag);
 
-        Tap(Get<ButtonBase>(ev, "btnLogin"));
-        var login = Get<List<Login47Item>>(Get<Login47Panel>(ev, "loginPanel"), "items");
+        Tap(Field<ButtonBase>(ev, "btnLogin"));
+        var login = Field<List<Login47Item>>(Field<Login47Panel>(ev, "loginPanel"), "items");
         Assert.True(login[0].btnClaim.gameObject.activeSelf);
         Assert.False(login[1].btnClaim.gameObject.activeSelf);
         Tap(login[0].btnClaim);
         Assert.Equal(30, PrefData.CurrentFlag);
         Assert.True(login[0].tick.gameObject.activeSelf);
         // Ten minutes played leave the play-time reward due, so the login tab keeps its dot.
-        Assert.True(Dot(Get<ButtonBase>(ev, "btnLogin")));
+        Assert.True(Dot(Field<ButtonBase>(ev, "btnLogin")));
 
-        Tap(Get<ButtonBase>(ev, "btnMara"));
-        var marathon = Get<List<Marathon47Item>>(Get<Marathon47Panel>(ev, "marathonPanel"), "items").Single(i => i.data.id == 2);
-        Tap(Get<ButtonBase>(marathon, "btnClaim"));
+        Tap(Field<ButtonBase>(ev, "btnMara"));
+        var marathon = Field<List<Marathon47Item>>(Field<Marathon47Panel>(ev, "marathonPanel"), "items").Single(i => i.data.id == 2);
+        Tap(Field<ButtonBase>(marathon, "btnClaim"));
         Assert.Equal(50, PrefData.CurrentFlag);
-        Assert.True(Get<GameObject>(marathon, "tick").activeSelf);
-        Assert.False(Dot(Get<ButtonBase>(ev, "btnMara")));
+        Assert.True(Field<GameObject>(marathon, "tick").activeSelf);
+        Assert.False(Dot(Field<ButtonBase>(ev, "btnMara")));
         Tap(Menu.Instance.EventPanel.closeButton);
 
         Tap(Home("btnShop47"));
-        Tap(Get<ButtonBase>(offers[0], "btnBuy"));
+        Tap(Field<ButtonBase>(offers[0], "btnBuy"));
         Assert.Equal(0, PrefData.CurrentFlag);
-        Assert.Equal("9/10", Get<TextMeshProUGUI>(offers[0], "txtLimit").text);
+        Assert.Equal("9/10", Field<TextMeshProUGUI>(offers[0], "txtLimit").text);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -453,8 +428,8 @@ public class HomeJobsTests : GameTest
     {
         BootHome();
         Tap(Home("btnShop"));
-        var chest = Get<Transform>(Menu.Instance.ShopPanel, "featureContainer").GetComponentsInChildren<ChestItem>().Single(c => c.chestInfo.Id == 4);
-        Tap(Get<ButtonBase>(chest, "btnInfo"));
+        var chest = Field<Transform>(Menu.Instance.ShopPanel, "featureContainer").GetComponentsInChildren<ChestItem>().Single(c => c.chestInfo.Id == 4);
+        Tap(Field<ButtonBase>(chest, "btnInfo"));
         Assert.True(PrefData.CanShowRatePopup);
         Tap(Assert.IsType<ChestDetailPopup>(Popup.Instance.CurrentFrame).closeButton);
         Assert.Null(Popup.Instance.CurrentFrame);
@@ -462,20 +437,20 @@ public class HomeJobsTests : GameTest
         Tap(Menu.Instance.ShopPanel.closeButton);
         var rate = Assert.IsType<RatePopup>(Popup.Instance.CurrentFrame);
         Assert.True(rate.gameObject.activeSelf);
-        Assert.Equal("评 5 星可得到 10 宝石哦!", Get<TextMeshProUGUI>(rate, "txtContent").text);
+        Assert.Equal("评 5 星可得到 10 宝石哦!", Field<TextMeshProUGUI>(rate, "txtContent").text);
         Assert.Equal(1, PrefData.ShowRatePopupTimes);
         Assert.False(PrefData.CanShowRatePopup);
 
         // One star asks for feedback; sending it pays the rating reward.
         var gems = PrefData.CurrentGem;
-        Get<MyToggle[]>(rate, "stars")[0].OnPointerClick(null);
+        Field<MyToggle[]>(rate, "stars")[0].OnPointerClick(null);
         EngineHost.RunFor(1.5f);
-        Assert.True(Get<RectTransform>(rate, "feedbPanel").gameObject.activeSelf);
-        Tap(Get<ButtonBase>(rate, "btnSendFb"));
+        Assert.True(Field<RectTransform>(rate, "feedbPanel").gameObject.activeSelf);
+        Tap(Field<ButtonBase>(rate, "btnSendFb"));
         EngineHost.RunFor(1f);
         Assert.Equal(gems + 10, PrefData.CurrentGem);
         Assert.True(PrefData.RatePopupDone);
-        Assert.True(Get<RectTransform>(rate, "refundPanel").gameObject.activeSelf);
+        Assert.True(Field<RectTransform>(rate, "refundPanel").gameObject.activeSelf);
         Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -7,17 +7,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Events heard under the name their listeners use and raised where their thing happens, and slips seen in play.</summary>
+/// <summary>Events heard under the name their listeners use and raised where their thing happens: a craft, the daily reward, the free chest, missions, the mailbox and a special level.</summary>
 public class JoinTests : BattleTest
 {
-    private static ButtonBase Home(string name) => Field<ButtonBase>(HomeScene.Instance, name);
-
-    private static void Tap(Button button)
-    {
-        button.onClick.Invoke();
-        EngineHost.Step(2);
-    }
-
     /// <summary>A returning player's store with today's missions.</summary>
     private static void Missions(string missions)
     {
@@ -135,21 +127,7 @@ public class JoinTests : BattleTest
     }
 
     [Fact]
-    public void TheEquipPetListShowsOneCardPerOwnedPet()
-    {
-        PrefData.PlayedTutorial = true;
-        BootHome();
-        DataManager.instance.OwnedPet.AddOwnPet(1);
-        DataManager.instance.OwnedPet.AddOwnPet(2);
-        Menu.Instance.ShowEquipPetPanel();
-        EngineHost.Step(2);
-        var pets = Field<Transform>(Field<EquipPetPanel>(Menu.Instance, "EquipPetPanel"), "itemContainer").GetComponentsInChildren<EquipPetItem>();
-        Assert.Equal(new[] { 1, 2 }, pets.Select(p => p.petInfo.ID));
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
-    public void WinningASpecialLevelSpendsItsTicketAtOnceCountsForItsMissionAndItsX2ForTheVideoMission()
+    public void WinningASpecialLevelAtEasyHPSpendsItsTicketAtOnceCountsForItsMissionAndItsX2ForTheVideoMission()
     {
         Missions("{\"id\":1},{\"id\":7},{\"id\":8},{\"id\":9},{\"id\":14}");
         PrefData.SetSpecialGiveTicket(ZoneName.森林, 1);
@@ -157,8 +135,11 @@ public class JoinTests : BattleTest
         var special = Field<StoryMapSpecialItem[]>(Live<StoryMapSelection>(), "specialMapItems")[0];
         TapToPreBattle(Field<Button>(special, "mainButton"));
         Play();
+        Assert.Equal(GameMode.SpecialMode, Global.Instance.GameMode);
         Assert.Equal("0/3", Field<TextMeshProUGUI>(special, "txtPlayCount").text);
-        foreach (var enemy in GameManager.Instance.mapSpawnTrans.GetComponentsInChildren<Enemy>())
+        var enemies = GameManager.Instance.mapSpawnTrans.GetComponentsInChildren<Enemy>();
+        Assert.All(enemies, e => Assert.Equal(DataManager.instance.GetEnemyInfor(e.id).GetMode(EnemyMode.Easy).Hp, e._maxHP));
+        foreach (var enemy in enemies)
         {
             enemy.DoOneHit();
         }

@@ -5,28 +5,14 @@ using Xunit;
 
 public class ShopAndBagsTests : GameTest
 {
-    private static T Get<T>(object owner, string field)
-    {
-        for (var type = owner.GetType(); type != null; type = type.BaseType)
-        {
-            var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null)
-            {
-                return (T)info.GetValue(owner);
-            }
-        }
-
-        throw new System.MissingFieldException(owner.GetType().Name, field);
-    }
-
     /// <summary>The player's tap on a button that the owner holds.</summary>
     private static void Tap(object owner, string button, int frames = 5)
     {
-        Tap(Get<UnityEngine.UI.Button>(owner, button), frames);
+        Tap(Field<UnityEngine.UI.Button>(owner, button), frames);
     }
 
     /// <summary>A tap on a shown button; one that is not interactable ignores it, as Unity's does.</summary>
-    private static void Tap(UnityEngine.UI.Button button, int frames = 5)
+    private static new void Tap(UnityEngine.UI.Button button, int frames = 5)
     {
         Assert.True(button.gameObject.activeInHierarchy, button.name + " is not shown");
         if (button.interactable)
@@ -64,12 +50,12 @@ public class ShopAndBagsTests : GameTest
     {
         Tap(HomeScene.Instance, "btnShop");
         Tap(Menu.Instance.ShopPanel, "btnChestTab");
-        return Get<Transform>(Menu.Instance.ShopPanel, "chestContainer").GetComponentsInChildren<ChestItem>();
+        return Field<Transform>(Menu.Instance.ShopPanel, "chestContainer").GetComponentsInChildren<ChestItem>();
     }
 
     private static string Notice()
     {
-        return Get<TMPro.TMP_Text>(NotificationText.Instance, "txtMessage").text;
+        return Field<TMPro.TMP_Text>(NotificationText.Instance, "txtMessage").text;
     }
 
     private static void Give(MaterialCraftInfo need)
@@ -94,14 +80,14 @@ public class ShopAndBagsTests : GameTest
     /// <summary>Taps the card of the sword (or hero) with that id in a bag's list.</summary>
     private static void Pick<T>(ScrollListInventory<T> list, int id)
     {
-        var items = Get<System.Collections.Generic.List<InventoryItem<T>>>(list, "items");
+        var items = Field<System.Collections.Generic.List<InventoryItem<T>>>(list, "items");
         var item = items.First(i => (int)i.Data.GetType().GetField(i.Data is WeaponInfor ? "n_Id" : "ID").GetValue(i.Data) == id);
         Tap(item.GetComponent<ButtonBase>(), 10);
     }
 
     private static EquipmentPanel PreBattle()
     {
-        return Get<EquipmentPanel>(Menu.Instance, "EquipmentPanel");
+        return Field<EquipmentPanel>(Menu.Instance, "EquipmentPanel");
     }
 
     private static int Materials()
@@ -125,12 +111,12 @@ public class ShopAndBagsTests : GameTest
         var open = Assert.IsType<OpenChestPopup>(Popup.Instance.CurrentFrame);
         EngineHost.RunFor(4f);
         Assert.True(Materials() > before);
-        var count = Get<System.Collections.IDictionary>(open, "listMat").Count;
+        var count = Field<System.Collections.IDictionary>(open, "listMat").Count;
         var names = new System.Collections.Generic.List<string>();
         for (var i = 0; i <= count; i++)
         {
-            Tap(Get<UnityEngine.UI.Button>(open, "btnGray"), 60);
-            names.Add(Get<TMPro.TextMeshProUGUI>(open, "txtMaterialName").text);
+            Tap(Field<UnityEngine.UI.Button>(open, "btnGray"), 60);
+            names.Add(Field<TMPro.TextMeshProUGUI>(open, "txtMaterialName").text);
         }
 
         Assert.Equal(count, names.Distinct().Count());
@@ -164,7 +150,7 @@ public class ShopAndBagsTests : GameTest
         Tap(detail, "btnBuy");
         EngineHost.RunFor(4f);
         Assert.Equal(0, PrefData.CurrentGem);
-        Assert.Equal(Get<TMPro.TextMeshProUGUI>(detail, "txtAmountTotal").text, "x" + (Materials() - before));
+        Assert.Equal(Field<TMPro.TextMeshProUGUI>(detail, "txtAmountTotal").text, "x" + (Materials() - before));
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -175,9 +161,9 @@ public class ShopAndBagsTests : GameTest
         // The game hides the gift-code tab's button; the tab is opened as the game opens it.
         Menu.Instance.ShowShopPanel(ShopPanel.Tab.Gifcode);
         EngineHost.Step(2);
-        var panel = Get<GameObject>(Menu.Instance.ShopPanel, "giftCodeGroup").GetComponent<PanelGiftCode>();
-        var input = Get<TMPro.TMP_InputField>(panel, "inputCode");
-        var notice = Get<TMPro.TMP_Text>(NotificationText.Instance, "txtMessage");
+        var panel = Field<GameObject>(Menu.Instance.ShopPanel, "giftCodeGroup").GetComponent<PanelGiftCode>();
+        var input = Field<TMPro.TMP_InputField>(panel, "inputCode");
+        var notice = Field<TMPro.TMP_Text>(NotificationText.Instance, "txtMessage");
         var before = DataManager.instance.GetOwnedMaterialCount("m1-1");
         Tap(panel, "btnOK");
         Assert.Null(Popup.Instance.CurrentFrame);
@@ -205,14 +191,14 @@ public class ShopAndBagsTests : GameTest
         Home();
         Tap(HomeScene.Instance, "btnShop");
         var shop = Menu.Instance.ShopPanel;
-        var newbie = Get<Transform>(shop, "featureContainer").GetComponentInChildren<NewbieCell>();
+        var newbie = Field<Transform>(shop, "featureContainer").GetComponentInChildren<NewbieCell>();
         Tap(newbie._btnBuy);
         Assert.True(PrefData.IsOwnedPack("newbie_pack"));
         Assert.False(newbie._btnBuy.interactable);
 
         Tap(shop, "btnGemCoinTab");
-        var pack = Get<Transform>(shop, "gemCoinContainer").GetComponentInChildren<GemCoinItem>();
-        var info = Get<SMShopCoinGem>(pack, "info");
+        var pack = Field<Transform>(shop, "gemCoinContainer").GetComponentInChildren<GemCoinItem>();
+        var info = Field<SMShopCoinGem>(pack, "info");
         Tap(pack, "btnBuy");
         Assert.Equal(0, PrefData.CurrentGem);
         Assert.Equal("推送失败!", Notice());
@@ -224,15 +210,15 @@ public class ShopAndBagsTests : GameTest
         // hides the limited tab each frame, so its item is pressed without the tab shown.)
         Global.Instance.GameConfig.LimitedPackEnable = true;
         shop.UpdateIAPSale();
-        var limited = Get<LimitedPackTab>(shop, "limitedPackTab").GetComponentsInChildren<LimitedPackItem>(true)
-            .First(i => Get<LimitedPackInfo>(i, "info").currency == SMCurreny.Diamond);
-        var price = (int)Get<LimitedPackInfo>(limited, "info").price;
+        var limited = Field<LimitedPackTab>(shop, "limitedPackTab").GetComponentsInChildren<LimitedPackItem>(true)
+            .First(i => Field<LimitedPackInfo>(i, "info").currency == SMCurreny.Diamond);
+        var price = (int)Field<LimitedPackInfo>(limited, "info").price;
         PrefData.UpdateGem(price - PrefData.CurrentGem);
-        Get<ButtonBase>(limited, "btnBuy").onClick.Invoke();
+        Field<ButtonBase>(limited, "btnBuy").onClick.Invoke();
         EngineHost.Step(5);
         Assert.Equal(0, PrefData.CurrentGem);
-        Assert.True(DataManager.instance.GetCharacter(Get<LimitedPackInfo>(limited, "info").characterID).IsOwn);
-        Assert.False(Get<ButtonBase>(limited, "btnBuy").interactable);
+        Assert.True(DataManager.instance.GetCharacter(Field<LimitedPackInfo>(limited, "info").characterID).IsOwn);
+        Assert.False(Field<ButtonBase>(limited, "btnBuy").interactable);
     }
 
     [Fact]
@@ -273,7 +259,7 @@ public class ShopAndBagsTests : GameTest
         Tap(bag.extendContent.BtnTabs[1]);
         var skins = bag.extendContent.SkinsContent;
         var skin = sword.ListWeaponSkin.First(k => k.currency == SMCurreny.Diamond);
-        var skinCard = Get<System.Collections.Generic.List<ButtonBase>>(skins, "listBtnSkinItem")[sword.ListWeaponSkin.IndexOf(skin)];
+        var skinCard = Field<System.Collections.Generic.List<ButtonBase>>(skins, "listBtnSkinItem")[sword.ListWeaponSkin.IndexOf(skin)];
         Tap(skinCard);
         PrefData.UpdateGem(skin.Cost);
         Tap(skins, "btnUnlockGem");
@@ -293,9 +279,9 @@ public class ShopAndBagsTests : GameTest
 
         data.OwnedWeapons.UpdateWeapon(2, 1, 1);
         data.MergeUserWeaponData();
-        Tap(Get<WeaponPassiveItem[]>(stats, "passiveItems")[0].btnChain);
+        Tap(Field<WeaponPassiveItem[]>(stats, "passiveItems")[0].btnChain);
         var lent = data.UserWeaponData.GetPassiveWeapon(2);
-        var card = Get<System.Collections.Generic.List<WeaponPassiveItem>>(Get<WeaponExtendPassive>(stats, "extendPassive"), "listPassive")
+        var card = Field<System.Collections.Generic.List<WeaponPassiveItem>>(Field<WeaponExtendPassive>(stats, "extendPassive"), "listPassive")
             .First(p => p.PassiveData.InitialID == lent.InitialID);
         Tap(card.btnChain);
         PrefData.UpdateCoin(data.UserWeaponData.CostEquipSlot1);
@@ -306,7 +292,7 @@ public class ShopAndBagsTests : GameTest
         var cost = data.UserWeaponData.CostReset2Slot / 2;
         PrefData.UpdateCoin(cost);
         Tap(stats, "btnReset");
-        Tap(Get<ResetStatsPanel>(stats, "resetStatsPanel"), "btnYes");
+        Tap(Field<ResetStatsPanel>(stats, "resetStatsPanel"), "btnYes");
         Assert.Equal(0, PrefData.CurrentCoin);
         Assert.Equal(0, PassiveManager.Instance.PackPassiveWeas.GetPackPassive(3).ID2);
     }
@@ -318,7 +304,7 @@ public class ShopAndBagsTests : GameTest
         var data = DataManager.instance;
         var hero = data.GetCharacter(3);
         Assert.False(hero.IsOwn);
-        var bag = Get<CharacterBagPanel>(Menu.Instance, "CharacterBagPanel");
+        var bag = Field<CharacterBagPanel>(Menu.Instance, "CharacterBagPanel");
         Tap(HomeScene.Instance, "btnCharacterBag");
         Pick(bag.scroll, 3);
         var stats = bag.extendContent.StatsContent;
@@ -329,7 +315,7 @@ public class ShopAndBagsTests : GameTest
         Assert.True(data.GetCharacter(3).IsOwn);
         Assert.Equal(0, PrefData.CurrentGem);
 
-        var slot = Get<CharacterPassiveItem[]>(stats, "passiveItems")[0];
+        var slot = Field<CharacterPassiveItem[]>(stats, "passiveItems")[0];
         Assert.False(slot.btnChain.gameObject.activeSelf);
         while (hero.currentLevel < 4)
         {
@@ -340,7 +326,7 @@ public class ShopAndBagsTests : GameTest
         Assert.Equal(0, PrefData.CurrentSpellsHero);
         Assert.True(slot.btnChain.gameObject.activeSelf);
         Tap(slot.btnChain);
-        Assert.True(Get<GameObject>(stats, "extendPassive").activeSelf);
+        Assert.True(Field<GameObject>(stats, "extendPassive").activeSelf);
 
         // A passive kept in the slot shows the reset, which frees the slot for half the two-slot cost.
         PassiveManager.Instance.UpdatePackPassiveChar(hero, 1, 2);
@@ -349,15 +335,15 @@ public class ShopAndBagsTests : GameTest
         Pick(bag.scroll, 3);
         PrefData.UpdateCoin(data.UserCharData.CostReset2Slot / 2);
         Tap(stats, "btnReset");
-        Tap(Get<ResetStatsPanel>(stats, "resetStatsPanel"), "btnYes");
+        Tap(Field<ResetStatsPanel>(stats, "resetStatsPanel"), "btnYes");
         Assert.Equal(0, PrefData.CurrentCoin);
         Assert.Equal(0, PassiveManager.Instance.GetPackPassiveChar(3).ID2);
-        Assert.False(Get<ButtonBase>(stats, "btnReset").gameObject.activeSelf);
+        Assert.False(Field<ButtonBase>(stats, "btnReset").gameObject.activeSelf);
 
         Tap(bag.extendContent.BtnTabs[1]);
         var skins = bag.extendContent.SkinsContent;
         var skin = hero.ListSkin.First(k => k.currency == SMCurreny.Diamond);
-        var card = Get<System.Collections.Generic.List<ButtonBase>>(skins, "listBtnSkinItem")[hero.ListSkin.IndexOf(skin)];
+        var card = Field<System.Collections.Generic.List<ButtonBase>>(skins, "listBtnSkinItem")[hero.ListSkin.IndexOf(skin)];
         Tap(card);
         PrefData.UpdateGem(skin.Cost);
         Tap(skins, "btnUnlockGem");
@@ -372,15 +358,15 @@ public class ShopAndBagsTests : GameTest
     {
         Home();
         var data = DataManager.instance;
-        var bag = Get<UICommon.PetBagPanel>(Menu.Instance, "PetBagPanel");
+        var bag = Field<UICommon.PetBagPanel>(Menu.Instance, "PetBagPanel");
         Tap(HomeScene.Instance, "btnPetBag");
         var pet = data.UserPetData.ListData.Datas.First(p => p.currentLevel < 0);
-        for (var i = 0; i < 10 && Get<int>(bag, "currentIndex") != data.UserPetData.ListData.Datas.IndexOf(pet); i++)
+        for (var i = 0; i < 10 && Field<int>(bag, "currentIndex") != data.UserPetData.ListData.Datas.IndexOf(pet); i++)
         {
             Tap(bag.InventoryLeftPanelInfo, "btnnextInventory");
         }
 
-        Assert.False(Get<ButtonBase>(bag, "btnEquip").gameObject.activeSelf);
+        Assert.False(Field<ButtonBase>(bag, "btnEquip").gameObject.activeSelf);
         Give(pet.MaterialNeedNext);
         PrefData.UpdateSpellsPet(pet.NextLevelInfor.Cost);
         Tap(bag, "btnUpgrade");
@@ -390,15 +376,15 @@ public class ShopAndBagsTests : GameTest
         Tap(bag, "btnEquip");
         Assert.Equal(pet.ID, PrefData.CurrentPetID);
         Assert.Equal(pet.CurrentLevelInfor.HP, PrefData.HpExtraPet);
-        Assert.False(Get<ButtonBase>(bag, "btnEquip").interactable);
+        Assert.False(Field<ButtonBase>(bag, "btnEquip").interactable);
 
         // Before a battle the pet is chosen again among the owned ones.
         var preBattle = PreBattle();
         Tap(bag.closeButton);
-        Tap(Get<StoryMapNormalItem[]>(Menu.Instance.MapSelection, "normalMapItems")[0], "mainButton");
-        var pets = Get<EquipPetPanel>(Menu.Instance, "EquipPetPanel");
+        Tap(Field<StoryMapNormalItem[]>(Menu.Instance.MapSelection, "normalMapItems")[0], "mainButton");
+        var pets = Field<EquipPetPanel>(Menu.Instance, "EquipPetPanel");
         Tap(preBattle, "btnSelectPet");
-        var item = Get<Transform>(pets, "itemContainer").GetComponentsInChildren<EquipPetItem>().Single();
+        var item = Field<Transform>(pets, "itemContainer").GetComponentsInChildren<EquipPetItem>().Single();
         Assert.Equal(pet.ID, item.petInfo.ID);
         PrefData.CurrentPetID = 0;
         Tap(item, "mainButton");
@@ -424,7 +410,7 @@ public class ShopAndBagsTests : GameTest
         data.OwnedMaterials.AddItem(material, 3);
         Tap(HomeScene.Instance, "btnMaterialBag");
         var bag = Menu.Instance.MaterialBagPanel;
-        var cards = Get<System.Collections.Generic.List<InventoryMaterialItem>>(bag.showUpPanel, "items");
+        var cards = Field<System.Collections.Generic.List<InventoryMaterialItem>>(bag.showUpPanel, "items");
         Tap(cards.First(c => c.Data.Id == "m1-1").GetComponent<ButtonBase>());
         var detail = bag.showUpPanel.detailMaterialPanel;
         Tap(detail, "btnPlus");
@@ -440,11 +426,11 @@ public class ShopAndBagsTests : GameTest
 
         // A pet's craft shows where its material drops: go hunting opens that level's pre-battle panel.
         Tap(HomeScene.Instance, "btnPetBag");
-        var pack = Get<MaterialPackContent>(Get<UICommon.PetBagPanel>(Menu.Instance, "PetBagPanel"), "materialPackContent");
-        var card = Get<InventoryMaterialItem[]>(pack, "listBtnMaterial")[0];
+        var pack = Field<MaterialPackContent>(Field<UICommon.PetBagPanel>(Menu.Instance, "PetBagPanel"), "materialPackContent");
+        var card = Field<InventoryMaterialItem[]>(pack, "listBtnMaterial")[0];
         Tap(card.GetComponent<ButtonBase>());
-        Tap(Get<InventoryCollectMaterial>(pack, "collectMaterial"), "btnGoHunting");
-        var level = Get<StoryMapNormalItem>(Assert.IsType<EquipmentPanel>(Menu.Instance.CurrentFrame), "mapItemSelected");
+        Tap(Field<InventoryCollectMaterial>(pack, "collectMaterial"), "btnGoHunting");
+        var level = Field<StoryMapNormalItem>(Assert.IsType<EquipmentPanel>(Menu.Instance.CurrentFrame), "mapItemSelected");
         Assert.Contains(level.enemies, e => new string(e.Where(char.IsDigit).ToArray()) == card.Data.EnemyID.ToString());
     }
 
@@ -453,21 +439,21 @@ public class ShopAndBagsTests : GameTest
     {
         Home();
         var panel = PreBattle();
-        var levels = Get<StoryMapNormalItem[]>(Menu.Instance.MapSelection, "normalMapItems");
+        var levels = Field<StoryMapNormalItem[]>(Menu.Instance.MapSelection, "normalMapItems");
         Assert.False(levels[1].Unlocked);
         Tap(levels[1], "mainButton");
         Assert.Null(Menu.Instance.CurrentFrame);
 
         Tap(levels[0], "mainButton");
         Assert.Same(panel, Menu.Instance.CurrentFrame);
-        var modes = Get<ButtonBase[]>(panel, "btnEnemyModes");
+        var modes = Field<ButtonBase[]>(panel, "btnEnemyModes");
         Assert.False(modes[1].interactable);
         Assert.False(modes[2].interactable);
 
         var other = PrefData.CurrentSword2;
         Tap(panel, "btnEquiptSword1");
         var swords = Menu.Instance.EquipWeaponPanel;
-        var item = Get<Transform>(swords, "itemContainer").GetComponentsInChildren<EquipWeaponItem>().First(i => i.swordInfo.n_Id == other);
+        var item = Field<Transform>(swords, "itemContainer").GetComponentsInChildren<EquipWeaponItem>().First(i => i.swordInfo.n_Id == other);
         Tap(item, "mainButton");
         Assert.Equal(other, PrefData.CurrentSword1);
         Tap(swords, "btnEquip");
@@ -485,8 +471,8 @@ public class ShopAndBagsTests : GameTest
         PrefData.UnlockedLevel = 3;
         Home();
         var panel = PreBattle();
-        var special = Get<StoryMapSpecialItem[]>(Menu.Instance.MapSelection, "specialMapItems")[0];
-        var count = Get<TMPro.TextMeshProUGUI>(special, "txtPlayCount");
+        var special = Field<StoryMapSpecialItem[]>(Menu.Instance.MapSelection, "specialMapItems")[0];
+        var count = Field<TMPro.TextMeshProUGUI>(special, "txtPlayCount");
         Assert.True(special.Unlocked);
         Assert.Equal(GameConfig.SpecialGiveTicket + "/3", count.text);
 
@@ -514,8 +500,8 @@ public class ShopAndBagsTests : GameTest
         Tap(HomeScene.Instance, "btnMinimodePanel");
         var panel = Menu.Instance.MinimodePanel;
         var current = DataManager.instance.CurrentSeason;
-        Assert.Equal("0/" + current.Target1No, Get<TMPro.TMP_Text>(panel, "txtTarget1").text);
-        Assert.False(Get<ButtonBase>(panel, "btnClaim").interactable);
+        Assert.Equal("0/" + current.Target1No, Field<TMPro.TMP_Text>(panel, "txtTarget1").text);
+        Assert.False(Field<ButtonBase>(panel, "btnClaim").interactable);
 
         // The season's mini games played: each target reached.
         PrefData.AddCurrentSeasonAmount("TARGET1_AMOUNT", current.Target1No);
@@ -523,13 +509,13 @@ public class ShopAndBagsTests : GameTest
         PrefData.AddCurrentSeasonAmount("TARGET3_AMOUNT", current.Target3No);
         Tap(panel.closeButton);
         Tap(HomeScene.Instance, "btnMinimodePanel");
-        Assert.True(Get<ButtonBase>(panel, "btnClaim").interactable);
+        Assert.True(Field<ButtonBase>(panel, "btnClaim").interactable);
         var before = Materials();
         Tap(panel, "btnClaim");
         EngineHost.RunFor(4f);
         Assert.True(Materials() > before);
         Assert.Equal(0, PrefData.GetCurrentSeasonAmount("TARGET1_AMOUNT"));
-        Assert.False(Get<ButtonBase>(panel, "btnClaim").interactable);
+        Assert.False(Field<ButtonBase>(panel, "btnClaim").interactable);
         Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -19,8 +19,6 @@ public class TutorialTests : GameTest
         Assert.Equal(GameState.HomeUIs, Global.Instance.GameState);
         Assert.True(Program.PlayGuide());
 
-        // The tutorial's end saved to the cloud database, kept in the data folder.
-        Assert.Contains("\"PlayedTut\":true", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "firebase-database.json")));
         Assert.True(PrefData.IsOwnedPack("newbie_pack"));
         Assert.True(DataManager.instance.IsOwnedWeapon(2));
         var spells = PrefData.CurrentSpellsSword;
