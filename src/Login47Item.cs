@@ -1,6 +1,7 @@
 /*
- * Shows one login day's flag reward and chest icon and handles its claim: flags are granted, a
- * chest popup opens, the day is recorded, and then the parent's callback runs.
+ * Shows one login day's (or one play-time mission's) flag reward and chest icon and handles its
+ * claim: flags are granted, a chest popup opens, the day or mission is recorded, and then the
+ * parent's callback runs.
  */
 using TMPro;
 using UnityEngine;
@@ -20,13 +21,15 @@ public class Login47Item : MonoBehaviour
     public ButtonBase btnClaim;
 
     public Daily47Infor data;
+    public bool playTime;
 
-    public void Init(Daily47Infor data, Sprite chestIcon, System.Action onUpdateLoginState)
+    public void Init(Daily47Infor data, Sprite chestIcon, System.Action onUpdateLoginState, bool playTime = false)
     {
         this.data = data;
+        this.playTime = playTime;
         flagAm.text = data.rewardAmount.ToString();
         iconChest.sprite = chestIcon;
-        day.text = "今天 " + data.id;
+        day.text = playTime ? data.id + " 分钟" : "今天 " + data.id;
 
 
         btnClaim.onClick.AddListener(() =>
@@ -44,6 +47,13 @@ public class Login47Item : MonoBehaviour
         // LogTime gives id 2.
         var id = (int)data.rewardType - (int)Shop.BuyType.LogTime;
         Popup.Instance.ShowPopup<OpenChestPopup>(Global.Instance.PrefabCache.OpenChestPopup, DataManager.instance.GetChestInfo(id));
-        DataManager.instance.ClaimLogin47(data.id);
+        if (playTime)
+        {
+            DataManager.instance.ClaimPlayTime47(data.id);
+        }
+        else
+        {
+            DataManager.instance.ClaimLogin47(data.id);
+        }
     }
 }

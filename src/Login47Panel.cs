@@ -1,7 +1,8 @@
 /*
- * The event's login tab: one card per login day with its flag reward and chest. A day whose reward
- * is due (a day before the current login day) and unclaimed shows its claim button; a claimed day
- * shows its tick.
+ * The event's login tab: one card per login day with its flag reward and chest, and one card per
+ * play-time mission in a list of its own. A day whose reward is due (a day before the current
+ * login day) or a mission whose minutes are played, unclaimed, shows its claim button; a claimed
+ * one shows its tick.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -10,6 +11,7 @@ public class Login47Panel : MonoBehaviour
 {
     [SerializeField] private Login47Item itemPrefab;
     [SerializeField] private RectTransform container;
+    [SerializeField] private RectTransform playTimeContainer;
 
     private List<Login47Item> items = new List<Login47Item>();
 
@@ -18,12 +20,22 @@ public class Login47Panel : MonoBehaviour
         var eventData = Menu.Instance.EventPanel.event47.event47Data;
         foreach (var data in eventData.dailyMissions)
         {
-            var item = itemPrefab.Spawn(container);
-            item.transform.localScale = Vector3.one;
-            var chest = DataManager.instance.GetChestInfo((int)data.rewardType - (int)Shop.BuyType.LogTime);
-            item.Init(data, Global.Instance.SpriteCache.GetShopUISprite(chest.ImageName), UpdateLoginState);
-            items.Add(item);
+            AddItem(data, container, false);
         }
+
+        foreach (var data in eventData.playtimeMissions)
+        {
+            AddItem(data, playTimeContainer, true);
+        }
+    }
+
+    private void AddItem(Daily47Infor data, RectTransform parent, bool playTime)
+    {
+        var item = itemPrefab.Spawn(parent);
+        item.transform.localScale = Vector3.one;
+        var chest = DataManager.instance.GetChestInfo((int)data.rewardType - (int)Shop.BuyType.LogTime);
+        item.Init(data, Global.Instance.SpriteCache.GetShopUISprite(chest.ImageName), UpdateLoginState, playTime);
+        items.Add(item);
     }
 
     private void OnEnable()
@@ -35,10 +47,11 @@ public class Login47Panel : MonoBehaviour
     {
         foreach (var item in items)
         {
-            var simple = DataManager.instance.GetLogin47Simple(item.data.id);
+            var simple = item.playTime ? DataManager.instance.GetPlayTime47Simple(item.data.id) : DataManager.instance.GetLogin47Simple(item.data.id);
             var claimed = simple != null && simple.claimed;
+            var due = item.playTime ? item.data.id <= GameManager.Instance.GetPlayedTime() : item.data.id < DataManager.instance.loginDays;
             item.tick.gameObject.SetActive(claimed);
-            item.btnClaim.gameObject.SetActive(!claimed && item.data.id < DataManager.instance.loginDays);
+            item.btnClaim.gameObject.SetActive(!claimed && due);
         }
     }
 }

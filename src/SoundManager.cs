@@ -84,6 +84,8 @@ public class SoundManager : MonoBehaviour
         bgmSource.loop = true;
         bgmSource.volume = BackgroundVolume;
         seSource = gameObject.AddComponent<AudioSource>();
+        // The app opens on the lobby music, which plays on into the home screen.
+        PlayLobbyBgm();
     }
 
     public void SetBgmStatus(bool enable)

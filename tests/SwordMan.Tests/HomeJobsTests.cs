@@ -87,6 +87,10 @@ public class HomeJobsTests : GameTest
     public void SettingsKeepMusicAndSoundAndTheDebugCheatsPanelGrantsGems()
     {
         BootHome();
+        // The home screen plays the lobby music after the start.
+        var bgm = Field<AudioSource>(SoundManager.instance, "bgmSource");
+        Assert.True(bgm.isPlaying);
+        Assert.Same(Field<AudioClip>(SoundManager.instance, "lobbyBgm"), bgm.clip);
         var setting = Menu.Instance.SettingPanel;
         Tap(Home("btnSetting"));
         Assert.Same(setting, Menu.Instance.CurrentFrame);
@@ -97,7 +101,7 @@ public class HomeJobsTests : GameTest
         Field<Toggle>(setting, "toggleSound").isOn = false;
         Field<Slider>(setting, "sliderMusic").value = 0.25f;
         Field<Slider>(setting, "sliderSound").value = 0.5f;
-        Assert.False(Field<AudioSource>(SoundManager.instance, "bgmSource").isPlaying);
+        Assert.False(bgm.isPlaying);
         Assert.Equal(0, PlayerPrefs.GetInt("BackgroundMusicEnable", 1));
         Assert.Equal(0, PlayerPrefs.GetInt("SoundEffectEnable", 1));
         Assert.Equal(0.25f, PlayerPrefs.GetFloat("BackgroundVolume", 1f));
@@ -405,20 +409,26 @@ public class HomeJobsTests : GameTest
         Tap(login[0].btnClaim);
         Assert.Equal(30, PrefData.CurrentFlag);
         Assert.True(login[0].tick.gameObject.activeSelf);
-        // Ten minutes played leave the play-time reward due, so the login tab keeps its dot.
+        // Ten minutes played leave the play-time reward due, so the login tab keeps its dot; its card pays once and the dot goes off.
         Assert.True(Dot(Field<ButtonBase>(ev, "btnLogin")));
+        var played = login.Single(i => i.playTime && i.data.id == 10);
+        Tap(played.btnClaim);
+        Assert.Equal(35, PrefData.CurrentFlag);
+        Assert.True(played.tick.gameObject.activeSelf);
+        Assert.False(played.btnClaim.gameObject.activeSelf);
+        Assert.False(Dot(Field<ButtonBase>(ev, "btnLogin")));
 
         Tap(Field<ButtonBase>(ev, "btnMara"));
         var marathon = Field<List<Marathon47Item>>(Field<Marathon47Panel>(ev, "marathonPanel"), "items").Single(i => i.data.id == 2);
         Tap(Field<ButtonBase>(marathon, "btnClaim"));
-        Assert.Equal(50, PrefData.CurrentFlag);
+        Assert.Equal(55, PrefData.CurrentFlag);
         Assert.True(Field<GameObject>(marathon, "tick").activeSelf);
         Assert.False(Dot(Field<ButtonBase>(ev, "btnMara")));
         Tap(Menu.Instance.EventPanel.closeButton);
 
         Tap(Home("btnShop47"));
         Tap(Field<ButtonBase>(offers[0], "btnBuy"));
-        Assert.Equal(0, PrefData.CurrentFlag);
+        Assert.Equal(5, PrefData.CurrentFlag);
         Assert.Equal("9/10", Field<TextMeshProUGUI>(offers[0], "txtLimit").text);
         Assert.Empty(EngineHost.Exceptions);
     }
