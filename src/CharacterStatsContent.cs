@@ -1,7 +1,8 @@
 /*
  * The hero bag's stats tab: the hero's HP, damage, crit damage and crit chance at its level (the
  * first level while not owned), its own passive, the two extra passives of its pack (a slot's tap
- * shows the extend panel; reset frees the filled slots for coins), and the unlock/upgrade button
+ * shows the extend panel, whose card puts another hero's passive in it; reset frees the filled slots
+ * for coins; a hero that lent its passive takes none), and the unlock/upgrade button
  * priced by the next level.
  */
 using Sydelio.Common;
@@ -12,7 +13,7 @@ public class CharacterStatsContent : InventoryStatsContent<CharacterInfor>
 {
     [Header("Extend Panel")]
     [SerializeField] private CharacterBagPanel characterBagPanel;
-    [SerializeField] private GameObject extendPassive;
+    [SerializeField] private CharacterExtendPassive extendPassive;
 
     [Header("Stats")]
     [SerializeField] private TextMeshProUGUI txtHP;
@@ -31,8 +32,10 @@ public class CharacterStatsContent : InventoryStatsContent<CharacterInfor>
     public override void Awake()
     {
         EventDispatcher.AddListener(EventKey.OnUpgradeCharacter, OnCharacterDataChanged);
-        extendPassiveGameObject = extendPassive;
+        extendPassiveGameObject = extendPassive.gameObject;
         base.Awake();
+        extendPassive.SpawnBtnExtendPassive(btnSupportPassive.GetComponent<CharacterPassiveItem>());
+        extendPassive.OnExchangeCard = OnTakePassive;
     }
 
     private void OnDestroy()
@@ -56,7 +59,7 @@ public class CharacterStatsContent : InventoryStatsContent<CharacterInfor>
 
     public void OnChangeInventoryData(CharacterInfor infor)
     {
-        extendPassive.SetActive(false);
+        extendPassive.Hide();
         resetStatsPanel.gameObject.SetActive(false);
         charInfor = infor;
         if (gameObject.activeInHierarchy == false)
@@ -81,7 +84,7 @@ public class CharacterStatsContent : InventoryStatsContent<CharacterInfor>
         ShowPackPassive();
         ShowPassiveSlot(infor.currentLevel);
         UpdateCostResetPassive();
-        IgnoreAllButton(!infor.IsOwn);
+        IgnoreAllButton(!infor.IsOwn || PassiveManager.Instance.IsCharLostPassive(infor.ID));
     }
 
     protected override void AssignVariable()
@@ -101,7 +104,7 @@ public class CharacterStatsContent : InventoryStatsContent<CharacterInfor>
             pItem.AssignEventChainButton(() =>
             {
                 OnClicked(buttonBase, string.Empty, true);
-                extendPassive.SetActive(!extendPassive.activeInHierarchy);
+                extendPassive.Show(charInfor.ID);
             }, true);
             passiveItems[i] = pItem;
             listBtnPassive.Add(buttonBase);
@@ -146,15 +149,15 @@ public class CharacterStatsContent : InventoryStatsContent<CharacterInfor>
         NotificationText.Instance.Show("升级成功", NotificationText.NoticeType.Info);
     }
 
-    private int SlotFill()
+    private void OnTakePassive(PassiveCharacterDataBase passive)
     {
-        var pack = PassiveManager.Instance.GetPackPassiveChar(charInfor.ID);
-        return pack == null ? 0 : (pack.ID2 != 0 ? 1 : 0) + (pack.ID3 != 0 ? 1 : 0);
+        PassiveManager.Instance.UpdatePackPassiveChar(charInfor, passive.InitialID, listBtnPassive.IndexOf(btnPassiveSelecting) + 2);
+        OnChangeInventoryData(charInfor);
     }
 
     private void UpdateCostResetPassive()
     {
-        var fillSlot = charInfor.currentLevel < 1 ? 0 : SlotFill();
+        var fillSlot = charInfor.currentLevel < 1 ? 0 : PassiveManager.Instance.PackPassiveChars.GetSlotFill(charInfor.ID);
         btnReset.gameObject.SetActive(fillSlot != 0);
         costResetPassive = (int)(fillSlot / 2f * charData.CostReset2Slot);
     }
@@ -162,7 +165,7 @@ public class CharacterStatsContent : InventoryStatsContent<CharacterInfor>
     protected override void OnYesResetClicked()
     {
         base.OnYesResetClicked();
-        var cost = (int)(SlotFill() / 2f * charData.CostReset2Slot);
+        var cost = (int)(PassiveManager.Instance.PackPassiveChars.GetSlotFill(charInfor.ID) / 2f * charData.CostReset2Slot);
         if (PrefData.CurrentCoin < cost)
         {
             NotificationText.Instance.Show("金币不足!", NotificationText.NoticeType.Error);

@@ -29,4 +29,12 @@ public class ListPackPassiveCharacter
     {
         return Datas.Find(x => x.ID1 == id);
     }
+
+    public int GetSlotFill(int id)
+    {
+        var pack = GetPackPassive(id);
+        if (pack == null)
+            return 0;
+        return (pack.ID2 != 0 ? 1 : 0) + (pack.ID3 != 0 ? 1 : 0);
+    }
 }

@@ -315,31 +315,6 @@ public class ShopAndBagsTests : GameTest
         Assert.True(data.GetCharacter(3).IsOwn);
         Assert.Equal(0, PrefData.CurrentGem);
 
-        var slot = Field<CharacterPassiveItem[]>(stats, "passiveItems")[0];
-        Assert.False(slot.btnChain.gameObject.activeSelf);
-        while (hero.currentLevel < 4)
-        {
-            PrefData.UpdateSpellsHero(hero.NextLevelInfor.Price[0].Cost);
-            Tap(stats, "btnUpgrade");
-        }
-
-        Assert.Equal(0, PrefData.CurrentSpellsHero);
-        Assert.True(slot.btnChain.gameObject.activeSelf);
-        Tap(slot.btnChain);
-        Assert.True(Field<GameObject>(stats, "extendPassive").activeSelf);
-
-        // A passive kept in the slot shows the reset, which frees the slot for half the two-slot cost.
-        PassiveManager.Instance.UpdatePackPassiveChar(hero, 1, 2);
-        Tap(bag.closeButton);
-        Tap(HomeScene.Instance, "btnCharacterBag");
-        Pick(bag.scroll, 3);
-        PrefData.UpdateCoin(data.UserCharData.CostReset2Slot / 2);
-        Tap(stats, "btnReset");
-        Tap(Field<ResetStatsPanel>(stats, "resetStatsPanel"), "btnYes");
-        Assert.Equal(0, PrefData.CurrentCoin);
-        Assert.Equal(0, PassiveManager.Instance.GetPackPassiveChar(3).ID2);
-        Assert.False(Field<ButtonBase>(stats, "btnReset").gameObject.activeSelf);
-
         Tap(bag.extendContent.BtnTabs[1]);
         var skins = bag.extendContent.SkinsContent;
         var skin = hero.ListSkin.First(k => k.currency == SMCurreny.Diamond);
@@ -351,6 +326,47 @@ public class ShopAndBagsTests : GameTest
         Assert.True(data.GetCharacter(3).ListSkin.First(k => k.Id == skin.Id).IsOwn);
         Assert.Equal(skin.Id, data.GetCharacter(3).CurrentSkinId);
         Assert.Equal(0, PrefData.CurrentGem);
+        Tap(bag.extendContent.BtnTabs[0]);
+
+        var slot = Field<CharacterPassiveItem[]>(stats, "passiveItems")[0];
+        Assert.False(slot.btnChain.gameObject.activeSelf);
+        while (hero.currentLevel < 4)
+        {
+            PrefData.UpdateSpellsHero(hero.NextLevelInfor.Price[0].Cost);
+            Tap(stats, "btnUpgrade");
+        }
+
+        Assert.Equal(0, PrefData.CurrentSpellsHero);
+        Assert.True(slot.btnChain.gameObject.activeSelf);
+
+        // The upgraded starter hero lends its passive to the slot: it is locked in the equip lists, and reset frees the slot for half the two-slot cost.
+        Pick(bag.scroll, 1);
+        PrefData.UpdateSpellsHero(data.GetCharacter(1).NextLevelInfor.Price[0].Cost);
+        Tap(stats, "btnUpgrade");
+        Pick(bag.scroll, 3);
+        Tap(slot.btnChain);
+        var lent = Field<System.Collections.Generic.List<CharacterPassiveItem>>(Field<CharacterExtendPassive>(stats, "extendPassive"), "listPassive").Single(p => p.gameObject.activeSelf);
+        Tap(lent.btnChain);
+        Assert.Equal(1, PassiveManager.Instance.GetPackPassiveChar(3).ID2);
+        Assert.Equal(lent.PassiveData.Name, Field<TMPro.TextMeshProUGUI>(slot, "txtContent").text);
+        Tap(bag.closeButton);
+        Tap(Field<StoryMapNormalItem[]>(Menu.Instance.MapSelection, "normalMapItems")[0], "mainButton");
+        Tap(PreBattle(), "btnStartBattle");
+        Assert.Equal("您的角色已锁定，请再次选择!", Notice());
+        Tap(PreBattle(), "btnSelectCharacter");
+        var heroes = Field<Transform>(Field<EquipCharacterPanel>(Menu.Instance, "EquipCharacterPanel"), "itemContainer").GetComponentsInChildren<EquipCharacterItem>();
+        Assert.False(Field<ButtonBase>(heroes.Single(h => h.characterInfo.ID == 1), "mainButton").interactable);
+        Tap(Menu.Instance.CurrentFrame.closeButton);
+        Tap(PreBattle().closeButton);
+        Tap(HomeScene.Instance, "btnCharacterBag");
+        Pick(bag.scroll, 3);
+        PrefData.UpdateCoin(data.UserCharData.CostReset2Slot / 2);
+        Tap(stats, "btnReset");
+        Tap(Field<ResetStatsPanel>(stats, "resetStatsPanel"), "btnYes");
+        Assert.Equal(0, PrefData.CurrentCoin);
+        Assert.Equal(0, PassiveManager.Instance.GetPackPassiveChar(3).ID2);
+        Assert.False(Field<ButtonBase>(stats, "btnReset").gameObject.activeSelf);
+
     }
 
     [Fact]

@@ -1,0 +1,80 @@
+/*
+ * The hero bag's extend panel: a card for each hero's passive. It shows the passives that the hero in
+ * the bag can take: another hero's, upgraded and no higher than the hero's own level, neither lent
+ * nor carrying others. A card's tap hands its passive to the slot.
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CharacterExtendPassive : ExtendPanelPassiveBase
+{
+    [Header("Other")]
+    [SerializeField]
+    private RectTransform rectBtnContainer;
+
+    [SerializeField]
+    private List<CharacterPassiveItem> listPassive;
+
+    [SerializeField]
+    private int currentID;
+
+    public Action<PassiveCharacterDataBase> OnExchangeCard;
+
+    private GCharacterData userData => DataManager.instance.UserCharData;
+
+    private void OnEnable()
+    {
+        ShowListPassive();
+    }
+
+    protected override void ShowListPassive()
+    {
+        base.ShowListPassive();
+
+        var current = userData.GetCharacter(currentID);
+        foreach (var item in listPassive)
+        {
+            var id = item.PassiveData.InitialID;
+            var level = userData.GetCharacter(id).currentLevel;
+            item.gameObject.SetActive(current != null && id != currentID && level >= 1 && level <= current.currentLevel
+                                      && !passiveM.IsCharLostPassive(id) && !passiveM.IsCharHasOtherPassive(id));
+        }
+    }
+
+    public override void Show(int currentID)
+    {
+        base.Show(currentID);
+
+        this.currentID = currentID;
+        gameObject.SetActive(!gameObject.activeInHierarchy);
+    }
+
+    public override void Hide()
+    {
+        gameObject.SetActive(false);
+    }
+
+    public void SpawnBtnExtendPassive(CharacterPassiveItem btnPrefab)
+    {
+        listPassive = new List<CharacterPassiveItem>();
+
+        foreach (var character in userData.ListData.Datas)
+        {
+            var go = btnPrefab.Spawn(rectBtnContainer);
+            go.transform.localScale = Vector3.one;
+
+            var passive = userData.GetPassiveCharacter(character.ID);
+
+            go.isExtendPassive = true;
+            go.UpdateContent(passive);
+            go.AssignEventChainButton(() =>
+            {
+                OnExchangeCard(passive);
+                Hide();
+            }, false);
+
+            listPassive.Add(go);
+        }
+    }
+}
