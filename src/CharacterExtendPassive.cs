@@ -13,10 +13,8 @@ public class CharacterExtendPassive : ExtendPanelPassiveBase
     [SerializeField]
     private RectTransform rectBtnContainer;
 
-    [SerializeField]
     private List<CharacterPassiveItem> listPassive;
 
-    [SerializeField]
     private int currentID;
 
     public Action<PassiveCharacterDataBase> OnExchangeCard;
