@@ -122,7 +122,10 @@ public static partial class Program
         var loot = missions.Where(m => m.Type == SMMissionType.Collection).Select(m => m.TargetId).Distinct()
             .Select(id => new MaterialDropInfo { MaterialId = id, DropRates = 100, Quantity = 1, QuantityMin = 1 }).ToList();
         var map = Map(name);
-        var enemies = missions.Where(m => m.Type == SMMissionType.Kill).Select(m => m.TargetId).Distinct().ToList();
+        // Each target as many times as its kill missions ask on the hardest mode.
+        var modes = Enum.GetValues(typeof(EnemyMode)).Cast<EnemyMode>();
+        var enemies = missions.Where(m => m.Type == SMMissionType.Kill).GroupBy(m => m.TargetId)
+            .SelectMany(g => Enumerable.Repeat(g.Key, g.Max(m => modes.Max(m.GetTargetAmount)))).ToList();
         var gate = FinishGate(map, enemies.Count + 1);
         for (var i = 0; i < enemies.Count; i++)
         {
@@ -194,6 +197,7 @@ public static partial class Program
     {
         var map = EngineHost.CreatePrefab(name);
         Point("StartPoint", map.transform, -2f);
+        SceneFiller.Child<BoxCollider2D>("Ground", map.transform, true).tag = TagDefined.GROUND;
         return map;
     }
 

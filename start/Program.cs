@@ -138,12 +138,12 @@ public static partial class Program
         SceneFiller.Holds["EquipWeaponPanel.itemPrefab"] = new[] { typeof(EquipWeaponItem) };
         SceneFiller.Holds["EquipPetPanel.itemPrefab"] = new[] { typeof(EquipPetItem) };
         SceneFiller.Holds["Menu.EquipmentPanel"] = new[] { typeof(EquipmentMinimodePanel) };
-        SceneFiller.Holds["DropItemSystem._baseMaterialPrefab"] = new[] { typeof(DropItem), typeof(Rigidbody2D) };
+        SceneFiller.Holds["DropItemSystem._baseMaterialPrefab"] = new[] { typeof(DropItem), typeof(Rigidbody2D), typeof(BoxCollider2D) };
         SceneFiller.Holds["DropItem.imageTrans"] = new[] { typeof(SpriteRenderer) };
         SceneFiller.Holds["ChestItem.detailPopupPrefab"] = new[] { typeof(ChestDetailPopup) };
         foreach (var coin in new[] { "bronze", "silver", "gold" })
         {
-            SceneFiller.Holds["DropItemSystem._" + coin + "CoinPrefab"] = new[] { typeof(CoinItem), typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(Animator) };
+            SceneFiller.Holds["DropItemSystem._" + coin + "CoinPrefab"] = new[] { typeof(CoinItem), typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(Animator) };
         }
 
         SceneFiller.Holds["TextDamage.SingleNumberPrefab"] = new[] { typeof(SpriteRenderer), typeof(SingleText) };

@@ -82,14 +82,14 @@ public abstract class BattleTest : GameTest
         return spec.DmgTotal + spec.ArrayDmgAff.Skip(1).Sum();
     }
 
-    /// <summary>What lies on the ground lands (physics' collision with the ground) and the player walks over it.</summary>
+    /// <summary>What was dropped lands on the map's ground (physics' collision) and the player walks over it.</summary>
     protected static void PickUpDrops()
     {
+        var ground = GameManager.Instance.mapSpawnTrans.GetComponentsInChildren<Collider2D>().Single(c => c.CompareTag(TagDefined.GROUND));
         foreach (var drop in DropItemSystem.Instance.GetComponentsInChildren<DropItem>())
         {
-            var body = drop.GetComponent<Collider2D>() ?? drop.gameObject.AddComponent<BoxCollider2D>();
-            Program.Touch(drop, "OnCollisionEnter2D", new Collision2D(Collider(null, TagDefined.GROUND), body));
-            Program.Touch(Player, "OnTriggerStay2D", body);
+            Program.Touch(drop, "OnCollisionEnter2D", new Collision2D(ground, drop.GetComponent<Collider2D>()));
+            Program.Touch(Player, "OnTriggerStay2D", drop.GetComponent<Collider2D>());
         }
     }
 
@@ -120,7 +120,7 @@ public abstract class BattleTest : GameTest
 public class FlowBattleTests : BattleTest
 {
     [Fact]
-    public void LevelOneMovesJumpsAndAttacksThroughTheControlsKillsItsEnemyPicksUpTheLootAndWinsAtTheGate()
+    public void LevelOneMovesJumpsAndAttacksThroughTheControlsKillsItsSlimesPicksUpTheLootAndWinsAtTheGateWithTheKillMissionMet()
     {
         TapLevel();
         var rows = Field<MonsterItemEquipment[]>(Field<LeftEquipmentPanel>(Equipment, "leftEquipmentPanel"), "monsters");
@@ -140,8 +140,12 @@ public class FlowBattleTests : BattleTest
         buttons.ButtonJump.onDown.Invoke();
         Assert.True(Player.PlayerRigidbody.velocity.y > 0);
 
-        var enemy = Live<Enemy1>();
-        Assert.False(enemy.Gate.gameObject.activeSelf);
+        var slimes = GameManager.Instance.mapSpawnTrans.GetComponentsInChildren<Enemy1>();
+        var kill = DataManager.instance.MissionData.ListMissionData[0].ListLevelMission[0].ListMission[0];
+        Assert.Equal(kill.GetTargetAmount(EnemyMode.Hell), slimes.Length);
+        var enemy = slimes[0];
+        var gate = slimes.Last().Gate;
+        Assert.False(gate.gameObject.activeSelf);
         for (var i = 0; i < 20 && !enemy.IsDead(); i++)
         {
             EngineHost.RunFor(1f);
@@ -153,19 +157,29 @@ public class FlowBattleTests : BattleTest
         }
 
         Assert.True(enemy.IsDead());
+        foreach (var slime in slimes.Skip(1))
+        {
+            slime.DoOneHit();
+        }
+
         EngineHost.RunFor(3f);
-        Assert.True(enemy.Gate.gameObject.activeSelf);
+        Assert.True(gate.gameObject.activeSelf);
         PickUpDrops();
-        Assert.Contains(Player.collectedDropItems, m => m.Id == "m1-1");
+        Assert.Equal(slimes.Length, Player.collectedDropItems.Single(m => m.Id == "m1-1").Count);
         var coins = Player.GetIntCoinTotal();
-        Assert.Equal(DataManager.instance.GetEnemyInfor(EnemyTypeID.E1).CurrentMode.CoinValue, coins);
+        Assert.Equal(slimes.Length * DataManager.instance.GetEnemyInfor(EnemyTypeID.E1).CurrentMode.CoinValue, coins);
 
         EnterGate();
         Assert.True(Shown<GameWinPanel>());
         Assert.Equal(GameState.WinGame, Global.Instance.GameState);
         Assert.Equal(2, PrefData.UnlockedLevel);
+        Assert.True(kill.IsCompletedMission(EnemyMode.Ease));
+        Assert.Equal(coins.ToString(), Field<TMPro.TextMeshProUGUI>(Panel<GameWinPanel>(), "txtCoin").text);
+        Assert.Equal("x" + slimes.Length, Field<TMPro.TextMeshProUGUI>(Live<MaterialRewardItem>(), "txtCount").text);
         Assert.Equal(coins, PrefData.CurrentCoin);
-        Assert.Equal(1, DataManager.instance.GetOwnedMaterialCount("m1-1"));
+        Button<GameWinPanel>("btnX2Reward").onClick.Invoke();
+        Assert.Equal(2 * coins, PrefData.CurrentCoin);
+        Assert.Equal(2 * slimes.Length, DataManager.instance.GetOwnedMaterialCount("m1-1"));
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -306,14 +320,16 @@ public class MiniModeBattleTests : BattleTest
     }
 
     [Theory]
-    [InlineData("btnJumpQuestMode")]
-    [InlineData("btnMatrixMode")]
-    public void JumpQuestAndTheLabyrinthDropTheirTargetsAndRunToTheResult(string mode)
+    [InlineData("btnJumpQuestMode", "TARGET3_AMOUNT")]
+    [InlineData("btnMatrixMode", "TARGET2_AMOUNT")]
+    public void JumpQuestAndTheLabyrinthDropTheirTargetsAndAPickedUpTargetScoresAtTheResult(string mode, string points)
     {
         PlayMiniMode(mode);
-        Assert.NotEmpty(GameManager.Instance.mapSpawnTrans.GetComponentsInChildren<DropItem>());
+        var target = GameManager.Instance.mapSpawnTrans.GetComponentInChildren<DropItem>();
+        Program.Touch(Player, "OnTriggerStay2D", target.GetComponent<Collider2D>());
         EngineHost.RunFor(Mathf.Max(DataManager.instance.CurrentSeason.JumpDuration, DataManager.instance.CurrentSeason.MatrixDuration) + 1);
         Assert.True(Shown<MiniResultPanel>());
+        Assert.Equal(1, PrefData.GetCurrentSeasonAmount(points));
         Assert.Empty(EngineHost.Exceptions);
     }
 }
