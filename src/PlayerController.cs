@@ -2698,6 +2698,14 @@ public class PlayerController : MonoBehaviour
                 GoGate(gate);
             }
         }
+        else if (coll.CompareTag("BossZone"))
+        {
+            // The boss map's zone at its boss (MapInfo.Boss): the boss gets ready once the player walks in.
+            coll.gameObject.SetActive(false);
+            var boss = gameManager.MapData.Boss;
+            if (boss.GetComponent<Boss>()) boss.GetComponent<Boss>().DoPrepare(1f);
+            else boss.GetComponent<Enemy>().DoPrepare(1f);
+        }
         else if (!IsImortal)
         {
             if (coll.gameObject.CompareLayer("EnemyWeapon"))

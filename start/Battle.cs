@@ -72,12 +72,12 @@ public static partial class Program
         Wire(buttons.ButtonAttack2, buttons.OnButtonAttack2Clicked, buttons.OnButtonAttack2Up);
         Wire(buttons.ButtonInteract, buttons.OnButtonInterractClicked, buttons.OnButtonInterractUp);
 
-        // Each difficulty button holds its two eyes (image and particles) and a lock.
+        // Each difficulty button holds its two eyes (image and particles) and a lock, hidden until EquipmentPanel shows it.
         foreach (var mode in Field<ButtonBase[]>(SceneFiller.Find<EquipmentPanel>(), "btnEnemyModes"))
         {
             SceneFiller.Child<Image>("E1", mode.transform).gameObject.AddComponent<ParticleSystem>();
             SceneFiller.Child<Image>("E2", mode.transform).gameObject.AddComponent<ParticleSystem>();
-            SceneFiller.Child<RectTransform>("Lock", mode.transform);
+            SceneFiller.Child<RectTransform>("Lock", mode.transform).gameObject.SetActive(false);
         }
 
         // A level item's unlocked art is an image; a boss item is an image with its stage art deep in its deck.
@@ -128,6 +128,17 @@ public static partial class Program
         {
             // The farthest enemy (a boss level's boss) opens the gate when it dies.
             EnemyPrefab(Kind("Enemy" + enemies[i].Substring(1), "Boss" + enemies[i]), map.transform, (i + 1) * MapStep, loot, i == enemies.Count - 1 ? gate : null);
+        }
+
+        if (name.EndsWith("-10"))
+        {
+            // A boss level's map holds its boss as the child Boss (MapInfo.Boss) and, on the way to it, the zone where it gets ready.
+            var boss = map.transform.Find(enemies[enemies.Count - 1]);
+            boss.name = "Boss";
+            (map.AddComponent<MapManager>().MapInfo = ScriptableObject.CreateInstance<MapInformation>()).Type = MapType.BOSS;
+            var zone = Point("BossZone", map.transform, boss.localPosition.x - MapStep / 2).gameObject.AddComponent<BoxCollider2D>();
+            zone.isTrigger = true;
+            zone.tag = "BossZone";
         }
 
         return map;

@@ -232,6 +232,14 @@ public class FlowBattleTests : BattleTest
     {
         Battle(1, 10);
         var boss = Live<Enemy15>();
+        var bar = Panel<IngamePanel>().BossHPBar.gameObject;
+        EngineHost.RunFor(4f);
+        Assert.False(bar.activeSelf || Field<bool>(boss, "_isAttack"));
+
+        // The player reaches the zone before the boss: its HP bar shows and it attacks.
+        Program.Touch(Player, "OnTriggerEnter2D", GameObject.FindGameObjectWithTag("BossZone").GetComponent<Collider2D>());
+        EngineHost.RunFor(4f);
+        Assert.True(bar.activeSelf && Field<bool>(boss, "_isAttack"));
         for (var i = 0; i < 500 && !boss.IsDead(); i++)
         {
             SwordHit(boss);
@@ -390,6 +398,7 @@ public class CombatBattleTests : BattleTest
         var hell = Field<ButtonBase[]>(Equipment, "btnEnemyModes")[2];
         Assert.True(hell.interactable);
         Assert.False(hell.transform.Find("Lock").gameObject.activeSelf);
+        Assert.False(Field<ButtonBase[]>(Equipment, "btnEnemyModes")[0].transform.Find("Lock").gameObject.activeSelf);
         hell.onClick.Invoke();
         Play();
 
