@@ -222,6 +222,7 @@ public class WeaponCraftContent : MonoBehaviour
             {
                 ForceCraft(weaponInfor);
                 DoCrafting(false);
+                return;
             }
             else if (timeBetween < weaponInfor.CraftDuration)
             {

@@ -173,7 +173,9 @@ public static class SceneFiller
                 }
                 else
                 {
-                    value = Blank(field.FieldType, field.Name, key, transform, depth, asset);
+                    // A tab's card container sits inside the tab's group of the same name (the shop's chestContainer in chestGroup).
+                    var group = field.Name.EndsWith("Container") ? type.GetField(field.Name.Replace("Container", "Group"), BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(owner) as GameObject : null;
+                    value = Blank(field.FieldType, field.Name, key, group != null ? group.transform : transform, depth, asset);
                 }
 
                 if (value != null)

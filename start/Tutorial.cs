@@ -59,8 +59,12 @@ public static partial class Program
             new MaterialSimpleInfo(trinity.SecondMatId, trinity.SecondMatQuantity)
         });
 
-        // The shop's own newbie cell, beside the feature list that the shop fills in normal mode, for the guide to point at.
-        shop.btnBuyNewBie = UnityEngine.Object.Instantiate(newbie, Field<GameObject>(shop, "featureGroup").transform)._btnBuy;
+        // The tutorial's own newbie cell, beside the feature list, for the guide to point at; once the tutorial is played, the
+        // shop spawns its newbie cell in that list (normal mode) and the start's would be a second one.
+        if (!PrefData.PlayedTutorial)
+        {
+            shop.btnBuyNewBie = UnityEngine.Object.Instantiate(newbie, Field<GameObject>(shop, "featureGroup").transform)._btnBuy;
+        }
 
         // The player's body, on the Character layer that the tutorial's boards look for.
         var player = SceneFiller.Find<PlayerController>();

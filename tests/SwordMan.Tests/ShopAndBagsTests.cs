@@ -174,6 +174,14 @@ public class ShopAndBagsTests : GameTest
         Assert.Equal(before + 5, DataManager.instance.GetOwnedMaterialCount("m1-1"));
         Assert.IsType<GiftCodeRewardPopup>(Popup.Instance.CurrentFrame);
 
+        // The server remembers the spent code when the app starts again.
+        Relaunch();
+        Home();
+        Menu.Instance.ShowShopPanel(ShopPanel.Tab.Gifcode);
+        EngineHost.Step(2);
+        panel = Field<GameObject>(Menu.Instance.ShopPanel, "giftCodeGroup").GetComponent<PanelGiftCode>();
+        input = Field<TMPro.TMP_InputField>(panel, "inputCode");
+        notice = Field<TMPro.TMP_Text>(NotificationText.Instance, "txtMessage");
         foreach (var code in new[] { "swordman2020", "NOSUCHCODE" })
         {
             notice.text = string.Empty;
@@ -191,10 +199,15 @@ public class ShopAndBagsTests : GameTest
         Home();
         Tap(HomeScene.Instance, "btnShop");
         var shop = Menu.Instance.ShopPanel;
-        var newbie = Field<Transform>(shop, "featureContainer").GetComponentInChildren<NewbieCell>();
+        var newbie = Assert.Single(shop.GetComponentsInChildren<NewbieCell>());
         Tap(newbie._btnBuy);
         Assert.True(PrefData.IsOwnedPack("newbie_pack"));
         Assert.False(newbie._btnBuy.interactable);
+
+        Tap(shop, "btnCharacterTab");
+        Assert.NotEmpty(shop.GetComponentsInChildren<CharacterItem>());
+        Assert.Empty(shop.GetComponentsInChildren<ChestItem>());
+        Assert.Empty(shop.GetComponentsInChildren<GemCoinItem>());
 
         Tap(shop, "btnGemCoinTab");
         var pack = Field<Transform>(shop, "gemCoinContainer").GetComponentInChildren<GemCoinItem>();
@@ -242,12 +255,14 @@ public class ShopAndBagsTests : GameTest
 
         Tap(craft, "btnSkip");
         Assert.Equal(1, PrefData.GetWeaponCraftingReduceTimes(3));
-        var gems = sword.GetGemRemainToSkip();
-        Assert.Equal(75, gems);
-        PrefData.UpdateGem(gems);
+        Assert.Equal(75, sword.GetGemRemainToSkip());
+        // Without the gems, open now is refused; the craft ends by itself on the clock, with the bag open.
         Tap(craft, "btnOpenNow");
+        Assert.False(data.IsOwnedWeapon(3));
+        PrefData.SetWeaponCrafting(3, PrefData.GetWeaponCrafting(3) - 3600);
+        EngineHost.Step(5);
+        Assert.Empty(EngineHost.Exceptions);
         Assert.True(data.IsOwnedWeapon(3));
-        Assert.Equal(0, PrefData.CurrentGem);
 
         var stats = bag.extendContent.StatsContent;
         Give(sword.UpgradeMaterial);

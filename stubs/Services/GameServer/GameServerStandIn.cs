@@ -1,4 +1,5 @@
 // Stand-in for the game's own server (in process, no network): server settings with the current time, gift codes, trigger pushes and the ads config.
+// The spent gift codes are kept in persistentDataPath/gameserver-spent-giftcodes.json, so a code stays spent when the app starts again.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -17,7 +18,6 @@ public static class GameServerStandIn
     private const string AdsConfigUrl = "https://v2.game-backend.example/api/swordman/ads";
 
     private static JObject settings;
-    private static readonly HashSet<string> spentGiftCodes = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
     private static readonly HashSet<string> pushedTriggers = new HashSet<string>();
 
     static GameServerStandIn()
@@ -25,7 +25,6 @@ public static class GameServerStandIn
         EngineHost.Resetting += () =>
         {
             settings = null;
-            spentGiftCodes.Clear();
             pushedTriggers.Clear();
         };
     }
@@ -84,10 +83,15 @@ public static class GameServerStandIn
             return (200, "invalid");
         }
 
-        if (!spentGiftCodes.Add(code))
+        string spentFile = Path.Combine(Application.persistentDataPath, "gameserver-spent-giftcodes.json");
+        string[] spent = File.Exists(spentFile) ? JsonConvert.DeserializeObject<string[]>(File.ReadAllText(spentFile)) : new string[0];
+        if (spent.Contains(code))
         {
             return (200, "used");
         }
+
+        Directory.CreateDirectory(Application.persistentDataPath);
+        File.WriteAllText(spentFile, JsonConvert.SerializeObject(spent.Append(code)));
 
         return (200, new JObject { ["result"] = "success", ["reward"] = reward }.ToString(Formatting.None));
     }
