@@ -1,6 +1,7 @@
 // The start: plays the host's part. It registers a builder for each scene of SceneDefined, loads
 // scene 0, runs frames, plays the taps that a player would (the logo's end, Play on the splash) and
-// prints what the game shows on the way. It exits 0 once the home screen is up.
+// prints what the game shows on the way, and last where the game stands. It exits 0 once the home screen is up and a fresh
+// install's tutorial is played.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,8 +23,10 @@ public static partial class Program
         try
         {
             RegisterScenes();
-            Console.WriteLine(Boot() && PlayTutorial() ? "Home screen is up." : "The home screen did not come up.");
-            return HomeScene.Instance != null && EngineHost.Exceptions.Count == 0 ? 0 : 1;
+            var booted = Boot();
+            var played = booted && PlayTutorial();
+            Console.WriteLine(booted ? Standing() : "The home screen did not come up.");
+            return played && HomeScene.Instance != null && EngineHost.Exceptions.Count == 0 ? 0 : 1;
         }
         catch (Exception e)
         {
@@ -99,6 +102,19 @@ public static partial class Program
         }
 
         return false;
+    }
+
+    /// <summary>Where the game stands, from its state: the home screen (the tutorial unfinished or not), or a level's battle and its swords.</summary>
+    private static string Standing()
+    {
+        var global = Global.Instance;
+        if (global.GameState == GameState.HomeUIs)
+        {
+            return PrefData.PlayedTutorial ? "Home screen is up." : "Home screen is up, the tutorial unfinished (" + global.GameMode + ").";
+        }
+
+        return "Level " + PrefData.CurrentZone + "-" + PrefData.CurrentLevel + (CanvasLoading.Instance.gameObject.activeSelf ? " is loading" : " is up")
+            + " (" + global.GameMode + ", " + global.GameState + "), swords " + PrefData.CurrentSword1 + " and " + PrefData.CurrentSword2 + ".";
     }
 
     private static void PrintHome()

@@ -73,6 +73,11 @@ public static partial class Program
         UnityEngine.Object.DestroyImmediate(Field<Button>(level, "mainButton").gameObject);
         Set(level, "mainButton", levelButton);
 
+        // A sword card's main button is the card's own button, which the guide's Trinity step points at.
+        var card = Field<GameObject>(menu.EquipWeaponPanel, "itemPrefab").GetComponent<EquipWeaponItem>();
+        UnityEngine.Object.DestroyImmediate(Field<ButtonBase>(card, "mainButton").gameObject);
+        Set(card, "mainButton", card.GetComponent<ButtonBase>());
+
         // The guide, on its own canvas, with its steps on the buttons it points at (as its "Add button tutorial" menu sets them).
         var guide = SceneFiller.Root<TutorialControlUI>("Tutorial");
         Set(guide, "ShopIcon", Step(Field<ButtonBase>(home, "btnShop")));
@@ -197,8 +202,14 @@ public static partial class Program
             var button = popup != null ? popup.closeButton : arrow.parent.GetComponent<ButtonBase>();
             if (button == tapped)
             {
-                // The guide waits (a craft runs on the clock): so does the player.
-                System.Threading.Thread.Sleep(250);
+                // The guide waits on the clock (a craft takes real seconds): so does the player, as the device's frames pass, until
+                // the guide moves on; the next round's frames then let what it shows settle before the next tap.
+                for (var waited = 0f; waited < 30f && Popup.Instance.CurrentFrame == null && arrow.parent.GetComponent<ButtonBase>() == tapped; waited += EngineHost.FrameSeconds)
+                {
+                    System.Threading.Thread.Sleep((int)(EngineHost.FrameSeconds * 1000));
+                    EngineHost.Step();
+                }
+
                 continue;
             }
 

@@ -21,6 +21,7 @@ public class TutorialTests : GameTest
 
         Assert.True(PrefData.IsOwnedPack("newbie_pack"));
         Assert.True(DataManager.instance.IsOwnedWeapon(2));
+        Assert.Equal(2, PrefData.CurrentSword1);
         var spells = PrefData.CurrentSpellsSword;
         Assert.True(spells > 0);
         Assert.Empty(EngineHost.Exceptions);
