@@ -1,8 +1,8 @@
 // What the battle's scene and prefabs hold: the Game scene's passive manager, the player's body and
 // sword box, the drops and damage texts, the pre-battle panel's rows and difficulty buttons, the
 // story map items' art, the on-screen controls' wiring, and a placeholder prefab for each map that
-// the game loads (only what the code looks up in a map: start point, finish gate, the enemies that
-// the level's data names, a mini mode's spawner).
+// the game loads (only what the code looks up in a map: ground, start point, finish gate, the enemies
+// that the level's missions ask for, a boss map's boss and its zone, a mini mode's spawner).
 using System;
 using System.Collections.Generic;
 using System.Linq;
