@@ -18,11 +18,6 @@ public class HomeJobsTests : GameTest
         return Field<GameObject>(button, "notification").activeSelf;
     }
 
-    private static string Notice()
-    {
-        return Field<TMP_Text>(NotificationText.Instance, "txtMessage").text;
-    }
-
     private static string ServerDay(int daysAgo)
     {
         return DateTime.UtcNow.AddDays(-daysAgo).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
@@ -230,17 +225,18 @@ public class HomeJobsTests : GameTest
     public void MailboxClaimsAServerGiftClaimsAllAndDeletes()
     {
         BootReturning(() => PrefData.UnreadMail = "{\"Data\":[" +
-            "{\"ID\":\"g1\",\"Title\":\"Gift\",\"Time\":\"2026-12-01\",\"Description\":\"For you\",\"Type\":0,\"Data\":{\"Materials\":[{\"Id\":\"m1-1\",\"Amount\":3}]}}," +
-            "{\"ID\":\"n1\",\"Title\":\"News\",\"Time\":\"2026-12-02\",\"Description\":\"Hello\",\"Type\":1}]}");
+            "{\"ID\":\"g2\",\"Title\":\"More\",\"Time\":\"2026-12-01\",\"Type\":0,\"Data\":{\"Materials\":[{\"Id\":\"m1-1\",\"Amount\":2}]}}," +
+            "{\"ID\":\"n1\",\"Title\":\"News\",\"Time\":\"2026-12-02\",\"Description\":\"Hello\",\"Type\":1}," +
+            "{\"ID\":\"g1\",\"Title\":\"Gift\",\"Time\":\"2026-12-03\",\"Description\":\"For you\",\"Type\":0,\"Data\":{\"Materials\":[{\"Id\":\"m1-1\",\"Amount\":3}]}}]}");
         Assert.False(Home("btnMailBox").gameObject.activeSelf);
         Menu.Instance.ShowMailBoxPanel();
         EngineHost.Step(2);
         var mail = Menu.Instance.MailBoxPanel.mailContent;
-        Assert.Equal(new[] { "Gift", "News" }, mail.listMailBoxItem.Select(i => i.MailInfo.Title));
+        Assert.Equal(new[] { "More", "News", "Gift" }, mail.listMailBoxItem.Select(i => i.MailInfo.Title));
         Assert.Equal(string.Empty, PrefData.UnreadMail);
 
         var materials = DataManager.instance.GetOwnedMaterialCount("m1-1");
-        Tap(mail.listMailBoxItem[0].GetComponent<ButtonBase>());
+        Tap(mail.listMailBoxItem[2].GetComponent<ButtonBase>());
         Assert.Equal("For you", Field<TextMeshProUGUI>(mail, "txtMailContent").text);
         var claim = Field<ButtonBase>(mail, "btnClaimGift");
         Tap(claim);
@@ -253,15 +249,17 @@ public class HomeJobsTests : GameTest
         Assert.Null(Popup.Instance.CurrentFrame);
         Assert.Same(Menu.Instance.MailBoxPanel, Menu.Instance.CurrentFrame);
 
-        // Claim all marks the rest; the gift already claimed pays nothing again.
+        // After a sort, claim all pays each gift's own mail; the gift already claimed pays nothing again.
+        Tap(Field<ButtonBase>(mail, "btnSort"));
+        Assert.Equal(new[] { "Gift", "News", "More" }, mail.listMailBoxItem.Select(i => i.MailInfo.Title));
         Tap(Field<ButtonBase>(mail, "btnClaimAll"));
-        Assert.Equal(materials + 3, DataManager.instance.GetOwnedMaterialCount("m1-1"));
+        Assert.Equal(materials + 5, DataManager.instance.GetOwnedMaterialCount("m1-1"));
         Assert.All(JsonUtility.FromJson<ServerMessageData>(PrefData.MailBox).Data, m => Assert.True(m.IsClaim));
 
         Tap(Field<ButtonBase>(mail, "btnDeleteSelected"));
         Tap(Field<ButtonBase>(Field<ConfirmPopup>(Popup.Instance, "ConfirmPopup"), "yesBtn"));
-        Assert.Single(mail.listMailBoxItem);
-        Assert.Equal("News", JsonUtility.FromJson<ServerMessageData>(PrefData.MailBox).Data.Single().Title);
+        Assert.Equal(new[] { "News", "More" }, mail.listMailBoxItem.Select(i => i.MailInfo.Title));
+        Assert.Equal(new[] { "More", "News" }, JsonUtility.FromJson<ServerMessageData>(PrefData.MailBox).Data.Select(m => m.Title));
         Assert.Empty(EngineHost.Exceptions);
     }
 

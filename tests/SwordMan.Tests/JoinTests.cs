@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Events heard under the name their listeners use and raised where their thing happens: a craft, the daily reward, the free chest, missions, the mailbox and a special level.</summary>
+/// <summary>Events heard under the name their listeners use and raised where their thing happens: a craft, the daily reward, the free chest, missions, and a special level.</summary>
 public class JoinTests : BattleTest
 {
     /// <summary>A returning player's store with today's missions.</summary>
@@ -104,25 +104,6 @@ public class JoinTests : BattleTest
         Assert.True(PlayChest());
         Assert.True(Mission(14).claimed);
         Assert.Equal(4, Mission(14).current);
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
-    public void MailboxClaimAllAfterSortGrantsEveryGift()
-    {
-        PrefData.PlayedTutorial = true;
-        PrefData.UnreadMail = "{\"Data\":[" +
-            "{\"ID\":\"g1\",\"Title\":\"Old\",\"Time\":\"2026-12-01\",\"Type\":0,\"Data\":{\"Materials\":[{\"Id\":\"m1-1\",\"Amount\":3}]}}," +
-            "{\"ID\":\"g2\",\"Title\":\"New\",\"Time\":\"2026-12-02\",\"Type\":0,\"Data\":{\"Materials\":[{\"Id\":\"m1-1\",\"Amount\":2}]}}]}";
-        BootHome();
-        Menu.Instance.ShowMailBoxPanel();
-        EngineHost.Step(2);
-        var mail = Menu.Instance.MailBoxPanel.mailContent;
-        Tap(Field<ButtonBase>(mail, "btnSort"));
-        Assert.Equal(new[] { "New", "Old" }, mail.listMailBoxItem.Select(i => i.MailInfo.Title));
-        var materials = DataManager.instance.GetOwnedMaterialCount("m1-1");
-        Tap(Field<ButtonBase>(mail, "btnClaimAll"));
-        Assert.Equal(materials + 5, DataManager.instance.GetOwnedMaterialCount("m1-1"));
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -5,11 +5,6 @@ using Xunit;
 
 public class ServicesTests : GameTest
 {
-    private static void Set(object owner, string field, object value)
-    {
-        owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, value);
-    }
-
     [Fact]
     public void ServerTimeReachesTheGameSettings()
     {

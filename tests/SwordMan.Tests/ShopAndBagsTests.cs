@@ -31,31 +31,12 @@ public class ShopAndBagsTests : GameTest
         BootHome();
     }
 
-    private static void Set(object owner, string field, object value)
-    {
-        for (var type = owner.GetType(); type != null; type = type.BaseType)
-        {
-            var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null)
-            {
-                info.SetValue(owner, value);
-                return;
-            }
-        }
-
-        throw new System.MissingFieldException(owner.GetType().Name, field);
-    }
 
     private static ChestItem[] OpenChestTab()
     {
         Tap(HomeScene.Instance, "btnShop");
         Tap(Menu.Instance.ShopPanel, "btnChestTab");
         return Field<Transform>(Menu.Instance.ShopPanel, "chestContainer").GetComponentsInChildren<ChestItem>();
-    }
-
-    private static string Notice()
-    {
-        return Field<TMPro.TMP_Text>(NotificationText.Instance, "txtMessage").text;
     }
 
     private static void Give(MaterialCraftInfo need)
