@@ -20,11 +20,6 @@ namespace DG.Tweening
             return Insert(duration, tween);
         }
 
-        public Sequence Join(Tween tween)
-        {
-            return Insert(lastTweenPosition, tween);
-        }
-
         public Sequence Insert(float atPosition, Tween tween)
         {
             tween.sequenceParent = this;

@@ -42,32 +42,6 @@ namespace Spine
             return entry;
         }
 
-        // Queues after the last entry of the track; a delay <= 0 counts from the end of that entry's animation.
-        public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
-        {
-            TrackEntry last = GetCurrent(trackIndex);
-            if (last == null)
-            {
-                return SetAnimation(trackIndex, animationName, loop);
-            }
-
-            while (last.next != null)
-            {
-                last = last.next;
-            }
-
-            var entry = new TrackEntry(trackIndex, data.FindAnimation(animationName), loop);
-            if (delay <= 0f && last.animation.duration > 0f)
-            {
-                float length = last.animation.duration;
-                delay += last.Loop ? length * (1 + (int)(last.TrackTime / length)) : length;
-            }
-
-            entry.Delay = delay;
-            last.next = entry;
-            return entry;
-        }
-
         public TrackEntry GetCurrent(int trackIndex)
         {
             return trackIndex < tracks.Count ? tracks[trackIndex] : null;

@@ -1,17 +1,11 @@
-// Stand-in for UniRx: Scheduler — the main-thread schedulers (scaled and unscaled time) and the recursive Schedule.
+// Stand-in for UniRx: Scheduler — the main-thread scheduler on unscaled time and the recursive Schedule.
 using System;
 
 namespace UniRx
 {
     public static class Scheduler
     {
-        private static IScheduler mainThread;
         private static IScheduler mainThreadIgnoreTimeScale;
-
-        public static IScheduler MainThread
-        {
-            get { return mainThread ?? (mainThread = new FrameScheduler(false)); }
-        }
 
         public static IScheduler MainThreadIgnoreTimeScale
         {

@@ -18,12 +18,6 @@ namespace UnityEngine.UI
             set { isInteractable = value; }
         }
 
-        public Graphic targetGraphic
-        {
-            get { return target; }
-            set { target = value; }
-        }
-
         public Image image
         {
             get { return target as Image; }
@@ -116,18 +110,6 @@ namespace UnityEngine.UI
         {
             get { return changed; }
             set { changed = value; }
-        }
-
-        public float minValue
-        {
-            get { return min; }
-            set { min = value; }
-        }
-
-        public float maxValue
-        {
-            get { return max; }
-            set { max = value; }
         }
 
         public float value

@@ -101,16 +101,6 @@ public static class ObjectPoolExtensions
         return Spawn(prefab.gameObject, parent, Vector3.zero, Quaternion.identity).GetComponent<T>();
     }
 
-    public static T Spawn<T>(this T prefab, Vector3 position) where T : Component
-    {
-        return Spawn(prefab.gameObject, null, position, Quaternion.identity).GetComponent<T>();
-    }
-
-    public static T Spawn<T>(this T prefab) where T : Component
-    {
-        return Spawn(prefab.gameObject, null, Vector3.zero, Quaternion.identity).GetComponent<T>();
-    }
-
     /// <summary>
     /// A spawned copy goes back to its prefab's pool, inactive under the pool object; anything the
     /// pool did not spawn is destroyed.

@@ -18,15 +18,6 @@ namespace Spine.Unity
             get { return skeletonDataAsset; }
         }
 
-        public Skeleton Skeleton
-        {
-            get
-            {
-                Initialize(false);
-                return skeleton;
-            }
-        }
-
         public Spine.AnimationState AnimationState
         {
             get { return state; }

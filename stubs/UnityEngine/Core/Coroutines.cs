@@ -140,19 +140,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Stop(MonoBehaviour owner, Coroutine routine)
-        {
-            if (routine == null)
-            {
-                throw new NullReferenceException("routine is null");
-            }
-
-            if (routine.owner == (object)owner && !routine.done)
-            {
-                Stop(routine);
-            }
-        }
-
         private static void Stop(Coroutine co)
         {
             co.stopped = true;

@@ -12,10 +12,5 @@ namespace UnityEngine
         }
 
         public string text { get; }
-
-        public byte[] bytes
-        {
-            get { return content; }
-        }
     }
 }

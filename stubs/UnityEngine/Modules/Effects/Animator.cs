@@ -19,11 +19,6 @@ namespace UnityEngine
             bools[name] = true;
         }
 
-        public bool GetBool(string name)
-        {
-            return bools.TryGetValue(name, out bool value) && value;
-        }
-
         public void Play(string stateName, int layer = -1)
         {
             this.stateName = stateName;
@@ -58,11 +53,6 @@ namespace UnityEngine
         public float normalizedTime
         {
             get { return 0f; }
-        }
-
-        public bool IsName(string name)
-        {
-            return stateName == name;
         }
     }
 }

@@ -120,16 +120,6 @@ namespace UnityEngine
                 m_Gradient = gradient;
             }
 
-            public Color color
-            {
-                get { return m_Color; }
-            }
-
-            public Gradient gradient
-            {
-                get { return m_Gradient; }
-            }
-
             public static implicit operator MinMaxGradient(Color color)
             {
                 return new MinMaxGradient(color);

@@ -9,16 +9,6 @@ namespace UnityEngine
         [SerializeField] private GradientColorKey[] m_ColorKeys = new GradientColorKey[0];
         [SerializeField] private GradientAlphaKey[] m_AlphaKeys = new GradientAlphaKey[0];
 
-        public GradientColorKey[] colorKeys
-        {
-            get { return (GradientColorKey[])m_ColorKeys.Clone(); }
-        }
-
-        public GradientAlphaKey[] alphaKeys
-        {
-            get { return (GradientAlphaKey[])m_AlphaKeys.Clone(); }
-        }
-
         public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
         {
             m_ColorKeys = (GradientColorKey[])colorKeys.Clone();

@@ -20,19 +20,6 @@ namespace UnityEngine
             m_Shader = shader;
         }
 
-        public Shader shader
-        {
-            get { return m_Shader; }
-            set { m_Shader = value; }
-        }
-
-        // The main colour, "_Color".
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
         public Color GetColor(string name)
         {
             return Get(m_Colors, name);
@@ -41,11 +28,6 @@ namespace UnityEngine
         public void SetColor(string name, Color value)
         {
             Set(m_Colors, name, value);
-        }
-
-        public float GetFloat(string name)
-        {
-            return Get(m_Floats, name);
         }
 
         public void SetFloat(string name, float value)

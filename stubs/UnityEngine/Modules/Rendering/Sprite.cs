@@ -12,23 +12,6 @@ namespace UnityEngine
         {
         }
 
-        // pivot is given from 0 to 1 across the rect, as in Unity.
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-        {
-            return new Sprite
-            {
-                m_Texture = texture,
-                m_Rect = rect,
-                m_Pivot = Vector2.Scale(pivot, rect.size),
-                m_PixelsPerUnit = pixelsPerUnit,
-            };
-        }
-
-        public Texture2D texture
-        {
-            get { return m_Texture; }
-        }
-
         public Rect rect
         {
             get { return m_Rect; }
