@@ -1,4 +1,4 @@
-// Stand-in for UniRx (its main-thread schedulers): runs scheduled actions on EngineHost.OnFrame once their time has passed, in scaled or unscaled time.
+// Stand-in for UniRx (its main-thread schedulers): runs scheduled actions on EngineHost.OnFrame once their time has passed, in unscaled time.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -7,12 +7,10 @@ namespace UniRx
 {
     internal sealed class FrameScheduler : IScheduler
     {
-        private readonly bool ignoreTimeScale;
         private readonly List<Work> queue = new List<Work>();
 
-        public FrameScheduler(bool ignoreTimeScale)
+        public FrameScheduler()
         {
-            this.ignoreTimeScale = ignoreTimeScale;
             EngineHost.OnFrame += Tick;
             EngineHost.Resetting += queue.Clear;
         }
@@ -27,7 +25,7 @@ namespace UniRx
 
         private void Tick()
         {
-            float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+            float delta = Time.unscaledDeltaTime;
             foreach (Work work in queue.ToArray())
             {
                 if (work.frame == Time.frameCount)

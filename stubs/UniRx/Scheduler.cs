@@ -9,7 +9,7 @@ namespace UniRx
 
         public static IScheduler MainThreadIgnoreTimeScale
         {
-            get { return mainThreadIgnoreTimeScale ?? (mainThreadIgnoreTimeScale = new FrameScheduler(true)); }
+            get { return mainThreadIgnoreTimeScale ?? (mainThreadIgnoreTimeScale = new FrameScheduler()); }
         }
 
         // Runs action after dueTime; the action may call its argument to run again after another time.

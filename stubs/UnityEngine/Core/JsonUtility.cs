@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine (Unity engine): JsonUtility — Unity's field rules (public and [SerializeField] fields, enums as ints) on Newtonsoft.Json.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;

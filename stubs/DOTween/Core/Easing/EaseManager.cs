@@ -1,6 +1,5 @@
 // Stand-in for DG.Tweening.Core.Easing (DOTween): EaseManager — evaluates an ease at a fraction of the duration.
 using System;
-using DG.Tweening;
 
 namespace DG.Tweening.Core.Easing
 {
