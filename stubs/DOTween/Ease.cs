@@ -1,20 +1,14 @@
-// Stand-in for DG.Tweening (DOTween): Ease — the easing curves, in DOTween's order.
+// Stand-in for DG.Tweening (DOTween): Ease — the easing curves the game uses.
 namespace DG.Tweening
 {
     public enum Ease
     {
         Unset,
         Linear,
-        InSine, OutSine, InOutSine,
-        InQuad, OutQuad, InOutQuad,
-        InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart,
-        InQuint, OutQuint, InOutQuint,
-        InExpo, OutExpo, InOutExpo,
-        InCirc, OutCirc, InOutCirc,
-        InElastic, OutElastic, InOutElastic,
-        InBack, OutBack, InOutBack,
-        InBounce, OutBounce, InOutBounce,
-        Flash, InFlash, OutFlash, InOutFlash,
+        InOutSine,
+        OutQuad,
+        InCubic, OutCubic,
+        InOutQuint,
+        OutBack,
     }
 }

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public class Sprite : Object
     {
-        [SerializeField] private Texture2D m_Texture;
         [SerializeField] private Rect m_Rect = new Rect(0f, 0f, 100f, 100f);
         [SerializeField] private Vector2 m_Pivot = new Vector2(50f, 50f);
         [SerializeField] private float m_PixelsPerUnit = 100f;
