@@ -1,21 +1,15 @@
-// Stand-in for UniRx: Scheduler — the main-thread schedulers (scaled and unscaled time) and the recursive Schedule.
+// Stand-in for UniRx: Scheduler — the main-thread scheduler on unscaled time and the recursive Schedule.
 using System;
 
 namespace UniRx
 {
     public static class Scheduler
     {
-        private static IScheduler mainThread;
         private static IScheduler mainThreadIgnoreTimeScale;
-
-        public static IScheduler MainThread
-        {
-            get { return mainThread ?? (mainThread = new FrameScheduler(false)); }
-        }
 
         public static IScheduler MainThreadIgnoreTimeScale
         {
-            get { return mainThreadIgnoreTimeScale ?? (mainThreadIgnoreTimeScale = new FrameScheduler(true)); }
+            get { return mainThreadIgnoreTimeScale ?? (mainThreadIgnoreTimeScale = new FrameScheduler()); }
         }
 
         // Runs action after dueTime; the action may call its argument to run again after another time.

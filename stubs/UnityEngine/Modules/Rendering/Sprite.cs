@@ -3,30 +3,12 @@ namespace UnityEngine
 {
     public class Sprite : Object
     {
-        [SerializeField] private Texture2D m_Texture;
         [SerializeField] private Rect m_Rect = new Rect(0f, 0f, 100f, 100f);
         [SerializeField] private Vector2 m_Pivot = new Vector2(50f, 50f);
         [SerializeField] private float m_PixelsPerUnit = 100f;
 
         private Sprite()
         {
-        }
-
-        // pivot is given from 0 to 1 across the rect, as in Unity.
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-        {
-            return new Sprite
-            {
-                m_Texture = texture,
-                m_Rect = rect,
-                m_Pivot = Vector2.Scale(pivot, rect.size),
-                m_PixelsPerUnit = pixelsPerUnit,
-            };
-        }
-
-        public Texture2D texture
-        {
-            get { return m_Texture; }
         }
 
         public Rect rect
