@@ -1,9 +1,6 @@
 /*
- * Store plumbing for a game's purchase service. The first Instance access initialises Unity IAP
- * with the products that IapInit registers. Buy brackets each purchase with OnPurchaseStart and
- * OnPurchaseEnd and then calls exactly one of its callbacks: done when the store reports the
- * purchase paid, failed when it fails or the product is not registered. GetLocalPrice gives the
- * store's price when the store knows one, else the caller's default price and symbol.
+ * Store plumbing for a game's purchase service over Unity IAP. Buy calls exactly one of its callbacks:
+ * done when the store reports the purchase paid, failed otherwise.
  */
 using System;
 using UnityEngine;

@@ -1,10 +1,6 @@
 /*
- * Base of the bosses that are not Enemy objects (BossE0, BossE20, BossE40, E41Hallo, E42Hallo).
- * Awake finds the Animation and Collider children and reads the boss's EnemyInfor by id; Start
- * sets the HP of the current mode (the easy one in special maps, as Enemy does) and hides the
- * finish gate. A sword or sword-skill trigger takes the damage that StatsCharacterManager computes
- * off the boss HP bar. At zero HP the boss dies: State DEAD, OnBossDie sent, materials and coins
- * dropped and the finish gate shown.
+ * Base of the bosses that are not Enemy objects (BossE0, BossE20, BossE40, E41Hallo, E42Hallo):
+ * HP by mode, damage from swords, and at zero HP death, drops and the finish gate.
  */
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,5 @@
 /*
- * The dialog canvas of a story conversation (and of a boss's entrance). SetUpDialog shows the two
- * speakers' portraits and one line, and lights the speaker while the other one is dimmed; Hide
- * closes the dialog until the next line. isBoss tells a boss entrance from a conversation.
+ * The dialog canvas of a story conversation (and of a boss's entrance).
  */
 using TMPro;
 using UnityEngine;

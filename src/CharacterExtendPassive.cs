@@ -1,7 +1,5 @@
 /*
- * The hero bag's extend panel: a card for each hero's passive. It shows the passives that the hero in
- * the bag can take: another hero's, upgraded and no higher than the hero's own level, neither lent
- * nor carrying others. A card's tap hands its passive to the slot.
+ * The hero bag's extend panel: a card for each other hero's passive that the hero in the bag can take.
  */
 using System;
 using System.Collections.Generic;

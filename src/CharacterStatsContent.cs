@@ -1,9 +1,6 @@
 /*
- * The hero bag's stats tab: the hero's HP, damage, crit damage and crit chance at its level (the
- * first level while not owned), its own passive, the two extra passives of its pack (a slot's tap
- * shows the extend panel, whose card puts another hero's passive in it; reset frees the filled slots
- * for coins; a hero that lent its passive takes none), and the unlock/upgrade button
- * priced by the next level.
+ * The hero bag's stats tab: the hero's numbers at its level, its own passive, the two extra passives of
+ * its pack, and the unlock/upgrade button priced by the next level.
  */
 using Sydelio.Common;
 using TMPro;

@@ -1,7 +1,5 @@
 /*
- * One passive icon in battle. Setup shows or hides it, SetImage sets the passive's icon and
- * SetFillAmout sets the overlay at once. StartCoolDown runs the overlay from one fill to another
- * over a time; while isAffecting the icon stays lit, otherwise it is dimmed until the run ends.
+ * One passive icon in battle, with its cooldown overlay; while isAffecting the icon stays lit.
  */
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,5 @@
 /*
- * The sword's numbers in the sword bag's stats tab: damage range, crit chance, crit damage and extra
- * HP at its level, the gain of the next level beside each, and the spells and materials that the
- * upgrade needs. After an upgrade the numbers pop once.
+ * The sword's numbers in the sword bag's stats tab, with the next level's gain and the upgrade's cost.
  */
 using DG.Tweening;
 using Sydelio.Common;

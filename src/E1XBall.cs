@@ -1,7 +1,5 @@
 /*
- * The ball that EnemyX1 rolls. FreezePosition holds it where it was placed; StartRolling sends it
- * rolling one way for a while, after which it stops and hides until the enemy rolls it again. The
- * player takes the damage of its Boss, the enemy that rolled it.
+ * The ball that EnemyX1 rolls; the player takes the damage of its Boss, the enemy that rolled it.
  */
 using UnityEngine;
 

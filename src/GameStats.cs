@@ -1,8 +1,6 @@
 /*
- * Counts what the player does in the level in play: jumps, air jumps, hits taken, enemies killed
- * by kind and enemies killed with one blow. The player clears it when a level starts (not on a
- * revive), the level missions and the result screen read it, and SaveStats adds it once to the
- * lifetime totals kept in PlayerPrefs.
+ * Counts what the player does in the level in play; SaveStats adds it once to the lifetime totals
+ * kept in PlayerPrefs.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -45,9 +43,6 @@ public class GameStats : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// The kinds of enemy killed in this level; empty when none was killed.
-    /// </summary>
     public List<EnemyStats> GetEnemyStat()
     {
         return enemyStats;

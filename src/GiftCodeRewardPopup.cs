@@ -1,8 +1,6 @@
 /*
- * The popup of a received gift (gift code, mail, limited pack): it grants each material and hero of
- * the GiftReward given as data, then shows them. A hero not owned yet is unlocked, and raised to the
- * gift's level (Level counts stars, so Level 1 is the first level); a gift skin is added. In the
- * tutorial, its close button becomes the guide's next step.
+ * The popup of a received gift (gift code, mail, limited pack): it grants each material and hero of the
+ * GiftReward given as data, then shows them (Level counts stars, so Level 1 is the first level).
  */
 using Sydelio.Common;
 using UnityEngine;

@@ -1,8 +1,5 @@
 /*
- * The event's login tab: one card per login day with its flag reward and chest, and one card per
- * play-time mission in a list of its own. A day whose reward is due (a day before the current
- * login day) or a mission whose minutes are played, unclaimed, shows its claim button; a claimed
- * one shows its tick.
+ * The event's login tab: one card per login day and one per play-time mission, each with its claim button.
  */
 using System.Collections.Generic;
 using UnityEngine;

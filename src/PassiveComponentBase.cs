@@ -1,10 +1,6 @@
 /*
- * Base of the hero and sword passives that PassiveManager adds in battle. Init keeps the icon's
- * two callbacks (run the cooldown overlay from one fill to another, set the fill at once) and
- * listens for the damage computation (OnReAffectPassive) and for the player's sword hitting an
- * enemy. A sword passive also keeps its sword slot (1 or 2) and is paused while the other sword is
- * in use; a hero passive works on the sword in use. Affects go to StatsCharacterManager under the
- * passive's type, for its sword.
+ * Base of the hero and sword passives that PassiveManager adds in battle. A sword passive keeps its
+ * sword slot (1 or 2) and is paused while the other sword is in use; a hero passive works on the sword in use.
  */
 using System;
 using Sydelio.Common;

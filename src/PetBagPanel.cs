@@ -1,7 +1,5 @@
 /*
- * The pet bag: one pet at a time, stepped through with the info panel's arrows. It shows the pet's
- * skeleton, name, stars and the bonuses of its level, the spells and materials that the next level
- * needs, and buttons to craft or upgrade the pet and to equip an owned one.
+ * The pet bag: one pet at a time, stepped through with the info panel's arrows, to craft, upgrade or equip.
  */
 using Sydelio.Common;
 using TMPro;

@@ -1,9 +1,6 @@
 /*
- * The player's pet, spawned under the player's character. It floats beside the player on the side
- * that State (the player's last move) leaves behind, playing its move clip until it arrives and
- * its idle clip after. While AllowAtk it flies to the enemy the player is attacking (EBeAttacked)
- * and hits it every attack rate for the equipped pet's damage bonus. DoTeleport puts it back
- * beside the player at once. With no pet equipped it is not Active and stays hidden.
+ * The player's pet, spawned under the player's character: it floats beside the player and, while
+ * AllowAtk, hits the enemy the player attacks. With no pet equipped it is not Active and stays hidden.
  */
 using Spine.Unity;
 using UnityEngine;

@@ -1,16 +1,8 @@
 /*
- * The player's saved data, kept in PlayerPrefs. Each single value lives under its own name as key
- * ("CurrentCoin", "PlayedTutorial", ...; bools as 0/1, the daily reward date as round-trip text).
- * Values kept per zone add the zone number to the name ("MapMission3", "SpecialGiveTicket2"); a
- * season amount adds the season ("Season4_TARGET1_AMOUNT"); a first win adds zone and level
- * ("FirstWin2_5"). The families that the cloud copy carries as one text are kept as one text:
- * owned packs ("OwnedPack", ids each ended by '-'), used mage statues ("MageStatueUsed") and
- * passed achievement states ("PassedAchievements", "KEY_state") each ended by '|', achievement
- * counters ("Achievements", "KEY:count|") and weapon crafting timers ("WeaponCrafting", JSON).
- *
- * The Update methods change a currency, log it and tell its listeners. OnCoinChange, OnGemChange
- * and OnFlagChange carry the change (a spend is negative); the spell keys carry the new amount,
- * as SpellInfo sends it. saveNow writes PlayerPrefs to disk at once.
+ * The player's saved data, kept in PlayerPrefs, each value under its own name as key (per-zone values
+ * add the zone number). The families that the cloud copy carries as one text are kept as one text.
+ * The Update methods change a currency, log it and tell its listeners; OnCoinChange, OnGemChange and
+ * OnFlagChange carry the change, the spell keys the new amount.
  */
 using System;
 using System.Collections.Generic;
@@ -133,9 +125,6 @@ public static class PrefData
         set { PlayerPrefs.SetInt("UnlockedLevel", value); }
     }
 
-    /// <summary>
-    /// The first hero is 1.
-    /// </summary>
     public static int CurrentCharacter
     {
         get { return PlayerPrefs.GetInt("CurrentCharacter", 1); }
@@ -213,9 +202,6 @@ public static class PrefData
         return (ZoneName)zone;
     }
 
-    /// <summary>
-    /// True until TriggerFirstWin records a win of that zone and level.
-    /// </summary>
     public static bool TrackingFirstWin(int zone, int level)
     {
         return !GetBool(string.Format("FirstWin{0}_{1}", zone, level));
@@ -664,9 +650,6 @@ public static class PrefData
         PlayerPrefs.SetString("WeaponCrafting", JsonUtility.ToJson(list));
     }
 
-    /// <summary>
-    /// Ends the crafting: its time and its count of cuts both go.
-    /// </summary>
     public static void DeleteWeaponCrafting(int weaponId)
     {
         var list = LoadWeaponCrafting();
@@ -697,9 +680,6 @@ public static class PrefData
 
     #region Special zone tickets
 
-    /// <summary>
-    /// Plays left in a special zone: today's free tickets plus the bought ones.
-    /// </summary>
     public static int GetTotalSpecialTicket(ZoneName zone)
     {
         return PlayerPrefs.GetInt("SpecialGiveTicket" + (int)zone, 0) + GetSpecialPurchasedTicket(zone);
@@ -733,9 +713,6 @@ public static class PrefData
         PlayerPrefs.SetInt("SpecialPurchasedTimesToday" + (int)zone, times);
     }
 
-    /// <summary>
-    /// Spends one play: a free ticket first, else a bought one.
-    /// </summary>
     public static void MinusPlaySpecialTimes(ZoneName zone)
     {
         var given = PlayerPrefs.GetInt("SpecialGiveTicket" + (int)zone, 0);
@@ -768,18 +745,12 @@ public static class PrefData
         set { PlayerPrefs.SetInt("DataVersion", value); }
     }
 
-    /// <summary>
-    /// Deletes every saved value, the settings of sound and ads included.
-    /// </summary>
     public static void ResetAllData()
     {
         PlayerPrefs.DeleteAll();
         PlayerPrefs.Save();
     }
 
-    /// <summary>
-    /// A copy of the local data for the cloud, under the next data version.
-    /// </summary>
     public static UserData SaveLocalToCloud()
     {
         DataVersion = DataVersion + 1;

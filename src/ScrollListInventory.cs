@@ -1,8 +1,6 @@
 /*
- * A horizontal list of inventory cards (swords or heroes), one per data entry, spawned in Start
- * once the bag's other parts are awake. Tapping a card or the info panel's arrows selects a card:
- * the content slides to it, the select frame moves onto it, and the subclass hands the selected
- * data on to the bag panel; reopening the bag selects the same card again.
+ * A horizontal list of inventory cards (swords or heroes), one per data entry; the subclass hands the
+ * selected data on to the bag panel.
  */
 using System.Collections.Generic;
 using DG.Tweening;

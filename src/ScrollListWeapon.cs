@@ -1,8 +1,5 @@
 /*
- * The sword bag's list: every sword of the sword data. The selected sword goes to the info panel
- * (stars, name, picture); an owned sword opens the stats and skins tabs, one not owned yet opens
- * the craft content. A sword whose passive another sword has taken shows the passive lock. In the
- * tutorial the bag opens on Trinity.
+ * The sword bag's list: every sword of the sword data. In the tutorial the bag opens on Trinity.
  */
 using System.Collections.Generic;
 using UnityEngine;

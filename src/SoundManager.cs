@@ -1,9 +1,7 @@
 /*
- * The game's sound: lobby, in-game and boss music on one looping source, and sound effects, with
- * music and effects each switched on or off and given a volume in the settings, which are saved.
- * It also holds the clips the game's objects play: the player's run, jump, death and hit, the
- * sword swings (S1 is picked from at random, the others by combo step), the crafting hammer, the
- * hits on enemies and the pickups. The scene sets the clips; an entry left unset plays nothing.
+ * The game's sound: lobby, in-game and boss music on one looping source, and sound effects, each
+ * switched on or off and given a volume in the settings, which are saved. It also holds the clips the
+ * game's objects play; the scene sets them, and an entry left unset plays nothing.
  */
 using UnityEngine;
 
@@ -162,9 +160,6 @@ public class SoundManager : MonoBehaviour
         seSource.PlaySE(collectCoinSE);
     }
 
-    /// <summary>
-    /// One of the enemy hit sounds, at random.
-    /// </summary>
     public AudioClipInfor GetRandomHit()
     {
         return hitSE[Random.Range(0, hitSE.Length)];

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Spine.Unity;
-using Sydelio.Common;
 using UnityEngine;
 using UnityEngine.UI;
 

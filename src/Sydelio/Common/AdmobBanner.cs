@@ -1,8 +1,5 @@
 /*
- * Shows an AdMob banner at the bottom of the screen. The banner view is made and requested on
- * creation; a failed load retries after Const.GetRetryTime of the failures so far. A loaded banner
- * stays hidden until Show, which completes through onAdCompleted, or through onSkipOrFailed when
- * nothing is loaded yet. Close hides it again.
+ * Shows an AdMob banner at the bottom of the screen; a loaded banner stays hidden until Show.
  */
 using System;
 using GoogleMobileAds.Api;

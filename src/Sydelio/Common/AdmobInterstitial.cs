@@ -1,9 +1,5 @@
 /*
- * Shows AdMob interstitials. Each request makes a fresh InterstitialAd, since a shown one cannot
- * load again; it requests on creation and after each close, and a failed load retries after
- * Const.GetRetryTime of the failures so far. A close completes through onAdCompleted; a show
- * without a loaded ad goes to onSkipOrFailed. Loaded, failed, open and close are dispatched as the
- * AdsEvent.OnInterstitial* events.
+ * Shows AdMob interstitials; each request makes a fresh InterstitialAd, since a shown one cannot load again.
  */
 using System;
 using GoogleMobileAds.Api;

@@ -1,9 +1,6 @@
 /*
- * Shows AdMob rewarded videos through the shared RewardBasedVideoAd. It requests on creation and
- * again after each close; a failed load retries after Const.GetRetryTime of the failures so far.
- * A close that followed the reward event pays through onAdCompleted, any other close and a show
- * without a loaded video go to onSkipOrFailed. Loaded, failed, open and close are dispatched as
- * the AdsEvent.OnRewardVideo* events.
+ * Shows AdMob rewarded videos through the shared RewardBasedVideoAd. A close that followed the reward
+ * event pays through onAdCompleted; any other close, or a show without a loaded video, goes to onSkipOrFailed.
  */
 using System;
 using GoogleMobileAds.Api;
