@@ -12,15 +12,12 @@ public abstract class BattleTest : GameTest
 {
     protected static PlayerController Player => PlayerController.Instance;
 
-    protected static EquipmentPanel Equipment => Field<EquipmentPanel>(Menu.Instance, "EquipmentPanel");
-
-    /// <summary>Boots a player who has played the tutorial (and reached a level) to the home screen.</summary>
+    /// <summary>Boots a returning player who has reached a level to the home screen.</summary>
     protected static void Home(int zone = 1, int level = 1)
     {
-        PrefData.PlayedTutorial = true;
         PrefData.UnlockedZone = PrefData.CurrentZone = zone;
         PrefData.UnlockedLevel = PrefData.CurrentLevel = level;
-        BootHome();
+        BootReturning();
         Random.InitState(1);
     }
 

@@ -14,6 +14,7 @@ public class CloudTests : GameTest
         // The tutorial's end marks it played and saves to the cloud (TutorialControlUI).
         PrefData.UpdateCoin(300);
         PrefData.UnlockedLevel = 5;
+        PrefData.NoAds = true;
         PrefData.PlayedTutorial = true;
         CloudManager.Instance.SaveDataToCloud(false, false);
 
@@ -24,6 +25,7 @@ public class CloudTests : GameTest
         Assert.True(GameCenter.Instance.IsAuthencated());
         Assert.Equal(300, PrefData.CurrentCoin);
         Assert.Equal(5, PrefData.UnlockedLevel);
+        Assert.True(PrefData.NoAds);
         Assert.True(PrefData.PlayedTutorial);
         Assert.Equal(GameMode.NormalMode, Global.Instance.GameMode);
     }
@@ -31,8 +33,7 @@ public class CloudTests : GameTest
     [Fact]
     public void TheTriggerAfterLevel13ReachesTheServerAndItsMessageTheMailbox()
     {
-        PrefData.PlayedTutorial = true;
-        BootHome();
+        BootReturning();
         Assert.Equal(new[] { "lv1.3" }, RemoteData.Instance.TriggerKey);
 
         // Signed out, the player comes home from level 1-3, the trigger level: nothing is pushed.

@@ -1,4 +1,3 @@
-using Sydelio.CloudData;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -35,26 +34,5 @@ public class CoreServicesTests : GameTest
         Assert.Equal(0, PrefData.CurrentCoin);
         Assert.Equal(1, PrefData.UnlockedLevel);
         Assert.False(PrefData.PlayedTutorial);
-    }
-
-    [Fact]
-    public void CloudCopyRestoresTheLocalDataAfterAReset()
-    {
-        PrefData.UpdateCoin(1234);
-        PrefData.UpdateGem(56);
-        PrefData.UnlockedZone = 2;
-        PrefData.UnlockedLevel = 3;
-        PrefData.NoAds = true;
-        var json = JsonUtility.ToJson(PrefData.SaveLocalToCloud());
-
-        PrefData.ResetAllData();
-        PrefData.SyncCloudToLocal(JsonUtility.FromJson<UserData>(json));
-
-        Assert.Equal(1234, PrefData.CurrentCoin);
-        Assert.Equal(56, PrefData.CurrentGem);
-        Assert.Equal(2, PrefData.UnlockedZone);
-        Assert.Equal(3, PrefData.UnlockedLevel);
-        Assert.True(PrefData.NoAds);
-        Assert.Equal(1, PrefData.DataVersion);
     }
 }

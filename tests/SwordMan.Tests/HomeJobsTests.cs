@@ -32,12 +32,10 @@ public class HomeJobsTests : GameTest
         EngineHost.Step();
     }
 
-    /// <summary>A returning player's store (the tutorial played, so the splash keeps it), then the boot.</summary>
     private static void BootReturning(Action store)
     {
-        PrefData.PlayedTutorial = true;
         store();
-        BootHome();
+        BootReturning();
     }
 
     [Fact]

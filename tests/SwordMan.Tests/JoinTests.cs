@@ -37,8 +37,7 @@ public class JoinTests : BattleTest
     [Fact]
     public void CraftingASwordRefreshesTheSwordBag()
     {
-        PrefData.PlayedTutorial = true;
-        BootHome();
+        BootReturning();
         Menu.Instance.ShowSwordBagPanel();
         EngineHost.Step(3);
         // The crafted sign is hidden in the scene until a craft or upgrade fades it in.
@@ -57,10 +56,9 @@ public class JoinTests : BattleTest
     [Fact]
     public void DailyRewardReopenedThenX2OfAChestOpensBothChestsAndCountsTheDayOnce()
     {
-        PrefData.PlayedTutorial = true;
         PrefData.DailyRewardChecked = 2;
         PrefData.DailyRewardCheckinDate = DateTime.UtcNow.AddDays(-1);
-        BootHome();
+        BootReturning();
         var panel = Menu.Instance.DailyRewardPanel;
         Tap(Home("btnDailyReward"));
         Tap(panel.closeButton);

@@ -24,21 +24,6 @@ public class ShopAndBagsTests : GameTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    /// <summary>A returning player's boot to the home screen.</summary>
-    private static void Home()
-    {
-        PrefData.PlayedTutorial = true;
-        BootHome();
-    }
-
-
-    private static ChestItem[] OpenChestTab()
-    {
-        Tap(HomeScene.Instance, "btnShop");
-        Tap(Menu.Instance.ShopPanel, "btnChestTab");
-        return Field<Transform>(Menu.Instance.ShopPanel, "chestContainer").GetComponentsInChildren<ChestItem>();
-    }
-
     private static void Give(MaterialCraftInfo need)
     {
         var data = DataManager.instance;
@@ -66,11 +51,6 @@ public class ShopAndBagsTests : GameTest
         Tap(item.GetComponent<ButtonBase>(), 10);
     }
 
-    private static EquipmentPanel PreBattle()
-    {
-        return Field<EquipmentPanel>(Menu.Instance, "EquipmentPanel");
-    }
-
     private static int Materials()
     {
         return DataManager.instance.OwnedMaterials.items.Sum(m => m.Count);
@@ -79,8 +59,10 @@ public class ShopAndBagsTests : GameTest
     [Fact]
     public void ShopChestsFreeAfterItsTimerForCoinsAndGems()
     {
-        Home();
-        var chests = OpenChestTab();
+        BootReturning();
+        Tap(HomeScene.Instance, "btnShop");
+        Tap(Menu.Instance.ShopPanel, "btnChestTab");
+        var chests = Field<Transform>(Menu.Instance.ShopPanel, "chestContainer").GetComponentsInChildren<ChestItem>();
         var free = chests.First(c => c.chestInfo.Cost == 0);
         Assert.True(free.btnFree.interactable);
         var before = Materials();
@@ -138,7 +120,7 @@ public class ShopAndBagsTests : GameTest
     [Fact]
     public void GiftCodeOfTheShopGrantsAServerCodeOnceAndRefusesASpentOrBadOne()
     {
-        Home();
+        BootReturning();
         // The game hides the gift-code tab's button; the tab is opened as the game opens it.
         Menu.Instance.ShowShopPanel(ShopPanel.Tab.Gifcode);
         EngineHost.Step(2);
@@ -157,7 +139,7 @@ public class ShopAndBagsTests : GameTest
 
         // The server remembers the spent code when the app starts again.
         Relaunch();
-        Home();
+        BootReturning();
         Menu.Instance.ShowShopPanel(ShopPanel.Tab.Gifcode);
         EngineHost.Step(2);
         panel = Field<GameObject>(Menu.Instance.ShopPanel, "giftCodeGroup").GetComponent<PanelGiftCode>();
@@ -177,7 +159,7 @@ public class ShopAndBagsTests : GameTest
     [Fact]
     public void ShopPacksFailUnpaidAndChargeTheirGemPrice()
     {
-        Home();
+        BootReturning();
         Tap(HomeScene.Instance, "btnShop");
         var shop = Menu.Instance.ShopPanel;
         var newbie = Assert.Single(shop.GetComponentsInChildren<NewbieCell>());
@@ -218,7 +200,7 @@ public class ShopAndBagsTests : GameTest
     [Fact]
     public void SwordBagCraftOpenNowSkipUpgradeSkinAndPassive()
     {
-        Home();
+        BootReturning();
         var data = DataManager.instance;
         var sword = data.GetWeapon(3);
         Assert.False(data.IsOwnedWeapon(3));
@@ -296,7 +278,7 @@ public class ShopAndBagsTests : GameTest
     [Fact]
     public void HeroBagBuysUpgradesSkinsAndOpensPassiveSlots()
     {
-        Home();
+        BootReturning();
         var data = DataManager.instance;
         var hero = data.GetCharacter(3);
         Assert.False(hero.IsOwn);
@@ -347,13 +329,13 @@ public class ShopAndBagsTests : GameTest
         Assert.Equal(lent.PassiveData.Name, Field<TMPro.TextMeshProUGUI>(slot, "txtContent").text);
         Tap(bag.closeButton);
         Tap(Field<StoryMapNormalItem[]>(Menu.Instance.MapSelection, "normalMapItems")[0], "mainButton");
-        Tap(PreBattle(), "btnStartBattle");
+        Tap(Equipment, "btnStartBattle");
         Assert.Equal("您的角色已锁定，请再次选择!", Notice());
-        Tap(PreBattle(), "btnSelectCharacter");
+        Tap(Equipment, "btnSelectCharacter");
         var heroes = Field<Transform>(Field<EquipCharacterPanel>(Menu.Instance, "EquipCharacterPanel"), "itemContainer").GetComponentsInChildren<EquipCharacterItem>();
         Assert.False(Field<ButtonBase>(heroes.Single(h => h.characterInfo.ID == 1), "mainButton").interactable);
         Tap(Menu.Instance.CurrentFrame.closeButton);
-        Tap(PreBattle().closeButton);
+        Tap(Equipment.closeButton);
         Tap(HomeScene.Instance, "btnCharacterBag");
         Pick(bag.scroll, 3);
         PrefData.UpdateCoin(data.UserCharData.CostReset2Slot / 2);
@@ -368,7 +350,7 @@ public class ShopAndBagsTests : GameTest
     [Fact]
     public void PetBagCraftsEquipsAndUpgradesAPet()
     {
-        Home();
+        BootReturning();
         var data = DataManager.instance;
         var bag = Field<UICommon.PetBagPanel>(Menu.Instance, "PetBagPanel");
         Tap(HomeScene.Instance, "btnPetBag");
@@ -391,7 +373,7 @@ public class ShopAndBagsTests : GameTest
         Assert.False(Field<ButtonBase>(bag, "btnEquip").interactable);
 
         // Before a battle the pet is chosen again among the owned ones.
-        var preBattle = PreBattle();
+        var preBattle = Equipment;
         Tap(bag.closeButton);
         Tap(Field<StoryMapNormalItem[]>(Menu.Instance.MapSelection, "normalMapItems")[0], "mainButton");
         var pets = Field<EquipPetPanel>(Menu.Instance, "EquipPetPanel");
@@ -416,7 +398,7 @@ public class ShopAndBagsTests : GameTest
     [Fact]
     public void MaterialBagExtractsSpellsAndGoesHunting()
     {
-        Home();
+        BootReturning();
         var data = DataManager.instance;
         var material = data.GetMaterial("m1-1");
         data.OwnedMaterials.AddItem(material, 3);
@@ -449,8 +431,8 @@ public class ShopAndBagsTests : GameTest
     [Fact]
     public void StoryMapRefusesALockedLevelThenEquipsPicksDifficultyAndStarts()
     {
-        Home();
-        var panel = PreBattle();
+        BootReturning();
+        var panel = Equipment;
         var levels = Field<StoryMapNormalItem[]>(Menu.Instance.MapSelection, "normalMapItems");
         Assert.False(levels[1].Unlocked);
         Tap(levels[1], "mainButton");
@@ -481,8 +463,8 @@ public class ShopAndBagsTests : GameTest
     public void SpecialZoneTicketsAreBoughtForGemsTwiceADay()
     {
         PrefData.UnlockedLevel = 3;
-        Home();
-        var panel = PreBattle();
+        BootReturning();
+        var panel = Equipment;
         var special = Field<StoryMapSpecialItem[]>(Menu.Instance.MapSelection, "specialMapItems")[0];
         var count = Field<TMPro.TextMeshProUGUI>(special, "txtPlayCount");
         Assert.True(special.Unlocked);
@@ -508,7 +490,7 @@ public class ShopAndBagsTests : GameTest
     [Fact]
     public void MiniModeSeasonClaimGrantsItsRewardAndStartsTheSeasonAgain()
     {
-        Home();
+        BootReturning();
         Tap(HomeScene.Instance, "btnMinimodePanel");
         var panel = Menu.Instance.MinimodePanel;
         var current = DataManager.instance.CurrentSeason;
