@@ -102,6 +102,7 @@ public class AdsDialog : MonoBehaviour
         _showReward.SetActive(true);
         _hideReward.SetActive(false);
         // Scale starts at zero so the OutBack tween, with overshoot 3, pops the dialog open.
+        _dialogObject.transform.DOKill();
         _dialogObject.transform.localScale = Vector3.zero;
         _dialogObject.transform.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack, 3);
     }
@@ -275,6 +276,9 @@ public class AdsDialog : MonoBehaviour
         _blinkEffect.SetActive(true);
 
         yield return new WaitForSeconds(0.2f);
+        _updatedReward = false;
+        _animation.gameObject.GetComponent<MeshRenderer>().enabled = true;
+        _blinkEffect.SetActive(false);
         gameObject.Recycle();
     }
 
