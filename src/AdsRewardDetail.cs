@@ -15,6 +15,12 @@ public class AdsRewardDetail : MonoBehaviour
     /// default.
     /// </summary>
     [SerializeField] int _stack = 3;
+    int _initialStack;
+
+    void Awake()
+    {
+        _initialStack = _stack;
+    }
 
     // Use this for initialization
     void Start()
@@ -74,6 +80,7 @@ public class AdsRewardDetail : MonoBehaviour
             GameManager.Instance.ShakeCamera(0);
             EffectManager.Instance.ShowAppearEffect(transform.position);
             DropItemSystem.Instance.DropRewards(transform.position, RewardSetting);
+            _stack = _initialStack;
             gameObject.Recycle();
         }
         else
