@@ -37,7 +37,7 @@ namespace Assets.ThirdParty.Sydelio.Ads.AdmobPure{
 		{
 			if (!global::Sydelio.Common.Build.IsAdsEnable)
 				return;
-			adUnitId = adUnitIdAndroid;
+			adUnitId = Application.platform == RuntimePlatform.IPhonePlayer ? adUnitIdIos : adUnitIdAndroid;
 			RequestInterstitial ();
 		}
 
@@ -97,6 +97,7 @@ namespace Assets.ThirdParty.Sydelio.Ads.AdmobPure{
 			MonoBehaviour.print (
 				"HandleFailedToReceiveAd event received with message: "
 				+ args.Message);
+			DOVirtual.DelayedCall (10f, RequestInterstitialAgain, true);
 		}
 
 		public static void HandleOnAdOpened (object sender, EventArgs args)
@@ -154,7 +155,7 @@ namespace Assets.ThirdParty.Sydelio.Ads.AdmobPure{
 		{
 			if (!global::Sydelio.Common.Build.IsAdsEnable)
 				return;
-			adUnitId = adUnitIdAndroid;
+			adUnitId = Application.platform == RuntimePlatform.IPhonePlayer ? adUnitIdIos : adUnitIdAndroid;
 			RequestVideoReward ();
 		}
 
