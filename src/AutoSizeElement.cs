@@ -62,9 +62,9 @@ public class AutoSizeElement : MonoBehaviour
             int heightElementCount = (transform.childCount % horizontalConstraint == 0) ? 0 : 1;
             int verticalConstraint = transform.childCount / horizontalConstraint + heightElementCount;
             if (childSize.y * verticalConstraint + (verticalConstraint - 1) * spacing.y + alignment.y - areaAvailable.y
-                < 0) return;
-
-            newCellSize.y = (areaAvailable.y - (verticalConstraint - 1) * spacing.y) / verticalConstraint -
+                < 0) newCellSize.y = childSize.y;
+            else
+                newCellSize.y = (areaAvailable.y - (verticalConstraint - 1) * spacing.y) / verticalConstraint -
                             alignment.y * 2 / verticalConstraint;
         }
         else
