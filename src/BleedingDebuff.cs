@@ -14,6 +14,7 @@ public class BleedingDebuff : MonoBehaviour
   bool _started;
   GameObject _particleGameobject = null;
   ParticleSystem _particle = null;
+  Coroutine _bleedingRoutine = null;
 
   public BleedingDebuff() {
 
@@ -22,7 +23,7 @@ public class BleedingDebuff : MonoBehaviour
   public void SetInfor(float duration, float rate, float hpPerRate)
   {
     Reset();
-    StartCoroutine(OnBleeding(duration, rate, hpPerRate));
+    _bleedingRoutine = StartCoroutine(OnBleeding(duration, rate, hpPerRate));
   }
 
   void Reset()
@@ -30,13 +31,23 @@ public class BleedingDebuff : MonoBehaviour
     if (_particleGameobject)
     {
       Destroy(_particleGameobject.gameObject, 0.1f);
+      _particleGameobject = null;
+      _particle = null;
     }
-    StopCoroutine(OnBleeding(0, 0, 0));
+    if (_bleedingRoutine != null)
+    {
+      StopCoroutine(_bleedingRoutine);
+      _bleedingRoutine = null;
+    }
   }
 
   public void EndOnBleeding()
   {
-    StopCoroutine(OnBleeding(0, 0, 0));
+    if (_bleedingRoutine != null)
+    {
+      StopCoroutine(_bleedingRoutine);
+      _bleedingRoutine = null;
+    }
   }
 
   IEnumerator OnBleeding(float duration, float rate, float hpPerRate)

@@ -140,7 +140,7 @@ namespace UnityEngine
             }
         }
 
-        private static void Stop(Coroutine co)
+        internal static void Stop(Coroutine co)
         {
             co.stopped = true;
             running.Remove(co);

@@ -28,6 +28,14 @@ namespace UnityEngine
             Coroutines.Stop(this, routine);
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine != null)
+            {
+                Coroutines.Stop(routine);
+            }
+        }
+
         public void StopAllCoroutines()
         {
             Coroutines.StopAll(this);
