@@ -26,7 +26,7 @@ public class Bomb : MonoBehaviour
         if (!(parentTrans == null || parentTrans.gameObject.layer != 0))
             return;
 
-        if (!collided || collision.gameObject.layer == LayerMask.NameToLayer("Ground") || collision.CompareTag("MainCollider"))
+        if (!collided && (collision.gameObject.layer == LayerMask.NameToLayer("Ground") || collision.CompareTag("MainCollider")))
         {
             collided = true;
             var eff = effect.Spawn(null, transform.position);
