@@ -43,7 +43,7 @@ public class Boomerang : MonoBehaviour
     {
         _spriteRen.sprite = sprite;
         _spriteRen.transform.localScale = (Vector3.one) * 0.5f;
-        _spriteRen.transform.position = new Vector3(deltaX, 0, 0); // 스프라이트 마다 피벗 포지션이 상이해서 바로 적용
+        _spriteRen.transform.localPosition = new Vector3(deltaX, 0, 0); // 스프라이트 마다 피벗 포지션이 상이해서 바로 적용
 
         Player = target;
         transform.position = pos;
