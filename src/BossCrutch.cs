@@ -24,6 +24,14 @@ public class BossCrutch : BossWeapon
         rotationAnim.DOPlay();
     }
 
+    void OnEnable()
+    {
+        moveUp = false;
+        drop = false;
+        dropped = false;
+        m_Rigidbody.gravityScale = 0f;
+    }
+
     void Update()
     {
         move();
@@ -63,6 +71,7 @@ public class BossCrutch : BossWeapon
 
         if (drop) return;
 
+        if (!moveUp) NormalVelocity = goRight ? rHorizontalVelocity : HorizontalVelocity;
         m_Rigidbody.velocity = NormalVelocity;
     }
 
