@@ -132,8 +132,8 @@ public class BossE20 : Boss
 
         _animation.skeleton.flipX = transform.position.x > Target.transform.position.x;
 
-        var duration = _animation.getCurrentAnimDuration();
         SetAnimation(_attack2, 1f, false);
+        var duration = _animation.getCurrentAnimDuration();
         yield return new WaitForSeconds(duration/4);
         yield return StartCoroutine(DoThrowBalls());
     }
@@ -147,6 +147,7 @@ public class BossE20 : Boss
         FaceFollowPlayer();
         if (Global.Instance.GameMode == GameMode.SpecialMode)
         {
+            isIdle = true;
             yield return new WaitUntil(() => isIdle);
             SetAnimation(_idle, 1f, true);
             yield return new WaitForSeconds(2f);
@@ -250,9 +251,9 @@ public class BossE20 : Boss
         yield return new WaitForSeconds(2f);
         isBusy = false;
 
-        if (_currentTurn >= 3)
+        if (_currentTurn > 3)
         {
-            _currentTurn = 0;
+            _currentTurn = 1;
             state = AttackState.ATTACK3;
         }
     }
