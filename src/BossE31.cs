@@ -39,7 +39,7 @@ public class Enemy31 : Enemy
         base.OnEnable();
         _isAttack = false;
         _isActive = false;
-        SetupActive(true);
+        SetupActive(false);
         if (activeAwake)
         {
             ActiveBase();
@@ -72,16 +72,16 @@ public class Enemy31 : Enemy
         {
             return;
         }
-        _animation.SetAnimation("Run_01", 1f, true);
         if (!_isAttack)
         {
+            _animation.SetAnimation("Run_01", 1f, true);
             if (isTaunting)
             {
                 _animation.skeleton.flipX = !(transform.position.x < PlayerController.Instance.transform.position.x);
             }
             CurrentSpeed = _animation.skeleton.flipX ? -NormalSpeed : NormalSpeed;
             isMoving = true;
-            if (PlayerController.Instance.transform.position.x - transform.position.x < (SightgRange * 1.28f))
+            if (Mathf.Abs(PlayerController.Instance.transform.position.x - transform.position.x) < (SightgRange * 1.28f))
             {
                 StartCoroutine(DoMeleeAttack());
             }
@@ -131,7 +131,7 @@ public class Enemy31 : Enemy
         {
             ActiveBase();
         }
-        base.TakeDamage(weapon, PlayerController.Instance.HasBuffDebuff());
+        base.TakeDamage(weapon, hasDebuff, dmgPercent);
     }
 
     public virtual void ActiveBase()
