@@ -143,7 +143,8 @@ public class BossE40 : Boss
 
     private void HandleSkill3()
     {
-        Vector3 skillPos = new Vector3(Target.transform.position.x, GameManager.Instance.MapData.MainGroundYPos);
+        float skillX = Target != null ? Target.transform.position.x : transform.position.x;
+        Vector3 skillPos = new Vector3(skillX, GameManager.Instance.MapData.MainGroundYPos);
 
         if (Random.Range(0, 2) == 0)
         {
