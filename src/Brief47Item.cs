@@ -36,7 +36,7 @@ public class Brief47Item : MonoBehaviour
     public void Init(Brief47Infor data, int currentAm, UnityAction onSelect)
     {
         this.data = data;
-        day.text = "今天 " + data.id;
+        day.text = (data.id == DataManager.instance.GetBrief47Today().id ? "今天 " : "天 ") + data.id;
         des.text = data.des;
         flagAmount.text = data.rewardFlag.ToString();
         coinAmount.text = data.rewardAmount.ToString();
