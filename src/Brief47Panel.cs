@@ -168,6 +168,8 @@ public class Brief47Panel : MonoBehaviour
         {
             SetEnableBtn(true);
 
+            btnClaimx2.onClick.RemoveAllListeners();
+            btnClaim.onClick.RemoveAllListeners();
             btnClaimx2.onClick.AddListener(() =>
             {
                 if (today.claimed)
