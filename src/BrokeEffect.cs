@@ -17,6 +17,37 @@ public class BrokeEffect : MonoBehaviour {
 	public Vector2 Force3;
 	public Vector2 Force4;
 
+	Rigidbody2D[] _pieces;
+	Vector3[] _startPos;
+	Quaternion[] _startRot;
+	RigidbodyType2D[] _startType;
+	Color[] _startColor;
+
+	void Awake () {
+		_pieces = new Rigidbody2D[] { _piece1, _piece2, _piece3, _piece4 };
+		_startPos = new Vector3[_pieces.Length];
+		_startRot = new Quaternion[_pieces.Length];
+		_startType = new RigidbodyType2D[_pieces.Length];
+		_startColor = new Color[_pieces.Length];
+		for (int i = 0; i < _pieces.Length; i++) {
+			_startPos [i] = _pieces [i].transform.localPosition;
+			_startRot [i] = _pieces [i].transform.localRotation;
+			_startType [i] = _pieces [i].bodyType;
+			_startColor [i] = _pieces [i].GetComponent<SpriteRenderer> ().color;
+		}
+	}
+
+	void ResetPieces () {
+		for (int i = 0; i < _pieces.Length; i++) {
+			_pieces [i].velocity = Vector2.zero;
+			_pieces [i].angularVelocity = 0f;
+			_pieces [i].bodyType = _startType [i];
+			_pieces [i].transform.localPosition = _startPos [i];
+			_pieces [i].transform.localRotation = _startRot [i];
+			_pieces [i].GetComponent<SpriteRenderer> ().color = _startColor [i];
+		}
+	}
+
 	void Start () {
 
 	}
@@ -44,6 +75,7 @@ public class BrokeEffect : MonoBehaviour {
 	}
 
 	public void DestroyMe(){
+		ResetPieces ();
 		this.gameObject.Recycle ();
 	}
 }

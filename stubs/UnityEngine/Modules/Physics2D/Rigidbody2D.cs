@@ -19,6 +19,8 @@ namespace UnityEngine
             set { m_Velocity = value; }
         }
 
+        public float angularVelocity { get; set; }
+
         public float gravityScale
         {
             get { return m_GravityScale; }
