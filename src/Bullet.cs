@@ -23,7 +23,19 @@ public class Bullet : MonoBehaviour, IEnemyBullet
 
     protected virtual void Start()
     {
+        CancelInvoke("DestroyMeWithoutEF");
         Invoke("DestroyMeWithoutEF", timeToDestroy);
+    }
+
+    protected virtual void OnEnable()
+    {
+        CancelInvoke("DestroyMeWithoutEF");
+        Invoke("DestroyMeWithoutEF", timeToDestroy);
+    }
+
+    protected virtual void OnDisable()
+    {
+        CancelInvoke("DestroyMeWithoutEF");
     }
 
     protected virtual void Update()
