@@ -44,9 +44,9 @@ public class Chest : MonoBehaviour {
 			DropItemSystem.Instance.DropRewards(transform.position, RewardSetting);
 			SoundManager.instance.PlaySE(SoundManager.instance.ChestIngameAC);
 		} else {
-			transform.DOKill();
+			transform.DOKill(true);
 			float xPos = transform.localScale.x > 0 ? this.transform.position.x + 0.2f : this.transform.position.x - 0.2f;
-			this.transform.DOMoveX (xPos, 0.1f, false).SetLoops (3, LoopType.Yoyo);
+			this.transform.DOMoveX (xPos, 0.1f, false).SetLoops (4, LoopType.Yoyo);
 		}
 	}
 
