@@ -68,6 +68,8 @@ public class ConfirmPopup : MonoFrame
             noBtn.rectTransform().anchoredPosition = new Vector2(0f, noBtn.rectTransform().anchoredPosition.y);
             noBtn.SetTitle("确定");
             noBtn.gameObject.SetActive(true);
+            this.noAction = yesAction;
+            hideOnClickNo = hideWhenClick;
         }
         hideOnClickYes = hideWhenClick;
         titleText.gameObject.SetActive(title != string.Empty);
