@@ -78,8 +78,11 @@ public class DailyRewardPanel : MonoFrame
             if (onClaim != null)
             {
                 onClaim.Invoke();
-                btnClaim.gameObject.SetActive(false);
-                btnClaimx2.gameObject.SetActive(false);
+                if (claimable)
+                {
+                    btnClaim.gameObject.SetActive(false);
+                    btnClaimx2.gameObject.SetActive(false);
+                }
                 onClaim = null;
             }
         });
@@ -186,6 +189,14 @@ public class DailyRewardPanel : MonoFrame
             for (int i = 0; i < rewardItems.Length; i++)
             {
                 rewardItems[i].Init(rewardData.lsDailyReward[i], day + 1, day, date);
+                if (rewardItems[i].IsCurrentDay)
+                {
+                    selectedBorder.gameObject.SetActive(true);
+                    selectedBorder.SetParent(rewardItems[i].transform);
+                    selectedBorder.SetAsFirstSibling();
+                    selectedBorder.transform.localScale = Vector3.one;
+                    selectedBorder.localPosition = Vector3.zero;
+                }
             }
         }
         SetActiveBtnClaim();
