@@ -529,6 +529,11 @@ public partial class DataManager : MonoBehaviour
         var matInfors = MaterialBaseData.Datas;
 
         var matByID = matInfors.FindAll(x => Utilities.GetNum(x.Id) / 10 == intEnemy);
+        if (!enemyIndex.Any(e => matInfors.Exists(x => Utilities.GetNum(x.Id) / 10 == Utilities.GetNum(e) && x.Type == maType)))
+        {
+            return string.Empty;
+        }
+
         while (matByID == null || matByID.Count == 0 ||
                matByID.Find(x => x.Type == maType) == null)
         {
@@ -542,94 +547,85 @@ public partial class DataManager : MonoBehaviour
 
     private void RegisterUpdateMission()
     {
-        EventDispatcher.AddListener(EventKey.FinishSpecialMap, obj =>
-        {
-            UpdateMissionToday(MissionStats.ClrStory, 1);
-        });
-        EventDispatcher.AddListener(EventKey.OnCoinChange, obj =>
-        {
-            UpdateMissionToday(MissionStats.UseCoin, (int) obj);
-        });
-        EventDispatcher.AddListener(EventKey.OnEnemyDie, obj =>
-        {
-            UpdateMissionToday(MissionStats.KillEnemy, 1, obj);
-        });
+        EventDispatcher.AddListener(EventKey.FinishSpecialMap, MissionOnFinishSpecialMap);
+        EventDispatcher.AddListener(EventKey.OnCoinChange, MissionOnCoinChange);
+        EventDispatcher.AddListener(EventKey.OnEnemyDie, MissionOnEnemyDie);
 
-        EventDispatcher.AddListener(EventKey.OnWatchVideoReward, obj =>
-        {
-            UpdateMissionToday(MissionStats.WatchVdReward, 1);
-        });
+        EventDispatcher.AddListener(EventKey.OnWatchVideoReward, MissionOnWatchVideoReward);
 
-        EventDispatcher.AddListener(EventKey.ClearMapNoKillEnemy, obj =>
-        {
-            UpdateMissionToday(MissionStats.ClrWOKillE, 1);
-        });
+        EventDispatcher.AddListener(EventKey.ClearMapNoKillEnemy, MissionOnClearMapNoKillEnemy);
 
-        EventDispatcher.AddListener(EventKey.ClearMapNoTakingDamage, obj =>
-        {
-            UpdateMissionToday(MissionStats.ClrWOTakeDmg, 1);
-        });
+        EventDispatcher.AddListener(EventKey.ClearMapNoTakingDamage, MissionOnClearMapNoTakingDamage);
 
-        EventDispatcher.AddListener(EventKey.ClearMapNoCollectItem, obj =>
-        {
-            UpdateMissionToday(MissionStats.ClrWOCollectItem, 1);
-        });
+        EventDispatcher.AddListener(EventKey.ClearMapNoCollectItem, MissionOnClearMapNoCollectItem);
 
-        EventDispatcher.AddListener(EventKey.OnCollectMaterial, obj =>
-        {
-            UpdateMissionToday(MissionStats.CollectMa, 1, obj);
-        });
+        EventDispatcher.AddListener(EventKey.OnCollectMaterial, MissionOnCollectMaterial);
 
-        EventDispatcher.AddListener(EventKey.OnCompletedAllMission, obj =>
-        {
-            UpdateMissionToday(MissionStats.Complete, (int) obj);
-        });
+        EventDispatcher.AddListener(EventKey.OnCompletedAllMission, MissionOnCompletedAllMission);
     }
 
     private void UnRegisterUpdateMission()
     {
-        EventDispatcher.RemoveListener(EventKey.FinishSpecialMap, obj =>
-        {
-            UpdateMissionToday(MissionStats.ClrStory, 1);
-        });
-        EventDispatcher.RemoveListener(EventKey.OnCoinChange, obj =>
-        {
-            UpdateMissionToday(MissionStats.UseCoin, (int) obj);
-        });
-        EventDispatcher.RemoveListener(EventKey.OnEnemyDie, obj =>
-        {
-            UpdateMissionToday(MissionStats.KillEnemy, 1, obj);
-        });
+        EventDispatcher.RemoveListener(EventKey.FinishSpecialMap, MissionOnFinishSpecialMap);
+        EventDispatcher.RemoveListener(EventKey.OnCoinChange, MissionOnCoinChange);
+        EventDispatcher.RemoveListener(EventKey.OnEnemyDie, MissionOnEnemyDie);
 
-        EventDispatcher.RemoveListener(EventKey.OnWatchVideoReward, obj =>
-        {
-            UpdateMissionToday(MissionStats.WatchVdReward, 1);
-        });
+        EventDispatcher.RemoveListener(EventKey.OnWatchVideoReward, MissionOnWatchVideoReward);
 
-        EventDispatcher.RemoveListener(EventKey.ClearMapNoKillEnemy, obj =>
-        {
-            UpdateMissionToday(MissionStats.ClrWOKillE, 1);
-        });
+        EventDispatcher.RemoveListener(EventKey.ClearMapNoKillEnemy, MissionOnClearMapNoKillEnemy);
 
-        EventDispatcher.RemoveListener(EventKey.ClearMapNoTakingDamage, obj =>
-        {
-            UpdateMissionToday(MissionStats.ClrWOTakeDmg, 1);
-        });
+        EventDispatcher.RemoveListener(EventKey.ClearMapNoTakingDamage, MissionOnClearMapNoTakingDamage);
 
-        EventDispatcher.RemoveListener(EventKey.ClearMapNoCollectItem, obj =>
-        {
-            UpdateMissionToday(MissionStats.ClrWOCollectItem, 1);
-        });
+        EventDispatcher.RemoveListener(EventKey.ClearMapNoCollectItem, MissionOnClearMapNoCollectItem);
 
-        EventDispatcher.RemoveListener(EventKey.OnCollectMaterial, obj =>
-        {
-            UpdateMissionToday(MissionStats.CollectMa, 1, obj);
-        });
+        EventDispatcher.RemoveListener(EventKey.OnCollectMaterial, MissionOnCollectMaterial);
 
-        EventDispatcher.RemoveListener(EventKey.OnCompletedAllMission, obj =>
-        {
-            UpdateMissionToday(MissionStats.Complete, (int) obj);
-        });
+        EventDispatcher.RemoveListener(EventKey.OnCompletedAllMission, MissionOnCompletedAllMission);
+    }
+
+    private void MissionOnFinishSpecialMap(object obj)
+    {
+        UpdateMissionToday(MissionStats.ClrStory, 1);
+    }
+
+    private void MissionOnCoinChange(object obj)
+    {
+        UpdateMissionToday(MissionStats.UseCoin, (int) obj);
+    }
+
+    private void MissionOnEnemyDie(object obj)
+    {
+        UpdateMissionToday(MissionStats.KillEnemy, 1, obj);
+    }
+
+    private void MissionOnWatchVideoReward(object obj)
+    {
+        UpdateMissionToday(MissionStats.WatchVdReward, 1);
+    }
+
+    private void MissionOnClearMapNoKillEnemy(object obj)
+    {
+        UpdateMissionToday(MissionStats.ClrWOKillE, 1);
+    }
+
+    private void MissionOnClearMapNoTakingDamage(object obj)
+    {
+        UpdateMissionToday(MissionStats.ClrWOTakeDmg, 1);
+    }
+
+    private void MissionOnClearMapNoCollectItem(object obj)
+    {
+        UpdateMissionToday(MissionStats.ClrWOCollectItem, 1);
+    }
+
+    private void MissionOnCollectMaterial(object obj)
+    {
+        UpdateMissionToday(MissionStats.CollectMa, 1, obj);
+    }
+
+    private void MissionOnCompletedAllMission(object obj)
+    {
+        UpdateMissionToday(MissionStats.Complete, (int) obj);
     }
 
     private void UpdateMissionToday(MissionStats stats, int amount = 1, object obj = null)
@@ -878,8 +874,7 @@ public partial class DataManager : MonoBehaviour
             var open = openTime.ToDateTime();
             var end = endTime.ToDateTime();
 
-            if (open.Month <= today.Month && today.Month <= end.Month && open.Day <= today.Day &&
-                today.Day <= end.Day)
+            if (open.Date <= today.Date && today.Date <= end.Date)
             {
                 Global.Instance.GameConfig.Event47Enable = true;
             }
@@ -1042,9 +1037,12 @@ public partial class DataManager : MonoBehaviour
             return;
         }
 
-        var eventOpenTime = ServerSetting.Event47.OpenTime.ToDateTime();
-        var firstDate = ServerSetting.Time.ToDateTime();
-        dayEvent47 = firstDate.Subtract(eventOpenTime).Days + 1;
+        if (ServerSetting.Event47 != null)
+        {
+            var eventOpenTime = ServerSetting.Event47.OpenTime.ToDateTime();
+            var firstDate = ServerSetting.Time.ToDateTime();
+            dayEvent47 = firstDate.Subtract(eventOpenTime).Days + 1;
+        }
 
         if (PrefData.LoginDays47 > dayEvent47)
         {
@@ -1139,148 +1137,134 @@ public partial class DataManager : MonoBehaviour
 
     private void RegisterUpdateEvent47()
     {
-        EventDispatcher.AddListener(EventKey.OnEnemyDie, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.KillEnemy, 1, obj);
-        });
+        EventDispatcher.AddListener(EventKey.OnEnemyDie, Event47OnEnemyDie);
 
-        EventDispatcher.AddListener(EventKey.OnCoinChange, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.UseCoin, (int) obj);
-        });
+        EventDispatcher.AddListener(EventKey.OnCoinChange, Event47OnUseCoin);
 
-        EventDispatcher.AddListener(EventKey.OnCoinChange, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.GainCoin, (int) obj);
-        });
+        EventDispatcher.AddListener(EventKey.OnCoinChange, Event47OnGainCoin);
 
-        EventDispatcher.AddListener(EventKey.PlayTime, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.Playtime, (int) obj);
-        });
+        EventDispatcher.AddListener(EventKey.PlayTime, Event47OnPlayTime);
 
-        EventDispatcher.AddListener(EventKey.OnWatchVideoReward, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.WatchVdReward, 1);
-        });
+        EventDispatcher.AddListener(EventKey.OnWatchVideoReward, Event47OnWatchVideoReward);
 
-        EventDispatcher.AddListener(EventKey.OnUseWeaKillEnemy, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.UseWeaKillE, 1, obj);
-        });
+        EventDispatcher.AddListener(EventKey.OnUseWeaKillEnemy, Event47OnUseWeaKillEnemy);
 
-        EventDispatcher.AddListener(EventKey.OnCharacterDie, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.Die, 1);
-        });
+        EventDispatcher.AddListener(EventKey.OnCharacterDie, Event47OnCharacterDie);
 
-        EventDispatcher.AddListener(EventKey.OnGemChange, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.UseGem, (int) obj);
-        });
+        EventDispatcher.AddListener(EventKey.OnGemChange, Event47OnGemChange);
 
-        EventDispatcher.AddListener(EventKey.ExtractSwordSpells, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.ExtSpells, (int) obj);
-        });
+        EventDispatcher.AddListener(EventKey.ExtractSwordSpells, Event47OnExtractSwordSpells);
 
-        EventDispatcher.AddListener(EventKey.OnBossDie, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.KillBoss, 1, obj);
-        });
+        EventDispatcher.AddListener(EventKey.OnBossDie, Event47OnBossDie);
 
-        EventDispatcher.AddListener(EventKey.ClearMapNoKillEnemy, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.ClrWOKillE, 1);
-        });
+        EventDispatcher.AddListener(EventKey.ClearMapNoKillEnemy, Event47OnClearMapNoKillEnemy);
 
-        EventDispatcher.AddListener(EventKey.ClearMapNoTakingDamage, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.ClrWOTakeDmg, 1);
-        });
+        EventDispatcher.AddListener(EventKey.ClearMapNoTakingDamage, Event47OnClearMapNoTakingDamage);
 
-        EventDispatcher.AddListener(EventKey.ClearMapNoCollectItem, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.ClrWOCollectItem, 1);
-        });
+        EventDispatcher.AddListener(EventKey.ClearMapNoCollectItem, Event47OnClearMapNoCollectItem);
 
-        EventDispatcher.AddListener(EventKey.OnDoubleJump, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.DoubleJump, 1);
-        });
+        EventDispatcher.AddListener(EventKey.OnDoubleJump, Event47OnDoubleJump);
     }
 
     private void UnRegisterUpdateEvent47()
     {
-        EventDispatcher.RemoveListener(EventKey.OnEnemyDie, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.KillEnemy, 1, obj);
-        });
+        EventDispatcher.RemoveListener(EventKey.OnEnemyDie, Event47OnEnemyDie);
 
-        EventDispatcher.RemoveListener(EventKey.OnCoinChange, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.UseCoin, (int) obj);
-        });
+        EventDispatcher.RemoveListener(EventKey.OnCoinChange, Event47OnUseCoin);
 
-        EventDispatcher.RemoveListener(EventKey.OnCoinChange, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.GainCoin, (int) obj);
-        });
+        EventDispatcher.RemoveListener(EventKey.OnCoinChange, Event47OnGainCoin);
 
-        EventDispatcher.RemoveListener(EventKey.PlayTime, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.Playtime, (int) obj);
-        });
+        EventDispatcher.RemoveListener(EventKey.PlayTime, Event47OnPlayTime);
 
-        EventDispatcher.RemoveListener(EventKey.OnWatchVideoReward, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.WatchVdReward, 1);
-        });
+        EventDispatcher.RemoveListener(EventKey.OnWatchVideoReward, Event47OnWatchVideoReward);
 
-        EventDispatcher.RemoveListener(EventKey.OnUseWeaKillEnemy, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.UseWeaKillE, 1, obj);
-        });
+        EventDispatcher.RemoveListener(EventKey.OnUseWeaKillEnemy, Event47OnUseWeaKillEnemy);
 
-        EventDispatcher.RemoveListener(EventKey.OnCharacterDie, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.Die, 1);
-        });
+        EventDispatcher.RemoveListener(EventKey.OnCharacterDie, Event47OnCharacterDie);
 
-        EventDispatcher.RemoveListener(EventKey.OnGemChange, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.UseGem, (int) obj);
-        });
+        EventDispatcher.RemoveListener(EventKey.OnGemChange, Event47OnGemChange);
 
-        EventDispatcher.RemoveListener(EventKey.ExtractSwordSpells, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.ExtSpells, (int) obj);
-        });
+        EventDispatcher.RemoveListener(EventKey.ExtractSwordSpells, Event47OnExtractSwordSpells);
 
-        EventDispatcher.RemoveListener(EventKey.OnBossDie, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.KillBoss, 1, obj);
-        });
+        EventDispatcher.RemoveListener(EventKey.OnBossDie, Event47OnBossDie);
 
-        EventDispatcher.RemoveListener(EventKey.ClearMapNoKillEnemy, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.ClrWOKillE, 1);
-        });
+        EventDispatcher.RemoveListener(EventKey.ClearMapNoKillEnemy, Event47OnClearMapNoKillEnemy);
 
-        EventDispatcher.RemoveListener(EventKey.ClearMapNoTakingDamage, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.ClrWOTakeDmg, 1);
-        });
+        EventDispatcher.RemoveListener(EventKey.ClearMapNoTakingDamage, Event47OnClearMapNoTakingDamage);
 
-        EventDispatcher.RemoveListener(EventKey.ClearMapNoCollectItem, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.ClrWOCollectItem, 1);
-        });
+        EventDispatcher.RemoveListener(EventKey.ClearMapNoCollectItem, Event47OnClearMapNoCollectItem);
 
-        EventDispatcher.RemoveListener(EventKey.OnDoubleJump, obj =>
-        {
-            UpdateMissionEvent47(MissionStats.DoubleJump, 1);
-        });
+        EventDispatcher.RemoveListener(EventKey.OnDoubleJump, Event47OnDoubleJump);
+    }
+
+    private void Event47OnEnemyDie(object obj)
+    {
+        UpdateMissionEvent47(MissionStats.KillEnemy, 1, obj);
+    }
+
+    private void Event47OnUseCoin(object obj)
+    {
+        UpdateMissionEvent47(MissionStats.UseCoin, (int) obj);
+    }
+
+    private void Event47OnGainCoin(object obj)
+    {
+        UpdateMissionEvent47(MissionStats.GainCoin, (int) obj);
+    }
+
+    private void Event47OnPlayTime(object obj)
+    {
+        UpdateMissionEvent47(MissionStats.Playtime, (int) obj);
+    }
+
+    private void Event47OnWatchVideoReward(object obj)
+    {
+        UpdateMissionEvent47(MissionStats.WatchVdReward, 1);
+    }
+
+    private void Event47OnUseWeaKillEnemy(object obj)
+    {
+        UpdateMissionEvent47(MissionStats.UseWeaKillE, 1, obj);
+    }
+
+    private void Event47OnCharacterDie(object obj)
+    {
+        UpdateMissionEvent47(MissionStats.Die, 1);
+    }
+
+    private void Event47OnGemChange(object obj)
+    {
+        UpdateMissionEvent47(MissionStats.UseGem, (int) obj);
+    }
+
+    private void Event47OnExtractSwordSpells(object obj)
+    {
+        UpdateMissionEvent47(MissionStats.ExtSpells, (int) obj);
+    }
+
+    private void Event47OnBossDie(object obj)
+    {
+        UpdateMissionEvent47(MissionStats.KillBoss, 1, obj);
+    }
+
+    private void Event47OnClearMapNoKillEnemy(object obj)
+    {
+        UpdateMissionEvent47(MissionStats.ClrWOKillE, 1);
+    }
+
+    private void Event47OnClearMapNoTakingDamage(object obj)
+    {
+        UpdateMissionEvent47(MissionStats.ClrWOTakeDmg, 1);
+    }
+
+    private void Event47OnClearMapNoCollectItem(object obj)
+    {
+        UpdateMissionEvent47(MissionStats.ClrWOCollectItem, 1);
+    }
+
+    private void Event47OnDoubleJump(object obj)
+    {
+        UpdateMissionEvent47(MissionStats.DoubleJump, 1);
     }
 
     private void UpdateBrief47Today(MissionStats stats, int amount = 1, object obj = null)
@@ -1548,6 +1532,7 @@ public partial class DataManager : MonoBehaviour
         for (var i = 0; i < Mara47Simple.datas.Count; i++)
         {
             var maraSimple = Mara47Simple.datas[i];
+            var progress = amount;
             var maraInfor = Event47Data.marathonMissions.Find(x => x.id == maraSimple.id);
 
             var isSameMission = maraInfor.group == (int) stats;
@@ -1590,12 +1575,12 @@ public partial class DataManager : MonoBehaviour
             }
             else if (stats == MissionStats.UseCoin || stats == MissionStats.UseGem)
             {
-                if (amount >= 0)
+                if (progress >= 0)
                 {
                     continue;
                 }
 
-                amount = -amount;
+                progress = -progress;
             }
             else if (stats == MissionStats.GainCoin)
             {
@@ -1614,10 +1599,10 @@ public partial class DataManager : MonoBehaviour
             }
             else if (stats == MissionStats.Playtime)
             {
-                amount -= brief47Today.current;
+                progress -= maraSimple.current;
             }
 
-            maraSimple.current += amount;
+            maraSimple.current += progress;
             maraSimple.completed = maraSimple.current >= maraInfor.targetAmount;
 
             EventDispatcher.Dispatch(EventKey.Marathon47ProgressChanged, maraSimple.id);
