@@ -279,7 +279,7 @@ public partial class DataManager
 
     public MaterialInfor GetRandomPMaterial(int count = 1, string[] arrayMatExist = null)
     {
-        var list = MaterialBaseData.ListTypeP;
+        var list = MaterialBaseData.ListTypeP.ToList();
 
         if (arrayMatExist != null && arrayMatExist.Length > 0)
         {
