@@ -143,6 +143,7 @@ public partial class DataManager
         {
             if (OwnedPet.IsOwnedPet(ID) && OwnedPet.GetPet(ID).CurrentLevel > -1)
             {
+                petInfo.currentLevel--;
                 Logs.LogError("Already exist pet, [craft fail]");
                 return false;
             }
@@ -174,11 +175,13 @@ public partial class DataManager
         {
             OwnedMaterials.DecreaseAmount(ma.FirstMatId, ma.FirstMatQuantity, SMScene.Pet);
         }
-        else if (ma.SecondMatId != string.Empty)
+
+        if (ma.SecondMatId != string.Empty)
         {
             OwnedMaterials.DecreaseAmount(ma.SecondMatId, ma.SecondMatQuantity, SMScene.Pet);
         }
-        else if (ma.ThirdMatId != string.Empty)
+
+        if (ma.ThirdMatId != string.Empty)
         {
             OwnedMaterials.DecreaseAmount(ma.ThirdMatId, ma.ThirdMatQuantity, SMScene.Pet);
         }
