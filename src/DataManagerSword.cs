@@ -133,7 +133,6 @@ public partial class DataManager
         if (userWeapon.LevelInfors[userWeapon.currentLevel + 1].Cost > PrefData.CurrentSpellsSword)
         {
             Utilities.Log("金币不足");
-            NotificationText.Instance.Show("金币不足!", NotificationText.NoticeType.Error);
             notify = "咒符不足";
             return false;
         }
