@@ -1,11 +1,23 @@
 /*
  * Passive that, after a jump, sets _isAffecting and shows a full cooldown indicator, and clears
- * both on landing. Init registers anonymous handlers on OnJump and OnGrounded.
+ * both on landing. Init registers handlers on OnJump and OnGrounded.
  */
 using Sydelio.Common;
 
 public class DoubleJumpComponent : PassiveComponentBase
 {
+  private void HandleJump()
+  {
+    _isAffecting = true;
+    _setFill(1f);
+  }
+
+  private void HandleGrounded()
+  {
+    _isAffecting = false;
+    _setFill(0f);
+  }
+
   public override void Init(System.Action<float, float, float, bool> cooldownEffect, System.Action<float> setCooldownAmount)
   {
     base.Init(cooldownEffect, setCooldownAmount);
@@ -14,17 +26,9 @@ public class DoubleJumpComponent : PassiveComponentBase
     // Starts at 0, the grounded state.
     setCooldownAmount(0f);
 
-    EventDispatcher.AddListener(EventKey.OnJump, () =>
-    {
-      _isAffecting = true;
-      setCooldownAmount(1f);
-    });
+    EventDispatcher.AddListener(EventKey.OnJump, HandleJump);
 
-    EventDispatcher.AddListener(EventKey.OnGrounded, () =>
-    {
-      _isAffecting = false;
-      setCooldownAmount(0f);
-    });
+    EventDispatcher.AddListener(EventKey.OnGrounded, HandleGrounded);
   }
 
   public override void OnDestroy()
@@ -32,5 +36,7 @@ public class DoubleJumpComponent : PassiveComponentBase
     base.OnDestroy();
     EventDispatcher.RemoveListener(EventKey.OnJump, PrepareDoPassive);
     EventDispatcher.RemoveListener(EventKey.OnGrounded, PrepareDoPassive);
+    EventDispatcher.RemoveListener(EventKey.OnJump, HandleJump);
+    EventDispatcher.RemoveListener(EventKey.OnGrounded, HandleGrounded);
   }
 }
