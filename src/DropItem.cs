@@ -124,6 +124,7 @@ public class DropItem : MonoBehaviour
     private void Reset()
     {
         isCollected = false;
+        _isOnGround = false;
     }
 
     protected virtual void DoRotationAnimation()
@@ -139,6 +140,7 @@ public class DropItem : MonoBehaviour
     {   
         if (imageTrans)
         {
+            imageTrans.DOKill();
             imageTrans.DOLocalMoveY(0.25f, 0.8f).SetLoops(-1, LoopType.Yoyo);
         }
     }
