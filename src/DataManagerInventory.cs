@@ -252,7 +252,7 @@ public partial class DataManager
             Debug.LogError("Null ID " + id);
         }
 
-        return MaterialBaseData.GetItem(id).CloneWithCount(1);
+        return MaterialBaseData.GetItem(id)?.CloneWithCount(1);
     }
 
     public MaterialInfor GetRandomSMaterial(int count = 1, int mapIndex = -1, bool hasBossMat = false,

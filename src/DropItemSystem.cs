@@ -68,7 +68,7 @@ public class DropItemSystem : MonoBehaviour
             var materialInforData = DataManager.instance.GetMaterial(matInfo.MaterialId);
             if (materialInforData == null)
             {
-                return;
+                continue;
             }
             SpawnBaseMaterial(pos, UnityEngine.Random.Range(matInfo.QuantityMin, matInfo.Quantity + 1),
                 materialInforData);
@@ -84,7 +84,7 @@ public class DropItemSystem : MonoBehaviour
             var materialInforData = DataManager.instance.GetMaterial(matInfo.MaterialId);
             if (materialInforData == null)
             {
-                return;
+                continue;
             }
             SpawnBaseMaterial(pos, UnityEngine.Random.Range(matInfo.QuantityMin, matInfo.Quantity + 1),
                 materialInforData);
@@ -128,9 +128,10 @@ public class DropItemSystem : MonoBehaviour
 
     public void DropMaterials(Transform target, DropItem[] dropItems, float[] rates)
     {
-        foreach (var drop in dropItems)
+        for (var i = 0; i < dropItems.Length; i++)
         {
-            if (!((float) drop._info.DropRate).GetDecision()) continue;
+            var drop = dropItems[i];
+            if (!rates[i].GetDecision()) continue;
             var pos = new Vector3(target.position.x, target.position.y + 1, target.position.z);
             var item = Instantiate(drop, pos, Quaternion.identity);
             item.transform.parent = transform;
@@ -416,7 +417,8 @@ public class DropItemSystem : MonoBehaviour
         }
 
         var hasDrop = false;
-        foreach (var key in rateList.OrderByDescending(key => key.Value))
+        var sortedRates = rateList.OrderByDescending(key => key.Value).ToList();
+        foreach (var key in sortedRates)
         {
             Utilities.Log($"Key: {key.Key}, Value: {key.Value}");
             switch (key.Key)
@@ -424,7 +426,7 @@ public class DropItemSystem : MonoBehaviour
                 case "coin":
                     if (!rewardSetting._coinAppearRate.GetDecision())
                     {
-                        if (!key.Key.Equals(rateList.Last().Key) || !rewardSetting.Compulsory)
+                        if (!key.Key.Equals(sortedRates.Last().Key) || !rewardSetting.Compulsory)
                         {
                             continue;
                         }
@@ -437,7 +439,7 @@ public class DropItemSystem : MonoBehaviour
                 case "Material":
                     if (!rewardSetting._sMaterialRate.GetDecision())
                     {
-                        if (!key.Key.Equals(rateList.Last().Key) || !rewardSetting.Compulsory)
+                        if (!key.Key.Equals(sortedRates.Last().Key) || !rewardSetting.Compulsory)
                         {
                             continue;
                         }
@@ -450,7 +452,7 @@ public class DropItemSystem : MonoBehaviour
                 case "HPPotion":
                     if (!rewardSetting._hpAppearRate.GetDecision())
                     {
-                        if (!key.Key.Equals(rateList.Last().Key) || !rewardSetting.Compulsory)
+                        if (!key.Key.Equals(sortedRates.Last().Key) || !rewardSetting.Compulsory)
                         {
                             continue;
                         }
