@@ -20,6 +20,7 @@ public class E15Bomb : MonoBehaviour
     private Rigidbody2D _rigid;
     private SpriteRenderer _spriteRen;
     private CircleCollider2D _collider;
+    private bool _exploding;
 
     private void Awake()
     {
@@ -45,6 +46,11 @@ public class E15Bomb : MonoBehaviour
         _collider.radius = _defaultRadius;
         _collider.enabled = true;
         _weaponDamage.Damage = damage;
+        _exploding = false;
+        _rigid.isKinematic = false;
+        _rigid.freezeRotation = false;
+        CancelInvoke("StartExplosion");
+        Invoke("StartExplosion", _timeToRecycle);
         if (faceLeft)
         {
             transform.localPosition = new Vector3(.93f, 3.94f);
@@ -66,6 +72,11 @@ public class E15Bomb : MonoBehaviour
         _collider.radius = _defaultRadius;
         _collider.enabled = true;
         _weaponDamage.Damage = damage;
+        _exploding = false;
+        _rigid.isKinematic = false;
+        _rigid.freezeRotation = false;
+        CancelInvoke("StartExplosion");
+        Invoke("StartExplosion", _timeToRecycle);
         transform.position = startPosition;
         _rigid.AddTorque(!faceLeft ? 1000f : -1000f);
         _rigid.velocity = !faceLeft ? new Vector2(_velocityX[0], _velocityY[0]) : new Vector2(-_velocityX[0], _velocityY[0]);
@@ -92,7 +103,13 @@ public class E15Bomb : MonoBehaviour
 
     private IEnumerator DoExplosion()
     {
-        transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+        if (_exploding)
+        {
+            yield break;
+        }
+        _exploding = true;
+        CancelInvoke("StartExplosion");
+        transform.rotation = Quaternion.identity;
         _rigid.freezeRotation = true;
         _rigid.velocity = Vector2.zero;
         _rigid.isKinematic = true;
