@@ -61,7 +61,7 @@ public class E41Hallo : Boss
         size = _animation.GetComponent<Renderer>().bounds.size;
         SetWall();
 
-        transform.position += Vector3.one * jumpHeight;
+        transform.position += Vector3.up * jumpHeight;
 
         atk2Box.SetActive(false);
         this.gameObject.SetActive(false);
@@ -124,6 +124,8 @@ public class E41Hallo : Boss
         if (GameManager.Instance.gameState == GameState.GameOver && _startAction)
         {
             StopAllCoroutines();
+            _collider.enabled = true;
+            atk2Box.SetActive(false);
             SetAnimation(idle1);
             _startAction = false;
         }
