@@ -41,6 +41,7 @@ public class E42Hallo : Boss
     private float relaxDuration = 3f;
     private Vector2 size;
     private float screenHalfWidth;
+    private float baseAttackScreenDuration;
     
     [SerializeField] private List<int> hpStunPercent = new List<int> {85, 70, 55};
 
@@ -60,6 +61,7 @@ public class E42Hallo : Boss
         _animation.state.Event += HandleAnimationEvent;
         
         phase1 = true;
+        baseAttackScreenDuration = attackScreenDuration;
         screenHalfWidth = Camera.main.orthographicSize * 1.5f;
         size = _animation.GetComponent<Renderer>().bounds.size;
         
@@ -133,6 +135,8 @@ public class E42Hallo : Boss
         if (GameManager.Instance.gameState == GameState.GameOver && _startAction)
         {
             StopAllCoroutines();
+            atk2Box.SetActive(false);
+            atk3Box.SetActive(false);
             FaceFollowPlayer();
             SetAnimation(idle1, true);
             _startAction = false;
@@ -408,7 +412,7 @@ public class E42Hallo : Boss
     {
         isBusy = true;
             
-        attackScreenDuration *= 0.7f;
+        attackScreenDuration = baseAttackScreenDuration * 0.7f;
         
         yield return IEFading();
         
