@@ -276,6 +276,7 @@ public class Enemy : MonoBehaviour
     public LevelGate Gate;
     #endregion
     private Material _skinMaterial;
+    private Coroutine _gettingDamageRoutine;
     protected bool _glitching = false;
     public bool IsFreezed
     {
@@ -389,10 +390,10 @@ public class Enemy : MonoBehaviour
             isFaceGround = CheckFaceWall();
             isFaceAir = CheckFaceAir();
         }
-        IsTargetInSight = CheckPlayerInSight(SightgRange * 1.28f);
+        IsTargetInSight = CheckPlayerInSight(SightgRange);
         if (hasAttackSight)
         {
-            IsTargetInAttackSight = CheckPlayerInSight(AttackSightgRange * 1.28f);
+            IsTargetInAttackSight = CheckPlayerInSight(AttackSightgRange);
         }
         if (_glitching)
         {
@@ -526,8 +527,8 @@ public class Enemy : MonoBehaviour
         if (!GameManager.Instance.MainCamera)
             return false;
 
-        return Mathf.Abs(transform.position.x) - Mathf.Abs(GameManager.Instance.MainCamera.transform.position.x) < 12.5f
-               && Mathf.Abs(transform.position.y) - Mathf.Abs(GameManager.Instance.MainCamera.transform.position.y) < 7.5f;
+        return Mathf.Abs(transform.position.x - GameManager.Instance.MainCamera.transform.position.x) < 12.5f
+               && Mathf.Abs(transform.position.y - GameManager.Instance.MainCamera.transform.position.y) < 7.5f;
     }
 
     protected virtual void GetNeededComponents()
@@ -589,7 +590,7 @@ public class Enemy : MonoBehaviour
         {
             isAttacking = false;
             isTakingDamage = true;
-            StopCoroutine(GettingDamage());
+            if (_gettingDamageRoutine != null) StopCoroutine(_gettingDamageRoutine);
             StopCoroutine(DoMeleeAttack());
 
             var dmg = Singleton<StatsCharacterManager>.Instance.GetDmgWeapon(weapon, true) * dmgPercent;
@@ -602,14 +603,14 @@ public class Enemy : MonoBehaviour
             TextDamageController.instance.ShowDamage(damageArrays, damageTypes, transform,
                 Type == EnemyType.MINIBOSS ? new Vector3(2.4f, 2.4f, 1f) : new Vector3(2f, 2f, 1f));
 
-            if (Math.Abs(_currentHp - enemyInfo.CurrentMode.Hp) < 0.1f && _currentHp <= dmg)
+            if (Math.Abs(_currentHp - _maxHP) < 0.1f && _currentHp <= dmg)
             {
                 GameStats.instance.Add1Hit();
             }
 
             _currentHp -= dmg;
             UpdateHeathBarState();
-            StartCoroutine(GettingDamage());
+            _gettingDamageRoutine = StartCoroutine(GettingDamage());
 
             _hpBar.setCurrentHP(_currentHp, _maxHP);
 
@@ -654,17 +655,18 @@ public class Enemy : MonoBehaviour
         {
             isAttacking = false;
             isTakingDamage = true;
-            _currentHp -= dmg;
-            _hpBar.setCurrentHP(_currentHp, _maxHP);
-            UpdateHeathBarState();
-            if (Math.Abs(_currentHp - enemyInfo.CurrentMode.Hp) < 0.1f && _currentHp <= dmg)
+            if (_gettingDamageRoutine != null) StopCoroutine(_gettingDamageRoutine);
+            if (Math.Abs(_currentHp - _maxHP) < 0.1f && _currentHp <= dmg)
             {
                 GameStats.instance.Add1Hit();
             }
+            _currentHp -= dmg;
+            _hpBar.setCurrentHP(_currentHp, _maxHP);
+            UpdateHeathBarState();
 
             TextDamageController.instance.ShowDamage(new float[] { dmg }, new DamageTextType[] { dmgText }, transform,
                 Type == EnemyType.MINIBOSS ? new Vector3(2.4f, 2.4f, 1f) : new Vector3(2f, 2f, 1f));
-            StartCoroutine(GettingDamage());
+            _gettingDamageRoutine = StartCoroutine(GettingDamage());
             if (hasEf)
             {
                 TakeHitEffect(false);
@@ -1182,14 +1184,19 @@ public class Enemy : MonoBehaviour
         EventDispatcher.Dispatch(EventKey.OnEnemyDie, this);
         if (dropMaterial)
         {
+            var baseQuantities = DropInfo.Select(d => d.Quantity).ToList();
             foreach (var item in DropInfo)
             {
                 foreach (var itemBonus in BonusMaPassive)
                 {
-                    item.Quantity *= (itemBonus.Value / 100);
+                    item.Quantity = item.Quantity * itemBonus.Value / 100;
                 }
             }
             DropMaterials();
+            for (var i = 0; i < DropInfo.Count; i++)
+            {
+                DropInfo[i].Quantity = baseQuantities[i];
+            }
         }
         BonusMaPassive.Clear();
 

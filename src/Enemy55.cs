@@ -191,7 +191,7 @@ public class Enemy55 : Enemy
     {
         var size = Vector2.one;
         size.y = 10f;
-        size.x = range * 2f;
+        size.x = range * 1.28f * 2f;
         var pos = transform.position + Vector3.up * 3.5f;
         _hit = Physics2D.BoxCast(pos , size, 0f, new Vector2(0f, 0f), 0f,
             (int)GameManager.Instance._characterMask);

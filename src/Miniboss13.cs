@@ -53,7 +53,7 @@ public class Miniboss13 : Enemy
         if (isTakingDamage)
             return;
 
-        IsTargetInSight = CheckPlayerInSight(SightgRange * 1.28f);
+        IsTargetInSight = CheckPlayerInSight(SightgRange);
 
         if (_isFirstMeditating)
         {
