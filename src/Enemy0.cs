@@ -42,7 +42,10 @@ public class Enemy0 : Enemy
 			DropItemSystem.Instance.DropMaterials(transform.position, DropInfo);
 		}
 
-		DropItemSystem.Instance.SpawnCoin(this, BonusCoinPassive.Values.Sum(), UseNewCoinValue, NewCoinValue);
+		if (dropCoin)
+		{
+			DropItemSystem.Instance.SpawnCoin(this, BonusCoinPassive.Values.Sum(), UseNewCoinValue, NewCoinValue);
+		}
 		BonusCoinPassive.Clear();
 
 		SpriteRen.DOFade(0f, 0.3f).OnComplete(() =>
