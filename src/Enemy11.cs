@@ -6,6 +6,8 @@ using UnityEngine;
 public class Enemy11 : Enemy
 {
     bool _justAttack = false;
+    Coroutine _attackRoutine;
+    Coroutine _idleRoutine;
     protected override void Awake()
     {
         base.Awake();
@@ -30,7 +32,7 @@ public class Enemy11 : Enemy
             {
                 if (!isAttacking && !_justAttack)
                 {
-                    StartCoroutine(DoMeleeAttack());
+                    _attackRoutine = StartCoroutine(DoMeleeAttack());
                 }
             }
             else
@@ -54,7 +56,7 @@ public class Enemy11 : Enemy
         yield return new WaitForSeconds(0.5f);
         _animation.SetAnimation("Attack_01", 1f);
         yield return new WaitForSeconds(1);
-        StartCoroutine(DoIdle());
+        _idleRoutine = StartCoroutine(DoIdle());
     }
 
     protected IEnumerator DoIdle()
@@ -80,12 +82,13 @@ public class Enemy11 : Enemy
 
     protected override void TakeDamageAnimation()
     {
-        StopCoroutine(DoIdle());
+        if (_attackRoutine != null) StopCoroutine(_attackRoutine);
+        if (_idleRoutine != null) StopCoroutine(_idleRoutine);
         base.TakeDamageAnimation();
     }
 
     protected override void BackToDefaultAnimation()
     {
-        StartCoroutine(DoIdle());
+        _idleRoutine = StartCoroutine(DoIdle());
     }
 }
