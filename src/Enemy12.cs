@@ -6,6 +6,7 @@ using UnityEngine;
 public class Enemy12 : Enemy 
 {
     bool _forceIdle = false;
+    Coroutine _idleRoutine;
     protected override void Awake()
     {
         base.Awake();
@@ -37,6 +38,7 @@ public class Enemy12 : Enemy
 
     protected override IEnumerator DoRangeAttack()
     {
+        isAttacking = true;
         _animation.SetAnimation("Attack_01", 1f, loop: false);
 
         yield return new WaitForSeconds(0.3f);
@@ -47,7 +49,8 @@ public class Enemy12 : Enemy
 
         canDoAttack = false;
         isAttacking = false;
-        yield return StartCoroutine(DoIdle());
+        _idleRoutine = StartCoroutine(DoIdle());
+        yield return _idleRoutine;
     }
 
     IEnumerator DoIdle()
@@ -60,7 +63,7 @@ public class Enemy12 : Enemy
 
     protected override IEnumerator GettingDamage()
     {
-        StopCoroutine(DoIdle());
+        if (_idleRoutine != null) StopCoroutine(_idleRoutine);
         _forceIdle = false;
         if (id != EnemyTypeID.E0)
         {
