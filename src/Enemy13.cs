@@ -10,6 +10,8 @@ public class Enemy13 : Enemy
     [SpineAnimation]
     [SerializeField] protected string _attackAni;
 
+    protected Coroutine _enemy13RangeAttackRoutine;
+
     protected override void Awake()
     {
         base.Awake();
@@ -33,7 +35,7 @@ public class Enemy13 : Enemy
 
         if (!isTakingDamage && !isAttacking)
         {
-            StartCoroutine(DoRangeAttack());
+            _enemy13RangeAttackRoutine = StartCoroutine(DoRangeAttack());
         }
 
         if (_glitching)
@@ -61,7 +63,8 @@ public class Enemy13 : Enemy
 
     protected override IEnumerator GettingDamage()
     {
-        StopCoroutine(DoRangeAttack());
+        if (_enemy13RangeAttackRoutine != null)
+            StopCoroutine(_enemy13RangeAttackRoutine);
         isAttacking = false;
         _glitching = true;
         _animation.SetAnimation("Hit_01", 1f, false);
