@@ -57,6 +57,7 @@ public class Enemy14 : Enemy
                 }
                 else if(_action == E14Action.Run)
                 {
+                    _coutingTime = _dashTime;
                     _action = E14Action.Dash;
                 }
             }
