@@ -57,7 +57,7 @@ public class BossE20 : Boss
         if (!_startAction) return;
         DoAction();
 
-        if (Input.GetKeyDown(KeyCode.G) || _glitching )
+        if ((Debug.isDebugBuild && Input.GetKeyDown(KeyCode.G)) || _glitching )
         {
             StartCoroutine(DoGlitching());
         }
@@ -75,7 +75,7 @@ public class BossE20 : Boss
             Target = PlayerController.Instance.gameObject;
         }
 
-        if (Input.GetKeyDown(KeyCode.R))
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.R))
         {
             state = AttackState.ATTACK3;
             _startAction = true;

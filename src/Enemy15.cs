@@ -129,7 +129,7 @@ public class Enemy15 : Enemy
             }
         }
 
-        if (Input.GetKeyDown(KeyCode.G) || _glitching)
+        if ((Debug.isDebugBuild && Input.GetKeyDown(KeyCode.G)) || _glitching)
         {
             StartCoroutine(DoGlitching());
         }
@@ -216,12 +216,12 @@ public class Enemy15 : Enemy
         var prepareDuration = 0f;
         var attackDuration = 0f;
         var _prepareAttackAnimation = Random.Range(0, 2) != 0 ? "Prepare_Attack_02" : "Prepare_Attack_01";
-        prepareDuration = _animation.getCurrentAnimDuration();
         _animation.SetAnimation(_prepareAttackAnimation);
+        prepareDuration = _animation.getCurrentAnimDuration();
         yield return new WaitForSeconds(prepareDuration);
         _animation.skeleton.flipX = PlayerController.Instance.transform.position.x < transform.position.x;
-        attackDuration = _animation.getCurrentAnimDuration();
         _animation.SetAnimation("Attack_01");
+        attackDuration = _animation.getCurrentAnimDuration();
         yield return new WaitForSeconds(attackDuration);
         _animation.SetAnimation("Idle_01");
         yield return new WaitForSeconds(3.5f);

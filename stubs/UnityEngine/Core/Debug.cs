@@ -5,6 +5,9 @@ namespace UnityEngine
 {
     public static class Debug
     {
+        // A release player's build, as the start runs.
+        public static bool isDebugBuild => false;
+
         public static void Log(object message)
         {
             Console.WriteLine(message ?? "Null");
