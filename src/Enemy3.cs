@@ -34,7 +34,8 @@ public class Enemy3 : Enemy {
 
   protected override IEnumerator DoRangeAttack () {
     if (isTakingDamage || isDead) {
-      yield return null;
+      yield return new WaitUntil(() => !isTakingDamage || isDead);
+      if (isDead) yield break;
     }
 
     yield return new WaitUntil(() => !IsFreezed);
