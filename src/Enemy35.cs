@@ -18,6 +18,8 @@ public class Enemy35 : Enemy
 
     [Header("Enemy modified"), SerializeField] protected float _damageDecreaseTime = 2f;
 
+    private Coroutine _gettingDamageRoutine;
+
     protected override void Update()
     {
         base.Update();
@@ -81,16 +83,16 @@ public class Enemy35 : Enemy
 
         isAttacking = false;
         isTakingDamage = true;
-        StopCoroutine(GettingDamage());
+        if (_gettingDamageRoutine != null) StopCoroutine(_gettingDamageRoutine);
 
         _currentHp -= dmg;
         UpdateHeathBarState();
         _hpBar.setCurrentHP(_currentHp, _maxHP);
         TextDamageController.instance.ShowDamage(damageText, isCrit, transform,
              Type != EnemyType.MINIBOSS ? new Vector3(2f, 2f, 1f) : new Vector3(2.4f, 2.4f, 1f));
-        StartCoroutine(GettingDamage());
+        _gettingDamageRoutine = StartCoroutine(GettingDamage());
 
-        if (_currentHp < 0f)
+        if (_currentHp <= 0f)
         {
             GameManager.Instance.ShakeCamera(1);
             _currentHp = 0f;
