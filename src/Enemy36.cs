@@ -23,7 +23,7 @@ public class Enemy36 : Enemy
     {
         Vector2 boxSize = new Vector2(1.28f, (_tileDownCheck + _tileUpCheck + 2f) * 1.28f);
         Vector2 bottomRightCorner = new Vector2(_colliderTranform.position.x, _colliderTranform.position.y);
-        bottomRightCorner.y += (_tileDownCheck - _tileUpCheck) * 1.28f / 2f;
+        bottomRightCorner.y += (_tileUpCheck - _tileDownCheck) * 1.28f / 2f;
         _hit = Physics2D.BoxCast(bottomRightCorner, boxSize, 0, _animation.skeleton.flipX ? Vector2.left : Vector2.right, range * 1.28f, GameManager.Instance._characterMask);
         return _hit.collider != null;
     }
