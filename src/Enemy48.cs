@@ -61,7 +61,7 @@ public class Enemy48 : Enemy
         numJump++;
         if (numJump == 2)
         {
-            DOVirtual.DelayedCall(0.7f, OnCollisionHole1);
+            DOVirtual.DelayedCall(0.7f, OnCollisionHole1).SetTarget(this);
         }
     }
 
@@ -70,7 +70,7 @@ public class Enemy48 : Enemy
         numJump++;
         if (numJump == 2)
         {
-            DOVirtual.DelayedCall(0.7f, OnCollisionHole2);
+            DOVirtual.DelayedCall(0.7f, OnCollisionHole2).SetTarget(this);
         }
     }
 
@@ -89,7 +89,7 @@ public class Enemy48 : Enemy
         {
             posToChar = PosToChar.ColiderHold;
             state = State.None;
-        });
+        }).SetTarget(this);
     }
 
     private void DisActiveHole()
@@ -104,7 +104,7 @@ public class Enemy48 : Enemy
     {
         FaceFollowPlayer();
         _animation.SetAnimation("Attack_01", loop: true);
-        DOVirtual.DelayedCall(timeAnimAttack, () => { state = State.None; });
+        DOVirtual.DelayedCall(timeAnimAttack, () => { state = State.None; }).SetTarget(this);
     }
 
     protected override IEnumerator Start()
@@ -158,14 +158,14 @@ public class Enemy48 : Enemy
         transform.position = Vector2.right * position.x + Vector2.up * (startPositon.y); ;
         FaceFollowPlayer();
         SetAnimation(inAnim);
-        DOVirtual.DelayedCall(0.8f, () => { _collider.gameObject.SetActive(false); });
+        DOVirtual.DelayedCall(0.8f, () => { _collider.gameObject.SetActive(false); }).SetTarget(this);
         DOVirtual.DelayedCall(timeAnimUpdown, () =>
         {
             if (posToChar != PosToChar.ColiderHold)
             {
                 posToChar = PosToChar.None;
             }
-        });
+        }).SetTarget(this);
     }
 
     private void RandomUpdown()
@@ -183,6 +183,11 @@ public class Enemy48 : Enemy
         }
 
         base.Update();
+        if (isDead)
+        {
+            return;
+        }
+
         if (posToChar != PosToChar.ColiderHold && isTakingDamage)
         {
             TakeDamage();

@@ -10,6 +10,7 @@ namespace DG.Tweening
         private const double Epsilon = 1e-5;
 
         internal object target;
+        internal GameObject link;
         internal Sequence sequenceParent;
         internal float delay;
         internal float duration;
@@ -39,6 +40,12 @@ namespace DG.Tweening
             get { return loops < 0 ? double.PositiveInfinity : (double)duration * loops; }
         }
 
+        // Alive: neither killed nor completed.
+        public bool IsActive()
+        {
+            return active;
+        }
+
         public void Kill(bool complete = false)
         {
             if (!active)
@@ -54,10 +61,10 @@ namespace DG.Tweening
             active = false;
         }
 
-        // A tween whose target object was destroyed stops, as DOTween's safe mode does.
+        // A tween whose target object, or linked GameObject, was destroyed stops, as DOTween's safe mode does.
         internal bool TargetDestroyed
         {
-            get { return target is UnityEngine.Object unityObject && unityObject == null; }
+            get { return (target is UnityEngine.Object unityObject && unityObject == null) || ((object)link != null && link == null); }
         }
 
         // One frame: first the delay, then the tween itself.

@@ -23,6 +23,18 @@ namespace DG.Tweening
             return t;
         }
 
+        public static T SetTarget<T>(this T t, object target) where T : Tween
+        {
+            t.target = target;
+            return t;
+        }
+
+        public static T SetLink<T>(this T t, UnityEngine.GameObject gameObject) where T : Tween
+        {
+            t.link = gameObject;
+            return t;
+        }
+
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         {
             t.delay = delay;
