@@ -119,6 +119,7 @@ public class Enemy49 : Enemy
         state = State.OnDie;
         StopAllCoroutines();
         if (smokeLoopEffect != null) Destroy(smokeLoopEffect);
+        if (smokeEndEffect != null) Destroy(smokeEndEffect);
     }
     #endregion
     public void CommonAction(string animation, bool isRepeat, bool isCoroutine, IEnumerator coroutine, State onState)
@@ -170,21 +171,23 @@ public class Enemy49 : Enemy
             DOVirtual.DelayedCall(0.8f, () =>
             {
                 isAttackPlayer = true;
-            }, true);
+            }, true).SetTarget(this).SetLink(gameObject);
         }
     }
 
     IEnumerator IEAttackAction()
     {
-        WaitForSeconds delay = null;
+        WaitForSeconds delay = new WaitForSeconds(attackRate);
         if (!IsFreezed)
         {
             #region Hiệu ứng khói 
+            if (smokeLoopEffect != null) Destroy(smokeLoopEffect);
             smokeLoopEffect = Instantiate(smokeLoopEff, new Vector2(transform.position.x, transform.position.y + 2), Quaternion.Euler(new Vector3(0, 0, 0)));
             smokeLoopEffect.transform.localScale = Vector3.one * 1.5f;
             colliderSmoke.transform.parent = null;
             colliderSmoke.SetActive(true);
             #endregion
+            yield return delay;
             if (state.Equals(State.OnAttack))
             {
                 Destroy(smokeLoopEffect);
@@ -192,8 +195,6 @@ public class Enemy49 : Enemy
                 smokeEndEffect.transform.localScale = Vector3.one * 1.5f;
                 Down(smokeEndEffect);
                 AfterAttack();
-
-                yield return delay;
             }
         }
     }
@@ -206,7 +207,7 @@ public class Enemy49 : Enemy
         {
             colliderSmoke.transform.parent = gameObject.transform;
             colliderSmoke.SetActive(false);
-        }, true);
+        }, true).SetTarget(this).SetLink(gameObject);
         DOVirtual.DelayedCall(2.5f, () =>
         {
             if (_currentHp > 0)
@@ -218,7 +219,7 @@ public class Enemy49 : Enemy
                     DOVirtual.DelayedCall(0.8f, () =>
                     {
                         isAttackPlayer = true;
-                    }, true);
+                    }, true).SetTarget(this).SetLink(gameObject);
                 }
                 else
                 {
@@ -226,7 +227,7 @@ public class Enemy49 : Enemy
                     ReturnToNormal();
                 }
             }
-        }, true);
+        }, true).SetTarget(this).SetLink(gameObject);
     }
 
     void ReturnToNormal()
@@ -238,7 +239,7 @@ public class Enemy49 : Enemy
         DOVirtual.DelayedCall(time, () =>
         {
             Idle();
-        }, true);
+        }, true).SetTarget(this).SetLink(gameObject);
     }
 
     IEnumerator IEReturnToNormal(GameObject smokeEndEffect)
@@ -251,6 +252,7 @@ public class Enemy49 : Enemy
     private void OnDisable()
     {
         StopAllCoroutines();
+        if (smokeEndEffect != null) Destroy(smokeEndEffect);
     }
 
     void SetAnimation(string animationName, bool isLoop)
@@ -291,10 +293,14 @@ public class Enemy49 : Enemy
 
     public override void UnfreezeMotion()
     {
+        base.UnfreezeMotion();
         enabled = true;
         IsFreezed = false;
-        state = State.OnHit;
         timeAttack = oldTimeAttack;
-        Attack();
+        if (!state.Equals(State.OnIdle) && !state.Equals(State.OnDie))
+        {
+            state = State.OnHit;
+            Attack();
+        }
     }
 }
