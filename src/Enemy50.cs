@@ -106,7 +106,7 @@ public class Enemy50 : Enemy
         
         transform.DOMoveX(PlayerController.Instance.transform.position.x, 0.3f).OnComplete(() =>
         {
-            state = State.none;
+            state = State.attacking;
             float attacking11Duration= _animation.skeleton.Data.FindAnimation("Attack_11").duration;
             if (!isDead)
             {
