@@ -8,6 +8,7 @@ public class Enemy53 : Enemy
     [SerializeField] private float delayAttack = 2f;
     private bool isAttackPlayer;
     private bool isMoveToTarget;
+    private Tween resetAttackTween;
 
     protected override IEnumerator Start()
     {
@@ -58,7 +59,7 @@ public class Enemy53 : Enemy
         {
             isMoveToTarget = true;
             isTaunting = true;
-        });
+        }).SetTarget(this);
     }
 
     private void OnMoveToTarget()
@@ -70,12 +71,13 @@ public class Enemy53 : Enemy
 
         DoMove();
 
-        DOVirtual.DelayedCall(delayAttack,
-            () =>
-            {
-                isAttackPlayer = false;
-                isMoveToTarget = false;
-            });
+        if (resetAttackTween == null || !resetAttackTween.IsActive())
+            resetAttackTween = DOVirtual.DelayedCall(delayAttack,
+                () =>
+                {
+                    isAttackPlayer = false;
+                    isMoveToTarget = false;
+                }).SetTarget(this);
     }
 
     protected override void DoMove()
