@@ -82,6 +82,7 @@ public class Enemy55 : Enemy
         {
             FaceFollowPlayer();
             SetAni("Pre_Attack", false);
+            state = State.None;
 
             DOVirtual.DelayedCall(_animation.getCurrentAnimDuration(), () => {
                 isStartAttack = true;
