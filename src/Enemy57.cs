@@ -93,7 +93,7 @@ public class Enemy57 : Enemy
         if (isPlayerInAttack2) {
             canDetect = false;
             SetAnimation(attack02Animation, false);
-            yield return Yielder.Get(_animation.skeleton.Data.FindAnimation("Attack_01").duration);
+            yield return Yielder.Get(_animation.skeleton.Data.FindAnimation(attack02Animation).duration);
 
             SetAnimation(idle02, false);
             yield return Yielder.Get(0.75f);
