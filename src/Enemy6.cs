@@ -9,6 +9,7 @@ public class Enemy6 : Enemy
     public bool StartRightWay;
     private bool _dropping;
     private bool _dropped;
+    private bool _lying;
     
     [SerializeField]
     private Collider2D _lieCollider;
@@ -35,10 +36,12 @@ public class Enemy6 : Enemy
         {
             if (!_dropping)
             {
+                _dropping = true;
                 StartCoroutine(DoDrop());
             }
-            else if (isOnGround)
+            else if (isOnGround && !_lying)
             {
+                _lying = true;
                 StartCoroutine(DoLie());
             }
         }
@@ -160,7 +163,7 @@ public class Enemy6 : Enemy
         }
         if (!_flyMode)
         {
-            base.TakeDamage(weapon, PlayerController.Instance.HasBuffDebuff());
+            base.TakeDamage(weapon, PlayerController.Instance.HasBuffDebuff(), dmgPercent);
         }
         else
         {
