@@ -43,8 +43,8 @@ public class Enemy9 : Enemy
 
     protected override void Update()
     {
-        if (Mathf.Abs(Mathf.Abs(transform.position.x) - Mathf.Abs(PlayerController.Instance.transform.position.x)) >= 16 ||
-            Mathf.Abs(Mathf.Abs(transform.position.y) - Mathf.Abs(PlayerController.Instance.transform.position.y)) >= 6)
+        if (Mathf.Abs(transform.position.x - PlayerController.Instance.transform.position.x) >= 16 ||
+            Mathf.Abs(transform.position.y - PlayerController.Instance.transform.position.y) >= 6)
         {
             return;
         }
@@ -234,8 +234,9 @@ public class Enemy9 : Enemy
         {
             base.TriggerSwordEffectSkill(target);
         }
-        else
+        else if (!_startedGrowing)
         {
+            _startedGrowing = true;
             StartCoroutine(DoGrowUp());
         }
     }
