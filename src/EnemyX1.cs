@@ -56,14 +56,14 @@ public class EnemyX1 : Enemy
 	{
 		if (_isHiding) return;
 
-		base.TakeDamage(weapon, HasDebuff);
+		base.TakeDamage(weapon, HasDebuff, dmgPercent);
 	}
 
 	protected override IEnumerator DoMeleeAttack()
 	{
 		isAttacking = true;
-		var dur = _animation.getCurrentAnimDuration();
 		_animation.SetAnimation("Attack_01", 1f, false, false);
+		var dur = _animation.getCurrentAnimDuration();
 		_rigidbody.velocity = new Vector2(_rigidbody.velocity.x, 8f);
 		yield return new WaitForSeconds(0.1f);
 		_effect.gameObject.SetActive(true);
