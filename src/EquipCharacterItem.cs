@@ -15,6 +15,7 @@ public class EquipCharacterItem : MonoBehaviour
     [SerializeField] private Color smallerDamageColor;
     [SerializeField] private Color greaterDamageColor;
     public CharacterInfor characterInfo { get; private set; }
+    private Material[] starMaterials;
 
     private void OnEnable()
     {
@@ -24,6 +25,15 @@ public class EquipCharacterItem : MonoBehaviour
     private void OnDisable()
     {
         EventDispatcher.RemoveListener(EventKey.OnEquipCharacter, OnCharacterSelectedChange);
+    }
+
+    private void OnDestroy()
+    {
+        if (starMaterials == null) return;
+        for (int i = 0; i < starMaterials.Length; i++)
+        {
+            if (starMaterials[i] != null) Destroy(starMaterials[i]);
+        }
     }
 
     private void OnCharacterSelectedChange(object characterItem)
@@ -55,9 +65,12 @@ public class EquipCharacterItem : MonoBehaviour
 
     public void ShowStarLevel(int currentLevel)
     {
+        if (starMaterials == null) starMaterials = new Material[starsLevel.Length];
         for (int i = 0; i < starsLevel.Length; i++)
         {
             starsLevel[i].material = Global.Instance.PrefabCache.GetMaterialColor(i > currentLevel ? 1 : 0);
+            if (starMaterials[i] != null) Destroy(starMaterials[i]);
+            starMaterials[i] = starsLevel[i].material;
         }
     }
 
@@ -94,11 +107,14 @@ public class EquipCharacterItem : MonoBehaviour
     {
         bg.color = color;
         characterParent.GetComponentInChildren<SkeletonGraphic>().color = color;
+        if (starMaterials == null) starMaterials = new Material[starsLevel.Length];
         for (int i = 0; i < starsLevel.Length; i++)
         {
             Material material = Instantiate(starsLevel[i].material);
             material.SetFloat("_EffectAmount", i > characterInfo.currentLevel ? 1 : 0);
             starsLevel[i].material = material;
+            if (starMaterials[i] != null) Destroy(starMaterials[i]);
+            starMaterials[i] = material;
         }
     }
 }
