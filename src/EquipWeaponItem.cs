@@ -19,6 +19,7 @@ public class EquipWeaponItem : MonoBehaviour
     [SerializeField] private int slot2SwordRotation = 70;
     public WeaponInfor swordInfo { private set; get; }
     public bool isSlot1 { private set; get; }
+    private Material[] starMaterials;
 
     private void OnEnable()
     {
@@ -28,6 +29,15 @@ public class EquipWeaponItem : MonoBehaviour
     private void OnDisable()
     {
         EventDispatcher.RemoveListener(EventKey.OnEquipWeapon, OnWeaponSelectedChange);
+    }
+
+    private void OnDestroy()
+    {
+        if (starMaterials == null) return;
+        for (int i = 0; i < starMaterials.Length; i++)
+        {
+            if (starMaterials[i] != null) Destroy(starMaterials[i]);
+        }
     }
 
     private void OnWeaponSelectedChange(object weaponItem)
@@ -73,9 +83,12 @@ public class EquipWeaponItem : MonoBehaviour
 
     private void ShowStarLevel(int currentLevel)
     {
+        if (starMaterials == null) starMaterials = new Material[starsLevel.Length];
         for (int i = 0; i < starsLevel.Length; i++)
         {
             starsLevel[i].material = Global.Instance.PrefabCache.GetMaterialColor(i > currentLevel ? 1 : 0);
+            if (starMaterials[i] != null) Destroy(starMaterials[i]);
+            starMaterials[i] = starsLevel[i].material;
         }
     }
 
@@ -158,11 +171,14 @@ public class EquipWeaponItem : MonoBehaviour
         bg.color = color;
         imgSword.color = color;
 
+        if (starMaterials == null) starMaterials = new Material[starsLevel.Length];
         for (int i = 0; i< starsLevel.Length; i++)
         {
             var materialC = Instantiate(starsLevel[i].material);
             materialC.SetFloat("_EffectAmount", i > swordInfo.currentLevel ? 1 : 0);
             starsLevel[i].material = materialC;
+            if (starMaterials[i] != null) Destroy(starMaterials[i]);
+            starMaterials[i] = materialC;
         }
     }
 }
