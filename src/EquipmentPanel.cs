@@ -20,6 +20,7 @@ public class EquipmentPanel : MonoFrame
     [SerializeField] private ButtonBase btnStartBattle;
     [SerializeField] private ButtonBase[] btnEnemyModes;
     private EnemyMode eMode;
+    private bool enemyModeListenersAdded;
 
     [Header("Image")]
     [SerializeField] private Image imgSword1;
@@ -101,7 +102,7 @@ public class EquipmentPanel : MonoFrame
         else
         {
             rightPanel.offsetMin = new Vector2(originMarginRightPanel[0], rightPanel.offsetMin.y);
-            rightPanel.offsetMax = new Vector2(originMarginRightPanel[1], rightPanel.offsetMin.y);
+            rightPanel.offsetMax = new Vector2(originMarginRightPanel[1], rightPanel.offsetMax.y);
             closeButton.rectTransform().anchoredPosition = Vector2.zero;
         }
     }
@@ -192,9 +193,13 @@ public class EquipmentPanel : MonoFrame
             imgEyes[i * 2] = btnEnemyModes[i].transform.Find("E1").GetComponentInChildren<Image>();
             imgEyes[i * 2 + 1] = btnEnemyModes[i].transform.Find("E2").GetComponentInChildren<Image>();
         }
-        OnEnemyModeClick(0, EnemyMode.Ease);
-        OnEnemyModeClick(1, EnemyMode.Hard);
-        OnEnemyModeClick(2, EnemyMode.Hell);
+        if (!enemyModeListenersAdded)
+        {
+            enemyModeListenersAdded = true;
+            OnEnemyModeClick(0, EnemyMode.Ease);
+            OnEnemyModeClick(1, EnemyMode.Hard);
+            OnEnemyModeClick(2, EnemyMode.Hell);
+        }
         EnemyMode e = mapItemSelected.data.GetModeMaxAchievement();
         if (e != EnemyMode.Hell && mapItemSelected.data.GetStars(e) == 3)
         {
