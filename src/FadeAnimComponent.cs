@@ -53,36 +53,31 @@ public class FadeAnimComponent : MonoBehaviour
     {
         if (img)
         {
+            Sequence imgSeq = DOTween.Sequence();
             for (int i = 0; i < times; i++)
             {
-                // With fadeOutFirst, each pass starts a fade to 0 that, when it finishes, starts a
-                // fade back to 1, and fadeOutLast adds a further fade to 0 in the same pass. The
-                // first leg always uses timeFadeOut and the second uses timeFadeIn, whatever the
-                // direction.
+                // With fadeOutFirst, each pass fades to 0 and then back to 1, and fadeOutLast adds
+                // a further fade to 0 after the last pass. The first leg always uses timeFadeOut
+                // and the second uses timeFadeIn, whatever the direction.
                 if (fadeOutFirst)
                 {
-                    img.DOFade(0, timeFadeOut).SetEase(ease).OnComplete(() => {
-                        img.DOFade(1, timeFadeIn).SetEase(ease);
-                        i++;
-                    });
-                    if (fadeOutLast)
+                    imgSeq.Append(img.DOFade(0, timeFadeOut).SetEase(ease));
+                    imgSeq.Append(img.DOFade(1, timeFadeIn).SetEase(ease));
+                    if (fadeOutLast && i == times - 1)
                     {
-                        img.DOFade(0, timeFadeOut).SetEase(ease);
+                        imgSeq.Append(img.DOFade(0, timeFadeOut).SetEase(ease));
                     }
 
                 }
                 else
                 {
-                    // Here the order is reversed: fade to 1, then to 0 on completion, with an
-                    // extra fade to 1 added only when fadeOutLast is false.
-                    img.DOFade(1, timeFadeOut).SetEase(ease).OnComplete(() =>
+                    // Here the order is reversed: fade to 1, then to 0, with an extra fade to 1
+                    // after the last pass only when fadeOutLast is false.
+                    imgSeq.Append(img.DOFade(1, timeFadeOut).SetEase(ease));
+                    imgSeq.Append(img.DOFade(0, timeFadeIn).SetEase(ease));
+                    if (!fadeOutLast && i == times - 1)
                     {
-                        img.DOFade(0, timeFadeIn).SetEase(ease);
-                        i++;
-                    });
-                    if (!fadeOutLast)
-                    {
-                        img.DOFade(1, timeFadeOut).SetEase(ease);
+                        imgSeq.Append(img.DOFade(1, timeFadeOut).SetEase(ease));
                     }
                 }
             }
@@ -91,29 +86,26 @@ public class FadeAnimComponent : MonoBehaviour
         // has both.
         if (spriteRenderer)
         {
+            Sequence spriteSeq = DOTween.Sequence();
             for (int i = 0; i < times; i++)
             {
                 if (fadeOutFirst)
                 {
-                    spriteRenderer.DOFade(0, timeFadeOut).SetEase(ease).OnComplete(() => {
-                        spriteRenderer.DOFade(1, timeFadeIn).SetEase(ease);
-                        i++;
-                    });
-                    if (fadeOutLast)
+                    spriteSeq.Append(spriteRenderer.DOFade(0, timeFadeOut).SetEase(ease));
+                    spriteSeq.Append(spriteRenderer.DOFade(1, timeFadeIn).SetEase(ease));
+                    if (fadeOutLast && i == times - 1)
                     {
-                        spriteRenderer.DOFade(0, timeFadeOut).SetEase(ease);
+                        spriteSeq.Append(spriteRenderer.DOFade(0, timeFadeOut).SetEase(ease));
                     }
 
                 }
                 else
                 {
-                    spriteRenderer.DOFade(1, timeFadeOut).SetEase(ease).OnComplete(() => {
-                        spriteRenderer.DOFade(0, timeFadeIn).SetEase(ease);
-                        i++;
-                    });
-                    if (!fadeOutLast)
+                    spriteSeq.Append(spriteRenderer.DOFade(1, timeFadeOut).SetEase(ease));
+                    spriteSeq.Append(spriteRenderer.DOFade(0, timeFadeIn).SetEase(ease));
+                    if (!fadeOutLast && i == times - 1)
                     {
-                        spriteRenderer.DOFade(1, timeFadeOut).SetEase(ease);
+                        spriteSeq.Append(spriteRenderer.DOFade(1, timeFadeOut).SetEase(ease));
                     }
                 }
             }
