@@ -96,13 +96,14 @@ public class FitSizeTool : MonoBehaviour {
 
                 child.sizeDelta = new Vector2(ratio * sizeChild.x, ratio * sizeChild.y);
 
-                // sizeChild still holds the native size here, so ratio2 compares the parent's
-                // height with the native diagonal and, when above one, replaces the width-based
+                // sizeChild now holds the width-fitted size, so ratio2 compares the parent's
+                // height with the fitted diagonal and, when below one, shrinks the width-based
                 // size.
+                sizeChild = child.sizeDelta;
                 length = Mathf.Sqrt(sizeChild.x * sizeChild.x + sizeChild.y * sizeChild.y);
                 var ratio2 = sizeParent.y / length;
 
-                if (ratio2 > 1f) {
+                if (ratio2 < 1f) {
                     child.sizeDelta = new Vector2(ratio2 * sizeChild.x, ratio2 * sizeChild.y);
                 }
 
