@@ -368,7 +368,7 @@ public class WeaponInfor : WeaponBaseInfo
         if (currentLevel < 0)
             return 0;
 
-        return crit == false ? UnityEngine.Random.Range(LevelInfors[currentLevel].DmgMin, LevelInfors[currentLevel].DmgMax) : LevelInfors[currentLevel].DmgMax;
+        return crit == false ? UnityEngine.Random.Range(LevelInfors[currentLevel].DmgMin, LevelInfors[currentLevel].DmgMax + 1) : LevelInfors[currentLevel].DmgMax;
     }
 
     public float GetDamageMax()
