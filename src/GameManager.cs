@@ -169,14 +169,20 @@ public class GameManager : MonoBehaviour
 
         PrefData.OpenTimes++;
     }
+    private Coroutine _pushPlayTimeRoutine;
+
     private void OnEnable()
     {
-        StartCoroutine(PushPlayTime());
+        _pushPlayTimeRoutine = StartCoroutine(PushPlayTime());
     }
 
     private void OnDisable()
     {
-        StopCoroutine(PushPlayTime());
+        if (_pushPlayTimeRoutine != null)
+        {
+            StopCoroutine(_pushPlayTimeRoutine);
+            _pushPlayTimeRoutine = null;
+        }
     }
 
     public int GetPlayedTime()
@@ -191,7 +197,7 @@ public class GameManager : MonoBehaviour
         EventDispatcher.Dispatch(EventKey.AppPush, GetPlayedTime()); //send current play time to App
          yield return Yielder.Get(playTimeReportDuration);
 
-            StartCoroutine(PushPlayTime());
+            _pushPlayTimeRoutine = StartCoroutine(PushPlayTime());
         yield break;
     }
 
@@ -231,8 +237,8 @@ public class GameManager : MonoBehaviour
                 continue;
 
             
-            if(Mathf.Abs((Mathf.Abs(enemy.transform.position.x) - Mathf.Abs(MainCamera.transform.position.x))) < _xRange
-                && Mathf.Abs(Mathf.Abs(enemy.transform.position.y) - Mathf.Abs(MainCamera.transform.position.y)) < _yRange)
+            if(Mathf.Abs(enemy.transform.position.x - MainCamera.transform.position.x) < _xRange
+                && Mathf.Abs(enemy.transform.position.y - MainCamera.transform.position.y) < _yRange)
             {
                 if(!enemy.gameObject.activeSelf)
                 {
@@ -934,7 +940,9 @@ public class GameManager : MonoBehaviour
         ResetMap();
         StartCoroutine(gameMode == GameMode.MiniMode
             ? SpawnMap(GetMapPathMiniMode())
-            : SpawnMap(GetMapPathStoryMode()));
+            : gameMode == GameMode.Tutorial
+                ? SpawnMap(GetMapPathTutorial())
+                : SpawnMap(GetMapPathStoryMode()));
       	ResetPlayer();
         SetCameraFollow(true);
         ResetCameraPosition();
