@@ -110,7 +110,10 @@ public class GameWinPanel : MonoFrame
 
         base.Show(null, false);
 
-        countWin = 0;
+        if (countWin >= 5)
+        {
+            countWin = 0;
+        }
     }
 
     private void SetShowContent()
