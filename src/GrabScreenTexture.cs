@@ -8,15 +8,23 @@ using UnityEngine;
 public class GrabScreenTexture : MonoBehaviour
 {
     public Material mat;
+    RenderTexture rt;
 	// Use this for initialization
 	void Start () {
 		
 	}
 	
     public void OnPostRender() {
-        RenderTexture rt = RenderTexture.GetTemporary(Screen.width, Screen.height,0);
+        if (rt != null) RenderTexture.ReleaseTemporary(rt);
+        rt = RenderTexture.GetTemporary(Screen.width, Screen.height,0);
         Graphics.Blit (null, rt);
         mat.SetTexture("_ScreenTex", rt);
-        RenderTexture.ReleaseTemporary(rt);
+    }
+
+    void OnDestroy() {
+        if (rt != null) {
+            RenderTexture.ReleaseTemporary(rt);
+            rt = null;
+        }
     }
 }
