@@ -17,7 +17,7 @@ public class HealingFirefly : MonoBehaviour
             var heartPos = GameManager.Instance.playerController._hpBar.transform.Find("total");
             Vector3 localPos;
             RectTransformUtility.ScreenPointToWorldPointInRectangle(heartPos.rectTransform(),
-            heartPos.rectTransform().anchoredPosition, GameManager.Instance.MainCamera, out localPos);
+            RectTransformUtility.WorldToScreenPoint(heartPos.GetComponentInParent<Canvas>().renderMode == RenderMode.ScreenSpaceOverlay ? null : heartPos.GetComponentInParent<Canvas>().worldCamera, heartPos.position), GameManager.Instance.MainCamera, out localPos);
             transform.DOMove(localPos, 0.3f).OnComplete((() =>
             {
             }));
