@@ -165,7 +165,7 @@ public class HomeScene : MonoBehaviour
 
             Canvas canvas = btnDailyMission.GetComponent<Canvas>();
             canvas.overrideSorting = true;
-            canvas.sortingOrder = menu.DailyRewardPanel.GetComponent<Canvas>().sortingOrder + 1;
+            canvas.sortingOrder = menu.DailyMissionPanel.GetComponent<Canvas>().sortingOrder + 1;
         }
         else
         {
@@ -220,6 +220,12 @@ public class HomeScene : MonoBehaviour
 
         if (!Global.Instance.GameConfig.Event47Enable)
         {
+            if (DataManager.instance.ServerSetting == null)
+            {
+                DataManager.instance.UpdateServerSetting(new System.Action[] { OnClickEventBtn });
+                return;
+            }
+
             var time = DataManager.instance.ServerSetting.Time.ToDateTime();
             NotificationText.Instance.Show(string.Format("进入 : {0}/{1}", time.Day, time.Month),
                 NotificationText.NoticeType.Error);

@@ -185,7 +185,7 @@ public static partial class Program
         SceneFiller.Holds["PlayerButtonController.ButtonAttack1"] = new[] { typeof(CoolDownButton) };
         SceneFiller.Holds["PlayerButtonController.ButtonAttack2"] = new[] { typeof(CoolDownButton) };
         SceneFiller.Holds["InventoryLeftPanelInfo.imgInventory"] = new[] { typeof(Image) };
-        SceneFiller.Holds["DailyRewardPanel"] = new[] { typeof(Canvas) };
+        SceneFiller.Holds["DailyMissionPanel"] = new[] { typeof(Canvas) };
         SceneFiller.Holds["HomeScene.btnDailyMission"] = new[] { typeof(Canvas) };
         SceneFiller.Holds["MailContentPanel.mailBoxItem"] = new[] { typeof(MailBoxItem) };
         SceneFiller.Holds["MailContentPanel.selectCard"] = new[] { typeof(ButtonBase) };
