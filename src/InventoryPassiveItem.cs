@@ -61,7 +61,7 @@ public class InventoryPassiveItem : MonoBehaviour
     {
         if (scrollDesc == null)
         {
-            Awake();
+            scrollDesc = btnMoreInfo.transform.GetChild(0).GetComponent<ScrollImageComponent>();
         }
 
         scrollDesc.text.text = desValue;
