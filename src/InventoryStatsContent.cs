@@ -46,7 +46,7 @@ public class InventoryStatsContent<T> : MonoBehaviour, IPointerEnterHandler {
 
     protected string convertedDescription(string format, float valueViaLvl) {
         // convert description with * representing value 
-        for (int i = 0; i < format.Length - 1; i++) {
+        for (int i = 0; i < format.Length; i++) {
             if (format[i] == '*') {
                 var valueString = valueViaLvl.ToString();
                 format = format.Remove(i, 1);
@@ -59,7 +59,7 @@ public class InventoryStatsContent<T> : MonoBehaviour, IPointerEnterHandler {
     }
 
     protected void SetValueFixToDes(ref string format, float[] valuesFix) {
-        for (int i = 0, j = 0; i < format.Length - 1; i++) {
+        for (int i = 0, j = 0; i < format.Length; i++) {
             if (format[i] == '#') {
                 var valueString = valuesFix[j].ToString();
                 format = format.Remove(i, 1);
