@@ -31,9 +31,11 @@ public class ItemSlot : MonoBehaviour
 
     public void OnShow(MaterialInfor item, int count)
     {
-        // Passing true completes any running hide tween instead of just stopping it.
-        transform.DOKill(true);
+        // Passing false stops any running hide tween without completing it.
+        transform.DOKill(false);
         gameObject.SetActive(true);
+        isShowing = true;
+        matIdShowing = item.Id;
 
         // S-type materials get their own background sprite. Every other type shares CommonItemBG.
         ImageBg.sprite = (item.MatType == MaterialType.S) ? SItemBG : CommonItemBG;
