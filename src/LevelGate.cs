@@ -108,6 +108,7 @@ public class LevelGate : MonoBehaviour
         } else {
             _isShowed = false;
             _rendeder.enabled = false;
+            _rendeder.DOKill();
             // Setting alpha to zero right away means a later Show always fades in from fully
             // transparent.
             _rendeder.DOFade(0f, 0f);
