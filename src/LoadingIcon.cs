@@ -23,6 +23,10 @@ public class LoadingIcon : MonoBehaviour
             DontDestroyOnLoad(this);
             Hide();
         }
+        else if (Instance != this)
+        {
+            Destroy(gameObject);
+        }
         
     }
 
