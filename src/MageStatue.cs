@@ -78,8 +78,8 @@ public class MageStatue : MonoBehaviour {
 		_isUsed = PrefData.IsMageStatueUsed (uniqueId);
 
 		_spriteRenderer.sprite = !_isUsed ? _statue1 : _statue2;
-		_candle1.SetActive (false);
-		_candle2.SetActive (false);
+		_candle1.SetActive (_isUsed);
+		_candle2.SetActive (_isUsed);
 		_takeHPEF.SetActive (false);
 	}
 
