@@ -70,6 +70,7 @@ public class MaterialPackContent : MonoBehaviour
                 if (!RectTransformUtility.RectangleContainsScreenPoint(extendPanelMaterial, Input.mousePosition, Camera.main))
                 {
                     extendPanelMaterial.gameObject.SetActive(false);
+                    preIndexMaterialClicked = -1;
                 }
             }
         }
