@@ -283,7 +283,7 @@ public class CharacterSkinsContent : InventorySkinsContent
         }
         else //If btn has new value
         {
-            for (int index_i = listBtnSkinItem.Count - 1; index_i >= listBtnSkinItem.Count - 1 + surplus; index_i--)
+            for (int index_i = listBtnSkinItem.Count - 1; index_i >= listBtnSkinItem.Count + surplus; index_i--)
             {
                 listBtnSkinItem[index_i].gameObject.SetActive(false);
             }
