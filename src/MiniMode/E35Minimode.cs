@@ -9,6 +9,8 @@ namespace MiniMode
     public class E35Minimode : Enemy35
     {
         [SerializeField] private BoxCollider2D _damageBox;
+        private Coroutine _damageRoutine;
+        private Coroutine _meleeRoutine;
 
         protected override IEnumerator Start()
         {
@@ -72,13 +74,15 @@ namespace MiniMode
                 {
                     allDmg[i] /= _damageDecreaseTime;
                 }
+
+                dmg /= _damageDecreaseTime;
             }
 
             isAttacking = false;
             isTakingDamage = true;
-            StopCoroutine(GettingDamage());
-            StopCoroutine(DoMeleeAttack());
-            if (Mathf.Abs(_currentHp - enemyInfo.CurrentMode.Hp) < 0.1f && _currentHp <= dmg)
+            if (_damageRoutine != null) StopCoroutine(_damageRoutine);
+            if (_meleeRoutine != null) StopCoroutine(_meleeRoutine);
+            if (Mathf.Abs(_currentHp - _maxHP) < 0.1f && _currentHp <= dmg)
             {
                 GameStats.instance.Add1Hit();
             }
@@ -88,9 +92,9 @@ namespace MiniMode
             _hpBar.setCurrentHP(_currentHp, _maxHP);
             TextDamageController.instance.ShowDamage(allDmg, typeDmg, transform,
                 Type == EnemyType.MINIBOSS ? new Vector3(2.4f, 2.4f, 1) : new Vector3(2f, 2f, 1));
-            StartCoroutine(GettingDamage());
-            StopCoroutine(DoMeleeAttack());
-            if (_currentHp < 0)
+            _damageRoutine = StartCoroutine(GettingDamage());
+            if (_meleeRoutine != null) StopCoroutine(_meleeRoutine);
+            if (_currentHp <= 0)
             {
                 GameManager.Instance.ShakeCamera(1);
                 _currentHp = 0;
@@ -117,7 +121,7 @@ namespace MiniMode
                 {
                     if (!isAttacking)
                     {
-                        StartCoroutine(DoMeleeAttack());
+                        _meleeRoutine = StartCoroutine(DoMeleeAttack());
                     }
                 }
                 else
@@ -138,7 +142,7 @@ namespace MiniMode
                     {
                         if (!isAttacking)
                         {
-                            StartCoroutine(DoMeleeAttack());
+                            _meleeRoutine = StartCoroutine(DoMeleeAttack());
                         }
                     }
                     else
