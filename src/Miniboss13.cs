@@ -123,7 +123,7 @@ public class Miniboss13 : Enemy
         }
         _justAttack = false;
         SetDirectionFollowPlayer();
-        _animation.SetAnimation("Run_01", 1f, true);
+        _animation.SetAnimation(_moveAnim, 1f, true);
         if (isTaunting)
         {
             _animation.skeleton.flipX = !(transform.position.x < PlayerController.Instance.transform.position.x);
