@@ -34,6 +34,8 @@ public class MinimodeEnemySpawner : MonoBehaviour
 
     private bool _startCountDown = false;
 
+    private bool _isSpawning = false;
+
     #endregion
 
 
@@ -65,15 +67,16 @@ public class MinimodeEnemySpawner : MonoBehaviour
     public void RemoveEnemy(Enemy enemy)
     {
         _listGameObject.Remove(enemy.gameObject);
-        if (_listGameObject.Count == 0)
+        if (_listGameObject.Count == 0 && !_isSpawning)
         {
+            _startCountDown = false;
             currentTurn += 1;
             if (currentTurn > WaveSetting.Turns.Length - 1)
             {
                 // Clearing the last turn steps back three turns and keeps the waves cycling: with
                 // 5 turns, finishing turn 4 makes currentTurn 5, which becomes 2, and turns 2 to 4
                 // repeat.
-                currentTurn -= 3;
+                currentTurn = Math.Max(0, currentTurn - 3);
                 StartCoroutine(SpawnNextTurn());
             }
             else
@@ -98,6 +101,7 @@ public class MinimodeEnemySpawner : MonoBehaviour
         {
             yield break;
         }
+        _isSpawning = true;
         yield return new WaitForSeconds(WaveSetting.DelayTime);
         for (int i = 0; i < WaveSetting.Turns[currentTurn].Amount; i++)
         {
@@ -132,6 +136,7 @@ public class MinimodeEnemySpawner : MonoBehaviour
                 _startCountDown = true;
             }
         }
+        _isSpawning = false;
     }
 
     private void EndWavesCondition()
