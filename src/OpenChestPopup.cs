@@ -253,6 +253,7 @@ public class OpenChestPopup : Sydelio.Common.MonoFrame
         foreach (var go in listIcon.Where(x => x.Key.MatType == type).Select(x => x.Value))
         {
             var img = go.transform.GetChild(0).GetComponent<Image>();
+            go.transform.localScale = Vector3.one;
             for (int i = 0; i < 20; i++)
             {
                 go.transform.localScale += Vector3.one * .05f;
@@ -288,6 +289,7 @@ public class OpenChestPopup : Sydelio.Common.MonoFrame
         else
         {
             state = State.ShowMaterial;
+            _isAnimating = true;
             btnGray.gameObject.SetActive(true);
 
             MaterialInfor mat = listMat.Keys.ElementAt(_currentMatIndex);
