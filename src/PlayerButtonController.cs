@@ -135,12 +135,15 @@ public class PlayerButtonController : MonoBehaviour
         if (PlayerController.Instance == null)
         {
             Debug.Log ("____ null player  ");
+            return;
         }
         PlayerController.Instance.ButtonLeftUp();
     }
 
     public void OnButtonRightUp()
     {
+        if (PlayerController.Instance == null)
+            return;
         PlayerController.Instance.ButtonRightUp();
     }
 
@@ -268,6 +271,8 @@ public class PlayerButtonController : MonoBehaviour
         }
         else if (countdown >= times)
         {
+            sprite.material.DOKill();
+            Destroy(sprite.material);
             sprite.material = null;
             return;
         }

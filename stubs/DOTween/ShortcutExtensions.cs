@@ -135,6 +135,11 @@ namespace DG.Tweening
             return DOTween.Kill(target, complete);
         }
 
+        public static int DOKill(this Material target, bool complete = false)
+        {
+            return DOTween.Kill(target, complete);
+        }
+
         internal static T Target<T>(T tween, object target) where T : Tween
         {
             tween.target = target;
