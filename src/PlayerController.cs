@@ -360,7 +360,8 @@ public class PlayerController : MonoBehaviour
 
                 if (riseUpCount.count == 0)
                 {
-                    EventDispatcher.AddListener(EventKey.ReviveSucces, () => { riseUpCount.count = 0; });
+                    EventDispatcher.RemoveListener(EventKey.ReviveSucces, OnReviveSuccess);
+                    EventDispatcher.AddListener(EventKey.ReviveSucces, OnReviveSuccess);
                     EventDispatcher.Dispatch(EventKey.Reborn, riseUpCount);
                 }
                 else
@@ -373,6 +374,11 @@ public class PlayerController : MonoBehaviour
                 gameManager.ShowGameOver();
             }
         }
+    }
+
+    private void OnReviveSuccess()
+    {
+        riseUpCount.count = 0;
     }
 
     public void SaveItemsAndCoins()
@@ -550,6 +556,10 @@ public class PlayerController : MonoBehaviour
     private void MakeImmortal(float second, bool hasEf)
     {
         immortalTimeRemain += second;
+        if (onImmortal != null)
+        {
+            StopCoroutine(onImmortal);
+        }
         onImmortal = MakeImmortal(hasEf);
         StartCoroutine(onImmortal);
     }
@@ -1378,7 +1388,7 @@ public class PlayerController : MonoBehaviour
         Pet = PetPrefab.Spawn(charContainer, Vector3.zero);
         Pet.Player = this.transform;
         Pet.gameObject.SetActive(true);
-        EventDispatcher.AddListener(EventKey.EndAttackEvent, enemy => OnEndAttacking((Enemy)enemy));
+        EventDispatcher.AddListener(EventKey.EndAttackEvent, OnEndAttackEvent);
     }
 
     private void OnDisable()
@@ -1388,7 +1398,12 @@ public class PlayerController : MonoBehaviour
             Destroy(Pet.gameObject);
             Pet.gameObject.SetActive(false);
         }
-        EventDispatcher.RemoveListener(EventKey.EndAttackEvent, enemy => OnEndAttacking((Enemy)enemy));
+        EventDispatcher.RemoveListener(EventKey.EndAttackEvent, OnEndAttackEvent);
+    }
+
+    private void OnEndAttackEvent(object enemy)
+    {
+        OnEndAttacking((Enemy)enemy);
     }
 
     protected void Start()
@@ -2196,7 +2211,7 @@ public class PlayerController : MonoBehaviour
                 {
                     Pet.AllowAtk = true;
                 }
-                if (Pet.State != PetBase.StateAnim.Idle)
+                if (Pet.State != PetBase.StateAnim.MLeft)
                 {
                     Pet.State = PetBase.StateAnim.MLeft;
                 }
