@@ -50,6 +50,7 @@ public class RatePopup : MonoFrame
     bool isOlderUser;
 
     bool isDirectFbOrStore = false;
+    bool isAssigned = false;
 
     string olderContent = "评 5 星可得到 4000 金币哦!";
     string newerContent = "评 5 星可得到 10 宝石哦!";
@@ -61,6 +62,10 @@ public class RatePopup : MonoFrame
 
     private void AssignVariable()
     {
+        EventDispatcher.AddListener(EventKey.OnRateStars, DoRate);
+        if (isAssigned) return;
+        isAssigned = true;
+
         btnCloseRate.onClick.AddListener(() => 
         {
             ratePanel.gameObject.SetActive(false);
@@ -86,8 +91,6 @@ public class RatePopup : MonoFrame
         });
 
         btnSendFb.onClick.AddListener(SendFeeb);
-
-        EventDispatcher.AddListener(EventKey.OnRateStars, DoRate);
     }
 
     public override void Hide(bool animated = true)
@@ -100,6 +103,7 @@ public class RatePopup : MonoFrame
     {
         Menu.Instance.HideAll();
         AssignVariable();
+        isDirectFbOrStore = false;
         btnCloseRate.gameObject.SetActive(false);
 
         if (data != null)
@@ -154,7 +158,8 @@ public class RatePopup : MonoFrame
         Utilities.ShowAppInStore();
         if (!PrefData.RatePopupDone)
         {
-            PrefData.UpdateGem(10, SMScene.Rate);
+            if (isOlderUser) PrefData.UpdateCoin(4000, SMScene.Rate);
+            else PrefData.UpdateGem(10, SMScene.Rate);
             PrefData.RatePopupDone = true;
             OpenRefund(isOlderUser);
         }
@@ -214,7 +219,8 @@ public class RatePopup : MonoFrame
             sendEMailToSingleRecipient();
             if (!PrefData.RatePopupDone)
             {
-                PrefData.UpdateGem(10,SMScene.Rate);
+                if (isOlderUser) PrefData.UpdateCoin(4000, SMScene.Rate);
+                else PrefData.UpdateGem(10,SMScene.Rate);
                 PrefData.RatePopupDone = true;
                 OpenRefund(isOlderUser);
             }
