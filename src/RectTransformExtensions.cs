@@ -41,7 +41,7 @@ public static class RectTransformExtensions
     public static void SetFullStretchOffset(this RectTransform rectTransform)
     {
         rectTransform.offsetMin = new Vector2(0, 0);
-        rectTransform.offsetMax = new Vector2(1, 1);
+        rectTransform.offsetMax = new Vector2(0, 0);
         rectTransform.pivot = new Vector2(0.5f, 0.5f);
     }
 }
