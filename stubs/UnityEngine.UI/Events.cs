@@ -31,6 +31,11 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
+        public void RemoveListener(UnityAction call)
+        {
+            listeners.Remove(call);
+        }
+
         public void RemoveAllListeners()
         {
             listeners.Clear();
