@@ -52,6 +52,11 @@ public class S9Effect : MonoBehaviour {
 
         this.playerPullable = playerPullable;
 
+        GetComponent<SpriteRenderer>().enabled = true;
+        BlackHole.SetActive(false);
+        _pullingCollider.enabled = false;
+        _isPulling = false;
+
         DoFly();
     }
 
