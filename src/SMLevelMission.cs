@@ -44,6 +44,6 @@ public class SMLevelMission
 
 	public bool IsCompletedMode(EnemyMode mode)
 	{
-		return this.ListMission[0].GetCurrentAmount(mode) >= this.ListMission[0].GetTargetAmount(mode) && this.ListMission[1].GetCurrentAmount(mode) >= this.ListMission[1].GetTargetAmount(mode) && this.ListMission[2].GetCurrentAmount(mode) >= this.ListMission[2].GetTargetAmount(mode);
+		return this.ListMission.Count >= 3 && this.ListMission[0].GetCurrentAmount(mode) >= this.ListMission[0].GetTargetAmount(mode) && this.ListMission[1].GetCurrentAmount(mode) >= this.ListMission[1].GetTargetAmount(mode) && this.ListMission[2].GetCurrentAmount(mode) >= this.ListMission[2].GetTargetAmount(mode);
 	}
 }
