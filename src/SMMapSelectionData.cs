@@ -44,7 +44,7 @@ public class SMMapSelectionData : ScriptableObject
 								levelInfo.MapEnemies.Add(item);
 							}
 						}
-						if (areaInfo.Boss.Id != EnemyTypeID.E0 && areaInfo.Boss.Id != EnemyTypeID.None)
+						if (areaInfo.Boss.Id != EnemyTypeID.E0 && areaInfo.Boss.Id != EnemyTypeID.None && !levelInfo.MapEnemies.Contains("e" + this.GetNum(areaInfo.Boss.Id.ToString())))
 						{
 							levelInfo.MapEnemies.Add("e" + this.GetNum(areaInfo.Boss.Id.ToString()));
 						}
