@@ -36,6 +36,7 @@ public class SMMission
 		this.Zone = 1;
 		this.Type = SMMissionType.Discovery;
 		this.ResetTargets();
+		this.ResetCurrents();
 		this.TargetId = "E1";
 		this.SelectedTarget = 0;
 		this.CompletedCount = 0;
@@ -50,6 +51,7 @@ public class SMMission
 		this.Description = "Description";
 		this.Type = SMMissionType.Discovery;
 		this.ResetTargets();
+		this.ResetCurrents();
 		this.TargetId = "E1";
 		this.SelectedTarget = 0;
 	}
@@ -63,6 +65,7 @@ public class SMMission
 		this.Description = "Description";
 		this.Type = SMMissionType.Discovery;
 		this.ResetTargets();
+		this.ResetCurrents();
 		this.TargetId = "E1";
 		this.SelectedTarget = 0;
 	}
