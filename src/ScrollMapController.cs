@@ -94,7 +94,7 @@ public class ScrollMapController :Singleton<ScrollMapController>
         }
         
         //move scrollrect to specify item
-        Vector2 to = new Vector2(lostWidth - target.rectTransform().anchoredPosition.x + 100, scroll.content.position.y);
+        Vector2 to = new Vector2(lostWidth - target.rectTransform().anchoredPosition.x + 100, scroll.content.anchoredPosition.y);
         // With the target at anchored x 300, to.x = -1000 - 300 + 100 = -1200.
         scroll.content.DOAnchorPos(to, 1.5f).OnUpdate(() =>
         {
