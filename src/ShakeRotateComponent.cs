@@ -66,6 +66,7 @@ public class ShakeRotateComponent : MonoBehaviour
 
     private void DoShake(float time)
     {
+        isPlaying = true;
         transform.DOShakeRotation(time, force, vibrato).OnUpdate(() => { isPlaying = true; }).OnComplete(() => { isPlaying = false; });
     }
 }
