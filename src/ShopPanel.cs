@@ -442,7 +442,7 @@ public class ShopPanel : MonoFrame
 
     private void RefreshGemCoinList()
     {
-        for (int i = 1; i < gemCoinItems.Length; i++)
+        for (int i = 0; i < gemCoinItems.Length; i++)
         {
             gemCoinItems[i].SetUpWithGem();
         }
