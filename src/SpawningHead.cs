@@ -83,7 +83,12 @@ public class SpawningHead : MonoBehaviour
         yield return new WaitForSeconds(StartDelay);
         
         //Start spawning turn by turn
-        yield return StartCoroutine(SpawnTurn(currentTurn));
+        while (currentTurn < WaveSetting.Turns.Length)
+        {
+            int turn = currentTurn;
+            yield return StartCoroutine(SpawnTurn(turn));
+            yield return new WaitUntil(() => currentTurn != turn);
+        }
     }
 
     IEnumerator SpawnTurn(int turnIndex)
@@ -92,8 +97,9 @@ public class SpawningHead : MonoBehaviour
         {
             yield return new WaitForSeconds(WaveSetting.DelayTime);
             GameObject prefabEnemy = Utilities.GetEnemyPrefab(WaveSetting.Turns[turnIndex].EnemyType);
-            // The bound rereads Amount on each pass, and RemoveEnemy lowers that same value.
-            for(int i = 0; i < WaveSetting.Turns[turnIndex].Amount; i++)
+            // The bound is read once, since RemoveEnemy lowers Amount as kills come in.
+            var amount = WaveSetting.Turns[turnIndex].Amount;
+            for(int i = 0; i < amount; i++)
             {
                 GameObject enemy = prefabEnemy.Spawn(SpawnPoint);
                 // A positive x scale pushes the enemy left and up (-100, 100); otherwise right and
