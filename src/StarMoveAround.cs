@@ -38,7 +38,7 @@ public class StarMoveAround : MonoBehaviour {
         _target = target;
         onDisappearCallback = triggerEnemyCallback;
         _angle = angle;
-        rotateSpeed *= rightFace ? 1 : -1;
+        rotateSpeed = Mathf.Abs(rotateSpeed) * (rightFace ? 1 : -1);
         gameObject.SetActive(false);
         Invoke("StartMove", delayTime);
     }
