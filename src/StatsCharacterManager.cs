@@ -78,10 +78,10 @@ public class StatsCharacterManager : Singleton<StatsCharacterManager>
         float[] dmgs = Utilities.GetDamageArray(weaponInfor);
         DamageTextType[] crits = Utilities.GetCriticalArray(weaponInfor);
 
-        Array.ForEach(dmgs, x =>
+        for (int i = 0; i < dmgs.Length; i++)
         {
-            x += dmgBonusCharPet;
-        });
+            dmgs[i] += dmgBonusCharPet;
+        }
         var dmgCrit = weaponInfor.GetCurrentLevelInfor().DmgCrit + dmgCritCharPet;
         var critPercent = weaponInfor.GetCurrentLevelInfor().CritPercent + critCharPet;
         if (kind == 1)
