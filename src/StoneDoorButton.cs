@@ -6,6 +6,7 @@ public class StoneDoorButton : MonoBehaviour {
 	public  StoneDoor  stoneDoor;
 	public BoxCollider2D defaultBox;
 	public SpriteRenderer sprite;
+	private bool isPressed;
 	// Use this for initialization
 	void Awake(){
 	}
@@ -21,7 +22,8 @@ public class StoneDoorButton : MonoBehaviour {
 
 	void OnCollisionStay2D(Collision2D collision){
 
-		if (collision.gameObject.tag == "MovableBox") {
+		if (collision.gameObject.tag == "MovableBox" && !isPressed) {
+			isPressed = true;
 			setActiveState ();
 		}
 	}
