@@ -22,9 +22,9 @@ public class StoryMapBossItem : StoryMapNormalItem
 
     public void ShowBossIcon(bool show)
     {
-        // Returns early when there is no icon or it is already active. Otherwise it applies show
+        // Returns early when there is no icon. Otherwise it applies show
         // and picks material index 1 (gray) when hidden or 0 when shown.
-        if (bossIcon == null || bossIcon.activeSelf) return;
+        if (bossIcon == null) return;
         bossIcon.SetActive(show);
         SetGrayButton(!show);
     }
