@@ -20,7 +20,7 @@ public class SwordEFBase : MonoBehaviour {
     }
 
     private void Start() {
-        transform.rotation = !GoRight ? new Quaternion(0, 180, 0, 0) : new Quaternion(0, 0, 0, 0);
+        transform.rotation = !GoRight ? new Quaternion(0, 180, 0, 0) : Quaternion.identity;
     }
 
     void Update() {
