@@ -120,6 +120,7 @@ public class SwordGuardEffect : MonoBehaviour {
         transform.localScale = Vector3.one;
         gameObject.SetActive(true);
         collider.enabled = true;
+        CancelInvoke(DisappearMethodName);
         Invoke(DisappearMethodName, lifeTime);
         Fade(false);
         timeOut = false;
