@@ -19,7 +19,7 @@ public class SwordParticleController : MonoBehaviour {
         if (!_mainParticle)
             return;
         transform.localScale = new Vector3(PlayerController.Instance.transform.localScale.x, 1, 1);
-        transform.rotation = new Quaternion(transform.rotation.x, transform.localScale.x != 1 ? 180 : 0, transform.rotation.z, transform.rotation.w);
+        transform.rotation = Quaternion.Euler(transform.eulerAngles.x, transform.localScale.x != 1 ? 180 : 0, transform.eulerAngles.z);
         gameObject.SetActive(true);
         _mainParticle.Play();
     }
