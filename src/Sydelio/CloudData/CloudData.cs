@@ -101,7 +101,7 @@ namespace Sydelio.CloudData
 
         public List<UserData> FromJsonData(string value)
         {
-            return JsonUtility.FromJson<List<UserData>>(value);
+            return JsonUtility.FromJson<DataVersion>(value)?.Version;
         }
 
         public string ToJsonData()
