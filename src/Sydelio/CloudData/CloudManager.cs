@@ -3,6 +3,7 @@ using Firebase.Database;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using UnityEngine;
 
 namespace Sydelio.CloudData
@@ -103,7 +104,7 @@ namespace Sydelio.CloudData
 						UpdateChildValue (MessageChildPath, string.Empty);
 					}
 				}
-			});
+			}, TaskScheduler.FromCurrentSynchronizationContext());
 		}
 
 		public void FetchOldCloudData(Action callback)
@@ -130,10 +131,17 @@ namespace Sydelio.CloudData
 
 			Debug.Log(string.Format("Start Get Old Cloud Async Database: {0}", reference.Key));
 
-			waitForTimeout = IEWaitToFetchUserData (callback);
+			bool timedOut = false;
+			waitForTimeout = IEWaitToFetchUserData (() => {
+				timedOut = true;
+				if (callback != null)
+					callback();
+			});
 			StartCoroutine (waitForTimeout);
 
 			reference.GetValueAsync().ContinueWith(task => {
+				if (timedOut)
+					return;
 				if (task.IsFaulted)
 				{
 					Debug.Log ("[Fetch Old User] Error: Faulted.");
@@ -159,7 +167,7 @@ namespace Sydelio.CloudData
 							callback();
 					}
 				}
-			});
+			}, TaskScheduler.FromCurrentSynchronizationContext());
 		}
 
 
@@ -173,16 +181,19 @@ namespace Sydelio.CloudData
 			DatabaseReference reference = database.Child("_OldUserDataReturn");
 
 			reference.GetValueAsync().ContinueWith(task => {
-				if (task.IsCompleted)
+				if (task.IsCompleted && !task.IsFaulted && !task.IsCanceled)
 				{
 					DataSnapshot snapShot = task.Result;
 					if (snapShot != null && snapShot.Value != null)
 					{
 						OldDataReturn returnData = JsonUtility.FromJson<OldDataReturn>(snapShot.GetRawJsonValue());
 						ReturnDataForOldUser (userData, returnData, callback);
+						return;
 					}
 				}
-			});
+				if (callback != null)
+					callback();
+			}, TaskScheduler.FromCurrentSynchronizationContext());
 		}
 
 		public void ReturnDataForOldUser(string value, OldDataReturn returnData, Action callback)
@@ -220,6 +231,8 @@ namespace Sydelio.CloudData
 			}
 
 			if (!tempData.PlayedTut) {
+				if (callback != null)
+					callback();
 				return;
 			}
 
@@ -256,37 +269,43 @@ namespace Sydelio.CloudData
 							}
 							else if (pack.Equals("halloween_pack_01"))
 							{
-								SMSkin returnSkin = myskins.ListSkin.Find(s => s.Id == 12);
+								SMSkin returnSkin = (myskins != null && myskins.ListSkin != null) ? myskins.ListSkin.Find(s => s.Id == 12) : null;
 								if (returnSkin != null)
 									returnSkin.IsOwn = true;
 							}
 							else if (pack.Equals("xmas_pack_01"))
 							{
-								SMSkin returnSkin = myskins.ListSkin.Find(s => s.Id == 14);
+								SMSkin returnSkin = (myskins != null && myskins.ListSkin != null) ? myskins.ListSkin.Find(s => s.Id == 14) : null;
 								if (returnSkin != null)
 									returnSkin.IsOwn = true;
 
-								myWeapons.Weapons.Add(new SMWeapon(22, 0, 1));
+								if (myWeapons != null && myWeapons.Weapons != null)
+									myWeapons.Weapons.Add(new SMWeapon(22, 0, 1));
 							}
 
 							else if (pack.Equals("xmas_pack_02"))
 							{
-								SMSkin returnSkin = myskins.ListSkin.Find(s => s.Id == 15);
+								SMSkin returnSkin = (myskins != null && myskins.ListSkin != null) ? myskins.ListSkin.Find(s => s.Id == 15) : null;
 								if (returnSkin != null)
 									returnSkin.IsOwn = true;
 
-								myWeapons.Weapons.Add(new SMWeapon(20, 0, 1));
+								if (myWeapons != null && myWeapons.Weapons != null)
+									myWeapons.Weapons.Add(new SMWeapon(20, 0, 1));
 							}
 
 							else if (pack.Equals("xmas_pack_03"))
 							{
-								myWeapons.Weapons.Add(new SMWeapon(20, 0, 1));
-								myWeapons.Weapons.Add(new SMWeapon(22, 0, 1));
+								if (myWeapons != null && myWeapons.Weapons != null)
+								{
+									myWeapons.Weapons.Add(new SMWeapon(20, 0, 1));
+									myWeapons.Weapons.Add(new SMWeapon(22, 0, 1));
+								}
 							}
 
 							else if (pack.Equals("xmas_weapon_s21"))
 							{
-								myWeapons.Weapons.Add(new SMWeapon(21, 0, 1));
+								if (myWeapons != null && myWeapons.Weapons != null)
+									myWeapons.Weapons.Add(new SMWeapon(21, 0, 1));
 								returnGem += 20;
 							}
 						}
@@ -352,10 +371,17 @@ namespace Sydelio.CloudData
 
             Debug.Log(string.Format("Start Get Cloud Async Database: {0}", reference.Key));
 
-			waitForTimeout = IEWaitToFetchUserData (failed);
+			bool timedOut = false;
+			waitForTimeout = IEWaitToFetchUserData (() => {
+				timedOut = true;
+				if (failed != null)
+					failed();
+			});
 			StartCoroutine (waitForTimeout);
 
             reference.GetValueAsync().ContinueWith(task => {
+                if (timedOut)
+                    return;
                 if (task.IsFaulted)
                 {
                     Debug.Log("Fetch User Error: Faulted.");
@@ -387,7 +413,7 @@ namespace Sydelio.CloudData
 						});
                     }
                 }
-            });
+            }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
 		IEnumerator IEWaitToFetchUserData(Action timeoutCallback)

@@ -67,6 +67,7 @@ namespace UnityEngine
 
         public static void Step()
         {
+            UnitySynchronizationContext.Install();
             Time.Advance(FrameSeconds);
             LoadPendingScene();
             for (int i = 0; i < behaviours.Count; i++)
@@ -83,6 +84,7 @@ namespace UnityEngine
             }
 
             RunEach(b => b.update);
+            UnitySynchronizationContext.Main.Execute();
             Coroutines.Tick();
             Invokes.Run();
             Raise(OnFrame);
