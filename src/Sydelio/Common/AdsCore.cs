@@ -268,6 +268,10 @@ namespace  Sydelio.Common
                 }
                 admobInterstitial.Show(position, onAdCompleted, onAdCompleted, delayOpen, delayCallAction);
             }
+            else
+            {
+                Const.CallCallBack(onAdCompleted, "admob", Const.AdsType.Interstitial, Const.AdsAction.Failed, position, delayCallAction);
+            }
         }
 
         public void ShowBannerAdsWithDelay(string position, double delayOpenTime, double delayCallBack, System.Action onAdCompleted, System.Action onSkipOrFailed)
@@ -302,7 +306,7 @@ namespace  Sydelio.Common
 
         public void ShowInterstitialWithPercent(int percent, string position, System.Action onAdCompleted, double delayOpenTime, double delayCallBack)
         {
-            if (UnityEngine.Random.Range(0, 101) <= percent)
+            if (UnityEngine.Random.Range(0, 100) < percent)
             {
                 ShowInterstitialWithDelay(onAdCompleted, position, delayOpenTime, delayCallBack);
             }
@@ -409,7 +413,7 @@ namespace  Sydelio.Common
                 return;
             }
 
-            if (useUnity)
+            if (useUnity && unityVideoReward != null)
             {
                 if (!unityVideoReward.IsLoaded(true))
                 {
@@ -440,6 +444,12 @@ namespace  Sydelio.Common
             else
             {
                 
+                if (admobVideoReward == null)
+                {
+                    Const.CallCallBack(onSkipOrFailed, "admob", Const.AdsType.Reward, Const.AdsAction.Failed, position, delayCallBack);
+                    return;
+                }
+
                 if (!admobVideoReward.IsLoaded(true))
                 {
                     if (!admobVideoReward.IsRequesting())
