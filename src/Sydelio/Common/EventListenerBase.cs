@@ -16,7 +16,7 @@ namespace Sydelio.Common
         protected Action<bool> subscribeCaller;
         public void SetListener<T>(Action<T> Action)
         {
-            subscribeCaller = active =>
+            Action<bool> caller = active =>
             {
                 if (active)
                 {
@@ -30,12 +30,13 @@ namespace Sydelio.Common
 
             // Subscribes at once because, on an active GameObject, Awake or OnEnable of a
             // just-added component has already run while subscribeCaller was null.
-            subscribeCaller.Invoke(true);
+            subscribeCaller += caller;
+            caller.Invoke(true);
         }
 
         public void SetListener<T>(Action Action)
         {
-            subscribeCaller = active =>
+            Action<bool> caller = active =>
             {
                 if (active)
                 {
@@ -47,7 +48,8 @@ namespace Sydelio.Common
                 }
             };
 
-            subscribeCaller.Invoke(true);
+            subscribeCaller += caller;
+            caller.Invoke(true);
         }
     }
 }

@@ -37,9 +37,9 @@ namespace Sydelio.Common
         private static void GetOrAddComponent<T, TS>(MonoBehaviour mono, Action<T> action)
             where TS : EventListenerBase
         {
-            // An existing listener component is reused, and SetListener replaces its
-            // subscribeCaller, so its later disable or destroy callback unsubscribes only the
-            // newest binding on that GameObject.
+            // An existing listener component is reused, and SetListener adds to its
+            // subscribeCaller, so its later disable or destroy callback unsubscribes every
+            // binding on that GameObject.
             var component = mono.GetComponent<TS>();
             // Unity's overloaded equality makes a destroyed component compare as null too.
             if (null == component)
