@@ -83,9 +83,9 @@ namespace Sydelio.Common
         }
 
         /// <summary>
-        /// Listeners run in the inner dictionary's enumeration order. A listener must not add a new
-        /// listener under the same type while it is running, since adding to a Dictionary during
-        /// enumeration throws.
+        /// Listeners run in the inner dictionary's enumeration order, from a copy taken when
+        /// dispatch starts, so listeners added or removed while it runs take effect on the next
+        /// dispatch.
         /// </summary>
         public void Dispatch<T>(T obj = default(T), bool showDebugLog = false)
         {
@@ -93,7 +93,7 @@ namespace Sydelio.Common
             Dictionary<int, Action<object>> internalDictionary;
             if (observerDictionary.TryGetValue(key, out internalDictionary))
             {
-                var values = internalDictionary.Values;
+                var values = new List<Action<object>>(internalDictionary.Values);
                 foreach (var item in values)
                 {
                     item.Invoke(obj);
