@@ -88,11 +88,11 @@ namespace Sydelio.Common
             Dictionary<int, Action<object>> internalDictionary;
             if (observerDictionary.TryGetValue(key, out internalDictionary))
             {
-                var values = internalDictionary.Values;
+                var values = new List<Action<object>>(internalDictionary.Values);
                 foreach (var item in values)
                 {
-                    // A listener that adds a new listener under this key during the loop makes the
-                    // enumeration throw.
+                    // Listeners added or removed under this key during the loop take effect from
+                    // the next dispatch.
                     item.Invoke(obj);
                 }
             }
