@@ -86,7 +86,7 @@ namespace Sydelio.Common
             Dictionary<int, Action<object>> internalDictionary;
             if (observerDictionary.TryGetValue(key, out internalDictionary))
             {
-                var values = internalDictionary.Values;
+                var values = new List<Action<object>>(internalDictionary.Values);
                 foreach (var item in values)
                 {
                     item.Invoke(obj);
