@@ -60,6 +60,9 @@ public class Pet : MonoBehaviour {
 	/// applied when the companion follows it.
 	/// </summary>
 	private void LateUpdate () {
+		if (target == null) {
+			return;
+		}
 		Vector3 goToPos = Vector3.zero;
 
 		// SmoothDamp current to target position
