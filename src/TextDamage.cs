@@ -38,6 +38,16 @@ public class TextDamage : MonoBehaviour
 
     public void SetUp(int value, bool isTop)
     {
+        foreach (var old in textList)
+        {
+            if (old != null)
+            {
+                var render = old.GetComponent<SpriteRenderer>();
+                render.color = new Color(render.color.r, render.color.g, render.color.b, 1f);
+                old.Recycle();
+            }
+        }
+        textList.Clear();
         value = Mathf.Abs(value);
         if (value < 10)
         {
