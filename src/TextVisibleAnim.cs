@@ -23,6 +23,7 @@ public class TextVisibleAnim : MonoBehaviour
     private bool hasStopAnim;
     private Action onStopAnim;
     private bool? isUI;
+    private Coroutine visibleRoutine;
     void Awake()
     {
         textUIInfo = GetComponent<TextMeshProUGUI>();
@@ -77,7 +78,8 @@ public class TextVisibleAnim : MonoBehaviour
     void OnVisibleText()
     {
         onStopAnim();
-        StartCoroutine(onVisibleText());
+        if (visibleRoutine != null) StopCoroutine(visibleRoutine);
+        visibleRoutine = StartCoroutine(onVisibleText());
     }
 
     IEnumerator onVisibleText()
