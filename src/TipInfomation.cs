@@ -22,8 +22,8 @@ public class TipInfomation : MonoBehaviour
     // Start is called before the first frame update
     private void Start()
     {
-        // If either reference is missing, the button gets no listener and the tip can never open.
-        if (!infoBtn || !infoLabel) return;
+        // If the button is missing, or the label is missing in Label mode, the button gets no listener and the tip can never open.
+        if (!infoBtn || (showType == ShowType.Label && !infoLabel)) return;
 
         infoBtn.onClick.AddListener(OnClick_InfoBtn);
     }
