@@ -12,6 +12,13 @@ public class TutorialBoard : MonoBehaviour
 
     [SerializeField] private GameObject CollectEFPrefab;
 
+    private bool _activated;
+
+    private void OnEnable()
+    {
+        _activated = false;
+    }
+
     // Start is called before the first frame update
     void Start()
     {
@@ -19,6 +26,13 @@ public class TutorialBoard : MonoBehaviour
 
     private void ActiveController()
     {
+        if (_activated)
+        {
+            return;
+        }
+
+        _activated = true;
+
         // Only these three tutorial types are handled; any other type throws.
         switch (type)
         {
