@@ -51,7 +51,7 @@ public class Utilities : MonoBehaviour
     public static string FromClipboard()
     {
         var te = new TextEditor();
-        te.SelectAll();
+        te.Paste();
         return te.text;
     }
 
@@ -82,6 +82,7 @@ public class Utilities : MonoBehaviour
             while (!wwwcomponent.isDone)
             { }
             result = wwwcomponent.text;
+            wwwcomponent.Dispose();
         }
         catch (Exception ex)
         {
@@ -310,7 +311,7 @@ public class Utilities : MonoBehaviour
         }
         else if (information.MatType == MaterialType.P || information.Type.ToLower().Equals("p") || information.Type.ToLower().Equals("4"))
         {
-            txtType.color = new Color(236 / 255f, 186 / 255f, 38 / 255f, 255 / 255f);
+            txtType.color = new Color(91 / 255f, 214 / 255f, 30 / 255f, 255 / 255f);
             txtType.text = "P";
         }
     }
@@ -396,6 +397,8 @@ public class Utilities : MonoBehaviour
         return result;
     }
 
+    private static readonly System.Random SharedRandom = new System.Random();
+
     /// <summary>
     /// Returns a uniformly random integer from fromInt to toInt inclusive, skipping any value in
     /// excludeList; excluded values outside the range have no effect.
@@ -414,7 +417,7 @@ public class Utilities : MonoBehaviour
             Enumerable.Range(fromInt, count)
                         .Where(i => !listRandomPos.Contains(i));
 
-        var rand = new System.Random();
+        var rand = SharedRandom;
         // Next treats its upper bound as exclusive, so index falls in 0..Count-1, a valid position
         // in the filtered sequence.
         int index = rand.Next(0, Except.Count());

@@ -28,6 +28,15 @@ namespace UnityEngine
             cursorIndex = text.Length;
         }
 
+        // Takes the clipboard's text in place of the selection.
+        public void Paste()
+        {
+            int start = Mathf.Min(Mathf.Min(selectIndex, cursorIndex), text.Length);
+            int end = Mathf.Min(Mathf.Max(selectIndex, cursorIndex), text.Length);
+            text = text.Substring(0, start) + GUIUtility.systemCopyBuffer + text.Substring(end);
+            selectIndex = cursorIndex = start + GUIUtility.systemCopyBuffer.Length;
+        }
+
         // Puts the selected text on the clipboard; nothing when nothing is selected.
         public void Copy()
         {
