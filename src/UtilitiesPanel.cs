@@ -90,7 +90,11 @@ public class UtilitiesPanel : MonoBehaviour
 
     private void AddAllMaterial()
     {
-        int materialAmount = int.Parse(inputNumberMat.text);
+        int materialAmount;
+        if (!int.TryParse(inputNumberMat.text, out materialAmount))
+        {
+            return;
+        }
         foreach (var materialInfor in DataManager.instance.MaterialBaseData.Datas)
         {
             DataManager.instance.OwnedMaterials.AddItem(materialInfor, materialAmount, SMScene.None);
@@ -167,8 +171,8 @@ public class UtilitiesPanel : MonoBehaviour
 
     private void AddCurrency()
     {
-        int amount = int.Parse(inputCurrencyValue.text);
-        if (amount < 0)
+        int amount;
+        if (!int.TryParse(inputCurrencyValue.text, out amount) || amount < 0)
         {
             return;
         }
@@ -198,8 +202,8 @@ public class UtilitiesPanel : MonoBehaviour
 
     private void AddAllCurrency()
     {
-        int amount = int.Parse(inputCurrencyValue.text);
-        if (amount < 0)
+        int amount;
+        if (!int.TryParse(inputCurrencyValue.text, out amount) || amount < 0)
         {
             return;
         }
@@ -214,8 +218,8 @@ public class UtilitiesPanel : MonoBehaviour
 
     private void RemoveCurrency()
     {
-        int amount = int.Parse(inputCurrencyValue.text);
-        if (amount < 0)
+        int amount;
+        if (!int.TryParse(inputCurrencyValue.text, out amount) || amount < 0)
         {
             return;
         }
@@ -342,10 +346,17 @@ public class UtilitiesPanel : MonoBehaviour
 
     private void OnUnlockZone()
     {
-        PrefData.UnlockedLevel = int.Parse(inputLevel.text);
-        PrefData.CurrentLevel = int.Parse(inputLevel.text);
-        PrefData.UnlockedZone = int.Parse(inputZone.text);
-        PrefData.CurrentZone = int.Parse(inputZone.text);
+        int level;
+        int zone;
+        if (!int.TryParse(inputLevel.text, out level) || !int.TryParse(inputZone.text, out zone))
+        {
+            return;
+        }
+
+        PrefData.UnlockedLevel = level;
+        PrefData.CurrentLevel = level;
+        PrefData.UnlockedZone = zone;
+        PrefData.CurrentZone = zone;
     }
 
     public void AddMiniModeT1(int amount)
