@@ -110,6 +110,7 @@ public class WeaponAttachmentController : MonoBehaviour, Spine.Unity.IHasSkeleto
         // returns null when nothing matches.
         asset = System.Array.Find(all, w => w.Id == slot1Id.ToString());
         asset2 = System.Array.Find(all, w => w.Id == slot2Id.ToString());
+        assetBonus = null;
         if(slot2Id == 22 || slot1Id == 22)
         {
             assetBonus = System.Array.Find(all, w => w.Id == "22B");
@@ -202,7 +203,7 @@ public class WeaponAttachmentController : MonoBehaviour, Spine.Unity.IHasSkeleto
 
                 // Example: the first weapon's single right hook at i = 0 with slotRIndex 0 gives
                 // Sword_R_1, and slotRIndex becomes 1.
-                currentSlotName = $"{"Sword_R_"}{1 + i + slotRIndex}";
+                currentSlotName = $"{"Sword_R_"}{1 + slotRIndex}";
                 slotRIndex++;
             }
             else
@@ -230,7 +231,10 @@ public class WeaponAttachmentController : MonoBehaviour, Spine.Unity.IHasSkeleto
             var hookIndex = skeletonData.FindSlotIndex(currentSlotName);
             var tmp = GenerateAttachmentFromEquipAsset(asset, hookIndex, templateSkinName,
                 asset.hooks[i].templateAttachment);
-            equipsSkin.AddAttachment(hookIndex, asset.hooks[i].templateAttachment, tmp);
+            if (tmp != null)
+            {
+                equipsSkin.AddAttachment(hookIndex, asset.hooks[i].templateAttachment, tmp);
+            }
         }
 
         if (assetBonus != null)
@@ -240,7 +244,10 @@ public class WeaponAttachmentController : MonoBehaviour, Spine.Unity.IHasSkeleto
             var hookIndex = skeletonData.FindSlotIndex("Sword_R_Bonus");
             var tmp = GenerateAttachmentFromEquipAsset(assetBonus, hookIndex, templateSkinName,
                 assetBonus.hooks[0].templateAttachment);
-            equipsSkin.AddAttachment(hookIndex, assetBonus.hooks[0].templateAttachment, tmp);
+            if (tmp != null)
+            {
+                equipsSkin.AddAttachment(hookIndex, assetBonus.hooks[0].templateAttachment, tmp);
+            }
         }
 
         //Do the same with other sword
@@ -253,7 +260,7 @@ public class WeaponAttachmentController : MonoBehaviour, Spine.Unity.IHasSkeleto
                 // hook at i = 0 sees slotRIndex 1, marks R2 in use and gets Sword_R_2.
                 if (!_usingSlotR2 && slotRIndex == 1)
                     _usingSlotR2 = true;
-                currentSlotName = $"{"Sword_R_"}{1 + i + slotRIndex}";
+                currentSlotName = $"{"Sword_R_"}{1 + slotRIndex}";
                 slotRIndex++;
             }
             else
@@ -312,6 +319,8 @@ public class WeaponAttachmentController : MonoBehaviour, Spine.Unity.IHasSkeleto
         collectedSkin.Append(skeletonAnimation.Skeleton.Data.DefaultSkin);
         collectedSkin.Append(equipsSkin);
 
+        if (runtimeMaterial != null) Destroy(runtimeMaterial);
+        if (runtimeAtlas != null) Destroy(runtimeAtlas);
         var repackedSkin = collectedSkin.GetRepackedSkin("Repacked skin",
             skeletonDataAsset.atlasAssets[0].materials[0], out runtimeMaterial, out runtimeAtlas
             , maxAtlasSize: 1024);
