@@ -15,6 +15,7 @@ public class WeaponStatsContent : InventoryStatsContent<WeaponInfor>
     private WeaponInfor weaponInfor;
 
     private WeaponPassiveItem[] passiveItems;
+    private Action<PassiveWeaponDataBase> pendingExchangeCard;
 
 	private GWeaponData weaponData{
 		get { return DataManager.instance.UserWeaponData; }
@@ -162,6 +163,7 @@ public class WeaponStatsContent : InventoryStatsContent<WeaponInfor>
         UpdatePackPassiveEquiped();
         base.Awake();
         extendPassive.SpawnBtnExtendPassive(btnSupportPassive.GetComponent<WeaponPassiveItem>());
+        extendPassive.OnExchangeCard += (PassiveWeaponDataBase passiveInfo) => pendingExchangeCard?.Invoke(passiveInfo);
     }
 
     void OnEnable()
@@ -193,7 +195,7 @@ public class WeaponStatsContent : InventoryStatsContent<WeaponInfor>
                 extendPassive.Show(
                     weaponData.GetPassiveWeapon(weaponInfor.n_Id).InitialID
                 );
-                extendPassive.OnExchangeCard += (PassiveWeaponDataBase passiveInfo) =>
+                pendingExchangeCard = (PassiveWeaponDataBase passiveInfo) =>
                 {
                     var costAttach = ComputeCostAttach();
                     Action doneAction = (() =>
@@ -294,7 +296,7 @@ public class WeaponStatsContent : InventoryStatsContent<WeaponInfor>
         // update slover
         var fillSlot = pasM.PackPassiveWeas.GetSlotFill(weaponInfor.n_Id);
         var costCalculate = (int) ((fillSlot / 2f) *
-                                   DataManager.instance.UserCharData.CostReset2Slot);
+                                   DataManager.instance.UserWeaponData.CostReset2Slot);
         btnReset.gameObject.SetActive(fillSlot != 0);
         costResetPassive = costCalculate;
     }
