@@ -44,6 +44,7 @@ public class CandyItem : DropItem
     private void Reset()
     {
         isCollected = false;
+        _isOnGround = false;
     }
 
     protected override void OnCollisionEnter2D(Collision2D coll)
