@@ -67,7 +67,7 @@ public class WeaponSkinsContent : InventorySkinsContent
         if (countNewSkinSpawn > 0) SpawnBtnSkinItem(countNewSkinSpawn);
         else
         {
-            for (int i = listBtnSkinItem.Count - 1; i >= listBtnSkinItem.Count - 1 + countNewSkinSpawn; i--)
+            for (int i = listBtnSkinItem.Count - 1; i >= listBtnSkinItem.Count + countNewSkinSpawn; i--)
                 listBtnSkinItem[i].gameObject.SetActive(false);
         }
 
