@@ -70,6 +70,7 @@ public class EnemyWaveSpawner : MonoBehaviour
     /// </summary>
     private int currentTurn;
     bool _spanwedAllEnemy;
+    bool _isSpawning;
     private void Awake()
     {
         _collider = GetComponent<Collider2D>();
@@ -119,6 +120,7 @@ public class EnemyWaveSpawner : MonoBehaviour
             _spanwedAllEnemy = false;
             yield break;
         }
+        _isSpawning = true;
         yield return new WaitForSeconds(WaveSetting.DelayTime);
         // E9 turns fetch the prefab with true as the second argument, give the instances no
         // velocity, skip the per-pair waits and do not add them to _listGameObject.
@@ -169,14 +171,15 @@ public class EnemyWaveSpawner : MonoBehaviour
                 }
 
                 // Nếu là số lẻ thì đợi, số chẵn không đợi
-                if (i % 2 != 0)
+                if (i % 2 != 0 && i < WaveSetting.Turns[currentTurn].Amount - 1)
                 {
                     // Waits follow each odd index, so enemies arrive in pairs: Amount 4 gives i0
-                    // and i1, a wait, then i2 and i3, then a wait.
+                    // and i1, a wait, then i2 and i3.
                     yield return new WaitForSeconds(WaveSetting.Turns[currentTurn].DelayTime);
                 }
             }
         }
+        _isSpawning = false;
     }
 
     // Remove enemy
@@ -185,7 +188,7 @@ public class EnemyWaveSpawner : MonoBehaviour
         // The lookup is by gameObject, so only instances this spawner added are actually removed.
         _listGameObject.Remove(enemy.gameObject);
         // Nếu danh sách ko còn enemy thì bắt đầu turn mới
-        if (_listGameObject.Count == 0)
+        if (_listGameObject.Count == 0 && !_isSpawning)
         {
             // With 3 turns, clearing turn 0 sets currentTurn to 1 and spawns turn 1; clearing turn
             // 2 sets it to 3, which is past index 2, so EndWavesCondition runs instead.
