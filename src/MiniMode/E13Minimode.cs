@@ -63,7 +63,7 @@ namespace MiniMode
 				if (IsTargetInAttackSight)
 				{
 					if (!isAttacking)
-						StartCoroutine(DoRangeAttack());
+						_enemy13RangeAttackRoutine = StartCoroutine(DoRangeAttack());
 				}
 			else
 				MoveToGrumpy(false);
@@ -77,7 +77,7 @@ namespace MiniMode
 					if (IsTargetInAttackSight)
 					{
 						if (!isAttacking)
-							StartCoroutine(DoRangeAttack());
+							_enemy13RangeAttackRoutine = StartCoroutine(DoRangeAttack());
 					}
 					else
 						DoMove();
