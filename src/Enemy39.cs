@@ -53,7 +53,7 @@ public class Enemy39 : Enemy
     {
         if(_canTakeDamage)
         {
-            base.TakeDamage(weapon, PlayerController.Instance.HasBuffDebuff());
+            base.TakeDamage(weapon, hasDebuff, dmgPercent);
         }
     }
 
