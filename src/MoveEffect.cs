@@ -13,8 +13,23 @@ public class MoveEffect: MonoBehaviour
     {
         if(AutoDestroy)
         {
+            CancelInvoke("DestroyMe");
             Invoke("DestroyMe", TimeToDestroy);
         }
+    }
+
+    protected virtual void OnEnable()
+    {
+        if(AutoDestroy)
+        {
+            CancelInvoke("DestroyMe");
+            Invoke("DestroyMe", TimeToDestroy);
+        }
+    }
+
+    protected virtual void OnDisable()
+    {
+        CancelInvoke("DestroyMe");
     }
 
     protected virtual void Update()
