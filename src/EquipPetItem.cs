@@ -14,6 +14,7 @@ public class EquipPetItem : MonoBehaviour
     [SerializeField] private Color smallerDamageColor;
     [SerializeField] private Color greaterDamageColor;
     public PetInfor petInfo { get; private set; }
+    private Material[] starMaterials;
 
     private void OnEnable()
     {
@@ -23,6 +24,15 @@ public class EquipPetItem : MonoBehaviour
     private void OnDisable()
     {
         EventDispatcher.RemoveListener(EventKey.OnEquipPet, OnPetSelectedChange);
+    }
+
+    private void OnDestroy()
+    {
+        if (starMaterials == null) return;
+        for (int i = 0; i < starMaterials.Length; i++)
+        {
+            if (starMaterials[i] != null) Destroy(starMaterials[i]);
+        }
     }
 
     private void OnPetSelectedChange(object characterItem)
@@ -53,11 +63,14 @@ public class EquipPetItem : MonoBehaviour
 
     public void ShowStarLevel(int currentLevel)
     {
+        if (starMaterials == null) starMaterials = new Material[starsLevel.Length];
         for (int i = 0; i < starsLevel.Length; i++)
         {
             Material material = Instantiate(starsLevel[i].material);
             material.SetFloat("_EffectAmount", i > currentLevel ? 1 : 0);
             starsLevel[i].material = material;
+            if (starMaterials[i] != null) Destroy(starMaterials[i]);
+            starMaterials[i] = material;
         }
     }
 
