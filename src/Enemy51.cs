@@ -45,7 +45,7 @@ public class Enemy51 : Enemy
         DOVirtual.DelayedCall(_animation.skeleton.Data.FindAnimation("Attack_01").duration, () =>
         {
             isAttackPlayer = false;
-        });
+        }).SetTarget(this);
     }
 
     protected override bool CheckPlayerInSight(float range)
