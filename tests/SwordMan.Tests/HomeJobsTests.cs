@@ -133,6 +133,16 @@ public class HomeJobsTests : GameTest
         Assert.Equal(Field<DailyRewardData>(panel, "rewardData").lsDailyReward.Count, items.Length);
         Assert.True(items[0].claimable);
 
+        // A day not yet due is refused with a wait message; the claim buttons stay for today's day.
+        var refused = Field<ConfirmPopup>(Popup.Instance, "ConfirmPopup");
+        Tap(Field<ButtonBase>(items[1], "button"));
+        Tap(Field<ButtonBase>(panel, "btnClaim"));
+        Assert.Equal("噢! 你可以在明天购买，请耐心等待!", Field<TextMeshProUGUI>(refused, "contentText").text);
+        Tap(Field<ButtonBase>(refused, "yesBtn"));
+        Assert.True(Field<ButtonBase>(panel, "btnClaim").gameObject.activeSelf && Field<ButtonBase>(panel, "btnClaimx2").gameObject.activeSelf);
+        Tap(Field<ButtonBase>(items[0], "button"));
+        Assert.Equal(coins, PrefData.CurrentCoin);
+
         Tap(Field<ButtonBase>(panel, "btnClaimx2"));
         EngineHost.RunFor(1.5f);
         var first = Field<DailyRewardData>(panel, "rewardData").lsDailyReward[0].lsReward[0].value;
@@ -145,7 +155,6 @@ public class HomeJobsTests : GameTest
         Tap(Field<ButtonBase>(items[0], "button"));
         Tap(Field<ButtonBase>(panel, "btnClaim"));
         Assert.Equal(coins + 2 * first, PrefData.CurrentCoin);
-        var refused = Field<ConfirmPopup>(Popup.Instance, "ConfirmPopup");
         Assert.Equal("噢! 你可以在明天购买，请耐心等待!", Field<TextMeshProUGUI>(refused, "contentText").text);
         Tap(Field<ButtonBase>(refused, "yesBtn"));
 
