@@ -311,6 +311,32 @@ public class MiniModeBattleTests : BattleTest
     }
 
     [Fact]
+    public void DefendTurnClearedJustBeforeItsLimitStartsOnlyTheNextTurn()
+    {
+        PlayMiniMode("btnDefendMode");
+        var spawner = Live<MinimodeEnemySpawner>();
+        var limit = Field<MinimodeEnemyWave>(spawner, "WaveSetting").Turns[0].LimitTime;
+
+        // The first turn's two enemies fall a moment before its limit runs out.
+        EngineHost.RunFor(limit - 2f);
+        var first = spawner.GetComponentsInChildren<Enemy>();
+        Assert.Equal(2, first.Length);
+        foreach (var enemy in first)
+        {
+            for (var i = 0; i < 500 && !enemy.IsDead(); i++)
+            {
+                SwordHit(enemy);
+            }
+        }
+
+        // The second turn's two enemies come, and the cleared turn's limit starts no other turn.
+        EngineHost.RunFor(4f);
+        Assert.Equal(2, spawner.GetComponentsInChildren<Enemy>().Length);
+        Assert.Equal(1, Field<int>(spawner, "currentTurn"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void GoingHomeFromAMiniModePauseLeavesNoBattlePanelAtHome()
     {
         PlayMiniMode("btnDefendMode");
