@@ -252,7 +252,7 @@ public partial class DataManager
             Debug.LogError("Null ID " + id);
         }
 
-        return MaterialBaseData.GetItem(id).CloneWithCount(1);
+        return MaterialBaseData.GetItem(id)?.CloneWithCount(1);
     }
 
     public MaterialInfor GetRandomSMaterial(int count = 1, int mapIndex = -1, bool hasBossMat = false,
@@ -279,7 +279,7 @@ public partial class DataManager
 
     public MaterialInfor GetRandomPMaterial(int count = 1, string[] arrayMatExist = null)
     {
-        var list = MaterialBaseData.ListTypeP;
+        var list = MaterialBaseData.ListTypeP.ToList();
 
         if (arrayMatExist != null && arrayMatExist.Length > 0)
         {
