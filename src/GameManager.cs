@@ -916,7 +916,7 @@ public class GameManager : MonoBehaviour
             return;
         }
         
-        if (StaticParam.CountRevive == 0 || (StaticParam.CountRevive == 1 && PrefData.CurrentGem >= 15))
+        if (StaticParam.CountRevive == 0 || (StaticParam.CountRevive == 1 && PrefData.CurrentGem >= GameConfig.ReviveGemCost2))
         {
             MenuEndGame.Instance.ShowGameRevivePanel();
         }

@@ -43,15 +43,15 @@ public class GameRevivePanel : MonoFrame
 
         if (StaticParam.CountRevive == 0)
         {
-            txtGemValue.text = string.Format("恢复 {0}{1}", GEM_ICON, 5);
-            btnGem.SetState(PrefData.CurrentGem >= 5);
+            txtGemValue.text = string.Format("恢复 {0}{1}", GEM_ICON, GameConfig.ReviveGemCost1);
+            btnGem.SetState(PrefData.CurrentGem >= GameConfig.ReviveGemCost1);
             btnVideoAds.SetState(true);
         }
         else if (StaticParam.CountRevive <= 1)
         {
             btnGem.SetState(true);
             btnVideoAds.SetState(false);
-            txtGemValue.text = string.Format("恢复 {0}{1}", GEM_ICON, 15);
+            txtGemValue.text = string.Format("恢复 {0}{1}", GEM_ICON, GameConfig.ReviveGemCost2);
         }
 
         StartCoroutine(IECountdown());
@@ -111,7 +111,7 @@ public class GameRevivePanel : MonoFrame
     private void OnButtonGemClicked()
     {
         Hide();
-        int price = StaticParam.CountRevive != 0 ? 15 : 5;
+        int price = StaticParam.CountRevive != 0 ? GameConfig.ReviveGemCost2 : GameConfig.ReviveGemCost1;
         PrefData.UpdateGem(-price, SMScene.Revive, true);
         GameManager.Instance.Revive(100, true);
     }
