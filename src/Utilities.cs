@@ -417,10 +417,9 @@ public class Utilities : MonoBehaviour
             Enumerable.Range(fromInt, count)
                         .Where(i => !listRandomPos.Contains(i));
 
-        var rand = SharedRandom;
         // Next treats its upper bound as exclusive, so index falls in 0..Count-1, a valid position
         // in the filtered sequence.
-        int index = rand.Next(0, Except.Count());
+        int index = SharedRandom.Next(0, Except.Count());
         return Except.ElementAt(index);
     }
 
