@@ -110,7 +110,7 @@ public static partial class Program
         if (name.StartsWith("level_story_"))
         {
             var zone = int.Parse(name.Substring("level_story_".Length));
-            levels = zones[zone - 1].ListLevelMission.Where(l => l.level < 10);
+            levels = zones[zone - 1].ListLevelMission.Where(l => l.level < GameConfig.StoryMapLevelBoss);
         }
         else
         {
