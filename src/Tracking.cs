@@ -93,12 +93,12 @@ public static class Tracking
 
     public static void LogWeapon(string id, int level)
     {
-        FirebaseAnalytics.LogEvent("weapon_level", new Parameter("id", id), new Parameter("level", (long)level));
+        FirebaseAnalytics.LogEvent("weapon_level", new Parameter("id", id), new Parameter("level", level));
     }
 
     public static void LogCharacter(string id, int level)
     {
-        FirebaseAnalytics.LogEvent("character_level", new Parameter("id", id), new Parameter("level", (long)level));
+        FirebaseAnalytics.LogEvent("character_level", new Parameter("id", id), new Parameter("level", level));
     }
 
     /// <summary>
@@ -118,7 +118,7 @@ public static class Tracking
     {
         FirebaseAnalytics.LogEvent(amount >= 0 ? name + "_gain" : name + "_spend",
             new Parameter("id", id),
-            new Parameter("amount", (long)amount),
+            new Parameter("amount", amount),
             new Parameter("scene", scene.ToString()));
     }
 }
