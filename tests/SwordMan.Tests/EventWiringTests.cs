@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Events heard under the name their listeners use and raised where their thing happens: a craft, the daily reward, the free chest, missions, and a special level.</summary>
-public class JoinTests : BattleTest
+public class EventWiringTests : BattleTest
 {
     /// <summary>A returning player's store with today's missions.</summary>
     private static void Missions(string missions)
