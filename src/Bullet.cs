@@ -23,8 +23,6 @@ public class Bullet : MonoBehaviour, IEnemyBullet
 
     protected virtual void Start()
     {
-        CancelInvoke("DestroyMeWithoutEF");
-        Invoke("DestroyMeWithoutEF", timeToDestroy);
     }
 
     protected virtual void OnEnable()

@@ -11,11 +11,6 @@ public class MoveEffect: MonoBehaviour
 
     protected virtual void Start()
     {
-        if(AutoDestroy)
-        {
-            CancelInvoke("DestroyMe");
-            Invoke("DestroyMe", TimeToDestroy);
-        }
     }
 
     protected virtual void OnEnable()
