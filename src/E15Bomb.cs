@@ -29,8 +29,13 @@ public class E15Bomb : MonoBehaviour
         _collider = GetComponent<CircleCollider2D>();
     }
 
-    private void Start()
+    // Each throw of a pooled bomb starts live: falling, spinning, with its own timeout.
+    private void Rearm()
     {
+        _exploding = false;
+        _rigid.isKinematic = false;
+        _rigid.freezeRotation = false;
+        CancelInvoke("StartExplosion");
         Invoke("StartExplosion", _timeToRecycle);
     }
 
@@ -46,11 +51,7 @@ public class E15Bomb : MonoBehaviour
         _collider.radius = _defaultRadius;
         _collider.enabled = true;
         _weaponDamage.Damage = damage;
-        _exploding = false;
-        _rigid.isKinematic = false;
-        _rigid.freezeRotation = false;
-        CancelInvoke("StartExplosion");
-        Invoke("StartExplosion", _timeToRecycle);
+        Rearm();
         if (faceLeft)
         {
             transform.localPosition = new Vector3(.93f, 3.94f);
@@ -72,11 +73,7 @@ public class E15Bomb : MonoBehaviour
         _collider.radius = _defaultRadius;
         _collider.enabled = true;
         _weaponDamage.Damage = damage;
-        _exploding = false;
-        _rigid.isKinematic = false;
-        _rigid.freezeRotation = false;
-        CancelInvoke("StartExplosion");
-        Invoke("StartExplosion", _timeToRecycle);
+        Rearm();
         transform.position = startPosition;
         _rigid.AddTorque(!faceLeft ? 1000f : -1000f);
         _rigid.velocity = !faceLeft ? new Vector2(_velocityX[0], _velocityY[0]) : new Vector2(-_velocityX[0], _velocityY[0]);
