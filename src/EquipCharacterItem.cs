@@ -36,6 +36,15 @@ public class EquipCharacterItem : MonoBehaviour
         }
     }
 
+    // Puts a star's own material copy on it and frees the copy it replaces.
+    private void KeepStarMaterial(int i, Material material)
+    {
+        if (starMaterials == null) starMaterials = new Material[starsLevel.Length];
+        if (starMaterials[i] != null) Destroy(starMaterials[i]);
+        starMaterials[i] = material;
+        starsLevel[i].material = material;
+    }
+
     private void OnCharacterSelectedChange(object characterItem)
     {
         EquipCharacterItem item = characterItem as EquipCharacterItem;
@@ -65,12 +74,9 @@ public class EquipCharacterItem : MonoBehaviour
 
     public void ShowStarLevel(int currentLevel)
     {
-        if (starMaterials == null) starMaterials = new Material[starsLevel.Length];
         for (int i = 0; i < starsLevel.Length; i++)
         {
-            starsLevel[i].material = Global.Instance.PrefabCache.GetMaterialColor(i > currentLevel ? 1 : 0);
-            if (starMaterials[i] != null) Destroy(starMaterials[i]);
-            starMaterials[i] = starsLevel[i].material;
+            KeepStarMaterial(i, Global.Instance.PrefabCache.GetMaterialColor(i > currentLevel ? 1 : 0));
         }
     }
 
@@ -107,14 +113,11 @@ public class EquipCharacterItem : MonoBehaviour
     {
         bg.color = color;
         characterParent.GetComponentInChildren<SkeletonGraphic>().color = color;
-        if (starMaterials == null) starMaterials = new Material[starsLevel.Length];
         for (int i = 0; i < starsLevel.Length; i++)
         {
             Material material = Instantiate(starsLevel[i].material);
             material.SetFloat("_EffectAmount", i > characterInfo.currentLevel ? 1 : 0);
-            starsLevel[i].material = material;
-            if (starMaterials[i] != null) Destroy(starMaterials[i]);
-            starMaterials[i] = material;
+            KeepStarMaterial(i, material);
         }
     }
 }

@@ -40,6 +40,15 @@ public class EquipWeaponItem : MonoBehaviour
         }
     }
 
+    // Puts a star's own material copy on it and frees the copy it replaces.
+    private void KeepStarMaterial(int i, Material material)
+    {
+        if (starMaterials == null) starMaterials = new Material[starsLevel.Length];
+        if (starMaterials[i] != null) Destroy(starMaterials[i]);
+        starMaterials[i] = material;
+        starsLevel[i].material = material;
+    }
+
     private void OnWeaponSelectedChange(object weaponItem)
     {
         EquipWeaponItem item = weaponItem as EquipWeaponItem;
@@ -83,12 +92,9 @@ public class EquipWeaponItem : MonoBehaviour
 
     private void ShowStarLevel(int currentLevel)
     {
-        if (starMaterials == null) starMaterials = new Material[starsLevel.Length];
         for (int i = 0; i < starsLevel.Length; i++)
         {
-            starsLevel[i].material = Global.Instance.PrefabCache.GetMaterialColor(i > currentLevel ? 1 : 0);
-            if (starMaterials[i] != null) Destroy(starMaterials[i]);
-            starMaterials[i] = starsLevel[i].material;
+            KeepStarMaterial(i, Global.Instance.PrefabCache.GetMaterialColor(i > currentLevel ? 1 : 0));
         }
     }
 
@@ -171,14 +177,11 @@ public class EquipWeaponItem : MonoBehaviour
         bg.color = color;
         imgSword.color = color;
 
-        if (starMaterials == null) starMaterials = new Material[starsLevel.Length];
         for (int i = 0; i< starsLevel.Length; i++)
         {
             var materialC = Instantiate(starsLevel[i].material);
             materialC.SetFloat("_EffectAmount", i > swordInfo.currentLevel ? 1 : 0);
-            starsLevel[i].material = materialC;
-            if (starMaterials[i] != null) Destroy(starMaterials[i]);
-            starMaterials[i] = materialC;
+            KeepStarMaterial(i, materialC);
         }
     }
 }
