@@ -360,7 +360,6 @@ public class PlayerController : MonoBehaviour
 
                 if (riseUpCount.count == 0)
                 {
-                    EventDispatcher.RemoveListener(EventKey.ReviveSucces, OnReviveSuccess);
                     EventDispatcher.AddListener(EventKey.ReviveSucces, OnReviveSuccess);
                     EventDispatcher.Dispatch(EventKey.Reborn, riseUpCount);
                 }
