@@ -159,6 +159,15 @@ public class DailyRewardPanel : MonoFrame
         PrefData.DailyRewardChecked = 0;
     }
 
+    private void PlaceSelectedBorder(Transform currentDay)
+    {
+        selectedBorder.gameObject.SetActive(true);
+        selectedBorder.SetParent(currentDay);
+        selectedBorder.SetAsFirstSibling();
+        selectedBorder.transform.localScale = Vector3.one;
+        selectedBorder.localPosition = Vector3.zero;
+    }
+
     public void UpdateData()
     {
         var day = PrefData.DailyRewardChecked;
@@ -175,11 +184,7 @@ public class DailyRewardPanel : MonoFrame
                 rItem.Init(rewardData.lsDailyReward[i], day + 1, day, date);
                 if (rItem.IsCurrentDay)
                 {
-                    selectedBorder.gameObject.SetActive(true);
-                    selectedBorder.SetParent(rItem.transform);
-                    selectedBorder.SetAsFirstSibling();
-                    selectedBorder.transform.localScale = Vector3.one;
-                    selectedBorder.localPosition = Vector3.zero;
+                    PlaceSelectedBorder(rItem.transform);
                 }
             }
             rewardItems = listContent.GetComponentsInChildren<DailyRewardItem>();
@@ -191,11 +196,7 @@ public class DailyRewardPanel : MonoFrame
                 rewardItems[i].Init(rewardData.lsDailyReward[i], day + 1, day, date);
                 if (rewardItems[i].IsCurrentDay)
                 {
-                    selectedBorder.gameObject.SetActive(true);
-                    selectedBorder.SetParent(rewardItems[i].transform);
-                    selectedBorder.SetAsFirstSibling();
-                    selectedBorder.transform.localScale = Vector3.one;
-                    selectedBorder.localPosition = Vector3.zero;
+                    PlaceSelectedBorder(rewardItems[i].transform);
                 }
             }
         }
