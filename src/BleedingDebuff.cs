@@ -34,11 +34,7 @@ public class BleedingDebuff : MonoBehaviour
       _particleGameobject = null;
       _particle = null;
     }
-    if (_bleedingRoutine != null)
-    {
-      StopCoroutine(_bleedingRoutine);
-      _bleedingRoutine = null;
-    }
+    EndOnBleeding();
   }
 
   public void EndOnBleeding()
