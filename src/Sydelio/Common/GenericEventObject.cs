@@ -1,8 +1,8 @@
 /*
  * Type-keyed store behind EventDispatcher's generic overloads: an outer dictionary maps each event
- * type to an inner dictionary of listeners keyed by the callback's hash code. The public add
+ * type to an inner dictionary of listeners keyed by the caller's callback (its method and target). The public add
  * methods wrap Action<T> or Action into Action<object>, so one inner shape serves both, while
- * removal needs only the hash. Dispatch looks up typeof(T) exactly, so a listener on a base type
+ * removal needs only the callback. Dispatch looks up typeof(T) exactly, so a listener on a base type
  * does not hear a derived event.
  */
 using System;
@@ -13,8 +13,8 @@ namespace Sydelio.Common
 {
     sealed class GenericEventObject : Service<GenericEventObject>
     {
-        private readonly Dictionary<Type, Dictionary<int, Action<object>>>
-            observerDictionary = new Dictionary<Type, Dictionary<int, Action<object>>>();
+        private readonly Dictionary<Type, Dictionary<Delegate, Action<object>>>
+            observerDictionary = new Dictionary<Type, Dictionary<Delegate, Action<object>>>();
 
         private GenericEventObject()
         {
@@ -22,63 +22,59 @@ namespace Sydelio.Common
 
         public void AddListener<T>(Action<T> eventCallback, bool showDebugLog = false)
         {
-            // Uses the hash of the caller's delegate, not of the wrapper, so a later
+            // Keyed by the caller's delegate, not by the wrapper, so a later
             // RemoveListener with the same callback finds the entry even though convert is a new
             // closure each time.
-            var hash = eventCallback.GetCallbackHash();
             Action<object> convert = _object => { eventCallback((T)_object); };
-            AddListener<T>(hash, convert, showDebugLog);
+            AddListener<T>(eventCallback, convert, showDebugLog);
         }
 
         public void AddListener<T>(Action eventCallback, bool showDebugLog = false)
         {
-            var hash = eventCallback.GetCallbackHash();
             Action<object> convert = _object => { eventCallback(); };
-            AddListener<T>(hash, convert, showDebugLog);
+            AddListener<T>(eventCallback, convert, showDebugLog);
         }
 
         public void RemoveListener<T>(Action<T> eventCallback, bool showDebugLog = false)
         {
-            var hash = eventCallback.GetCallbackHash();
-            RemoveByHashCode<T>(hash, showDebugLog);
+            RemoveByCallback<T>(eventCallback, showDebugLog);
         }
 
         public void RemoveListener<T>(Action eventCallback, bool showDebugLog = false)
         {
-            var hash = eventCallback.GetCallbackHash();
-            RemoveByHashCode<T>(hash, showDebugLog);
+            RemoveByCallback<T>(eventCallback, showDebugLog);
         }
 
-        private void AddListener<T>(int hashCode, Action<object> action, bool showDebugLog = false)
+        private void AddListener<T>(Delegate callback, Action<object> action, bool showDebugLog = false)
         {
             var key = typeof(T);
             if (showDebugLog)
             {
             }
 
-            Dictionary<int, Action<object>> internalDictionary;
+            Dictionary<Delegate, Action<object>> internalDictionary;
             if (!observerDictionary.TryGetValue(key, out internalDictionary))
             {
-                internalDictionary = new Dictionary<int, Action<object>>();
+                internalDictionary = new Dictionary<Delegate, Action<object>>();
                 observerDictionary[key] = internalDictionary;
             }
 
             // Assignment replaces: adding the same callback twice keeps one entry, and one removal
             // clears it.
-            internalDictionary[hashCode] = action;
+            internalDictionary[callback] = action;
         }
 
-        private void RemoveByHashCode<T>(int hashCode, bool showDebugLog = false)
+        private void RemoveByCallback<T>(Delegate callback, bool showDebugLog = false)
         {
             var key = typeof(T);
             if (showDebugLog)
             {
             }
 
-            Dictionary<int, Action<object>> internalDictionary;
+            Dictionary<Delegate, Action<object>> internalDictionary;
             if (observerDictionary.TryGetValue(key, out internalDictionary))
             {
-                internalDictionary.Remove(hashCode);
+                internalDictionary.Remove(callback);
             }
         }
 
@@ -90,7 +86,7 @@ namespace Sydelio.Common
         public void Dispatch<T>(T obj = default(T), bool showDebugLog = false)
         {
             var key = typeof(T);
-            Dictionary<int, Action<object>> internalDictionary;
+            Dictionary<Delegate, Action<object>> internalDictionary;
             if (observerDictionary.TryGetValue(key, out internalDictionary))
             {
                 var values = new List<Action<object>>(internalDictionary.Values);

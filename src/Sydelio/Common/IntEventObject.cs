@@ -1,6 +1,6 @@
 /*
  * Number-keyed store behind EventDispatcher's int and EventKey overloads, with the same two-level
- * layout: key first, then listeners by callback hash code. Both Action and Action<object>
+ * layout: key first, then listeners by the caller's callback. Both Action and Action<object>
  * callbacks are wrapped into Action<object>, so a dispatch reaches either form under the same key.
  */
 using System;
@@ -11,8 +11,8 @@ namespace Sydelio.Common
 {
     sealed class IntEventObject : Service<IntEventObject>
     {
-        private readonly Dictionary<int, Dictionary<int, Action<object>>>
-            observerDictionary = new Dictionary<int, Dictionary<int, Action<object>>>();
+        private readonly Dictionary<int, Dictionary<Delegate, Action<object>>>
+            observerDictionary = new Dictionary<int, Dictionary<Delegate, Action<object>>>();
 
         private IntEventObject()
         {
@@ -20,61 +20,57 @@ namespace Sydelio.Common
 
         public void AddListener(int key, Action<object> eventCallback, bool showDebugLog = false)
         {
-            // The stored hash comes from the caller's delegate, which is what RemoveListener
-            // recomputes.
-            var hash = eventCallback.GetCallbackHash();
+            // The key is the caller's delegate, which is what RemoveListener
+            // passes again.
             Action<object> convert = _object => { eventCallback(_object); };
-            AddListener(key, hash, convert, showDebugLog);
+            AddListener(key, eventCallback, convert, showDebugLog);
         }
 
         public void AddListener(int key, Action eventCallback, bool showDebugLog = false)
         {
-            var hash = eventCallback.GetCallbackHash();
             Action<object> convert = _object => { eventCallback(); };
-            AddListener(key, hash, convert, showDebugLog);
+            AddListener(key, eventCallback, convert, showDebugLog);
         }
 
         public void RemoveListener(int key, Action<object> eventCallback, bool showDebugLog = false)
         {
-            var hash = eventCallback.GetCallbackHash();
-            RemoveByHashCode(key, hash, showDebugLog);
+            RemoveByCallback(key, eventCallback, showDebugLog);
         }
 
         public void RemoveListener(int key, Action eventCallback, bool showDebugLog = false)
         {
-            var hash = eventCallback.GetCallbackHash();
-            RemoveByHashCode(key, hash, showDebugLog);
+            RemoveByCallback(key, eventCallback, showDebugLog);
         }
 
-        private void AddListener(int key, int hashCode, Action<object> action, bool showDebugLog = false)
+        private void AddListener(int key, Delegate callback, Action<object> action, bool showDebugLog = false)
         {
             if (showDebugLog)
             {
             }
 
-            Dictionary<int, Action<object>> internalDictionary;
+            Dictionary<Delegate, Action<object>> internalDictionary;
             if (!observerDictionary.TryGetValue(key, out internalDictionary))
 
             {
-                internalDictionary = new Dictionary<int, Action<object>>();
+                internalDictionary = new Dictionary<Delegate, Action<object>>();
                 // Inner dictionaries are created on first add and never removed, even when
                 // emptied.
                 observerDictionary[key] = internalDictionary;
             }
 
-            internalDictionary[hashCode] = action;
+            internalDictionary[callback] = action;
         }
 
-        private void RemoveByHashCode(int key, int hashCode, bool showDebugLog = false)
+        private void RemoveByCallback(int key, Delegate callback, bool showDebugLog = false)
         {
             if (showDebugLog)
             {
             }
 
-            Dictionary<int, Action<object>> internalDictionary;
+            Dictionary<Delegate, Action<object>> internalDictionary;
             if (observerDictionary.TryGetValue(key, out internalDictionary))
             {
-                internalDictionary.Remove(hashCode);
+                internalDictionary.Remove(callback);
             }
         }
 
@@ -85,7 +81,7 @@ namespace Sydelio.Common
         /// </summary>
         public void Dispatch(int key, object obj = null, bool showDebugLog = false)
         {
-            Dictionary<int, Action<object>> internalDictionary;
+            Dictionary<Delegate, Action<object>> internalDictionary;
             if (observerDictionary.TryGetValue(key, out internalDictionary))
             {
                 var values = new List<Action<object>>(internalDictionary.Values);

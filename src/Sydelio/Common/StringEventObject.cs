@@ -1,6 +1,6 @@
 /*
  * Text-keyed store behind EventDispatcher's string overloads: each key maps to listeners stored by
- * the hash code of the caller's callback. Callbacks are wrapped as Action<object>, so Action and
+ * the caller's callback. Callbacks are wrapped as Action<object>, so Action and
  * Action<object> listeners share a table. Keys use the default string comparer, so matching is
  * exact and case-sensitive, and a null key throws from the Dictionary.
  */
@@ -12,8 +12,8 @@ namespace Sydelio.Common
 {
     sealed class StringEventObject : Service<StringEventObject>
     {
-        private readonly Dictionary<string, Dictionary<int, Action<object>>>
-            observerDictionary = new Dictionary<string, Dictionary<int, Action<object>>>();
+        private readonly Dictionary<string, Dictionary<Delegate, Action<object>>>
+            observerDictionary = new Dictionary<string, Dictionary<Delegate, Action<object>>>();
 
         private StringEventObject()
         {
@@ -21,58 +21,54 @@ namespace Sydelio.Common
 
         public void AddListener(string key, Action<object> eventCallback, bool showDebugLog = false)
         {
-            // Hashing the caller's delegate rather than convert lets RemoveListener find the entry
+            // Keying by the caller's delegate rather than convert lets RemoveListener find the entry
             // with the same callback.
-            var hash = eventCallback.GetCallbackHash();
             Action<object> convert = _object => { eventCallback(_object); };
-            AddListener(key, hash, convert);
+            AddListener(key, eventCallback, convert);
         }
 
         public void AddListener(string key, Action eventCallback, bool showDebugLog = false)
         {
-            var hash = eventCallback.GetCallbackHash();
             Action<object> convert = _object => { eventCallback(); };
-            AddListener(key, hash, convert);
+            AddListener(key, eventCallback, convert);
         }
 
         public void RemoveListener(string key, Action<object> eventCallback, bool showDebugLog = false)
         {
-            var hash = eventCallback.GetCallbackHash();
-            RemoveByHashCode(key, hash, showDebugLog);
+            RemoveByCallback(key, eventCallback, showDebugLog);
         }
 
         public void RemoveListener(string key, Action eventCallback, bool showDebugLog = false)
         {
-            var hash = eventCallback.GetCallbackHash();
-            RemoveByHashCode(key, hash, showDebugLog);
+            RemoveByCallback(key, eventCallback, showDebugLog);
         }
 
-        private void AddListener(string key, int hashCode, Action<object> action)
+        private void AddListener(string key, Delegate callback, Action<object> action)
         {
-            Dictionary<int, Action<object>> internalDictionary;
+            Dictionary<Delegate, Action<object>> internalDictionary;
             if (!observerDictionary.TryGetValue(key, out internalDictionary))
             {
-                internalDictionary = new Dictionary<int, Action<object>>();
+                internalDictionary = new Dictionary<Delegate, Action<object>>();
                 observerDictionary[key] = internalDictionary;
             }
 
-            // Re-adding a callback with the same hash under a key overwrites the earlier wrapper
+            // Re-adding a callback with the same method and target under a key overwrites the earlier wrapper
             // instead of adding a second call.
-            internalDictionary[hashCode] = action;
+            internalDictionary[callback] = action;
         }
 
-        private void RemoveByHashCode(string key, int hashCode, bool showDebugLog = false)
+        private void RemoveByCallback(string key, Delegate callback, bool showDebugLog = false)
         {
             if (showDebugLog)
             {
             }
 
-            Dictionary<int, Action<object>> internalDictionary;
+            Dictionary<Delegate, Action<object>> internalDictionary;
             if (observerDictionary.TryGetValue(key, out internalDictionary))
             {
-                // Removing an absent hash or key has no effect; the emptied inner dictionary stays
+                // Removing an absent callback or key has no effect; the emptied inner dictionary stays
                 // in place.
-                internalDictionary.Remove(hashCode);
+                internalDictionary.Remove(callback);
             }
         }
 
@@ -83,7 +79,7 @@ namespace Sydelio.Common
         /// </summary>
         public void Dispatch(string key, object obj = null, bool showDebugLog = false)
         {
-            Dictionary<int, Action<object>> internalDictionary;
+            Dictionary<Delegate, Action<object>> internalDictionary;
             if (observerDictionary.TryGetValue(key, out internalDictionary))
             {
                 var values = new List<Action<object>>(internalDictionary.Values);
