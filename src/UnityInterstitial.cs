@@ -15,9 +15,8 @@ public class UnityInterstitial : IAds
 {
     /// <summary>
     /// Reached only through options.resultCallback. Finished goes to onAdCompleted and Skipped to
-    /// onSkip, and both are followed by OnRewardVideoClose. Failed dispatches OnRewardVideoFailed
-    /// and calls onFailed only when Networks.IsInternetConnection() is false, so with a connection
-    /// the caller hears nothing back.
+    /// onSkip, and both are followed by OnRewardVideoClose. Failed calls onFailed and dispatches
+    /// OnRewardVideoFailed.
     /// </summary>
     private void HandleShowResult(ShowResult result)
     {
@@ -38,11 +37,8 @@ public class UnityInterstitial : IAds
                 break;
             case ShowResult.Failed:
                 Const.LogAds("unityads", Const.AdsType.Reward, Const.AdsAction.Failed, position);
-                if (!Networks.IsInternetConnection())
-                {
-                    Const.CallCallBack(onFailed, "unityads", Const.AdsType.Reward, Const.AdsAction.Failed,
-                        position, delayAction);
-                }
+                Const.CallCallBack(onFailed, "unityads", Const.AdsType.Reward, Const.AdsAction.Failed,
+                    position, delayAction);
 
                 EventDispatcher.Dispatch<AdsEvent.OnRewardVideoFailed>();
                 break;

@@ -17,9 +17,8 @@ namespace Sydelio.Common
     {
         /// <summary>
         /// Maps the show result: Finished pays out through onAdCompleted, Skipped goes to onSkip,
-        /// and both dispatch OnRewardVideoClose. Failed dispatches OnRewardVideoFailed but calls
-        /// onFailed only when Networks.IsInternetConnection() returns false; when online, the
-        /// failure reaches no callback.
+        /// and both dispatch OnRewardVideoClose. Failed calls onFailed and dispatches
+        /// OnRewardVideoFailed.
         /// </summary>
         private void HandleShowResult(ShowResult result)
         {
@@ -42,11 +41,8 @@ namespace Sydelio.Common
                     break;
                 case ShowResult.Failed:
                     Const.LogAds("unityads", Const.AdsType.Reward, Const.AdsAction.Failed, position);
-                    if (!Networks.IsInternetConnection())
-                    {
-                        Const.CallCallBack(onFailed, "unityads", Const.AdsType.Reward, Const.AdsAction.Failed,
-                            position, delayAction);
-                    }
+                    Const.CallCallBack(onFailed, "unityads", Const.AdsType.Reward, Const.AdsAction.Failed,
+                        position, delayAction);
 
                     EventDispatcher.Dispatch<AdsEvent.OnRewardVideoFailed>();
                     break;
