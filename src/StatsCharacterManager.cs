@@ -98,7 +98,7 @@ public class StatsCharacterManager : Singleton<StatsCharacterManager>
     {
         dmgBonusCharPet = player.charInfor.CurrentLevelInfor.Dmg + PrefData.DmgExtraPet;
         dmgCritCharPet = player.charInfor.CurrentLevelInfor.DmgCrit + PrefData.DmgCritExtraPet;
-        critCharPet = player.charInfor.CurrentLevelInfor.CritPercent + PrefData.DmgExtraPet;
+        critCharPet = player.charInfor.CurrentLevelInfor.CritPercent + PrefData.CritPercentExtraPet;
     }
 
     private float GetDmgUser(int kind)

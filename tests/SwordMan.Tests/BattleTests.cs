@@ -370,7 +370,14 @@ public class CombatBattleTests : BattleTest
     [Fact]
     public void SwordHitOnAnEnemyLowersItsHPByTheComputedDamage()
     {
-        Battle();
+        TapLevel();
+        var pet = DataManager.instance.UserPetData.ListData.Datas[0];
+        pet.currentLevel = 0;
+        DataManager.instance.SetSkinWasEquiped(pet.ID);
+        Play();
+        // The equipped pet adds its own crit percent to the sword's and the hero's.
+        var crit = DataManager.instance.GetWeaponDataWithID(PrefData.CurrentSword1).GetCurrentLevelInfor().CritPercent;
+        Assert.Equal(crit + Player.charInfor.CurrentLevelInfor.CritPercent + pet.CurrentLevelInfor.CritPercent, Singleton<StatsCharacterManager>.Instance.Sword1.CritBase);
         var enemy = Live<Enemy1>();
         var before = Hp(enemy);
 
