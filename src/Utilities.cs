@@ -550,8 +550,8 @@ public class Utilities : MonoBehaviour
 
     /// <summary>
     /// Clock-style text with a day count. Whole days of 86400 seconds come out first. Hours and
-    /// minutes are padded to two digits and followed by a colon only when they are non-zero, and
-    /// seconds are always printed, padded.
+    /// minutes are padded to two digits and followed by a colon, hours only when non-zero and
+    /// minutes also when hours are printed, and seconds are always printed, padded.
     /// </summary>
     public static string ConvertToTimeFormat3(double timeSeconds)
     {
@@ -582,9 +582,9 @@ public class Utilities : MonoBehaviour
             }
             strTime += h + ":";
         }
-        // A zero hour or minute is left out rather than printed as 00, so 3605 gives "01:05", and
-        // 75 also gives "01:15" from its minutes.
-        if (minutes > 0)
+        // A zero hour is left out rather than printed as 00, and a zero minute too unless hours
+        // come before it, so 3605 gives "01:00:05" and 75 gives "01:15" from its minutes.
+        if (minutes > 0 || hours > 0)
         {
             string m = minutes.ToString();
             if (minutes < 10)

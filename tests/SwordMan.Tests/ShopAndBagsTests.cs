@@ -188,6 +188,10 @@ public class ShopAndBagsTests : GameTest
         shop.UpdateIAPSale();
         var limited = Field<LimitedPackTab>(shop, "limitedPackTab").GetComponentsInChildren<LimitedPackItem>(true)
             .First(i => Field<LimitedPackInfo>(i, "info").currency == SMCurreny.Diamond);
+        // Its countdown ticks each second: an hour and five seconds left reads 01:00:05.
+        Set(limited, "totalTimeLeft", 3606.0);
+        EngineHost.RunFor(1f);
+        Assert.EndsWith("01:00:05", Field<TMPro.TextMeshProUGUI>(limited, "txtTimeLeftCoundown").text);
         var price = (int)Field<LimitedPackInfo>(limited, "info").price;
         PrefData.UpdateGem(price - PrefData.CurrentGem);
         Field<ButtonBase>(limited, "btnBuy").onClick.Invoke();
