@@ -49,8 +49,8 @@ public class Enemy19 : Enemy
     {
         isAttacking = true;
         _animation.skeleton.flipX = PlayerController.Instance.transform.position.x < transform.position.x;
-        float time = _animation.getCurrentAnimDuration();
         _animation.SetAnimation("Attack_01", 1, true);
+        float time = _animation.getCurrentAnimDuration();
         yield return new WaitForSeconds(time);
         _animation.SetAnimation("Idle_01", 1, true);
         yield return new WaitForSeconds(2.5f);
