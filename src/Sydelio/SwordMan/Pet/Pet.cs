@@ -2,7 +2,7 @@
  * Moves a Spine-animated companion toward a target each LateUpdate, either easing each axis with
  * SmoothDamp or copying the target's position directly, while locked axes keep their current
  * value. If the companion is not already close to that position, it plays the move clip and moves
- * there; otherwise it swaps the second idle for the first. SetAnimation changes the skeleton only
+ * there; otherwise it goes back to the first idle. SetAnimation changes the skeleton only
  * when the clip name differs, so calling it every frame does not restart the clip.
  */
 using Spine.Unity;
@@ -99,9 +99,8 @@ public class Pet : MonoBehaviour {
 		}
 		// Idle
 		else {
-			// When close, only _idle2 is changed to _idle1; any other clip that is playing is left
-			// as it is.
-			if(_animation.AnimationName == _idle2){
+			// When close, the move clip or the second idle gives way to _idle1.
+			if(_animation.AnimationName != _idle1){
 				SetAnimation(_idle1);
 			}
 		}
