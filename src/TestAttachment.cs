@@ -83,6 +83,8 @@ public class TestAttachment : MonoBehaviour,
             var skeletonData = skeletonDataAsset.GetSkeletonData(true);
             var templateSkin = skeletonData.FindSkin(templateSkinName);
             var templateAttachment = templateSkin.GetAttachment(slotIndex, templateAttachmentName);
+            var sprite = Global.Instance.SpriteCache.GetSwordSprite(weaponAsset.n_ID);
+            attachment = templateAttachment.GetRemappedClone(sprite, sourceMaterial, applyPMA);
 
             cachedAttachments.Add(weaponAsset, attachment);
         }
