@@ -15,7 +15,7 @@ public class EquipCharacterItem : MonoBehaviour
     [SerializeField] private Color smallerDamageColor;
     [SerializeField] private Color greaterDamageColor;
     public CharacterInfor characterInfo { get; private set; }
-    private Material[] starMaterials;
+    private readonly StarMaterials starMaterials = new StarMaterials();
 
     private void OnEnable()
     {
@@ -29,20 +29,7 @@ public class EquipCharacterItem : MonoBehaviour
 
     private void OnDestroy()
     {
-        if (starMaterials == null) return;
-        for (int i = 0; i < starMaterials.Length; i++)
-        {
-            if (starMaterials[i] != null) Destroy(starMaterials[i]);
-        }
-    }
-
-    // Puts a star's own material copy on it and frees the copy it replaces.
-    private void KeepStarMaterial(int i, Material material)
-    {
-        if (starMaterials == null) starMaterials = new Material[starsLevel.Length];
-        if (starMaterials[i] != null) Destroy(starMaterials[i]);
-        starMaterials[i] = material;
-        starsLevel[i].material = material;
+        starMaterials.Release();
     }
 
     private void OnCharacterSelectedChange(object characterItem)
@@ -76,7 +63,7 @@ public class EquipCharacterItem : MonoBehaviour
     {
         for (int i = 0; i < starsLevel.Length; i++)
         {
-            KeepStarMaterial(i, Global.Instance.PrefabCache.GetMaterialColor(i > currentLevel ? 1 : 0));
+            starMaterials.Keep(starsLevel, i, Global.Instance.PrefabCache.GetMaterialColor(i > currentLevel ? 1 : 0));
         }
     }
 
@@ -117,7 +104,7 @@ public class EquipCharacterItem : MonoBehaviour
         {
             Material material = Instantiate(starsLevel[i].material);
             material.SetFloat("_EffectAmount", i > characterInfo.currentLevel ? 1 : 0);
-            KeepStarMaterial(i, material);
+            starMaterials.Keep(starsLevel, i, material);
         }
     }
 }

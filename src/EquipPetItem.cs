@@ -14,7 +14,7 @@ public class EquipPetItem : MonoBehaviour
     [SerializeField] private Color smallerDamageColor;
     [SerializeField] private Color greaterDamageColor;
     public PetInfor petInfo { get; private set; }
-    private Material[] starMaterials;
+    private readonly StarMaterials starMaterials = new StarMaterials();
 
     private void OnEnable()
     {
@@ -28,11 +28,7 @@ public class EquipPetItem : MonoBehaviour
 
     private void OnDestroy()
     {
-        if (starMaterials == null) return;
-        for (int i = 0; i < starMaterials.Length; i++)
-        {
-            if (starMaterials[i] != null) Destroy(starMaterials[i]);
-        }
+        starMaterials.Release();
     }
 
     private void OnPetSelectedChange(object characterItem)
@@ -63,14 +59,11 @@ public class EquipPetItem : MonoBehaviour
 
     public void ShowStarLevel(int currentLevel)
     {
-        if (starMaterials == null) starMaterials = new Material[starsLevel.Length];
         for (int i = 0; i < starsLevel.Length; i++)
         {
             Material material = Instantiate(starsLevel[i].material);
             material.SetFloat("_EffectAmount", i > currentLevel ? 1 : 0);
-            starsLevel[i].material = material;
-            if (starMaterials[i] != null) Destroy(starMaterials[i]);
-            starMaterials[i] = material;
+            starMaterials.Keep(starsLevel, i, material);
         }
     }
 

@@ -19,7 +19,7 @@ public class EquipWeaponItem : MonoBehaviour
     [SerializeField] private int slot2SwordRotation = 70;
     public WeaponInfor swordInfo { private set; get; }
     public bool isSlot1 { private set; get; }
-    private Material[] starMaterials;
+    private readonly StarMaterials starMaterials = new StarMaterials();
 
     private void OnEnable()
     {
@@ -33,20 +33,7 @@ public class EquipWeaponItem : MonoBehaviour
 
     private void OnDestroy()
     {
-        if (starMaterials == null) return;
-        for (int i = 0; i < starMaterials.Length; i++)
-        {
-            if (starMaterials[i] != null) Destroy(starMaterials[i]);
-        }
-    }
-
-    // Puts a star's own material copy on it and frees the copy it replaces.
-    private void KeepStarMaterial(int i, Material material)
-    {
-        if (starMaterials == null) starMaterials = new Material[starsLevel.Length];
-        if (starMaterials[i] != null) Destroy(starMaterials[i]);
-        starMaterials[i] = material;
-        starsLevel[i].material = material;
+        starMaterials.Release();
     }
 
     private void OnWeaponSelectedChange(object weaponItem)
@@ -94,7 +81,7 @@ public class EquipWeaponItem : MonoBehaviour
     {
         for (int i = 0; i < starsLevel.Length; i++)
         {
-            KeepStarMaterial(i, Global.Instance.PrefabCache.GetMaterialColor(i > currentLevel ? 1 : 0));
+            starMaterials.Keep(starsLevel, i, Global.Instance.PrefabCache.GetMaterialColor(i > currentLevel ? 1 : 0));
         }
     }
 
@@ -181,7 +168,7 @@ public class EquipWeaponItem : MonoBehaviour
         {
             var materialC = Instantiate(starsLevel[i].material);
             materialC.SetFloat("_EffectAmount", i > swordInfo.currentLevel ? 1 : 0);
-            KeepStarMaterial(i, materialC);
+            starMaterials.Keep(starsLevel, i, materialC);
         }
     }
 }
